@@ -1,0 +1,13 @@
+#pragma warning disable 1591
+
+namespace SyveRio {
+	
+	
+	/// <summary>
+	/// Helper classes that exposes all Android resources in a compile time checked way.
+	/// </summary>
+	[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "14.0.0.0")]
+	public partial class Resource {
+	}
+}
+#pragma warning restore 1591

@@ -1,0 +1,36 @@
+using Plugin.ValidationRules.Interfaces;
+using SyveRio.Resources;
+using System.Text.RegularExpressions;
+
+namespace SyveRio.Validations;
+
+public class EmailRule<T> : IValidationRule<string>
+{
+    private string emailRegix = "^([\\w\\.\\-]+)@([\\w\\-]+)((\\.(\\w){2,3})+)$";
+    /// <summary>
+    /// This value only fills the message placeholder.
+    /// </summary>
+    private int MaxLength = 20;
+    public string ValidationMessage { get; set; } = string.Format(Errors.EmailField, Display.Email, 20);
+
+    public bool Check(string value)
+    {
+        if (value == null)
+        {
+            ValidationMessage = string.Format(Errors.RequiredField, Display.Email);
+            return false;
+        }
+
+        var email = value;
+        var regex = new Regex(emailRegix);
+
+        var match = regex.Match(email);
+
+        if (!match.Success)
+        {
+            ValidationMessage = string.Format(Errors.EmailField, Display.Email, MaxLength);
+        }
+
+        return match.Success;
+    }
+}

@@ -1,0 +1,28 @@
+using Plugin.ValidationRules.Interfaces;
+using SyveRio.Resources;
+
+namespace SyveRio.Validations;
+
+public class NameRule : IValidationRule<string>
+{
+    public string ValidationMessage { get; set; }
+
+    /// <summary>
+    /// Null and any name shorter than 25 characters are rejected. A name of 25 or more characters
+    /// passes.
+    /// </summary>
+    public bool Check(string value)
+    {
+        if (value == null)
+        {
+            ValidationMessage = $"A name is required.";
+            return false;
+        }
+        else if (value.Length < 25)
+        {
+            ValidationMessage = $"Name must be 25 characters minimum.";
+            return false;
+        }
+        return true;
+    }
+}

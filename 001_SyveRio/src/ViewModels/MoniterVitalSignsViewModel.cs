@@ -1,0 +1,56 @@
+using System;
+using System.Linq;
+using Microsoft.Maui.ApplicationModel;
+using Microsoft.Maui.Controls;
+using System.Collections.ObjectModel;
+using SyveRio.Services.MonitorVitalSignsService;
+using SyveRio.Shared;
+
+namespace SyveRio.ViewModels
+{
+	public class MoniterVitalSignsViewModel : BaseViewModel
+	{
+		private ObservableCollection<PatientMonitorVitalsModel> vitalSigns;
+
+		public ObservableCollection<PatientMonitorVitalsModel> VitalSigns
+		{
+			get { return vitalSigns; }
+			set
+			{
+				SetProperty(ref vitalSigns, value);
+			}
+		}
+		readonly IMonitorVitalSignsService monitorVitalSigns = DependencyService.Get<IMonitorVitalSignsService>();
+		public MoniterVitalSignsViewModel()
+		{
+			// Loads on the main thread so the VitalSigns assignment raises change notification
+			// there; the constructor returns before the readings arrive.
+			MainThread.BeginInvokeOnMainThread(async () =>
+			{
+				try
+				{
+					var f = Helpers.Settings.FamilyList;
+					
+						// Prefers the member marked main, falling back to the first member; an
+						// empty family list leaves x null and the catch swallows it.
+						var x = (from p in Helpers.Settings.FamilyList where (p.IsMain == true) select p).FirstOrDefault();
+					if (x == null)
+					{
+						x = (from p in Helpers.Settings.FamilyList select p).FirstOrDefault();
+					}
+					var result = await monitorVitalSigns.ReadVitalSignsValue(x.PatientId);
+
+					// A null result leaves VitalSigns unassigned rather than set to an empty list.
+					if (result != null)
+					{
+						var vitalsList = result;
+						VitalSigns = new ObservableCollection<PatientMonitorVitalsModel>(vitalsList);
+					}
+				}
+				catch (Exception)
+				{
+				}
+			});
+		}
+	}
+}

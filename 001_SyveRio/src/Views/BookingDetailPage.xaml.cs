@@ -1,0 +1,8 @@
+namespace SyveRio.Views;
+
+/// <summary>
+/// Represents the booking detail page.
+/// </summary>
+public partial class BookingDetailPage : BasePage
+{
+}

@@ -1,0 +1,25 @@
+using SyveRio.Views.Behaviors;
+using SyveRio.Views.Pages;
+using System.Web;
+using SyveRio.ViewModels;
+using SyveRio.Services.Interface;
+using SyveRio.Helpers;
+using SyveRio.Dtos;
+using static SyveRio.Resources.Display;
+using SyveRio.Resources;
+using SyveRio.Behaviors;
+
+
+namespace SyveRio.Views.Contents;
+
+public partial class BranchesView : BasePage
+{
+
+    public BranchesView()
+    {
+        // Builds the XAML tree, which also creates the BranchesViewModel set as this page's
+        // BindingContext.
+        InitializeComponent();
+    }
+
+}

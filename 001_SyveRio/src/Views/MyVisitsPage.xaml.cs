@@ -1,0 +1,18 @@
+using Microsoft.Extensions.Logging;
+using SyveRio.ViewModels;
+
+namespace SyveRio.Views;
+
+public partial class MyVisitsPage : BasePage
+{
+    private readonly ILogger<MyVisitsPage> logger;
+
+    public MyVisitsPage(VisitViewModel visitViewModel, ILogger<MyVisitsPage> logger)
+    {
+        InitializeComponent();
+        // Replaces the VisitViewModel that InitializeComponent creates from XAML, so bindings use
+        // the injected instance.
+        BindingContext = visitViewModel;
+        this.logger = logger;
+    }
+}

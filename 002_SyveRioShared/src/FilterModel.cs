@@ -1,0 +1,7 @@
+namespace SyveRio.Shared
+{
+    public class FilterModel
+    {
+        public int PatientId { get; set; }
+    }
+}
