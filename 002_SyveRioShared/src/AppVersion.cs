@@ -1,5 +1,5 @@
 using System;
-using static SyveRio.Shared.Enums;
+using SyveRio.Shared.Enums;
 namespace SyveRio.Shared
 {
     /// <summary>

@@ -21,7 +21,7 @@ namespace SyveRio.Shared
         /// <summary>
         /// errors is not initialised and stays null when the payload has no errors object.
         /// </summary>
-        public Errors errors { get; set; }
+        public LeanErrors errors { get; set; }
     }
 
     /// <summary>
@@ -60,7 +60,7 @@ namespace SyveRio.Shared
     /// <summary>
     /// Error record from the lookup; content and applicationType are numeric codes.
     /// </summary>
-    public class Errors
+    public class LeanErrors
     {
         public int id { get; set; }
         public string idNumber { get; set; }

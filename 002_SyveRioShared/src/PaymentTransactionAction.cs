@@ -1,4 +1,4 @@
-using static SyveRio.Shared.Enums;
+using SyveRio.Shared.Enums;
 namespace SyveRio.Shared
 {
     /// <summary>
