@@ -1,7 +1,7 @@
 using Google.Android.Material.Badge;
 using Microsoft.Maui.Controls;
 using SyveRio.Behaviors;
-using SyveRio.Resources.Languages;
+using SyveRio.Resources;
 using SyveRio.ViewModels;
 using Google.Android.Material.Tabs;
 #if ANDROID
@@ -17,7 +17,7 @@ namespace SyveRio.Views
         public SearchSpecialtyPage()
         {
             InitializeComponent();
-            Title  = AppResources.Doctors;
+            Title  = Display.Doctors;
 
 
 
