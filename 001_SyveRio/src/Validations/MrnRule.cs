@@ -1,8 +1,6 @@
-using AiForms.Dialogs;
 using Plugin.ValidationRules.Interfaces;
 using SyveRio.Extensions;
 using SyveRio.Resources;
-using SyveRio.Views.Dialogs;
 
 namespace SyveRio.Validations;
 
@@ -21,7 +19,7 @@ public class MrnRule : IValidationRule<string>
             ValidationMessage = Errors.NumberArabicNotAllowed;
             return false;
         }
-        if (!value.IsSpaceLetter())
+        if (value.IsSpaceLetter())
         {
             ValidationMessage = Errors.SpaceIsNotAllowed;
             return false;
