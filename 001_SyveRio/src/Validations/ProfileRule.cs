@@ -66,7 +66,8 @@ namespace SyveRio.Validations
 
             if (string.IsNullOrEmpty(value.DateOfBirth.ToString()) || value.DateOfBirth == DateTime.MinValue)
             {
-                var message = string.Format(Resources.Errors.RequiredField, Resources.Display.DateOfBirth);
+                ValidationMessage = string.Format(Resources.Errors.RequiredField, Resources.Display.DateOfBirth);
+                return false;
             }
 
             if (!value.NationalId.IsValidID())
@@ -103,7 +104,8 @@ namespace SyveRio.Validations
 
             if (!value.Password.Equals(value.ConfirmPassword))
             {
-                var message = string.Format(Resources.Errors.DontMatch, Resources.Display.ConfirmPassword);
+                ValidationMessage = string.Format(Resources.Errors.DontMatch, Resources.Display.ConfirmPassword);
+                return false;
             }
 
             return true;
