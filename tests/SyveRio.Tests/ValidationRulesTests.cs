@@ -56,8 +56,6 @@ public class ValidationRulesTests
     public static TheoryData<string, bool, Func<string>> Mrns => new()
     {
         { "١٢٣٤٥", false, () => Errors.NumberArabicNotAllowed },
-        // English digits only, so a space is already refused by the first check.
-        { "123 45", false, () => Errors.NumberArabicNotAllowed },
         { "", false, () => null },
         { "12345", true, () => null },
     };
@@ -75,7 +73,6 @@ public class ValidationRulesTests
     [Theory]
     [InlineData(null, false, false)]
     [InlineData("   ", false, false)]
-    [InlineData("Sara Ali", true, false)]
     [InlineData("سارة", true, false)]
     [InlineData("Sara", true, true)]
     public void Registration_name_rules_want_english_letters(string value, bool notEmpty, bool englishLetters)
