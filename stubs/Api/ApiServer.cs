@@ -10,7 +10,7 @@ public record Call(HttpContext Http, Account Account, string Body, Store Store)
 {
     public string Q(string name) => Http.Request.Query[name].ToString();
     public int I(string name) => int.TryParse(Q(name), out var value) ? value : 0;
-    public T Read<T>() where T : new() => string.IsNullOrWhiteSpace(Body) ? new T() : JsonSerializer.Deserialize<T>(Body, ApiServer.Json) ?? new T();
+    public T Read<T>() where T : new() => string.IsNullOrWhiteSpace(Body) ? new T() : JsonSerializer.Deserialize<T>(Body, ApiServer.Input) ?? new T();
     public bool Ar => (Q("language") + Q("lang")).ToLowerInvariant() is "arabic" or "2";
     public string L(string english, string arabic) => Ar && !string.IsNullOrEmpty(arabic) ? arabic : english;
     public string Base => $"{Http.Request.Scheme}://{Http.Request.Host}";
@@ -27,7 +27,9 @@ public record Call(HttpContext Http, Account Account, string Body, Store Store)
 
 public static partial class ApiServer
 {
+    /// <summary>Answers carry the models' own names (PascalCase); requests are read in any casing.</summary>
     public static readonly JsonSerializerOptions Json = new() { PropertyNamingPolicy = null, Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+    public static readonly JsonSerializerOptions Input = new() { PropertyNameCaseInsensitive = true };
 
     public static WebApplication Build(string[] args, string seedPath = null)
     {
@@ -66,7 +68,7 @@ public static partial class ApiServer
         app.MapMethods(path, new[] { verb }, async (HttpContext http, Store store) =>
         {
             var header = http.Request.Headers.Authorization.ToString();
-            var token = header.StartsWith("Bearer ", StringComparison.OrdinalIgnoreCase) ? header[7..].Trim() : "";
+            var token = header.StartsWith("Bearer ", StringComparison.OrdinalIgnoreCase) ? header[7..].Trim() : header.Trim();
             var account = store.Account(token);
             if (account == null && (user || token != "" && token != "null"))
                 return Results.Unauthorized();
@@ -76,7 +78,7 @@ public static partial class ApiServer
                 lock (store.Lock)
                 {
                     var result = handler(new Call(http, account, body == "null" ? "" : body, store));
-                    return result as IResult ?? Results.Json(result, Json);
+                    return result as IResult ?? (result == null ? Results.Content("null", "application/json") : Results.Json(result, Json));
                 }
             }
             catch (JsonException ex)
@@ -116,10 +118,9 @@ public static partial class ApiServer
                 return Error(x.L("Enter the national ID or the file number", "أدخل رقم الهوية أو رقم الملف"));
             var patient = x.Store.D.Patients.FirstOrDefault(p => !string.IsNullOrEmpty(model.NationalId) && p.NationalId == model.NationalId || !string.IsNullOrEmpty(model.MRN) && p.MRN == model.MRN);
             var owner = patient == null ? null : x.Store.D.Accounts.FirstOrDefault(a => a.Patients.Contains(patient.Id));
-            if (x.Account != null && owner == x.Account)
-                return Error(x.L("This person is already in your family", "هذا الشخص مضاف إلى عائلتك"));
-            if (x.Account == null && owner != null)
-                return Error(x.L("This person already has an account; sign in instead", "لهذا الشخص حساب، يرجى تسجيل الدخول"));
+            if (owner != null)
+                return Error(owner == x.Account ? x.L("This person is already in your family", "هذا الشخص مضاف إلى عائلتك")
+                    : x.L("This person already has an account; sign in instead", "لهذا الشخص حساب، يرجى تسجيل الدخول"));
             return new ValidationResultModel
             {
                 Code = Store.Code(),
@@ -247,7 +248,7 @@ public static partial class ApiServer
             ArabicLastName = model.FamilyName,
             ArabicName = model.FirstName + " " + model.FamilyName,
             NationalId = model.NationalId,
-            DateOfBirth = model.DateOfBirth ?? DateTime.Today,
+            DateOfBirth = model.DateOfBirth ?? Store.Today,
             Gender = model.Gender == Gender.Female ? "Female" : "Male",
             Nationality = "Saudi"
         };

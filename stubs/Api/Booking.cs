@@ -67,7 +67,7 @@ public static partial class ApiServer
             }).ToList();
         });
         On(app, "POST", "/api/appointment/external/getsNearestchedule", false, x =>
-            x.Store.D.Doctors.Where(d => d.SpecialtyId == x.I("specality")).SelectMany(d => x.Store.FreeSlots(d, null, DateTime.Today).Take(3).Select(s => new AvailableNearsetSlots
+            x.Store.D.Doctors.Where(d => d.SpecialtyId == x.I("specality")).SelectMany(d => x.Store.FreeSlots(d, null, Store.Today).Take(3).Select(s => new AvailableNearsetSlots
             {
                 DoctorId = d.Id,
                 DoctorName = x.L(d.Name, d.OtherLangName),
@@ -113,7 +113,7 @@ public static partial class ApiServer
             };
         });
         On(app, "POST", "/api/appointment/read", true, x =>
-            x.Store.D.Appointments.Where(a => !a.Cancelled && x.Account.Patients.Contains(a.PatientId) && a.Date >= DateTime.Today)
+            x.Store.D.Appointments.Where(a => !a.Cancelled && x.Account.Patients.Contains(a.PatientId) && a.Date >= Store.Today)
                 .OrderBy(a => a.Time).Select(x.Store.Refresh).Cast<AppointmentModel>().ToList());
         On(app, "POST", "/api/appointment/cancel", true, x =>
         {
@@ -170,7 +170,7 @@ public static partial class ApiServer
                 Type = x.Store.D.Types.FirstOrDefault(t => t.Id == model.ContactUsTypeId)?.Name ?? x.Store.D.Natures.FirstOrDefault(n => n.Id == model.ContactNatureId)?.Name,
                 Subject = model.Subject ?? model.Name
             };
-            chat.Messages.Add(new ChatDetailModel { MessageId = 1, ContactUsId = chat.ContactUsId, CreatedOn = DateTime.Now, MessageType = MessageType.User, Message = model.Message });
+            chat.Messages.Add(new ChatDetailModel { MessageId = 1, ContactUsId = chat.ContactUsId, CreatedOn = Store.Now, MessageType = MessageType.User, Message = model.Message });
             x.Store.D.Chats.Add(chat);
             x.Store.Requests.Add(model);
             return true;
@@ -185,9 +185,9 @@ public static partial class ApiServer
             var chat = x.Store.D.Chats.FirstOrDefault(c => c.ContactUsId == x.I("contactusId"));
             if (chat == null)
                 return Results.NotFound();
-            var messages = chat.Messages.OrderBy(m => m.CreatedOn).ToList();
+            var messages = chat.Messages.OrderBy(m => m.CreatedOn).Select(m => new ChatDetailModel { MessageId = m.MessageId, ContactUsId = m.ContactUsId, CreatedOn = m.CreatedOn, MessageType = m.MessageType, Message = m.Message, MessageStatus = m.MessageStatus }).ToList();
             chat.Messages.Where(m => m.MessageType == MessageType.ReplyOnUser).ToList().ForEach(m => m.MessageStatus = 1);
-            return messages.Select(m => new ChatDetailModel { MessageId = m.MessageId, ContactUsId = m.ContactUsId, CreatedOn = m.CreatedOn, MessageType = m.MessageType, Message = m.Message, MessageStatus = m.MessageStatus }).ToList();
+            return messages;
         });
         On(app, "POST", "/api/chat/add", false, x =>
         {
@@ -202,7 +202,7 @@ public static partial class ApiServer
             chat.Messages.Add(new ChatDetailModel
             {
                 MessageId = x.Store.Next(chat.Messages.Select(m => m.MessageId)), ContactUsId = chat.ContactUsId,
-                CreatedOn = model.CreatedOn == default ? DateTime.Now : model.CreatedOn, MessageType = MessageType.User, Message = model.Message
+                CreatedOn = model.CreatedOn == default ? Store.Now : model.CreatedOn, MessageType = MessageType.User, Message = model.Message
             });
             return true;
         });
@@ -214,7 +214,7 @@ public static partial class ApiServer
             if (patient == null || payer == null)
                 return Results.NotFound();
             var model = new EligibilityModel { TransactionName = "eligibility", ApiStatus = "200" };
-            if (patient.PayerId != payer.Id || patient.InsuranceExpiry < DateTime.Today)
+            if (patient.PayerId != payer.Id || patient.InsuranceExpiry < Store.Today)
             {
                 model.ErrorCode = "E01";
                 model.Error = x.L($"No active policy with {payer.Name} for this patient", $"لا توجد وثيقة سارية لدى {payer.ArabicName} لهذا المريض");
@@ -237,7 +237,7 @@ public static partial class ApiServer
             x.Store.Requests.Add(model);
             return true;
         });
-        On(app, "GET", "/api/news/read", false, x => x.Store.D.News.Where(n => n.DateOfShow <= DateTime.Now).OrderByDescending(n => n.DateOfShow).Take(10).ToList());
+        On(app, "GET", "/api/news/read", false, x => x.Store.D.News.Where(n => n.DateOfShow <= Store.Now).OrderByDescending(n => n.DateOfShow).Take(10).ToList());
         On(app, "GET", "/api/news/all", false, x => x.Store.D.News.OrderByDescending(n => n.DateOfShow).ToList());
         On(app, "GET", "/api/notification/read", true, x =>
             x.Store.D.Notifications.Where(n => n.AccountId == x.Account.Id).OrderByDescending(n => n.Date).Cast<NotificationModel>().ToList());

@@ -21,7 +21,7 @@ public static partial class ApiServer
 
     static Payment Pay(Call x, string kind, int refId, int patientId, decimal amount, string description)
     {
-        var payment = new Payment { Id = Guid.NewGuid().ToString(), AccountId = x.Account.Id, PatientId = patientId, Kind = kind, RefId = refId, Amount = amount, Description = description, Date = DateTime.Now };
+        var payment = new Payment { Id = Guid.NewGuid().ToString(), AccountId = x.Account.Id, PatientId = patientId, Kind = kind, RefId = refId, Amount = amount, Description = description, Date = Store.Now };
         x.Store.D.Payments.Add(payment);
         return payment;
     }
@@ -97,7 +97,7 @@ public static partial class ApiServer
         {
             p.PatientId,
             Name = x.L(p.EnglishName, p.ArabicName),
-            Age = ((int)((DateTime.Today - p.DateOfBirth).TotalDays / 365.25)).ToString(),
+            Age = ((int)((Store.Today - p.DateOfBirth).TotalDays / 365.25)).ToString(),
             Height = x.Store.D.Vitals.Where(v => v.PatientSeq == p.PatientId && v.VitalCode == 1684).MaxBy(v => v.InsertedOn)?.Value?.ToString() ?? "-",
             Weight = x.Store.D.Vitals.Where(v => v.PatientSeq == p.PatientId && v.VitalCode == 1685).MaxBy(v => v.InsertedOn)?.Value?.ToString() ?? "-",
             p.BloodType
@@ -108,7 +108,7 @@ public static partial class ApiServer
         On(app, "GET", "/api/vitalsign/monitor/doctor", true, x =>
             x.Store.D.Vitals.Where(v => v.ByDoctor && v.VitalCode == x.I("vitalId") && v.PatientSeq == x.I("patientSeq") && x.Family.Any(p => p.PatientId == v.PatientSeq))
                 .OrderByDescending(v => v.InsertedOn).Select(v => new { AddedOn = v.InsertedOn, Value = v.Value?.ToString() }).ToList());
-        On(app, "POST", "/api/vitalsign/monitor/add", true, x => AddVital(x, x.Read<AddPatientMonitorVitals>(), false) is Vital);
+        On(app, "POST", "/api/vitalsign/monitor/add", true, x => AddVital(x, x.Read<AddPatientMonitorVitals>(), false) is var added && added is Vital ? true : added);
         On(app, "GET", "/api/vitalsign/read", true, x => x.Store.D.Vitals.Where(v => v.ByDoctor && x.Family.Any(p => p.PatientId == v.PatientSeq))
             .OrderByDescending(v => v.InsertedOn).Select(v => new VitalSign { PatientId = v.PatientSeq, Code = v.VitalCode, Description = v.VitalDescription, Value = v.Value?.ToString(), Date = v.InsertedOn ?? default }).ToList());
         On(app, "POST", "/api/vitalsign/add", true, x =>
@@ -142,7 +142,7 @@ public static partial class ApiServer
         var vital = new Vital
         {
             Seq = x.Store.Next(x.Store.D.Vitals.Select(v => v.Seq)), PatientSeq = model.PatientSeq, VitalCode = code.Id, VitalDescription = code.Name,
-            Value = model.Value, InsertedOn = DateTime.Now, Note = model.Note, ByDoctor = byDoctor,
+            Value = model.Value, InsertedOn = Store.Now, Note = model.Note, ByDoctor = byDoctor,
             SystolicValue = code.Id == 4520 ? (int)model.Value : null, DiastolicValue = code.Id == 4521 ? (int)model.Value : null
         };
         x.Store.D.Vitals.Add(vital);
@@ -186,7 +186,7 @@ public static partial class ApiServer
             x.Store.D.Payments.Add(new Payment
             {
                 Id = model.Id.ToString(), AccountId = x.Account.Id, PatientId = patient.Id, Kind = model.ResourceDescription == "Registration" ? "Registration" : "Payment",
-                RefId = int.TryParse(model.ResourceKey, out var key) ? key : 0, Amount = model.Amount, Description = model.ResourceDescription, Date = DateTime.Now
+                RefId = int.TryParse(model.ResourceKey, out var key) ? key : 0, Amount = model.Amount, Description = model.ResourceDescription, Date = Store.Now
             });
             return true;
         });
@@ -250,7 +250,7 @@ public static partial class ApiServer
                 return Error(x.L("Describe your question", "اكتب سؤالك"));
             model.Id = Random.Shared.Next(1, int.MaxValue);
             model.UserSeq = x.Family.First().PatientId;
-            model.CreatedDate = DateTime.Now;
+            model.CreatedDate = Store.Now;
             model.Status = 1;
             model.AIResponse = $"Stand-in answer to \"{model.RequestType}\": you wrote \"{model.UserInput}\""
                 + string.Concat((model.Fields ?? new()).Select(f => $"; {f.FieldName}: {f.FieldValue}")) + ". Please book a visit for a doctor's advice.";

@@ -179,6 +179,9 @@ public class Data
 
 public class Store
 {
+    public static DateTime Today => new(DateTime.Today.Ticks);
+    public static DateTime Now => new(DateTime.Now.Ticks);
+
     public Data D { get; }
     public readonly Dictionary<string, int> Tokens = new();
     public readonly List<object> Requests = new();
@@ -188,14 +191,14 @@ public class Store
     {
         // "@-3 09:30" in the seed becomes a date 3 days before today at 09:30
         var text = Regex.Replace(File.ReadAllText(seedPath), "\"@(-?\\d+)(?: (\\d\\d:\\d\\d))?\"", m =>
-            "\"" + DateTime.Today.AddDays(int.Parse(m.Groups[1].Value)).Add(m.Groups[2].Success ? TimeSpan.Parse(m.Groups[2].Value) : TimeSpan.Zero).ToString("s") + "\"");
+            "\"" + Today.AddDays(int.Parse(m.Groups[1].Value)).Add(m.Groups[2].Success ? TimeSpan.Parse(m.Groups[2].Value) : TimeSpan.Zero).ToString("s") + "\"");
         D = JsonSerializer.Deserialize<Data>(text);
         foreach (var doctor in D.Doctors)
             doctor.Schedules = doctor.Duties.SelectMany(x => x.Days.Select(day => new DoctorDuty
             {
                 BranchId = x.BranchId,
-                ScheduleFrom = DateTime.Today.AddDays(day).Add(TimeSpan.Parse(x.From)),
-                ScheduleTo = DateTime.Today.AddDays(day).Add(TimeSpan.Parse(x.To))
+                ScheduleFrom = Today.AddDays(day).Add(TimeSpan.Parse(x.From)),
+                ScheduleTo = Today.AddDays(day).Add(TimeSpan.Parse(x.To))
             })).OrderBy(x => x.ScheduleFrom).ToList();
         foreach (var lab in D.LabResults)
             lab.Count = lab.LabResultDetails.Count;
@@ -210,7 +213,7 @@ public class Store
             if (payment == null || payment.Paid)
                 return false;
             payment.Paid = true;
-            payment.Date = DateTime.Now;
+            payment.Date = Now;
             switch (payment.Kind)
             {
                 case "Appointment":
@@ -254,7 +257,7 @@ public class Store
             Token = token,
             Name = main?.EnglishName,
             ArabicName = main?.ArabicName,
-            ExpiresOn = DateTime.Now.AddDays(30),
+            ExpiresOn = Now.AddDays(30),
             UserName = account.UserName,
             Mobile = account.Mobile,
             MRN = main?.MRN,
@@ -280,16 +283,16 @@ public class Store
     {
         foreach (var duty in doctor.Schedules.Where(x => (branchId == null || x.BranchId == branchId) && x.ScheduleFrom.Date >= from.Date))
             for (var time = duty.ScheduleFrom; time.AddMinutes(doctor.SlotMinutes) <= duty.ScheduleTo; time = time.AddMinutes(doctor.SlotMinutes))
-                if (time > DateTime.Now && !D.Appointments.Any(x => !x.Cancelled && x.DoctorId == doctor.Id && x.Time == time))
+                if (time > Now && !D.Appointments.Any(x => !x.Cancelled && x.DoctorId == doctor.Id && x.Time == time))
                     yield return (duty, time);
     }
 
     /// <summary>The state that the appointment list shows: what may be done now.</summary>
     public Appointment Refresh(Appointment x)
     {
-        x.AllowCancel = !x.CheckedIn && x.Time > DateTime.Now;
-        x.AllowCheckIn = !x.CheckedIn && x.Date.Date == DateTime.Today;
-        x.AllowVirtualMeeting = x.BranchId == 10 && x.Date.Date == DateTime.Today;
+        x.AllowCancel = !x.CheckedIn && x.Time > Now;
+        x.AllowCheckIn = !x.CheckedIn && x.Date.Date == Today;
+        x.AllowVirtualMeeting = x.BranchId == 10 && x.Date.Date == Today;
         return x;
     }
 
