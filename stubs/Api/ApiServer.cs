@@ -69,16 +69,16 @@ public static partial class ApiServer
         {
             var header = http.Request.Headers.Authorization.ToString();
             var token = header.StartsWith("Bearer ", StringComparison.OrdinalIgnoreCase) ? header[7..].Trim() : header.Trim();
-            var account = store.Account(token);
-            if (account == null && (user || token != "" && token != "null"))
-                return Results.Unauthorized();
             var body = await new StreamReader(http.Request.Body).ReadToEndAsync();
             try
             {
                 lock (store.Lock)
                 {
+                    var account = store.Account(token);
+                    if (account == null && (user || token != "" && token != "null"))
+                        return Results.Unauthorized();
                     var result = handler(new Call(http, account, body == "null" ? "" : body, store));
-                    return result as IResult ?? (result == null ? Results.Content("null", "application/json") : Results.Json(result, Json));
+                    return result as IResult ?? Results.Content(JsonSerializer.Serialize<object>(result, Json), "application/json", System.Text.Encoding.UTF8);
                 }
             }
             catch (JsonException ex)

@@ -162,7 +162,7 @@ public static partial class ApiServer
             if (appointment == null)
                 return Results.NotFound();
             if (chosen.Count == 0)
-                return Error(x.L("Choose a service", "اختر خدمة"));
+                return Error(x.Store.D.Services.FirstOrDefault(s => s.CaseVisitId == model.CaseVisitId && s.Group == model.Group && !s.Enabled)?.Message ?? x.L("Choose a service", "اختر خدمة"));
             chosen.ForEach(s => s.Quantity = Math.Max(1, model.Services.First(c => c.Id == s.ServiceId).Quantity));
             var fees = chosen.Sum(s => s.Fees * s.Quantity);
             if (fees == 0)
