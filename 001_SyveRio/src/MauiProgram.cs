@@ -1,13 +1,10 @@
-using AiForms.Dialogs;
 using CommunityToolkit.Maui;
 using Controls.UserDialogs.Maui;
-using Maui.FixesAndWorkarounds;
 using Microsoft.Extensions.Logging;
 using Microsoft.Maui.Controls.Compatibility.Platform.Android;
 using Microsoft.Maui.Handlers;
 using PanCardView;
 using Plugin.Maui.SegmentedControl;
-using SkiaSharp.Views.Maui.Controls.Hosting;
 using SyveRio.Controls.CalendarControls;
 using SyveRio.Helpers;
 using SyveRio.Platforms;
@@ -29,7 +26,6 @@ public static class MauiProgram
 		var builder = MauiApp.CreateBuilder()
 			.UseMauiApp<App>()
 			.UseCardsView()
-			.UseSkiaSharp()
 			.UseSegmentedControl()
 			.ConfigureMauiHandlers(handlers => handlers.AddHandler<SyveRio.Controls.CustomViewCell, SyveRio.Platforms.Android.Control.CustomViewCellHandler>())
 
@@ -52,7 +48,6 @@ public static class MauiProgram
 					ToastConfig.DefaultBackgroundColor = Settings.ThemeName == "dark" ? Colors.Black : Colors.White;
 					ToastConfig.DefaultMessageColor = Settings.ThemeName == "dark" ? Colors.White : Colors.Black;
 				});
-		builder.ConfigureShellWorkarounds();
 		// The element mapper runs for every element, so the type check limits the custom mapping
 		// to CustomEntry.
 		PropertyMapperExtensions.AppendToMapping(ElementHandler.ElementMapper, "Classic", (handler, view) =>

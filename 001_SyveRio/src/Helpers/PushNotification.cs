@@ -1,4 +1,3 @@
-using Plugin.Firebase.CloudMessaging.EventArgs;
 
 using System;
 using System.Threading.Tasks;

@@ -7,18 +7,12 @@ using Android.Webkit;
 using Microsoft.Maui.Controls;
 using SyveRio.ViewModels;
 using SyveRio.Helpers;
-using SyveRio.Pages.Insurance;
-using SyveRio.Pickers;
 using SyveRio.Services.SmartCircleService;
-using SyveRio.Shared.Models;
-using SyveRio.Shared.Response.Card;
-using SyveRio.Shared.ViewModels;
 using Android.Graphics;
 using Android.Net;
 using static Android.Provider.Settings;
 using Android.App;
 using Android.Graphics.Drawables;
-using SyveRio.Shared.Models.HealthWellness;
 
 namespace SyveRio.Helpers
 {

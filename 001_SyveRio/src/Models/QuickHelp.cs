@@ -3,7 +3,6 @@ using System.Runtime.CompilerServices;
 using CommunityToolkit.Mvvm.Messaging;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
-using Newtonsoft.Json;
 using SyveRio.Helpers;
 using SyveRio.Messages;
 using SyveRio.Services.NavigationService;

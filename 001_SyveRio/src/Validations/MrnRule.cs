@@ -1,4 +1,3 @@
-using AiForms.Dialogs;
 using Plugin.ValidationRules.Interfaces;
 using SyveRio.Extensions;
 using SyveRio.Resources;

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Input;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Controls;
-using Microsoft.Maui.Controls.Compatibility;
 using SyveRio.Controls;
 using SyveRio.Helpers;
 using SyveRio.Resources;

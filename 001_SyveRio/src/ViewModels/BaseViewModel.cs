@@ -5,8 +5,6 @@ using SyveRio.Services.NavigationService;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using AiForms.Dialogs;
-using AiForms.Dialogs.Abstractions;
-using Microcharts;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Networking;

@@ -19,7 +19,6 @@ using Services.DialogService;
 using Services.DoctorService;
 using Shared;
 using Views;
-using Views.Consultations;
 using Views.Contents;
 using Views.Dialogs;
 

@@ -5,18 +5,15 @@ namespace SyveRio.ViewModels
     using Microsoft.Maui.Controls;
     using Microsoft.Maui.Graphics;
     using Microsoft.Maui.Media;
-    using Plugin.Firebase.CloudMessaging;
     using Plugin.ValidationRules;
     using Plugin.ValidationRules.Extensions;
     using SyveRio.Services.CheckEligibility;
-    using Newtonsoft.Json;
     using SyveRio.Helpers;
     using SyveRio.Models;
     using SyveRio.Resources;
     using SyveRio.Services.UserService;
     using SyveRio.Shared;
     using SyveRio.Views.Dialogs;
-    using SkiaSharp;
     using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;

@@ -1,4 +1,3 @@
-using AiForms.Dialogs;
 using CommunityToolkit.Mvvm.Messaging;
 using SyveRio.Helpers;
 using SyveRio.Messages;

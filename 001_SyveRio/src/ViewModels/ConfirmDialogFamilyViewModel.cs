@@ -1,6 +1,4 @@
-using AiForms.Dialogs;
 using CommunityToolkit.Mvvm.Messaging;
-using CommunityToolkit.Mvvm.Messaging.Messages;
 using Plugin.ValidationRules;
 using SyveRio.Helpers;
 using SyveRio.Messages;

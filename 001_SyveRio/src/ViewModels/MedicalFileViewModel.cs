@@ -14,7 +14,6 @@ using SyveRio.Resources;
 using SyveRio.Services.VitalSignService;
 using SyveRio.Shared;
 using SyveRio.Views;
-using Plugin.Fingerprint;
 using CommunityToolkit.Mvvm.Messaging;
 
 namespace SyveRio.ViewModels

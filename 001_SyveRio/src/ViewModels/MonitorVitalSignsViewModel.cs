@@ -1,4 +1,3 @@
-using CommunityToolkit.Mvvm.Messaging;
 using SyveRio.Helpers;
 using SyveRio.Messages;
 using Microsoft.Maui.ApplicationModel;

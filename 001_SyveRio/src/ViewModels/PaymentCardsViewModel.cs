@@ -1,12 +1,9 @@
 using AiForms.Dialogs;
-using AiForms.Dialogs.Abstractions;
-using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.Messaging;
 using Microsoft.Extensions.DependencyInjection;
 using SyveRio.Helpers;
 using SyveRio.Messages;
 using SyveRio.Models;
-using SyveRio.Pages;
 using SyveRio.Resources;
 using SyveRio.Services.Network;
 using SyveRio.Services.PaymentService;

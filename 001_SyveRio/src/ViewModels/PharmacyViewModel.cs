@@ -1,7 +1,7 @@
+using AiForms.Dialogs;
 using Microsoft.Extensions.DependencyInjection;
 using SyveRio.Helpers;
 using SyveRio.Models;
-using SyveRio.Pages;
 using SyveRio.Resources;
 using SyveRio.Services.PharmacyService;
 using SyveRio.Services.SharedService;

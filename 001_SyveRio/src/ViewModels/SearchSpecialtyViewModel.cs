@@ -1,4 +1,3 @@
-using CommunityToolkit.Maui;
 using CommunityToolkit.Maui.Views;
 using SyveRio.Models;
 using SyveRio.Services.DoctorService;

@@ -1,14 +1,9 @@
-using CommunityToolkit.Mvvm.Messaging;
-using CommunityToolkit.Mvvm.Messaging.Messages;
 using SyveRio.Helpers;
 using SyveRio.ViewModels;
 using SyveRio.Views;
-using SyveRio.Views.Forms;
-using SyveRio.Views.Forms.Schedule;
 using SyveRio.Models;
 using SyveRio.Services.HealthTipService;
 using SyveRio.Shared;
-using SyveRio.Shared.Models;
 using System.Collections.ObjectModel;
 using System.Net.NetworkInformation;
 using System.Resources;

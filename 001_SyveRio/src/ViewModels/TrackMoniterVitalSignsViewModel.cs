@@ -1,7 +1,6 @@
 using AiForms.Dialogs;
 using CommunityToolkit.Mvvm.Messaging;
 using Microcharts;
-using Newtonsoft.Json;
 using SkiaSharp;
 using SyveRio.Helpers;
 using SyveRio.Messages;

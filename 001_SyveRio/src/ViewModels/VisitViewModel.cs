@@ -1,7 +1,5 @@
 using AiForms.Dialogs;
 using CommunityToolkit.Mvvm.Messaging;
-using CommunityToolkit.Mvvm.Messaging.Messages;
-using SkiaSharp;
 using SyveRio.Helpers;
 using SyveRio.Messages;
 using SyveRio.Models;

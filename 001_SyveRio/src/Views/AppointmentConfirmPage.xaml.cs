@@ -1,4 +1,3 @@
-using CommunityToolkit.Maui.Core;
 using SyveRio.ViewModels;
 
 namespace SyveRio.Views

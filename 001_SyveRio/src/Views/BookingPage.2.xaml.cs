@@ -1,27 +1,12 @@
 //..............BookingPage.xaml.cs.........
-using CommunityToolkit.Maui.Alerts;
-using CommunityToolkit.Mvvm.ComponentModel;
-using CommunityToolkit.Mvvm.Input;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
-using Newtonsoft.Json.Linq;
-using SyveRio.ApiModels.ApiRequestModel.Books;
-using SyveRio.ApiModels.ApiResponseModel.Books;
 using SyveRio.Behaviors;
 using SyveRio.Controls.EntryControl;
-using SyveRio.InterfaceHelpers;
-using SyveRio.Popups;
 using SyveRio.Resources;
 using SyveRio.ViewModels;
-using SyveRio.Views.Patients;
 using System.Linq;
-using XApp.Configurations.AppConfig;
-using XApp.Configurations.AppConfig.ApplicationConfig;
-using XApp.Services.ApiServices;
-using XApp.Services.ConnectionService;
-using XApp.StateManagement;
-using XApp.Views.BasePage;
 
 namespace SyveRio.Views;
 

@@ -1,4 +1,3 @@
-using CommunityToolkit.Mvvm.Messaging;
 using SyveRio.ViewModels;
 
 namespace SyveRio.Views;

@@ -1,11 +1,6 @@
-using CommunityToolkit.Maui.Behaviors;
 using SyveRio.Extensions;
-using SyveRio.Utility;
-using SyveRio.Utility.Classes;
-using SyveRio.Utility.SELLEZOValidation;
 using SyveRio.ViewModels;
 using System.ComponentModel.DataAnnotations;
-using SyveRio.Shared.Utilities;
 
 namespace SyveRio.Views;
 

@@ -1,7 +1,3 @@
-using AiForms.Dialogs;
-using AiForms.Dialogs.Abstractions;
-using CommunityToolkit.Maui.Views;
-using CommunityToolkit.Mvvm.Messaging;
 using Microsoft.Maui.Graphics;
 using SyveRio.Behaviors;
 using SyveRio.Controls.EntryControl;
@@ -12,13 +8,9 @@ using Microsoft.Maui.Controls;
 using Label = Microsoft.Maui.Controls.Label;
 using ImageButton = Microsoft.Maui.Controls.ImageButton;
 using ProgressBar = Microsoft.Maui.Controls.ProgressBar;
-using CommunityToolkit.Maui.Core.Primitives;
-using Plugin.Fingerprint;
-using Plugin.Fingerprint.Abstractions;
 using SyveRio.Views.Contents;
 using Microsoft.Maui.ApplicationModel.DataTransfer;
 using Microsoft.Maui.ApplicationModel;
-using UserDialogs = Controls.UserDialogs.Maui.UserDialogs;
 
 namespace SyveRio.Views;
 

@@ -1,6 +1,5 @@
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Storage;
-using Newtonsoft.Json.Linq;
 using SyveRio.Resources;
 using SyveRio.Controls;
 using SyveRio.ViewModels;

@@ -1,5 +1,3 @@
-using CommunityToolkit.Maui.Core.Extensions;
-using CommunityToolkit.Maui.Extensions;
 using SyveRio.Behaviors;
 using SyveRio.Controls;
 using SyveRio.Helpers;

@@ -1,10 +1,7 @@
 using System.Text.Json;
-using CommunityToolkit.Maui.Core;
 using Microsoft.Maui.Storage;
 using SyveRio.Services;
-using SyveRio.HttpRepository;
 using SyveRio.ViewModels;
-using AiForms.Dialogs;
 using SyveRio.Helpers;
 
 namespace SyveRio.Views;

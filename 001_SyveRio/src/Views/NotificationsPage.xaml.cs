@@ -1,4 +1,3 @@
-using SyveRio.Resources.Utilities;
 using SyveRio.ViewModels;
 
 namespace SyveRio.Views;

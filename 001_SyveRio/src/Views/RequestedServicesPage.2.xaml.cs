@@ -1,5 +1,3 @@
-using AiForms.Dialogs;
-using Controls.UserDialogs.Maui;
 using SyveRio.Models;
 using SyveRio.Services;
 using SyveRio.ViewModels;

@@ -1,5 +1,4 @@
 using SyveRio.ViewModels;
-using SyveRio.Validation.ValidationModels;
 using SyveRio.Behaviors;
 using SyveRio.Controls.EntryControl;
 using SyveRio.Resources;

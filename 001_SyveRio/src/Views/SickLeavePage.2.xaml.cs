@@ -1,4 +1,3 @@
-using AiForms.Dialogs;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
 using Microsoft.Maui.Platform;
@@ -6,9 +5,7 @@ using SyveRio.Models;
 using SyveRio.Behaviors;
 using SyveRio.Helpers;
 using SyveRio.Resources;
-using CommunityToolkit.Maui.Behaviors;
 using CommunityToolkit.Maui.Views;
-using SyveRio.ViewModels.Home;
 using SyveRio.ViewModels;
 
 

@@ -1,10 +1,5 @@
-using AiForms.Dialogs;
-using AiForms.Dialogs.Abstractions;
 using CommunityToolkit.Mvvm.Messaging;
-using CommunityToolkit.Mvvm.Messaging.Messages;
 using Microsoft.Extensions.DependencyInjection;
-using Plugin.Firebase.CloudMessaging;
-using SyveRio.Dialogs;
 using SyveRio.Helpers;
 using SyveRio.Messages;
 using SyveRio.Services;

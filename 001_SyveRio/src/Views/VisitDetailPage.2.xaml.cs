@@ -1,8 +1,6 @@
-using CommunityToolkit.Maui.Converters;
 using CommunityToolkit.Maui.Views;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
-using Plugin.Fingerprint.Abstractions;
 using SyveRio.Behaviors;
 using SyveRio.Controls;
 using SyveRio.Helpers;

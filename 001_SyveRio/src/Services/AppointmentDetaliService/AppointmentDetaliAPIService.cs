@@ -1,4 +1,3 @@
-using Newtonsoft.Json;
 using SyveRio.Helpers;
 using SyveRio.Models;
 using SyveRio.Services.RequestService;

@@ -1,4 +1,4 @@
-using AiForms.Maui.Dialogs;
+using AiForms.Dialogs;
 
 namespace SyveRio.Views.Contents;
 

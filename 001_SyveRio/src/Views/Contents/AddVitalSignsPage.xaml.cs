@@ -1,8 +1,5 @@
 using AiForms.Dialogs;
-using AiForms.Dialogs.Abstractions;
-using Newtonsoft.Json.Linq;
 using SyveRio.Services;
-using SyveRio.Shared.Models;
 
 namespace SyveRio.Views.Contents;
 

@@ -1,4 +1,3 @@
-using AiForms.Dialogs.Abstractions;
 using AiForms.Dialogs;
 using SyveRio.ViewModels;
 

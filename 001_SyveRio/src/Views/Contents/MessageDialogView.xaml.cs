@@ -1,3 +1,4 @@
+using AiForms.Dialogs;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Xaml;
