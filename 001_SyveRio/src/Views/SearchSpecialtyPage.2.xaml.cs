@@ -1,9 +1,7 @@
-using Google.Android.Material.Badge;
 using Microsoft.Maui.Controls;
 using SyveRio.Behaviors;
 using SyveRio.Resources.Languages;
 using SyveRio.ViewModels;
-using Google.Android.Material.Tabs;
 #if ANDROID
 using AndroidX.Core.Util;
 using Microsoft.Maui.Platform;
