@@ -1,6 +1,5 @@
 using Android.App;
 using Android.Runtime;
-using Firebase;
 using Microsoft.Maui;
 using Microsoft.Maui.Hosting;
 
