@@ -7,6 +7,7 @@ namespace Plugin.Fingerprint
 	{
 		public static IFingerprint Current { get; set; } = new FingerprintReader();
 
+		// The prompt here is an alert on the current page, so it needs no activity.
 		public static void SetCurrentActivityResolver(Func<object> resolver)
 		{
 		}
