@@ -45,9 +45,9 @@ namespace SyveRio.Services.NavigationService
         void RefreshPages();
 
         /// <summary>
-        /// Route based navigation; returns void, so it cannot be awaited.
+        /// Route based navigation.
         /// </summary>
-        void GoToAsync(string route);
+        Task GoToAsync(string route);
         Task NavigateToAsync(string route, IDictionary<string, object>? parameters = null);
     }
 }
