@@ -6,6 +6,7 @@ namespace SyveRio.Shared
     public class AboutDoctor
     {
         public string Data { get; set; }
+        public bool IsExpanded { get; set; }
     }
 
     /// <summary>

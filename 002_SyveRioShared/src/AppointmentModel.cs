@@ -18,6 +18,7 @@ namespace SyveRio.Shared
         public string DoctorGender { get; set; }
         public int PatientId { get; set; }
         public int BranchId { get; set; }
+        public BranchModel Branch { get; set; }
         public string Patient { get; set; }
         public string Specialty { get; set; }
         public string ImageUrl { get; set; }

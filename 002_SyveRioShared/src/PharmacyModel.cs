@@ -11,5 +11,6 @@ namespace SyveRio.Shared
         public string LocationEnglishDescription { get; set; }
         public string LocationArabicDescription { get; set; }
         public bool Availability { get; set; }
+        public string GroupValue { get; set; }
     }
 }

@@ -5,6 +5,7 @@ namespace SyveRio.Shared
     /// <summary>
     /// No explicit values are given, so NA is 0 and the default. Reordering the members changes
     /// every number.
+    /// Ok and BackHome are other names of OK, and CANCEL of Cancel.
     /// </summary>
     public enum PopupMessageDialogResult
     {
@@ -13,6 +14,9 @@ namespace SyveRio.Shared
         Confirm,
         Yes,
         No,
-        OK
+        OK,
+        Ok = OK,
+        BackHome = OK,
+        CANCEL = Cancel
     }
 }

@@ -25,7 +25,13 @@ namespace SyveRio.Shared
         LabCharts = 16,
         MonitorVital = 20,
         HealthEducation = 21,
-        VisionMeasurement = 22
+        VisionMeasurement = 22,
+        Admission = 23,
+        Billing = 24,
+        MedicalHistory = 25,
+        referFriend = 26,
+        HealthSurvey = 27,
+        Tools = 28
 
     }
     public class VisitModel : BaseVisitModel

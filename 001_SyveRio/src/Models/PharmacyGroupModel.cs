@@ -1,5 +1,5 @@
 using System.Collections.ObjectModel;
-using SyveRio.Resources.Languages;
+using SyveRio.Shared;
 namespace SyveRio.Models
 {
     public class PharmacyGroupModel : ObservableCollection<PharmacyModel>

@@ -35,6 +35,11 @@ namespace SyveRio.Shared.Enums
         DirectedToSpecificRadiology = 28,
         HealthTracker = 29,
         VisionMeasurement = 30,
+        UpdatePolicy = 31,
+        RequestPAS = 32,
+        Visits = 33,
+        RequestAdmissio = 34,
+        RequestAcceptCashingGaranti = 35,
         NA = 99
     }
 
@@ -54,6 +59,9 @@ namespace SyveRio.Shared.Enums
         Radiology2Report = 7,
         AttachmentReport = 8,
         SickLeaveReport = 9,
+        ADMISSION = 10,
+        BILLING = 11,
+        MEDICALHISTORY = 12,
         NA = 99
     }
 
@@ -88,7 +96,12 @@ namespace SyveRio.Shared.Enums
         NeedInput = 2,
         Promotion =3,
         NeedPayment =4,
-        PaymentCompleted =5
+        PaymentCompleted =5,
+        Failed = 6,
+        Pending = 7,
+        Cancelled = 8,
+        Saved = 9,
+        ReturnToSELLEZO = 10
     }
     public enum MessageType : byte
     {

@@ -1,0 +1,9 @@
+namespace SyveRio.Shared
+{
+    /// <summary>
+    /// The server's answer to a request to submit a sick leave.
+    /// </summary>
+    public class SickLeaveResponseModel : BaseModel
+    {
+    }
+}
