@@ -5,7 +5,6 @@ using SyveRio.Services.NavigationService;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using AiForms.Dialogs;
-using AiForms.Dialogs.Abstractions;
 using Microcharts;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
@@ -39,7 +38,6 @@ namespace SyveRio.ViewModels
 
         private FlowDirection _flowDirection;
         protected INavigationService navigationService = DependencyService.Get<INavigationService>();
-        protected readonly ClickRegulator clickRegulator = new ClickRegulator();
 
         private NetworkAccess accessType = Connectivity.Current.NetworkAccess;
         public BaseViewModel()
@@ -155,6 +153,15 @@ namespace SyveRio.ViewModels
             onChanged?.Invoke();
             OnPropertyChanged(propertyName);
             return true;
+        }
+
+        /// <summary>
+        /// The same, for callers that give onChanged before the property name.
+        /// </summary>
+        protected bool SetProperty<T>(ref T backingStore, T value, Action changed,
+            [CallerMemberName] string propertyName = "")
+        {
+            return SetProperty(ref backingStore, value, propertyName, changed);
         }
 
         /// <summary>

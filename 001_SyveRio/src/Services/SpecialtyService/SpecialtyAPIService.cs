@@ -1,7 +1,6 @@
 using SyveRio.Helpers;
 using SyveRio.Models;
 using SyveRio.Services.RequestService;
-using SyveRio.IServices.Stared;
 using SyveRio.Shared;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using SyveRio.Converters;
 using SyveRio.Helpers;
 using SyveRio.Models;
 using SyveRio.Services.RequestService;

@@ -1,6 +1,5 @@
 using SyveRio.Extensions;
 using SyveRio.Helpers;
-using SyveRio.IServices.Stared;
 using SyveRio.Services.RequestService;
 using SyveRio.Shared;
 using System;
