@@ -141,7 +141,7 @@ namespace SyveRio
 
                 string lang;
                 // Only Arabic maps to ar-EG. Every other language setting falls back to en-US.
-                if (Settings.Language == LanguageType.arabic)
+                if (Settings.Language == LanguageType.Arabic)
                 {
                     lang = "ar-EG";
                 }
@@ -157,7 +157,7 @@ namespace SyveRio
                 Display.Culture = new CultureInfo(lang);
                 Errors.Culture = new CultureInfo(lang);
 
-                Settings.FontFamily = Settings.Language == LanguageType.arabic ? "Ducowheadlinearbic" : "Coheadlineltengkish";
+                Settings.FontFamily = Settings.Language == LanguageType.Arabic ? "Ducowheadlinearbic" : "Coheadlineltengkish";
 
 
                 // App.xaml styles read AppFontFamily as a DynamicResource, so replacing the value
@@ -298,7 +298,7 @@ namespace SyveRio
 
 
             string lang;
-            if (Settings.Language == LanguageType.arabic)
+            if (Settings.Language == LanguageType.Arabic)
             {
                 lang = "ar-EG";
             }
@@ -312,7 +312,7 @@ namespace SyveRio
             Display.Culture = new CultureInfo(lang);
             Errors.Culture = new CultureInfo(lang);
 
-            Settings.FontFamily = Settings.Language == LanguageType.arabic ? "Ducowheadlinearbic" : "Coheadlineltengkish";
+            Settings.FontFamily = Settings.Language == LanguageType.Arabic ? "Ducowheadlinearbic" : "Coheadlineltengkish";
 
 
             Current.Resources["AppFontFamily"] = Settings.FontFamily;

@@ -54,7 +54,7 @@ namespace SyveRio.Helpers
         /// </summary>
         public static void Received(ref Dictionary<string, string> data, bool isForGround)
         {
-            NotificationType type = NotificationType.None;
+            NotificationType type = NotificationType.NA;
 
             if (data.Count <= 0)
                 return;
@@ -68,12 +68,12 @@ namespace SyveRio.Helpers
 
             switch (type)
             {
-                case NotificationType.UpdateNotification:
+                case NotificationType.GeneralNotifications:
                     HandleNotification(ref data);
                     return;
 
-                case NotificationType.UpdateCarRecharge:
-                case NotificationType.UpdateCarMemberRecharge:                   
+                case NotificationType.MemberAdded:
+                case NotificationType.MemberAddedAlert:                   
 
                     // Runs in the background, so Received returns before the family list is
                     // refreshed.
@@ -88,14 +88,14 @@ namespace SyveRio.Helpers
 
                     return;
 
-                case NotificationType.ChatMessage:
+                case NotificationType.ChattingNotification:
                     HandleChatNotification(ref data);
                     
                     return;
 
 
 
-                case NotificationType.Exams:
+                case NotificationType.LabResultAdded:
 
                     if (!isForGround)
                         Settings.Badges++;
@@ -142,7 +142,7 @@ namespace SyveRio.Helpers
 
 
 
-                case NotificationType.MedicalApproval:
+                case NotificationType.ApprovalAdded:
                     if (!isForGround)
                         Settings.Badges++;
 

@@ -244,7 +244,7 @@ public class AppointmentBaseViewModel : BaseViewModel
                             CheckIn = checkIn,
                             Fees = fees,
                             TransacationId = transactionId,
-                            PaymentType = PaymentType.Hesabe,
+                            PaymentType = PaymentType.Regular,
                             Group = "Appointment",
                             Id = appointmentid
                         }));

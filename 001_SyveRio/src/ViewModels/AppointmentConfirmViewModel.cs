@@ -6,6 +6,7 @@ using SyveRio.Resources;
 using SyveRio.Services.AppointmentDetaliService;
 using SyveRio.Services.BookingDetailService;
 using SyveRio.Shared;
+using DoctorModel = SyveRio.Models.DoctorModel;
 using SyveRio.Views;
 using SyveRio.Views.Contents;
 using SyveRio.Views.Dialogs;

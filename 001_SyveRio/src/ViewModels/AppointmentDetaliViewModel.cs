@@ -11,6 +11,7 @@ using SyveRio.Messages;
 using SyveRio.Models;
 using SyveRio.Services.AppointmentDetaliService;
 using SyveRio.Shared;
+using DoctorModel = SyveRio.Models.DoctorModel;
 using SyveRio.Views;
 using SyveRio.Views.Contents;
 using SyveRio.Views.Dialogs;

@@ -18,6 +18,7 @@ using Services.BookingDetailService;
 using Services.DialogService;
 using Services.DoctorService;
 using Shared;
+using DoctorModel = Models.DoctorModel;
 using Views;
 using Views.Consultations;
 using Views.Contents;

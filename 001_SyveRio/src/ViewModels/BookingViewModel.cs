@@ -8,6 +8,7 @@ using SyveRio.Services.BookingService;
 using SyveRio.Services.DoctorService;
 using SyveRio.Services.SpecialtyService;
 using SyveRio.Shared;
+using DoctorModel = SyveRio.Models.DoctorModel;
 using SyveRio.Views;
 using SyveRio.Views.Contents;
 using SyveRio.Views.Dialogs;

@@ -8,6 +8,7 @@ using SyveRio.Models;
 using SyveRio.Resources;
 using SyveRio.Services.DoctorService;
 using SyveRio.Shared;
+using DoctorModel = SyveRio.Models.DoctorModel;
 using SyveRio.Views.Dialogs;
 using System;
 using System.Linq;

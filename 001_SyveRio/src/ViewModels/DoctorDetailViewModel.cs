@@ -4,6 +4,7 @@ using SyveRio.Messages;
 using SyveRio.Models;
 using SyveRio.Services.DoctorService;
 using SyveRio.Shared;
+using DoctorModel = SyveRio.Models.DoctorModel;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
 using AiForms.Dialogs;
@@ -55,7 +56,7 @@ namespace SyveRio.ViewModels
                             {
                                 // Reads Doctor when the task runs, not when it starts; a later
                                 // SelectDoctor could change which doctor is fetched.
-                                IEnumerable<SyveRio.Models.AboutDoctor> aboutDoctors = await doctorService.AboutDoctor(Doctor.Id);
+                                IEnumerable<SyveRio.Shared.AboutDoctor> aboutDoctors = await doctorService.AboutDoctor(Doctor.Id);
                                 if (aboutDoctors != null)
                                 {
                                     AboutDoctor = new ObservableCollection<SyveRio.Shared.AboutDoctor>(aboutDoctors);
@@ -112,7 +113,7 @@ namespace SyveRio.ViewModels
             {
                 // Telemedicine is not a bookable branch, so only physical branches are counted;
                 // with none, nothing happens.
-                if (doctor.Branches.Where(x => x != (int)BranchType.Telemedicine).Count() == 1)
+                if (doctor.Branches.Where(x => x != (int)Branches.national).Count() == 1)
                 {
                     if (!Settings.IsLoggedIn)
                     {
@@ -142,7 +143,7 @@ namespace SyveRio.ViewModels
                     WeakReferenceMessenger.Default.Send(new SelectBranch(doctor.Branches.First()));
                     WeakReferenceMessenger.Default.Send(new BookAppointment(Doctor));
                 }
-                else if (doctor.Branches.Where(x => x != (int)BranchType.Telemedicine).Count() > 1)
+                else if (doctor.Branches.Where(x => x != (int)Branches.national).Count() > 1)
                 {
                     BranchesView branchesDialog = new BranchesView();
                     // Closes every open modal first so the branch picker is the only one on the

@@ -20,6 +20,8 @@ using SyveRio.Services.LoginService;
 using SyveRio.Services.NewsService;
 using SyveRio.Services.VitalSignService;
 using SyveRio.Shared;
+using DoctorModel = SyveRio.Models.DoctorModel;
+using NewsModel = SyveRio.Models.NewsModel;
 using SyveRio.Views;
 using SyveRio.Views.Dialogs;
 using SyveRio.Views.Contents;

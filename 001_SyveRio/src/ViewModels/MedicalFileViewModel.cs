@@ -183,7 +183,7 @@ namespace SyveRio.ViewModels
                         var page = item.PageType;
                         switch (item.VisitType)
                         {
-                            case VisitType.Appointment:
+                            case VisitType.Appointments:
                                 if (Settings.IsLoggedIn)
                                 {
                                     navigationService.NavigateTo(page);
@@ -310,7 +310,7 @@ namespace SyveRio.ViewModels
                 Id = 1,
                 Name = Display.MyAppointments,
                 Image = "SyveRio.Resources.Images." + Settings.ThemeName + ".appointments.png",
-                VisitType = VisitType.Appointment,
+                VisitType = VisitType.Appointments,
                 PageType = typeof(AppointmentDetailPage)
             });
 
@@ -355,7 +355,7 @@ namespace SyveRio.ViewModels
                 Id = 16,
                 Name = Display.LabResults,
                 Image = "SyveRio.Resources.Images." + Settings.ThemeName + ".tester.png",
-                VisitType = VisitType.LabResult,
+                VisitType = VisitType.LabCharts,
                 PageType = typeof(LabChartsPage)
             });
 
@@ -391,7 +391,7 @@ namespace SyveRio.ViewModels
                 Id = 8,
                 Name = Display.Approvals,
                 Image = "SyveRio.Resources.Images." + Settings.ThemeName + ".approvals.png",
-                VisitType = VisitType.Requests,
+                VisitType = VisitType.Approvals,
                 PageType = typeof(VisitPage)
             });
 
@@ -400,7 +400,7 @@ namespace SyveRio.ViewModels
                 Id = 10,
                 Name = Display.OtherReports,
                 Image = "SyveRio.Resources.Images." + Settings.ThemeName + ".otherreports.png",
-                VisitType = VisitType.OtherReport,
+                VisitType = VisitType.OtherReports,
                 PageType = typeof(VisitPage)
             });
 
@@ -427,7 +427,7 @@ namespace SyveRio.ViewModels
                 Id = 20,
                 Name = Display.MonitorVital,
                 Image = "SyveRio.Resources.Images." + Settings.ThemeName + ".mimonitor.png",
-                VisitType = VisitType.TrackMonitor,
+                VisitType = VisitType.MonitorVital,
                 PageType = typeof(MonitorVitalPage)
             });
 
@@ -436,7 +436,7 @@ namespace SyveRio.ViewModels
                 Id = 21,
                 Name = Display.VisionMeasurement,
                 Image = "SyveRio.Resources.Images." + Settings.ThemeName + ".vision.png",
-                VisitType = VisitType.SaudiVisionPage,
+                VisitType = VisitType.VisionMeasurement,
                 PageType = typeof(VisitPage)
             });
 

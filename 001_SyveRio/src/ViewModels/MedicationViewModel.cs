@@ -13,6 +13,7 @@ using SyveRio.Messages;
 using SyveRio.Models;
 using SyveRio.Services.MedicationService;
 using SyveRio.Shared;
+using MedicationModel = SyveRio.Models.MedicationModel;
 using SyveRio.Views;
 using SyveRio.Views.Dialogs;
 

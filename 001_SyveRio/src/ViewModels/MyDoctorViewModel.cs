@@ -5,6 +5,7 @@ using SyveRio.Models;
 using SyveRio.Services.DoctorService;
 using SyveRio.Services.SpecialtyService;
 using SyveRio.Shared;
+using DoctorModel = SyveRio.Models.DoctorModel;
 using SyveRio.Views;
 using System;
 using System.Collections.Generic;

@@ -13,6 +13,7 @@ using SyveRio.Services.AppointmentDetaliService;
 using SyveRio.Services.CardPaymentServices;
 using SyveRio.Services.SpecialtyService;
 using SyveRio.Shared;
+using DoctorModel = SyveRio.Models.DoctorModel;
 using SyveRio.ValidationRules;
 using SyveRio.Views;
 using SyveRio.Views.Booking;
@@ -297,10 +298,10 @@ public class NearestAppointmentViewModel : BaseViewModel
             if (e is NearestAppointments data)
             {
                 var doctor = Settings.DoctorList.FirstOrDefault(t => t.Id == data.DoctorId);
-                // Branch.SELLEZO is left out of the count. Exactly one other branch skips the
+                // Branches.national is left out of the count. Exactly one other branch skips the
                 // picker, while more than one opens BranchesView. The booking still receives
                 // doctor.Branches.First(), which is not filtered.
-                if (doctor.Branches.Where(x => x != (int)Branch.SELLEZO).Count() == 1)
+                if (doctor.Branches.Where(x => x != (int)Branches.national).Count() == 1)
                 {
                     if (!Settings.IsLoggedIn)
                     {
@@ -327,7 +328,7 @@ public class NearestAppointmentViewModel : BaseViewModel
                     WeakReferenceMessenger.Default.Send(new SelectBranch(doctor.Branches.First()));
                     WeakReferenceMessenger.Default.Send(new BookAppointment(doctor));
                 }
-                else if (doctor.Branches.Where(x => x != (int)Branch.SELLEZO).Count() > 1)
+                else if (doctor.Branches.Where(x => x != (int)Branches.national).Count() > 1)
                 {
                     var view = new BranchesView();
 

@@ -289,7 +289,7 @@ namespace SyveRio.ViewModels
                     PersonId = patient.Id.ToString(),
                     ResourceDescription = "Registration",
                     ResourceKey = "0",
-                    TransactionType = (int)HyperPayTransactionType.Registration,
+                    TransactionType = (int)Shared.Enums.PaymentType.Verification,
 
                 });
                 // The result of AddTransaction is not checked, so the page opens even if saving

@@ -201,7 +201,7 @@ namespace SyveRio.ViewModels
                     // on the client.
                     switch (ValidationResult)
                     {
-                        case ValidationResultType.NotFoundAndAgeLessThanFiftenYear:
+                        case ValidationResultType.NewMember:
                             NationalId.IsEnabled = false;
                             FirstName.IsEnabled = false;
                             FamilyName.IsEnabled = false;
@@ -211,7 +211,7 @@ namespace SyveRio.ViewModels
                             UserName.IsEnabled = false;
                             break;
 
-                        case ValidationResultType.FoundInFamily:
+                        case ValidationResultType.ValidPatient:
                             NationalId.IsEnabled = false;
                             FirstName.IsEnabled = false;
                             FamilyName.IsEnabled = false;
@@ -221,7 +221,7 @@ namespace SyveRio.ViewModels
                             UserName.IsEnabled = true;
                             break;
 
-                        case ValidationResultType.NotFoundAndAgeMoreThanFiftenYear:
+                        case ValidationResultType.NewPatient:
                             NationalId.IsEnabled = false;
                             FirstName.IsEnabled = true;
                             FamilyName.IsEnabled = true;
@@ -230,7 +230,7 @@ namespace SyveRio.ViewModels
                             Gender.IsEnabled = true;
                             UserName.IsEnabled = true;
                             break;
-                        case ValidationResultType.FoundHasUsernameAndYakeenServiceException:
+                        case ValidationResultType.ValidMemeber:
                             NationalId.IsEnabled = false;
                             FirstName.IsEnabled = false;
                             FamilyName.IsEnabled = false;
@@ -239,7 +239,7 @@ namespace SyveRio.ViewModels
                             Gender.IsEnabled = false;
                             UserName.IsEnabled = false;
                             break;
-                        case ValidationResultType.FoundHasUsernameAndWantToUpdate:
+                        case ValidationResultType.ValidUser:
                             NationalId.IsEnabled = false;
                             FirstName.IsEnabled = false;
                             FamilyName.IsEnabled = false;
@@ -248,7 +248,7 @@ namespace SyveRio.ViewModels
                             Gender.IsEnabled = false;
                             UserName.IsEnabled = false;
                             break;
-                        case ValidationResultType.FoundHasUsernameAndYakeenServiceLessThanFiftenYear:
+                        case ValidationResultType.NewMemberPatientFile:
                             NationalId.IsEnabled = false;
                             FirstName.IsEnabled = true;
                             FamilyName.IsEnabled = true;

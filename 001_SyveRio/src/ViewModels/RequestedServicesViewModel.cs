@@ -10,6 +10,7 @@ using SyveRio.Resources;
 using SyveRio.Services;
 using SyveRio.Services.RequestedServices;
 using SyveRio.Shared;
+using RequestedServicesModel = SyveRio.Models.RequestedServicesModel;
 using SyveRio.Shared.Enums;
 using SyveRio.Validators;
 using SyveRio.Views;
@@ -267,7 +268,7 @@ public class RequestedServicesViewModel : BaseViewModel
 					if (Settings.PaymentSource == 1)
 					{
 						navigationService.GoTo(new PaymentPage());
-						WeakReferenceMessenger.Default.Send(new Messages.CheckoutPayment(new PaymentModel { CheckIn = checkIn, Fees = fees, TransacationId = transactionId, PaymentType = PaymentType.OnlinePayment, Group = "Service", Id = casevisitId, Services = services }));
+						WeakReferenceMessenger.Default.Send(new Messages.CheckoutPayment(new PaymentModel { CheckIn = checkIn, Fees = fees, TransacationId = transactionId, PaymentType = PaymentType.Regular, Group = "Service", Id = casevisitId, Services = services }));
 					}
 					else if (Settings.PaymentSource == 2)
 					{

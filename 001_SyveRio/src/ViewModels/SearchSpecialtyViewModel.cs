@@ -4,6 +4,7 @@ using SyveRio.Models;
 using SyveRio.Services.DoctorService;
 using SyveRio.Services.SpecialtyService;
 using SyveRio.Shared;
+using DoctorModel = SyveRio.Models.DoctorModel;
 using System.Collections.ObjectModel;
 using SyveRio.Helpers;
 using SyveRio.Views.Contents;

@@ -5,6 +5,7 @@ using SkiaSharp;
 using SyveRio.Helpers;
 using SyveRio.Messages;
 using SyveRio.Models;
+using VisitType = SyveRio.Shared.VisitType;
 using SyveRio.Resources;
 using SyveRio.Services.PdfService;
 using SyveRio.Services.ReportService;
@@ -177,31 +178,31 @@ public class VisitViewModel : BaseViewModel
                         {
                             if (args is VisitModel visit)
                             {
-                                Shared.Enums.ReportType reportType = Shared.Enums.ReportType.NONE;
+                                Shared.Enums.ReportType reportType = Shared.Enums.ReportType.NA;
                                 // Maps the visit kind to the matching report kind. Any kind not
                                 // listed here ends the command without a request.
                                 switch (visitType)
                                 {
-                                    case VisitType.Outpatient:
-                                        reportType = Shared.Enums.ReportType.OPV;
+                                    case VisitType.Visit:
+                                        reportType = Shared.Enums.ReportType.VisitReport;
                                         break;
-                                    case VisitType.Inpatient:
-                                        reportType = Shared.Enums.ReportType.IPV;
+                                    case VisitType.DischargeSummary:
+                                        reportType = Shared.Enums.ReportType.DischargeReport;
                                         break;
                                     case VisitType.Admission:
                                         reportType = Shared.Enums.ReportType.ADMISSION;
                                         break;
                                     case VisitType.Prescriptions:
-                                        reportType = Shared.Enums.ReportType.PRESCRIPTION;
+                                        reportType = Shared.Enums.ReportType.PrescriptionReport;
                                         break;
                                     case VisitType.Billing:
                                         reportType = Shared.Enums.ReportType.BILLING;
                                         break;
                                     case VisitType.Radiology:
-                                        reportType = Shared.Enums.ReportType.RADIOLOGY;
+                                        reportType = Shared.Enums.ReportType.RadiologyReport;
                                         break;
                                     case VisitType.Laboratory:
-                                        reportType = Shared.Enums.ReportType.LABORATORY;
+                                        reportType = Shared.Enums.ReportType.LabReport;
                                         break;
                                     case VisitType.MedicalHistory:
                                         reportType = Shared.Enums.ReportType.MEDICALHISTORY;

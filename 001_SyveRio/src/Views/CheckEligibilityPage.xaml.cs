@@ -12,18 +12,6 @@ public partial class CheckEligibilityPage : BasePage
         InitializeComponent();
     }
 
-#pragma warning disable IDE0060 // Remove unused parameter
-    public CheckEligibilityPage(UserProfileModel userProfileModel, bool isTirePage, bool isFromQuotation)
-    {
-        // IsFromQuotation is assigned before InitializeComponent, so anything the XAML setup reads
-        // from it already sees the caller's value.
-        IsFromQuotation = isFromQuotation;
-        InitializeComponent();
-        // The profile is kept as JSON text rather than as the object.
-        UserProfileModelJsonData = Converter.GetJsonFromObject(userProfileModel);
-    }
-#pragma warning restore IDE0060 // Remove unused parameter
-
     private DataTemplate CreateEligibilityTemplate()
     {
         // The factory runs once per displayed item, so every result gets its own set of labels

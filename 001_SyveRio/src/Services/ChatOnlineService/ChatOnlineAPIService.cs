@@ -23,7 +23,7 @@ public class ChatOnlineAPIService : IChatService
             CreatedOn = createdDate,
             Message = message,
             MessageStatus = 0,
-            MessageType = MessageType.Text,
+            MessageType = MessageType.User,
         };
 
         // Sent with an empty token; ReadChatsOnline is the only call here that sends
@@ -33,9 +33,9 @@ public class ChatOnlineAPIService : IChatService
         return data;
     }
 
-    public async Task<IEnumerable<Models.ChatDetailModel>> ReadChatDetails(int contactusId)
+    public async Task<IEnumerable<Shared.ChatDetailModel>> ReadChatDetails(int contactusId)
     {
-        var data=await requestService.GetAsync<IEnumerable<Models.ChatDetailModel>>(Settings.BaseUrl + $"/api/chat/read?contactusId={contactusId}", "");
+        var data=await requestService.GetAsync<IEnumerable<Shared.ChatDetailModel>>(Settings.BaseUrl + $"/api/chat/read?contactusId={contactusId}", "");
 
         return data;
     }

@@ -1,4 +1,5 @@
 using SyveRio.Models;
+using SyveRio.Shared;
 
 namespace SyveRio.Services.ChatOnlineService
 {

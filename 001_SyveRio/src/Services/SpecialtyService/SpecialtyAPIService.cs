@@ -30,7 +30,7 @@ namespace SyveRio.Services.SpecialtyService
 
                 if (specialties != null)
                 {
-                    var specialties2 = specialties.Select(x => new Models.SpecialtyModel
+                    var specialties2 = specialties.Select(x => new Shared.SpecialtyModel
                     {
                         Id = x.Id,
                         Name = x.Name,

@@ -38,31 +38,31 @@ namespace SyveRio.Services.VisitService
             // bare "/api/" base.
             switch (type)
             {
-                case VisitType.MEDICAL:
+                case VisitType.Visit:
                     url += "visit/read";
                     break;
-                case VisitType.LAB:
+                case VisitType.Laboratory:
                     url += "lab/read";
                     break;
-                case VisitType.ERDischarge:
+                case VisitType.DischargeSummary:
                     url += "discharge/read";
                     break;
-                case VisitType.EREncounter:
+                case VisitType.Emergency:
                     url += "ervisit/read";
                     break;
                 case VisitType.Radiology:
                     url += "rad/read";
                     break;
-                case VisitType.Prescription:
+                case VisitType.Prescriptions:
                     url += "prescription/read";
                     break;
-                case VisitType.PatientApproval:
+                case VisitType.Approvals:
                     url += "approval/read";
                     break;
-                case VisitType.Medication:
+                case VisitType.Medications:
                     url += "medication/read";
                     break;
-                case VisitType.OtherReport:
+                case VisitType.OtherReports:
                     url += "otherreport/read";
                     break;
                 case VisitType.HealthEducation:
@@ -80,7 +80,7 @@ namespace SyveRio.Services.VisitService
 
             // Medication results have a different shape, so they are read as MedicationModel.
             // Every other type is read as VisitModel.
-            if (VisitType.Medication == type)
+            if (VisitType.Medications == type)
             {
                 var data = await requestService.PostAsync<MedicalFilterModel, IList<Models.MedicationModel>>(url, model, Settings.Token);
                 return data;

@@ -9,6 +9,6 @@ namespace SyveRio.Services.VitalSignService
     {
         Task<IEnumerable<BaseModel>> ReadVitalSignsBasic();
         Task<IEnumerable<BaseModel>> ReadVitalSigns();
-        Task<BaseModel> AddVitalSigns(VitalSignModel model);
+        Task<BaseModel> AddVitalSigns(AddPatientMonitorVitals model);
     }
 }

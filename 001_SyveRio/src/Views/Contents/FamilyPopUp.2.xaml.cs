@@ -14,7 +14,6 @@ using SyveRio.Models.DeviceInfo;
 using Microsoft.Maui.Controls;
 using Plugin.Fingerprint;
 using Application = Microsoft.Maui.Controls.Application;
-using Message = SyveRio.Models.Message;
 using Timer = System.Timers.Timer;
 using Microsoft.Maui.ApplicationModel;
 using CommunityToolkit.Mvvm.ComponentModel;

@@ -1,5 +1,6 @@
 using Microsoft.Maui.Controls;
 using SyveRio.Models;
+using SyveRio.Shared;
 using SyveRio.Shared.Enums;
 
 namespace SyveRio.Views.Templates
@@ -19,9 +20,9 @@ namespace SyveRio.Views.Templates
         protected override DataTemplate OnSelectTemplate(object item, BindableObject container)
         {
             var itemDetail = item as ChatDetailModel;
-            // Any message type other than TEXT falls through to the reply layout, so new message
+            // Any message type other than User falls through to the reply layout, so new message
             // types get that layout too.
-            if (itemDetail.MessageType != MessageType.TEXT)
+            if (itemDetail.MessageType != MessageType.User)
                 return this.UserReplyTextTemplate;
             return this.UserTextTemplate;
         }
