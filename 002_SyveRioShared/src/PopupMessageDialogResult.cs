@@ -4,8 +4,8 @@ namespace SyveRio.Shared
 {
     /// <summary>
     /// No explicit values are given, so NA is 0 and the default. Reordering the members changes
-    /// every number.
-    /// Ok and BackHome are other names of OK, and CANCEL of Cancel.
+    /// every number. Ok and BackHome are other names of OK, and CANCEL of No: the confirm dialog
+    /// answers Ok or No.
     /// </summary>
     public enum PopupMessageDialogResult
     {
@@ -17,6 +17,6 @@ namespace SyveRio.Shared
         OK,
         Ok = OK,
         BackHome = OK,
-        CANCEL = Cancel
+        CANCEL = No
     }
 }

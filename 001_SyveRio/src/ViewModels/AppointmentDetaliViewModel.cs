@@ -245,10 +245,10 @@ namespace SyveRio.ViewModels
 
                         // The reply listener is registered per cancel request and removed in the
                         // finally block. A "No" reply does not reach that block, so the listener
-                        // stays registered until a later "Yes" reply.
+                        // stays registered until a later "OK" reply.
                         WeakReferenceMessenger.Default.Register<ConfirmDialog>(this, async (r, m) =>
                         {
-                            if (m.Value == PopupMessageDialogResult.Yes)
+                            if (m.Value == PopupMessageDialogResult.OK)
                             {
                                 Device.BeginInvokeOnMainThread(() =>
                               {

@@ -183,7 +183,7 @@ namespace SyveRio.ViewModels
                         // throw, and that exception ends in the error toast.
                         WeakReferenceMessenger.Default.Register<Messages.ConfirmDialog>(this, async (r, m) =>
                         {
-                            if (m.Value == PopupMessageDialogResult.Yes)
+                            if (m.Value == PopupMessageDialogResult.OK)
                             {
                                 MainThread.BeginInvokeOnMainThread(() =>
                                 {
