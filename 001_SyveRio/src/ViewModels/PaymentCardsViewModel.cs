@@ -183,7 +183,7 @@ namespace SyveRio.ViewModels
                         // throw, and that exception ends in the error toast.
                         WeakReferenceMessenger.Default.Register<Messages.ConfirmDialog>(this, async (r, m) =>
                         {
-                            if (m.Value == PopupMessageDialogResult.Yes)
+                            if (m.Value == PopupMessageDialogResult.OK)
                             {
                                 MainThread.BeginInvokeOnMainThread(() =>
                                 {
@@ -289,7 +289,7 @@ namespace SyveRio.ViewModels
                     PersonId = patient.Id.ToString(),
                     ResourceDescription = "Registration",
                     ResourceKey = "0",
-                    TransactionType = (int)HyperPayTransactionType.Registration,
+                    TransactionType = (int)Shared.Enums.PaymentType.Verification,
 
                 });
                 // The result of AddTransaction is not checked, so the page opens even if saving

@@ -23,7 +23,7 @@ public class ChatOnlineAPIService : IChatService
             CreatedOn = createdDate,
             Message = message,
             MessageStatus = 0,
-            MessageType = MessageType.Text,
+            MessageType = MessageType.User,
         };
 
         // Sent with an empty token; ReadChatsOnline is the only call here that sends
