@@ -1,75 +1,49 @@
-using System.Text.RegularExpressions;
+using SyveRio.Validations;
 
-namespace SyveRio.Extensions
+namespace SyveRio.Extensions;
+
+/// <summary>
+/// Text checks used by the validation rules.
+/// </summary>
+public static class StringExtensions
 {
     /// <summary>
-    /// Character checks the validation rules make on typed text; null or empty text passes none.
+    /// Non-empty text of digits of any script, so Arabic-Indic digits pass too.
     /// </summary>
-    public static class StringExtensions
+    public static bool IsDigit(this string value) => !string.IsNullOrEmpty(value) && value.All(char.IsDigit);
+
+    public static bool IsEnglishNumber(this string value) => new IsEnglishNumber<string>().Check(value);
+
+    public static bool IsEnglishLetter(this string value) => new IsEnglishLetterRule<string>().Check(value);
+
+    public static bool IsMobile(this string value) => new MobileRule().Check(value);
+
+    /// <summary>
+    /// True when the text holds a space.
+    /// </summary>
+    public static bool IsSpaceLetter(this string value) => value != null && value.Any(char.IsWhiteSpace);
+
+    /// <summary>
+    /// Ten English digits whose check digit is right: from the left, every other digit starting
+    /// with the first is doubled (less 9 when over 9), and the sum of all ten ends in 0.
+    /// </summary>
+    public static bool IsValidID(this string value)
     {
-        const string ArabicLetters = "[\u0600-\u06FF\u0750-\u077F\uFB50-\uFDFF\uFE70-\uFEFF]";
+        if (value == null || value.Length != 10 || !value.IsEnglishNumber())
+            return false;
 
-        /// <summary>
-        /// Every character is a digit, Arabic-Indic digits included.
-        /// </summary>
-        public static bool IsDigit(this string value)
+        var sum = 0;
+        for (var i = 0; i < value.Length; i++)
         {
-            return !string.IsNullOrEmpty(value) && value.All(char.IsDigit);
-        }
-
-        /// <summary>
-        /// No Arabic-Indic digit in the text.
-        /// </summary>
-        public static bool IsEnglishNumber(this string value)
-        {
-            return !string.IsNullOrEmpty(value) && !Regex.IsMatch(value, "[\u0660-\u0669\u06F0-\u06F9]");
-        }
-
-        /// <summary>
-        /// The text holds a space.
-        /// </summary>
-        public static bool IsSpaceLetter(this string value)
-        {
-            return !string.IsNullOrEmpty(value) && value.Any(char.IsWhiteSpace);
-        }
-
-        /// <summary>
-        /// No Arabic character in the text.
-        /// </summary>
-        public static bool IsEnglishLetter(this string value)
-        {
-            return !string.IsNullOrEmpty(value) && !Regex.IsMatch(value, ArabicLetters);
-        }
-
-        /// <summary>
-        /// Ten digits, as MobileRule takes them.
-        /// </summary>
-        public static bool IsMobile(this string value)
-        {
-            return !string.IsNullOrEmpty(value) && Regex.IsMatch(value, "^[0-9]{10}$");
-        }
-
-        /// <summary>
-        /// A ten digit national id whose check digit is right: digits in even places are doubled
-        /// (the two digits of the result added), the rest added as they are; the sum ends in 0.
-        /// </summary>
-        public static bool IsValidID(this string value)
-        {
-            if (string.IsNullOrEmpty(value) || !Regex.IsMatch(value, "^[0-9]{10}$"))
-                return false;
-
-            var sum = 0;
-            for (var i = 0; i < value.Length; i++)
+            var digit = value[i] - '0';
+            if (i % 2 == 0)
             {
-                var digit = value[i] - '0';
-                if (i % 2 == 0)
-                {
-                    digit *= 2;
-                    digit = digit / 10 + digit % 10;
-                }
-                sum += digit;
+                digit *= 2;
+                if (digit > 9)
+                    digit -= 9;
             }
-            return sum % 10 == 0;
+            sum += digit;
         }
+        return sum % 10 == 0;
     }
 }
