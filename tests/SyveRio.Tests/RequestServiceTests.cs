@@ -7,7 +7,6 @@ using Xunit;
 
 namespace SyveRio.Tests;
 
-[Collection("maui")]
 public class RequestServiceTests : IDisposable
 {
     readonly HttpListener listener = new();
