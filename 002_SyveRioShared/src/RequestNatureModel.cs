@@ -15,4 +15,21 @@ namespace SyveRio.Shared
         public string Name { get; set; }
         public int RequestNatureId { get; set; }
     }
+
+    /// <summary>
+    /// Contact-us request nature ids used to prefill the contact form.
+    /// </summary>
+    public enum RequestSubSubjectEnum
+    {
+        MakeAppointment = 1,
+        Treatment = 2
+    }
+
+    /// <summary>
+    /// Contact-us request type ids used to prefill the contact form.
+    /// </summary>
+    public enum RequestTypeEnum
+    {
+        Suggestion = 1
+    }
 }

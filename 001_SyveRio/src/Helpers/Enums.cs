@@ -24,21 +24,4 @@ namespace SyveRio.Helpers
     {
         Error = 1
     }
-
-    /// <summary>
-    /// Contact-us request nature ids used to prefill the contact form.
-    /// </summary>
-    public enum RequestSubSubjectEnum
-    {
-        MakeAppointment = 1,
-        Treatment = 2
-    }
-
-    /// <summary>
-    /// Contact-us request type ids used to prefill the contact form.
-    /// </summary>
-    public enum RequestTypeEnum
-    {
-        Suggestion = 1
-    }
 }
