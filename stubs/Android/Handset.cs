@@ -86,6 +86,7 @@ namespace Android
 			builder.Services.AddSingleton<IPreferences>(Preferences);
 			builder.Services.AddSingleton<ISecureStorage>(SecureStorage);
 			builder.Services.AddSingleton<IAppInfo>(AppInfo);
+			builder.Services.AddSingleton<IVersionTracking>(new PhoneVersionTracking(Preferences, AppInfo));
 			builder.Services.AddSingleton<IDeviceInfo>(new PhoneDeviceInfo());
 			builder.Services.AddSingleton<IDeviceDisplay>(new PhoneDeviceDisplay());
 			builder.Services.AddSingleton<IConnectivity>(Connectivity);

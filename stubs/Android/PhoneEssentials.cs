@@ -1,6 +1,7 @@
 // Stand-in for the phone's side of MAUI Essentials: Preferences and SecureStorage kept in files under the app's data folder,
 // AppInfo, DeviceInfo (Android phone), DeviceDisplay, Connectivity, FileSystem, and the apps the phone opens
-// (Launcher, Browser, Share, Map, PhoneDialer, Email), which print what they were asked to open.
+// (Launcher, Browser, Share, Map, PhoneDialer, Email), which print what they were asked to open; VersionTracking over those
+// Preferences and AppInfo, made anew at each start (MAUI's own keeps the first start's answers for the whole process).
 using System.Globalization;
 using System.Text.Json;
 using Microsoft.Maui.ApplicationModel;
@@ -103,6 +104,54 @@ namespace Android
 		public AppPackagingModel PackagingModel => AppPackagingModel.Packaged;
 		public LayoutDirection RequestedLayoutDirection => LayoutDirection.LeftToRight;
 		public void ShowSettingsUI() => Handset.Current.Opened("app settings", packageName);
+	}
+
+	public sealed class PhoneVersionTracking : IVersionTracking
+	{
+		const string SharedName = "Microsoft.Maui.Essentials.VersionTracking";
+		const string VersionsKey = "VersionTracking.Versions";
+		const string BuildsKey = "VersionTracking.Builds";
+		readonly List<string> versions, builds;
+
+		public PhoneVersionTracking(IPreferences preferences, IAppInfo appInfo)
+		{
+			IsFirstLaunchEver = !preferences.ContainsKey(VersionsKey, SharedName) || !preferences.ContainsKey(BuildsKey, SharedName);
+			CurrentVersion = appInfo.VersionString;
+			CurrentBuild = appInfo.BuildString;
+			versions = Record(preferences, VersionsKey, CurrentVersion, out var newVersion);
+			builds = Record(preferences, BuildsKey, CurrentBuild, out var newBuild);
+			IsFirstLaunchForCurrentVersion = newVersion;
+			IsFirstLaunchForCurrentBuild = newBuild;
+		}
+
+		/// <summary>Reads a history, and makes <paramref name="current"/> its last entry; new when it was not the last.</summary>
+		static List<string> Record(IPreferences preferences, string key, string current, out bool isNew)
+		{
+			var history = preferences.Get<string?>(key, null, SharedName)?.Split('|', StringSplitOptions.RemoveEmptyEntries).ToList() ?? new();
+			isNew = history.LastOrDefault() != current;
+			if (isNew)
+			{
+				history.Remove(current);
+				history.Add(current);
+				preferences.Set(key, string.Join("|", history), SharedName);
+			}
+			return history;
+		}
+
+		public void Track() { }
+		public bool IsFirstLaunchEver { get; }
+		public bool IsFirstLaunchForCurrentVersion { get; }
+		public bool IsFirstLaunchForCurrentBuild { get; }
+		public string CurrentVersion { get; }
+		public string CurrentBuild { get; }
+		public string? PreviousVersion => versions.Count > 1 ? versions[^2] : null;
+		public string? PreviousBuild => builds.Count > 1 ? builds[^2] : null;
+		public string? FirstInstalledVersion => versions.FirstOrDefault();
+		public string? FirstInstalledBuild => builds.FirstOrDefault();
+		public IReadOnlyList<string> VersionHistory => versions;
+		public IReadOnlyList<string> BuildHistory => builds;
+		public bool IsFirstLaunchForVersion(string version) => CurrentVersion == version && IsFirstLaunchForCurrentVersion;
+		public bool IsFirstLaunchForBuild(string build) => CurrentBuild == build && IsFirstLaunchForCurrentBuild;
 	}
 
 	public sealed class PhoneDeviceInfo : IDeviceInfo
