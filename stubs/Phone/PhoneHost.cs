@@ -203,7 +203,7 @@ namespace Phone
 		}
 
 		static TapGestureRecognizer? TapOf(Element element) =>
-			(element as View)?.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault(t => t.Command != null);
+			(element as View)?.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
 
 		static string TextOf(Element element)
 		{
@@ -366,28 +366,33 @@ namespace Phone
 					break;
 				default:
 					if (target.ListItem != null && TapUp(target.Element, target.List) is { } tap)
-						Execute(tap);
+						Execute(tap.Recognizer, tap.View);
 					else if (target.ListItem != null)
 						Select(target.List!, target.ListItem);
 					else if (TapUp(target.Element, null) is { } gesture)
-						Execute(gesture);
+						Execute(gesture.Recognizer, gesture.View);
 					else
 						throw new ArgumentException($"{target.Kind} \"{target.Text}\" does nothing when tapped");
 					break;
 			}
 		}
 
-		static TapGestureRecognizer? TapUp(Element? element, Element? stop)
+		static (TapGestureRecognizer Recognizer, View View)? TapUp(Element? element, Element? stop)
 		{
 			for (; element != null && element != stop; element = element.Parent)
 				if (TapOf(element) is { } tap)
-					return tap;
+					return (tap, (View)element);
 			return null;
 		}
 
-		static void Execute(TapGestureRecognizer tap)
+		static readonly MethodInfo? SendTapped = typeof(TapGestureRecognizer).GetMethod("SendTapped", BindingFlags.Instance | BindingFlags.NonPublic);
+
+		/// <summary>What the platform's gesture handling does for a tap: the recognizer raises Tapped and runs its command.</summary>
+		static void Execute(TapGestureRecognizer tap, View view)
 		{
-			if (tap.Command.CanExecute(tap.CommandParameter))
+			if (SendTapped != null)
+				SendTapped.Invoke(tap, [view, null]);
+			else if (tap.Command?.CanExecute(tap.CommandParameter) == true)
 				tap.Command.Execute(tap.CommandParameter);
 		}
 
