@@ -166,7 +166,9 @@ namespace Phone
 			}
 			else if (page != null)
 			{
-				text.AppendLine($"== {page.Title ?? page.GetType().Name} ==");
+				var titleView = Shell.GetTitleView(page) as Element;
+				var title = !string.IsNullOrEmpty(page.Title) ? page.Title : titleView != null ? TextOf(titleView) : "";
+				text.AppendLine($"== {(string.IsNullOrEmpty(title) ? page.GetType().Name : title)} ==");
 				foreach (var item in page.ToolbarItems)
 					Add(text, "toolbar", item.Text, item);
 				Walk(page, text, null);
@@ -254,6 +256,9 @@ namespace Phone
 				case DatePicker date:
 					Add(text, "date", $"{date.Date:yyyy-MM-dd}", date);
 					return;
+				case ActivityIndicator { IsRunning: true } busy:
+					Add(text, "busy", "...", busy);
+					return;
 				case Label label when TapOf(label) != null:
 					Add(text, "tap", LabelText(label), label);
 					return;
@@ -282,6 +287,9 @@ namespace Phone
 			};
 			if (source == null)
 				return;
+			// A carousel shows one item at a time.
+			if (list is CarouselView carousel)
+				source = source.Cast<object>().Skip(carousel.Position).Take(1).ToList();
 			foreach (var entry in source)
 				foreach (var item in grouped && entry is IEnumerable group and not string ? group.Cast<object>() : [entry])
 				{
