@@ -4,7 +4,8 @@ namespace SyveRio.Shared
 {
     /// <summary>
     /// No explicit values are given, so NA is 0 and the default. Reordering the members changes
-    /// every number.
+    /// every number. Ok and BackHome are other names of OK, and CANCEL of No: the confirm dialog
+    /// answers Ok or No.
     /// </summary>
     public enum PopupMessageDialogResult
     {
@@ -13,6 +14,9 @@ namespace SyveRio.Shared
         Confirm,
         Yes,
         No,
-        OK
+        OK,
+        Ok = OK,
+        BackHome = OK,
+        CANCEL = No
     }
 }

@@ -1,7 +1,6 @@
 using SyveRio.Helpers;
 using SyveRio.Models;
 using SyveRio.Services.RequestService;
-using SyveRio.IServices.Stared;
 using SyveRio.Shared;
 using System;
 using System.Collections.Generic;
@@ -30,7 +29,7 @@ namespace SyveRio.Services.SpecialtyService
 
                 if (specialties != null)
                 {
-                    var specialties2 = specialties.Select(x => new Models.SpecialtyModel
+                    var specialties2 = specialties.Select(x => new Shared.SpecialtyModel
                     {
                         Id = x.Id,
                         Name = x.Name,
