@@ -8,6 +8,11 @@ namespace SyveRio {
 	/// </summary>
 	[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "14.0.0.0")]
 	public partial class Resource {
+		
+		public partial class Drawable {
+			
+			public const int notification_icon_background = 2131165184;
+		}
 	}
 }
 #pragma warning restore 1591
