@@ -29,7 +29,7 @@ namespace SyveRio.Services.NavigationService
         /// HistoryBehavior sets what happens to the history stack; extra parameters go to the new
         /// page.
         /// </summary>
-        void NavigateTo(Type type, HistoryBehavior historyBehavior = HistoryBehavior.Default, params object[] parameters);
+        void NavigateTo(Type pageType, HistoryBehavior historyBehavior = HistoryBehavior.Default, params object[] parameters);
 
         void NavigateToModal(Type type);
 

@@ -48,9 +48,9 @@ namespace SyveRio.Services.NavigationService
             CurrentPage.DisplayAlertAsync(title, message, accept);
         }
 
-        public void NavigateTo(Type type, HistoryBehavior historyBehavior = HistoryBehavior.Default, params object[] parameters)
+        public void NavigateTo(Type pageType, HistoryBehavior historyBehavior = HistoryBehavior.Default, params object[] parameters)
         {
-            var page = CreatePage(type, parameters);
+            var page = CreatePage(pageType, parameters);
             var earlier = historyBehavior == HistoryBehavior.ClearHistory ? history.ToList() : new List<Page>();
             history.RemoveAll(earlier.Contains);
             history.Add(page);

@@ -7,6 +7,6 @@ namespace SyveRio.Services.SpecialtyService
     /// </summary>
     public interface ISpecialtyService
     {
-        Task<IEnumerable<BaseModel>> ReadSpecialties(int? branchId);
+        Task<IEnumerable<BaseModel>> ReadSpecialties(int? branchId = null);
     }
 }
