@@ -14,9 +14,12 @@ public partial class AppShell : CustomShell
 		InitializeComponent();
 		// The side-menu entries come after the tabs: MenuItems would replace the tabs as well,
 		// so the view model's items are added one by one.
-		foreach (var item in ViewModel.Items ?? [])
+		if (ViewModel.Items != null)
 		{
-			Items.Add(item);
+			foreach (var item in ViewModel.Items)
+			{
+				Items.Add(item);
+			}
 		}
 	}
 }

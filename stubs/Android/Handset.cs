@@ -180,10 +180,12 @@ namespace Android
 
 		internal void Opened(string what, string? target) => Say($"{what}: {target}");
 
-		internal void ShowDialog(Dialog dialog)
+		/// <summary>Puts a dialog on screen (other stand-ins' prompts too, such as a fingerprint reader's) until it is answered.</summary>
+		public Task<object?> ShowDialog(Dialog dialog)
 		{
 			lock (Dialogs) Dialogs.Add(dialog);
 			dialog.Closed += () => { lock (Dialogs) Dialogs.Remove(dialog); };
+			return dialog.Answer;
 		}
 
 		void Say(string line)
@@ -213,7 +215,8 @@ namespace Android
 	{
 		readonly TaskCompletionSource<object?> answer = new(TaskCreationOptions.RunContinuationsAsynchronously);
 
-		internal Dialog(string kind, string? title, string? message, IEnumerable<string?> buttons, string? cancel, string? initialValue = null)
+		/// <summary>Kind "alert" answers true unless <paramref name="cancel"/> is pressed, "prompt" the typed text, any other the button's text.</summary>
+		public Dialog(string kind, string? title, string? message, IEnumerable<string?> buttons, string? cancel, string? initialValue = null)
 		{
 			Kind = kind;
 			Title = title;

@@ -144,11 +144,7 @@ namespace Microsoft.Maui
 
 		public IServiceScope CreateScope() => inner.CreateScope();
 
-		static Task<object?> Show(Dialog dialog)
-		{
-			Handset.Current.ShowDialog(dialog);
-			return dialog.Answer;
-		}
+		static Task<object?> Show(Dialog dialog) => Handset.Current.ShowDialog(dialog);
 	}
 
 	/// <summary>A handler with no native view, carrying the MauiContext through which MAUI finds its services.</summary>
