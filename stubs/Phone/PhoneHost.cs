@@ -256,6 +256,9 @@ namespace Phone
 				case DatePicker date:
 					Add(text, "date", $"{date.Date:yyyy-MM-dd}", date);
 					return;
+				case WebView web:
+					Add(text, "web", web.Source switch { UrlWebViewSource u => u.Url, HtmlWebViewSource h => h.Html, _ => null }, web);
+					return;
 				case ActivityIndicator { IsRunning: true } busy:
 					Add(text, "busy", "...", busy);
 					return;
@@ -285,8 +288,14 @@ namespace Phone
 				ListView view => (view.ItemsSource, view.ItemTemplate, view.IsGroupingEnabled),
 				_ => (null, null, false),
 			};
-			if (source == null)
+			if (source == null || !source.Cast<object>().Any())
+			{
+				if (list is ItemsView { EmptyView: string empty })
+					Add(text, "label", empty, list);
+				else if (list is ItemsView { EmptyView: Element emptyView })
+					Walk(emptyView, text, null);
 				return;
+			}
 			// A carousel shows one item at a time.
 			if (list is CarouselView carousel)
 				source = source.Cast<object>().Skip(carousel.Position).Take(1).ToList();
@@ -294,6 +303,8 @@ namespace Phone
 				foreach (var item in grouped && entry is IEnumerable group and not string ? group.Cast<object>() : [entry])
 				{
 					var view = Realize(list, template, item);
+					if (view is VisualElement { IsVisible: false })
+						continue;
 					var label = view == null ? item?.ToString() : TextOf(view);
 					Add(text, "item", label, view ?? list, item, list);
 					if (view != null)
