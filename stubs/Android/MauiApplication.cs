@@ -92,7 +92,11 @@ namespace Microsoft.Maui
 			{
 				shell.SetValue(ShellRealizedProperty, true);
 				shell.Navigated += (_, _) => Realize(shell);
-				shell.PropertyChanged += (_, e) => { if (e.PropertyName == nameof(Shell.CurrentItem)) Realize(shell); };
+				shell.PropertyChanged += (_, e) =>
+				{
+					if (e.PropertyName is nameof(Shell.CurrentItem) or nameof(Shell.CurrentState))
+						Realize(shell);
+				};
 				Realize(shell);
 			}
 		}

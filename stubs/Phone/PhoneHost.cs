@@ -171,6 +171,7 @@ namespace Phone
 				text.AppendLine($"== {(string.IsNullOrEmpty(title) ? page.GetType().Name : title)} ==");
 				foreach (var item in page.ToolbarItems)
 					Add(text, "toolbar", item.Text, item);
+				skip = titleView;
 				Walk(page, text, null);
 				if (shell != null && page == shell.CurrentPage)
 				{
@@ -227,9 +228,12 @@ namespace Phone
 		static string? LabelText(Label label) =>
 			label.FormattedText is { } formatted ? string.Concat(formatted.Spans.Select(s => s.Text)) : label.Text;
 
+		/// <summary>Shown already (the title view is the screen's title).</summary>
+		Element? skip;
+
 		void Walk(Element? element, StringBuilder text, Element? list)
 		{
-			if (element == null || element is VisualElement { IsVisible: false })
+			if (element == null || element == skip || element is VisualElement { IsVisible: false })
 				return;
 			switch (element)
 			{
@@ -309,14 +313,17 @@ namespace Phone
 					Add(text, "item", label, view ?? list, item, list);
 					if (view != null)
 						foreach (var child in Children(view))
-							WalkControls(child, text);
+							WalkControls(child, text, label);
 				}
 		}
 
 		/// <summary>The controls inside a list item (its texts are already on the item's line).</summary>
-		void WalkControls(Element element, StringBuilder text)
+		void WalkControls(Element element, StringBuilder text, string? itemText)
 		{
 			if (element is VisualElement { IsVisible: false })
+				return;
+			// A tappable frame around the whole item is the item itself.
+			if (TapOf(element) != null && element is not (Button or ImageButton or InputView) && TextOf(element) == itemText)
 				return;
 			if (element is Button or ImageButton or InputView or Switch or CheckBox or Picker || TapOf(element) != null)
 			{
@@ -327,7 +334,7 @@ namespace Phone
 				return;
 			}
 			foreach (var child in Children(element))
-				WalkControls(child, text);
+				WalkControls(child, text, itemText);
 		}
 
 		static Element? Realize(Element list, DataTemplate? template, object? item)
@@ -384,7 +391,7 @@ namespace Phone
 					input.Focus();
 					break;
 				default:
-					if (target.ListItem != null && TapUp(target.Element, target.List) is { } tap)
+					if (target.ListItem != null && (TapUp(target.Element, target.List) ?? TapDown(target.Element, target.Text)) is { } tap)
 						Execute(tap.Recognizer, tap.View);
 					else if (target.ListItem != null)
 						Select(target.List!, target.ListItem);
@@ -401,6 +408,21 @@ namespace Phone
 			for (; element != null && element != stop; element = element.Parent)
 				if (TapOf(element) is { } tap)
 					return (tap, (View)element);
+			return null;
+		}
+
+		/// <summary>The tappable view inside a list item that holds all of the item's text.</summary>
+		static (TapGestureRecognizer Recognizer, View View)? TapDown(Element element, string itemText)
+		{
+			foreach (var child in Children(element))
+			{
+				if (child is VisualElement { IsVisible: false })
+					continue;
+				if (TapOf(child) is { } tap && TextOf(child) == itemText)
+					return (tap, (View)child);
+				if (TapDown(child, itemText) is { } inner)
+					return inner;
+			}
 			return null;
 		}
 
