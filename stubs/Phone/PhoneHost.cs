@@ -185,6 +185,8 @@ namespace Phone
 			}
 			else
 				text.AppendLine("== (no page) ==");
+			if (AiForms.Dialogs.Toast.Instance.Shown is { } toast)
+				text.AppendLine($"   toast: {TextOf(toast)}");
 			foreach (var dialog in Handset.Dialogs.ToList())
 				text.AppendLine($"   {dialog.Kind}: {dialog.Title} {dialog.Message} {string.Join(" ", dialog.Buttons.Select(b => $"[{b}]"))}".TrimEnd());
 			var notifications = Handset.Notifications;
