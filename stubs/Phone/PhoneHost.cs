@@ -22,6 +22,9 @@ namespace Phone
 		/// <summary>Installs the app with its data in <paramref name="dataFolder"/>; <paramref name="api"/> is the server's address.</summary>
 		public PhoneHost(Assembly app, string dataFolder, string? api = null)
 		{
+			// Each start is a new process on a phone: no recipient of an earlier start is left.
+			CommunityToolkit.Mvvm.Messaging.WeakReferenceMessenger.Default.Reset();
+			CommunityToolkit.Mvvm.Messaging.StrongReferenceMessenger.Default.Reset();
 			Handset = new Handset(app, dataFolder);
 			if (api != null)
 				foreach (var key in ApiKeys)
