@@ -42,7 +42,18 @@ namespace Phone
 			await IdleAsync();
 		}
 
-		public Task IdleAsync() => Handset.Ui.IdleAsync(Settle);
+		/// <summary>Waits until the main thread is quiet; a main thread busy for 10 s is an app not responding, as Android says.</summary>
+		public async Task IdleAsync()
+		{
+			try
+			{
+				await Handset.Ui.IdleAsync(Settle).WaitAsync(TimeSpan.FromSeconds(10));
+			}
+			catch (TimeoutException)
+			{
+				throw new TimeoutException("The app is not responding: its main thread stays busy.");
+			}
+		}
 
 		/// <summary>Runs on the app's main thread.</summary>
 		public Task<T> OnUi<T>(Func<T> func) => Handset.Ui.InvokeAsync(func);
