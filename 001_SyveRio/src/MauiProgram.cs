@@ -31,7 +31,9 @@ public static class MauiProgram
 			.UseCardsView()
 			.UseSkiaSharp()
 			.UseSegmentedControl()
+#if ANDROID
 			.ConfigureMauiHandlers(handlers => handlers.AddHandler<SyveRio.Controls.CustomViewCell, SyveRio.Platforms.Android.Control.CustomViewCellHandler>())
+#endif
 
 			.UseMauiCommunityToolkit()
 			.ConfigureFonts(fonts =>

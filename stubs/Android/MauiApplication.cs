@@ -92,7 +92,11 @@ namespace Microsoft.Maui
 			{
 				shell.SetValue(ShellRealizedProperty, true);
 				shell.Navigated += (_, _) => Realize(shell);
-				shell.PropertyChanged += (_, e) => { if (e.PropertyName == nameof(Shell.CurrentItem)) Realize(shell); };
+				shell.PropertyChanged += (_, e) =>
+				{
+					if (e.PropertyName is nameof(Shell.CurrentItem) or nameof(Shell.CurrentState))
+						Realize(shell);
+				};
 				Realize(shell);
 			}
 		}
@@ -144,11 +148,7 @@ namespace Microsoft.Maui
 
 		public IServiceScope CreateScope() => inner.CreateScope();
 
-		static Task<object?> Show(Dialog dialog)
-		{
-			Handset.Current.ShowDialog(dialog);
-			return dialog.Answer;
-		}
+		static Task<object?> Show(Dialog dialog) => Handset.Current.ShowDialog(dialog);
 	}
 
 	/// <summary>A handler with no native view, carrying the MauiContext through which MAUI finds its services.</summary>

@@ -22,6 +22,9 @@ namespace Phone
 		/// <summary>Installs the app with its data in <paramref name="dataFolder"/>; <paramref name="api"/> is the server's address.</summary>
 		public PhoneHost(Assembly app, string dataFolder, string? api = null)
 		{
+			// Each start is a new process on a phone: no recipient of an earlier start is left.
+			CommunityToolkit.Mvvm.Messaging.WeakReferenceMessenger.Default.Reset();
+			CommunityToolkit.Mvvm.Messaging.StrongReferenceMessenger.Default.Reset();
 			Handset = new Handset(app, dataFolder);
 			if (api != null)
 				foreach (var key in ApiKeys)
@@ -39,7 +42,18 @@ namespace Phone
 			await IdleAsync();
 		}
 
-		public Task IdleAsync() => Handset.Ui.IdleAsync(Settle);
+		/// <summary>Waits until the main thread is quiet; a main thread busy for 10 s is an app not responding, as Android says.</summary>
+		public async Task IdleAsync()
+		{
+			try
+			{
+				await Handset.Ui.IdleAsync(Settle).WaitAsync(TimeSpan.FromSeconds(10));
+			}
+			catch (TimeoutException)
+			{
+				throw new TimeoutException("The app is not responding: its main thread stays busy.");
+			}
+		}
 
 		/// <summary>Runs on the app's main thread.</summary>
 		public Task<T> OnUi<T>(Func<T> func) => Handset.Ui.InvokeAsync(func);
@@ -171,6 +185,7 @@ namespace Phone
 				text.AppendLine($"== {(string.IsNullOrEmpty(title) ? page.GetType().Name : title)} ==");
 				foreach (var item in page.ToolbarItems)
 					Add(text, "toolbar", item.Text, item);
+				skip = titleView;
 				Walk(page, text, null);
 				if (shell != null && page == shell.CurrentPage)
 				{
@@ -184,6 +199,8 @@ namespace Phone
 			}
 			else
 				text.AppendLine("== (no page) ==");
+			if (AiForms.Dialogs.Toast.Instance.Shown is { } toast)
+				text.AppendLine($"   toast: {TextOf(toast)}");
 			foreach (var dialog in Handset.Dialogs.ToList())
 				text.AppendLine($"   {dialog.Kind}: {dialog.Title} {dialog.Message} {string.Join(" ", dialog.Buttons.Select(b => $"[{b}]"))}".TrimEnd());
 			var notifications = Handset.Notifications;
@@ -227,9 +244,12 @@ namespace Phone
 		static string? LabelText(Label label) =>
 			label.FormattedText is { } formatted ? string.Concat(formatted.Spans.Select(s => s.Text)) : label.Text;
 
+		/// <summary>Shown already (the title view is the screen's title).</summary>
+		Element? skip;
+
 		void Walk(Element? element, StringBuilder text, Element? list)
 		{
-			if (element == null || element is VisualElement { IsVisible: false })
+			if (element == null || element == skip || element is VisualElement { IsVisible: false })
 				return;
 			switch (element)
 			{
@@ -255,6 +275,9 @@ namespace Phone
 					return;
 				case DatePicker date:
 					Add(text, "date", $"{date.Date:yyyy-MM-dd}", date);
+					return;
+				case WebView web:
+					Add(text, "web", web.Source switch { UrlWebViewSource u => u.Url, HtmlWebViewSource h => h.Html, _ => null }, web);
 					return;
 				case ActivityIndicator { IsRunning: true } busy:
 					Add(text, "busy", "...", busy);
@@ -285,8 +308,14 @@ namespace Phone
 				ListView view => (view.ItemsSource, view.ItemTemplate, view.IsGroupingEnabled),
 				_ => (null, null, false),
 			};
-			if (source == null)
+			if (source == null || !source.Cast<object>().Any())
+			{
+				if (list is ItemsView { EmptyView: string empty })
+					Add(text, "label", empty, list);
+				else if (list is ItemsView { EmptyView: Element emptyView })
+					Walk(emptyView, text, null);
 				return;
+			}
 			// A carousel shows one item at a time.
 			if (list is CarouselView carousel)
 				source = source.Cast<object>().Skip(carousel.Position).Take(1).ToList();
@@ -294,18 +323,23 @@ namespace Phone
 				foreach (var item in grouped && entry is IEnumerable group and not string ? group.Cast<object>() : [entry])
 				{
 					var view = Realize(list, template, item);
+					if (view is VisualElement { IsVisible: false })
+						continue;
 					var label = view == null ? item?.ToString() : TextOf(view);
 					Add(text, "item", label, view ?? list, item, list);
 					if (view != null)
 						foreach (var child in Children(view))
-							WalkControls(child, text);
+							WalkControls(child, text, label);
 				}
 		}
 
 		/// <summary>The controls inside a list item (its texts are already on the item's line).</summary>
-		void WalkControls(Element element, StringBuilder text)
+		void WalkControls(Element element, StringBuilder text, string? itemText)
 		{
 			if (element is VisualElement { IsVisible: false })
+				return;
+			// A tappable frame around the whole item is the item itself.
+			if (TapOf(element) != null && element is not (Button or ImageButton or InputView) && TextOf(element) == itemText)
 				return;
 			if (element is Button or ImageButton or InputView or Switch or CheckBox or Picker || TapOf(element) != null)
 			{
@@ -316,7 +350,7 @@ namespace Phone
 				return;
 			}
 			foreach (var child in Children(element))
-				WalkControls(child, text);
+				WalkControls(child, text, itemText);
 		}
 
 		static Element? Realize(Element list, DataTemplate? template, object? item)
@@ -373,7 +407,7 @@ namespace Phone
 					input.Focus();
 					break;
 				default:
-					if (target.ListItem != null && TapUp(target.Element, target.List) is { } tap)
+					if (target.ListItem != null && (TapUp(target.Element, target.List) ?? TapDown(target.Element, target.Text)) is { } tap)
 						Execute(tap.Recognizer, tap.View);
 					else if (target.ListItem != null)
 						Select(target.List!, target.ListItem);
@@ -390,6 +424,21 @@ namespace Phone
 			for (; element != null && element != stop; element = element.Parent)
 				if (TapOf(element) is { } tap)
 					return (tap, (View)element);
+			return null;
+		}
+
+		/// <summary>The tappable view inside a list item that holds all of the item's text.</summary>
+		static (TapGestureRecognizer Recognizer, View View)? TapDown(Element element, string itemText)
+		{
+			foreach (var child in Children(element))
+			{
+				if (child is VisualElement { IsVisible: false })
+					continue;
+				if (TapOf(child) is { } tap && TextOf(child) == itemText)
+					return (tap, (View)child);
+				if (TapDown(child, itemText) is { } inner)
+					return inner;
+			}
 			return null;
 		}
 
