@@ -1,7 +1,6 @@
 using AiForms.Dialogs;
 using CommunityToolkit.Mvvm.Messaging;
 using CommunityToolkit.Mvvm.Messaging.Messages;
-using SkiaSharp.Views.Maui.Controls;
 using SyveRio.Helpers;
 using SyveRio.Messages;
 using SyveRio.Models;

@@ -1,11 +1,6 @@
-using CommunityToolkit.Maui.Core.Extensions;
 using Plugin.ValidationRules;
-using SharedLibrary.Models.Requests;
-using SyveRio.Enums;
 using SyveRio.Helpers;
-using SyveRio.Services.CardPaymentServices;
 using SyveRio.Shared;
-using SyveRio.ValidationRules;
 
 namespace SyveRio.ViewModels;
 

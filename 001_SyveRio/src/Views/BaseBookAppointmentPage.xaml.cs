@@ -1,12 +1,9 @@
 using CommunityToolkit.Mvvm.Messaging;
-using SyveRio.Enums;
 using SyveRio.Helpers;
 using SyveRio.Messages;
-using SyveRio.Message.Messages;
 using SyveRio.Models;
 using SyveRio.Resources;
 using SyveRio.ViewModels;
-using SyveRio.VIewModels;
 
 namespace SyveRio.Views;
 

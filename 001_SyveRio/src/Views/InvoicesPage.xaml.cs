@@ -1,5 +1,4 @@
 using AiForms.Dialogs;
-using AiForms.Dialogs.Abstractions;
 using CommunityToolkit.Maui.Views;
 using CommunityToolkit.Mvvm.Messaging;
 using Microsoft.Maui.Graphics;
@@ -12,7 +11,6 @@ using Microsoft.Maui.Controls;
 using Label = Microsoft.Maui.Controls.Label;
 using ImageButton = Microsoft.Maui.Controls.ImageButton;
 using ProgressBar = Microsoft.Maui.Controls.ProgressBar;
-using CommunityToolkit.Maui.Core.Primitives;
 using Plugin.Fingerprint;
 using Plugin.Fingerprint.Abstractions;
 using SyveRio.Views.Contents;

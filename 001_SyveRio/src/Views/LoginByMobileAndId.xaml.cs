@@ -1,6 +1,5 @@
 namespace SyveRio.Views;
 
-using AiForms.Dialogs.Abstractions;
 using SyveRio.Resources;
 using SyveRio.ViewModels;
 

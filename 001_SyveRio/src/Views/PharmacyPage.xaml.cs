@@ -1,8 +1,5 @@
 using Plugin.Firebase.CloudMessaging;
-using SyveRio.Model;
-using SyveRio.RestServices;
 using SyveRio.Shared;
-using SyveRio.ViewModel;
 
 namespace SyveRio.Views;
 

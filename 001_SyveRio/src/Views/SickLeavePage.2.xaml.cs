@@ -8,7 +8,6 @@ using SyveRio.Helpers;
 using SyveRio.Resources;
 using CommunityToolkit.Maui.Behaviors;
 using CommunityToolkit.Maui.Views;
-using SyveRio.ViewModels.Home;
 using SyveRio.ViewModels;
 
 

@@ -1,10 +1,6 @@
-using SyveRio.Views.Behaviors;
-using SyveRio.Views.Pages;
 using System.Web;
 using SyveRio.ViewModels;
-using SyveRio.Services.Interface;
 using SyveRio.Helpers;
-using SyveRio.Dtos;
 using static SyveRio.Resources.Display;
 using SyveRio.Resources;
 using SyveRio.Behaviors;
