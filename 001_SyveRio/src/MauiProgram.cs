@@ -27,7 +27,9 @@ public static class MauiProgram
 			.UseMauiApp<App>()
 			.UseCardsView()
 			.UseSegmentedControl()
+#if ANDROID
 			.ConfigureMauiHandlers(handlers => handlers.AddHandler<SyveRio.Controls.CustomViewCell, SyveRio.Platforms.Android.Control.CustomViewCellHandler>())
+#endif
 
 			.UseMauiCommunityToolkit()
 			.ConfigureFonts(fonts =>

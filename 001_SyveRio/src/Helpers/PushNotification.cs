@@ -53,7 +53,7 @@ namespace SyveRio.Helpers
         /// </summary>
         public static void Received(ref Dictionary<string, string> data, bool isForGround)
         {
-            NotificationType type = NotificationType.None;
+            NotificationType type = NotificationType.NA;
 
             if (data.Count <= 0)
                 return;
@@ -67,12 +67,12 @@ namespace SyveRio.Helpers
 
             switch (type)
             {
-                case NotificationType.UpdateNotification:
+                case NotificationType.GeneralNotifications:
                     HandleNotification(ref data);
                     return;
 
-                case NotificationType.UpdateCarRecharge:
-                case NotificationType.UpdateCarMemberRecharge:                   
+                case NotificationType.MemberAdded:
+                case NotificationType.MemberAddedAlert:                   
 
                     // Runs in the background, so Received returns before the family list is
                     // refreshed.
@@ -87,14 +87,14 @@ namespace SyveRio.Helpers
 
                     return;
 
-                case NotificationType.ChatMessage:
+                case NotificationType.ChattingNotification:
                     HandleChatNotification(ref data);
                     
                     return;
 
 
 
-                case NotificationType.Exams:
+                case NotificationType.LabResultAdded:
 
                     if (!isForGround)
                         Settings.Badges++;
@@ -141,7 +141,7 @@ namespace SyveRio.Helpers
 
 
 
-                case NotificationType.MedicalApproval:
+                case NotificationType.ApprovalAdded:
                     if (!isForGround)
                         Settings.Badges++;
 

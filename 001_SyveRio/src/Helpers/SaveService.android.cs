@@ -3,16 +3,12 @@ using System.IO;
 using Android.Content;
 using Android.OS;
 using Android.Provider;
-using Android.Webkit;
 using Microsoft.Maui.Controls;
 using SyveRio.ViewModels;
 using SyveRio.Helpers;
-using SyveRio.Services.SmartCircleService;
-using Android.Graphics;
 using Android.Net;
 using static Android.Provider.Settings;
 using Android.App;
-using Android.Graphics.Drawables;
 
 namespace SyveRio.Helpers
 {

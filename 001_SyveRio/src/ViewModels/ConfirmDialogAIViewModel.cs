@@ -1,10 +1,13 @@
+using AiForms.Dialogs;
 using CommunityToolkit.Mvvm.Messaging;
+using CommunityToolkit.Mvvm.Messaging.Messages;
 using SyveRio.Helpers;
 using SyveRio.Messages;
 using SyveRio.Models;
 using SyveRio.Resources;
 using SyveRio.Services.DoctorService;
 using SyveRio.Shared;
+using DoctorModel = SyveRio.Models.DoctorModel;
 using SyveRio.Views.Dialogs;
 using System;
 using System.Linq;

@@ -29,7 +29,7 @@ namespace SyveRio.Services.NavigationService
         /// HistoryBehavior sets what happens to the history stack; extra parameters go to the new
         /// page.
         /// </summary>
-        void NavigateTo(Type type, HistoryBehavior historyBehavior = HistoryBehavior.Default, params object[] parameters);
+        void NavigateTo(Type pageType, HistoryBehavior historyBehavior = HistoryBehavior.Default, params object[] parameters);
 
         void NavigateToModal(Type type);
 
@@ -45,9 +45,9 @@ namespace SyveRio.Services.NavigationService
         void RefreshPages();
 
         /// <summary>
-        /// Route based navigation; returns void, so it cannot be awaited.
+        /// Route based navigation.
         /// </summary>
-        void GoToAsync(string route);
+        Task GoToAsync(string route);
         Task NavigateToAsync(string route, IDictionary<string, object>? parameters = null);
     }
 }

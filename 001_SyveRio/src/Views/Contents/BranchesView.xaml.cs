@@ -1,6 +1,5 @@
 using System.Web;
 using SyveRio.ViewModels;
-using SyveRio.Services.Interface;
 using SyveRio.Helpers;
 using static SyveRio.Resources.Display;
 using SyveRio.Resources;

@@ -8,7 +8,6 @@ using System.Timers;
 using SyveRio.Models.DeviceInfo;
 using Microsoft.Maui.Controls;
 using Application = Microsoft.Maui.Controls.Application;
-using Message = SyveRio.Models.Message;
 using Timer = System.Timers.Timer;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Controls.Internals;
