@@ -113,13 +113,10 @@ public static partial class ApiServer
             .OrderByDescending(v => v.InsertedOn).Select(v => new VitalSign { PatientId = v.PatientSeq, Code = v.VitalCode, Description = v.VitalDescription, Value = v.Value?.ToString(), Date = v.InsertedOn ?? default }).ToList());
         On(app, "POST", "/api/vitalsign/add", true, x =>
         {
-            var model = x.Read<VitalSign>();
-            var added = AddVital(x, new AddPatientMonitorVitals { PatientSeq = model.PatientId, Vital = model.Code, Value = decimal.TryParse(model.Value, out var value) ? value : 0 }, true);
+            var added = AddVital(x, x.Read<AddPatientMonitorVitals>(), true);
             if (added is not Vital vital)
                 return added;
-            model.Description = vital.VitalDescription;
-            model.Date = vital.InsertedOn.Value;
-            return model;
+            return new VitalSign { PatientId = vital.PatientSeq, Code = vital.VitalCode, Description = vital.VitalDescription, Value = vital.Value?.ToString(), Date = vital.InsertedOn.Value };
         });
     }
 

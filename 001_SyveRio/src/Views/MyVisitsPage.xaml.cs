@@ -10,6 +10,7 @@ public partial class MyVisitsPage : BasePage
     public MyVisitsPage(VisitViewModel visitViewModel, ILogger<MyVisitsPage> logger)
     {
         InitializeComponent();
+        visitsList.ItemTemplate = new DataTemplate(LoadVisitTemplate);
         // Replaces the VisitViewModel that InitializeComponent creates from XAML, so bindings use
         // the injected instance.
         BindingContext = visitViewModel;

@@ -7,6 +7,9 @@ namespace SyveRio.Views;
 
 public partial class VisitPage : BasePage
 {
+	private VisitPage myvisitPage;
+	private VisitViewModel VisitViewModel;
+
 	/// <summary>
 	/// Page layout is built entirely in code; no XAML tree is loaded.
 	/// </summary>
@@ -55,7 +58,7 @@ public partial class VisitPage : BasePage
 			VerticalScrollBarVisibility = ScrollBarVisibility.Never,
 			BackgroundColor = Colors.Transparent,
 			HorizontalOptions = LayoutOptions.FillAndExpand,
-			ItemTemplate = new DataTemplate(CreateVisitTemplate),
+			ItemTemplate = new DataTemplate(LoadVisitTemplate),
 			ItemsLayout = new LinearItemsLayout(ItemsLayoutOrientation.Vertical)
 			{
 				ItemSpacing = 10,

@@ -44,5 +44,15 @@ namespace SyveRio.Services.VitalSignService
                 return null;
             }
         }
+
+        public async Task<IEnumerable<BaseModel>> ReadVitalSigns()
+        {
+            return await requestService.GetAsync<List<VitalSignModel>>($"{Settings.BaseUrl}/api/vitalsign/read?language={Settings.Language}", Settings.Token);
+        }
+
+        public async Task<BaseModel> AddVitalSigns(AddPatientMonitorVitals model)
+        {
+            return await requestService.PostAsync<AddPatientMonitorVitals, VitalSignModel>($"{Settings.BaseUrl}/api/vitalsign/add", model, Settings.Token);
+        }
     }
 }
