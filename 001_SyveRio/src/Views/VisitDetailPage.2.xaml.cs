@@ -91,7 +91,7 @@ namespace SyveRio.Views
                 BackgroundColor = Colors.Transparent,
                 VerticalOptions = LayoutOptions.Start,
                 FontAutoScalingEnabled = false,
-                Style = (Style)FindResource("LableBorder"),
+                FontFamily = "fonticons",
                 Text = "\uE80D"
             };
             shareButton.SetAppThemeColor(Button.TextColorProperty, (Color)FindResource("TextColor"), (Color)FindResource("DarkEntryBorderColor"));
