@@ -10,6 +10,7 @@ using SyveRio.Services.RequestedServices;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using SyveRio.Shared;
+using SyveRio.Views.Dialogs;
 
 namespace SyveRio.ViewModels
 {
@@ -101,6 +102,27 @@ namespace SyveRio.ViewModels
         /// </summary>
         public ICommand NavigatingCommand => new Command(async (e) =>
         {
+            try
+            {
+                // The gateway ends on its result page; the app reads the transaction's result from
+                // the server instead of loading that page, then goes back to where it started.
+                if (e is WebNavigatingEventArgs args && Payment != null && args.Url.StartsWith($"{Settings.HyperPayURL}/Home/Result", StringComparison.OrdinalIgnoreCase))
+                {
+                    args.Cancel = true;
+                    var result = await paymentService.ReadTransactionStatus(Payment.TransacationId);
+                    var paid = result != null && result.Status == "Paid";
+                    navigationService.GoBack();
+                    AiForms.Dialogs.Toast.Instance.Show<ToastPage>(new
+                    {
+                        Message = paid ? Resources.Display.SuccessfullyCompleted : Settings.IsArabic ? "لم تكتمل عملية الدفع" : "The payment was not completed.",
+                        Duration = 20500
+                    });
+                }
+            }
+            catch
+            {
+
+            }
         });
 
         /// <summary>

@@ -1,7 +1,6 @@
 using Microsoft.Extensions.DependencyInjection;
 using SyveRio.Messages;
 using SyveRio.Services.PaymentService;
-using SyveRio.Services.SharedService;
 using SyveRio.Shared;
 using SyveRio.Views.Contents;
 using System.Collections.Generic;

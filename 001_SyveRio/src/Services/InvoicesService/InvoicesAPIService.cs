@@ -1,0 +1,29 @@
+using SyveRio.Helpers;
+using SyveRio.Services.RequestService;
+using SyveRio.Shared;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+namespace SyveRio.Services.InvoicesService
+{
+    public class InvoicesAPIService : IInvoicesService
+    {
+        IRequestService requestService = DependencyService.Get<IRequestService>();
+
+        /// <summary>
+        /// Posts the language and patient filters, then returns the invoices as InvoicesModel items.
+        /// </summary>
+        public async Task<IEnumerable<BaseModel>> GetSimplifiedInvoicePDF(List<FilterModel> patients)
+        {
+            var model = new MedicalFilterModel { language = Settings.Language, filters = patients };
+            var data = await requestService.PostAsync<MedicalFilterModel, List<InvoicesModel>>(Settings.BaseUrl + "/api/invoice/read", model, Settings.Token);
+            return data;
+        }
+
+        public async Task<string> GetSimplifiedInvoicePDF(int InvoiceSysKey)
+        {
+            var result = await requestService.GetAsync<string>($"{Settings.BaseUrl}/api/invoice/simplifiedpdf?invoiceSysKey={InvoiceSysKey}", Settings.Token);
+            return result;
+        }
+    }
+}
