@@ -278,6 +278,7 @@ namespace Phone
 					return;
 				case WebView web:
 					Add(text, "web", web.Source switch { UrlWebViewSource u => u.Url, HtmlWebViewSource h => h.Html, _ => null }, web);
+					WalkPage(web, text);
 					return;
 				case ActivityIndicator { IsRunning: true } busy:
 					Add(text, "busy", "...", busy);
@@ -298,6 +299,23 @@ namespace Phone
 			}
 			foreach (var child in Children(element))
 				Walk(child, text, list);
+		}
+
+		static readonly HttpClient browser = new();
+
+		/// <summary>The web view's engine: the page at its address, its paragraphs as labels and its links to tap.</summary>
+		void WalkPage(WebView web, StringBuilder text)
+		{
+			if (web.Source is not UrlWebViewSource { Url: { } url } || !Uri.TryCreate(url, UriKind.Absolute, out var address) || !address.Scheme.StartsWith("http"))
+				return;
+			string html;
+			try { html = browser.GetStringAsync(address).GetAwaiter().GetResult(); }
+			catch (HttpRequestException e) { Add(text, "label", $"(page not loaded: {e.Message})", web); return; }
+			foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(html, "<(h\\d|p)>(.*?)</\\1>|<a href=\"([^\"]*)\">(.*?)</a>"))
+				if (m.Groups[3].Success)
+					Add(text, "link", System.Net.WebUtility.HtmlDecode(m.Groups[4].Value), web, new Uri(address, System.Net.WebUtility.HtmlDecode(m.Groups[3].Value)));
+				else
+					Add(text, "label", System.Net.WebUtility.HtmlDecode(m.Groups[2].Value), web);
 		}
 
 		void WalkItems(Element list, StringBuilder text)
@@ -405,6 +423,13 @@ namespace Phone
 					break;
 				case InputView input:
 					input.Focus();
+					break;
+				case WebView web when target.ListItem is Uri link:
+					// A link is followed unless the app's Navigating handler cancels it.
+					var navigating = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, web.Source, link.AbsoluteUri);
+					((IWebViewController)web).SendNavigating(navigating);
+					if (!navigating.Cancel)
+						web.Source = link.AbsoluteUri;
 					break;
 				default:
 					if (target.ListItem != null && (TapUp(target.Element, target.List) ?? TapDown(target.Element, target.Text)) is { } tap)

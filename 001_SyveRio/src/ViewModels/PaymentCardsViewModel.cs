@@ -61,6 +61,13 @@ namespace SyveRio.ViewModels
             {
             }
         }
+        /// <summary>
+        /// Reloads the cards each time the page appears, as after a card registration.
+        /// </summary>
+        public ICommand OnAppearingCommand => new Command(async () =>
+        {
+            ShowEmptyView = !await loadCards();
+        });
         public ICommand NewCardCommand
         {
             get
@@ -174,10 +181,10 @@ namespace SyveRio.ViewModels
                            WeakReferenceMessenger.Default.Send(new DialogParameters(datas));
                        });
                         // A handler is registered for ConfirmDialog on every execution of this
-                        // command. A second register for the same recipient and message type may
-                        // throw, and that exception ends in the error toast.
+                        // command; it removes itself once the dialog is answered.
                         WeakReferenceMessenger.Default.Register<Messages.ConfirmDialog>(this, async (r, m) =>
                         {
+                            WeakReferenceMessenger.Default.Unregister<Messages.ConfirmDialog>(this);
                             if (m.Value == PopupMessageDialogResult.OK)
                             {
                                 MainThread.BeginInvokeOnMainThread(() =>
@@ -185,25 +192,24 @@ namespace SyveRio.ViewModels
                                     IsBusy = true;
                                 });
 
-                                // The list is reloaded only if the service reports success, but
-                                // the success toast below is shown either way.
+                                // The list is reloaded and the success toast shown only if the
+                                // service reports success.
                                 if (await paymentService.CancelUserCard(args.ToString()))
                                 {
                                     await loadCards();
-                                }
-
-                                MainThread.BeginInvokeOnMainThread(async () =>
-                                {
-                                    Toast.Instance.Show<ToastPage>(new
-                                    {
-                                        Message = String.Format(Display.SuccessfullyDeleteCard),
-                                        Duration = 1500
-                                    });
-
                                     MainThread.BeginInvokeOnMainThread(() =>
                                     {
-                                        IsBusy = false;
+                                        Toast.Instance.Show<ToastPage>(new
+                                        {
+                                            Message = String.Format(Display.SuccessfullyDeleteCard),
+                                            Duration = 1500
+                                        });
                                     });
+                                }
+
+                                MainThread.BeginInvokeOnMainThread(() =>
+                                {
+                                    IsBusy = false;
                                 });
                             }
                         });
