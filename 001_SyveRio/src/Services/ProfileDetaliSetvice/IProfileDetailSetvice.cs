@@ -21,7 +21,7 @@ namespace SyveRio.Services.ProfileDetaliSetvice
         /// <summary>
         /// Saved payment cards, and past payments.
         /// </summary>
-        Task<IEnumerable<CreditCardModel>> ReadPatientCards();
+        Task<IEnumerable<UserCards>> ReadPatientCards();
         Task<IEnumerable<PaymentHistoryModel>> ReadPaymentHistoryModel();
 
     }
