@@ -81,6 +81,18 @@ namespace SyveRio.ViewModels
                     WeakReferenceMessenger.Default.Unregister<NavigationArgs>(this);
                 });
 
+                // A guest sent here from a locked page: the page to open after login, and the
+                // messages (by type name) that page waits for.
+                WeakReferenceMessenger.Default.Register<NavigationArgs>(this, (r, args) =>
+                {
+                    if (args.Value is Dictionary<string, object> navigationArgs)
+                    {
+                        _navigationArgs = navigationArgs;
+                        NavigateBack = navigationArgs["navigate_back"] as Type;
+                    }
+                    WeakReferenceMessenger.Default.Unregister<NavigationArgs>(this);
+                });
+
                 WeakReferenceMessenger.Default.Register<ShellNavigateBack>(this, (r, m) =>
                 {
                     MainThread.BeginInvokeOnMainThread(() =>
@@ -263,7 +275,7 @@ namespace SyveRio.ViewModels
 
                                     // ClearHistory leaves the return page as the only entry, so
                                     // Back does not lead to the login page.
-                                    navigationService.NavigateTo(pageType: type, HistoryBehavior.ClearHistory);
+                                    navigationService.NavigateTo(type, HistoryBehavior.ClearHistory);
 
                                     // Sent after navigating so the target page can receive the
                                     // copied appointment; the copy takes only these five fields.
@@ -276,9 +288,18 @@ namespace SyveRio.ViewModels
                                         IsCancel = SelectedAppointment.IsCancel,
                                     }));
                                 }
+                                else if (_navigationArgs != null && NavigateBack != null)
+                                {
+                                    navigationService.RefreshPages();
+                                    navigationService.NavigateTo(NavigateBack, HistoryBehavior.ClearHistory);
+
+                                    if (_navigationArgs.TryGetValue("messages", out var messages) && messages is Dictionary<string, object> pending)
+                                        SendMessages(pending);
+                                }
                                 else if(shellNavigate != null)
                                 {
                                     Application.Current.MainPage = new AppShell();
+                                    await Shell.Current.GoToAsync(shellNavigate.ToString());
                                 }
                                 else
                                 {
@@ -303,6 +324,32 @@ namespace SyveRio.ViewModels
                 }
             }
         });
+
+        /// <summary>
+        /// Sends again, after login, the messages a locked page was to receive; each is stored
+        /// under its message type's name.
+        /// </summary>
+        private void SendMessages(Dictionary<string, object> messages)
+        {
+            foreach (var message in messages)
+            {
+                switch (message.Key)
+                {
+                    case nameof(SelectBranch):
+                        WeakReferenceMessenger.Default.Send(new SelectBranch((int)message.Value));
+                        break;
+                    case nameof(BookAppointment):
+                        WeakReferenceMessenger.Default.Send(new BookAppointment((Models.DoctorModel)message.Value));
+                        break;
+                    case nameof(Appointments):
+                        WeakReferenceMessenger.Default.Send(new Appointments((List<AppointmentModel>)message.Value));
+                        break;
+                    case nameof(BrowseVisitType):
+                        WeakReferenceMessenger.Default.Send(new BrowseVisitType(((Dictionary<string, VisitType>)message.Value)["VisitType"]));
+                        break;
+                }
+            }
+        }
 
         public ICommand RegisterCommand => new Command(async () =>
         {

@@ -1,5 +1,3 @@
-using SyveRio.Model;
-using SyveRio.Utility;
 using SyveRio.ViewModels;
 
 namespace SyveRio.Views;
