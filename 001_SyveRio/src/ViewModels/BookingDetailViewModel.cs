@@ -20,7 +20,6 @@ using Services.DoctorService;
 using Shared;
 using DoctorModel = Models.DoctorModel;
 using Views;
-using Views.Consultations;
 using Views.Contents;
 using Views.Dialogs;
 
