@@ -114,7 +114,7 @@ namespace SyveRio.ViewModels
                 var str = (string)args;
                 // Routes in this list need sign-in. A null or empty Settings.Token counts as
                 // signed out: the guest is sent to login and the flyout is closed instead.
-                if(str == "change_user_name" || str == "change_password" || str == "payment_cards" || str == "payment_history_page" || str == "notification")
+                if(str == PageNames.changeusername.ToString() || str == PageNames.changepassword.ToString() || str == PageNames.paymentcards.ToString() || str == PageNames.paymenthistorypage.ToString() || str == PageNames.notification.ToString())
                 {
                     if(string.IsNullOrEmpty(Settings.Token))
                     {
