@@ -1,4 +1,6 @@
+using AiForms.Dialogs;
 using CommunityToolkit.Mvvm.Messaging;
+using CommunityToolkit.Mvvm.Messaging.Messages;
 using SyveRio.Helpers;
 using SyveRio.Messages;
 using SyveRio.Models;

@@ -1,6 +1,5 @@
 using Plugin.ValidationRules;
 using SyveRio.Helpers;
-using SyveRio.Services.CardPaymentServices;
 using SyveRio.Shared;
 
 namespace SyveRio.ViewModels;

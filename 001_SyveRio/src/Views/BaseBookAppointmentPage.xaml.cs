@@ -1,3 +1,4 @@
+using CommunityToolkit.Mvvm.Messaging;
 using SyveRio.Helpers;
 using SyveRio.Messages;
 using SyveRio.Models;

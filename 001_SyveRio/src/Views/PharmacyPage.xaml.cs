@@ -1,3 +1,4 @@
+using Plugin.Firebase.CloudMessaging;
 using SyveRio.Shared;
 
 namespace SyveRio.Views;
