@@ -118,16 +118,19 @@ public static partial class ApiServer
                 return Error(x.L("Enter the national ID or the file number", "أدخل رقم الهوية أو رقم الملف"));
             var patient = x.Store.D.Patients.FirstOrDefault(p => !string.IsNullOrEmpty(model.NationalId) && p.NationalId == model.NationalId || !string.IsNullOrEmpty(model.MRN) && p.MRN == model.MRN);
             var owner = patient == null ? null : x.Store.D.Accounts.FirstOrDefault(a => a.Patients.Contains(patient.Id));
-            if (owner != null)
+            // A guest who holds the account himself is shown his user name and may set his password again.
+            var recover = x.Account == null && owner != null && patient.IsMain;
+            if (owner != null && !recover)
                 return Error(owner == x.Account ? x.L("This person is already in your family", "هذا الشخص مضاف إلى عائلتك")
                     : x.L("This person already has an account; sign in instead", "لهذا الشخص حساب، يرجى تسجيل الدخول"));
             return new ValidationResultModel
             {
                 Code = Store.Code(),
-                ValidatationResult = patient == null ? ValidationResultType.NewPatient : ValidationResultType.ValidPatient,
+                ValidatationResult = recover ? ValidationResultType.FoundHasUsernameAndWantToUpdate : patient == null ? ValidationResultType.NewPatient : ValidationResultType.ValidPatient,
                 Profile = patient == null ? new ProfileModel { NationalId = model.NationalId, MobileNumber = model.Mobile } : new ProfileModel
                 {
                     Id = patient.Id,
+                    UserName = recover ? owner.UserName : null,
                     FirstName = patient.EnglishFirstName,
                     FamilyName = patient.EnglishLastName,
                     MobileNumber = patient.Mobile,
@@ -155,6 +158,14 @@ public static partial class ApiServer
         On(app, "POST", "/api/account/register", false, x =>
         {
             var model = x.Read<ProfileModel>();
+            if (x.I("validationResult") == (int)ValidationResultType.FoundHasUsernameAndWantToUpdate)
+            {
+                var holder = x.Store.D.Accounts.FirstOrDefault(a => model.Id != null && a.Patients.Contains(model.Id.Value));
+                if (holder == null || string.IsNullOrEmpty(model.Password))
+                    return Error(x.L("Enter a password", "أدخل كلمة المرور"));
+                holder.Password = model.Password;
+                return x.Store.SignIn(holder);
+            }
             if (string.IsNullOrWhiteSpace(model.UserName) || string.IsNullOrEmpty(model.Password))
                 return Error(x.L("Enter a user name and a password", "أدخل اسم المستخدم وكلمة المرور"));
             if (x.Store.D.Accounts.Any(a => string.Equals(a.UserName, model.UserName, StringComparison.OrdinalIgnoreCase)))
