@@ -104,7 +104,7 @@ namespace SyveRio.ViewModels
             }
             catch (HttpValidationException ex)
             {
-                AiForms.Dialogs.Toast.Instance.Show<Views.Dialogs.ToastPage>(ex.Errors[0].Error);
+                AiForms.Dialogs.Toast.Instance.Show<Views.Dialogs.ToastPage>(new { Title = ex.Errors[0].Error, Duration = 2500 });
             }
             catch
             {
@@ -118,8 +118,7 @@ namespace SyveRio.ViewModels
 
             if (PinCode.Value != code)
             {
-                PinCode.Error = string.Format(Errors.Invalid, Display.ActivationCode);
-                AiForms.Dialogs.Toast.Instance.Show<Views.Dialogs.ToastPage>(PinCode.Error);
+                AiForms.Dialogs.Toast.Instance.Show<Views.Dialogs.ToastPage>(new { Title = string.Format(Errors.Invalid, Display.ActivationCode), Duration = 2500 });
                 return;
             }
 
