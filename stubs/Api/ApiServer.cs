@@ -110,7 +110,7 @@ public static partial class ApiServer
             x.Store.Requests.Add(new { Device = model, AccountId = x.Account?.Id });
             return !string.IsNullOrEmpty(model.NewDeviceToken) || !string.IsNullOrEmpty(model.OldDeviceToken);
         });
-        On(app, "GET", "/api/account/resend", false, x => Store.Code());
+        On(app, "GET", "/api/account/resend", false, x => x.Store.Sms(x.Q("mobile")));
         On(app, "POST", "/api/account/validate", false, x =>
         {
             var model = x.Read<ValidateModel>();
@@ -125,7 +125,7 @@ public static partial class ApiServer
                     : x.L("This person already has an account; sign in instead", "لهذا الشخص حساب، يرجى تسجيل الدخول"));
             return new ValidationResultModel
             {
-                Code = Store.Code(),
+                Code = x.Store.Sms(model.Mobile),
                 ValidatationResult = recover ? ValidationResultType.FoundHasUsernameAndWantToUpdate : patient == null ? ValidationResultType.NewPatient : ValidationResultType.ValidPatient,
                 Profile = patient == null ? new ProfileModel { NationalId = model.NationalId, MobileNumber = model.Mobile } : new ProfileModel
                 {
@@ -148,7 +148,7 @@ public static partial class ApiServer
                 return Error(x.L("No account has this mobile number and national ID", "لا يوجد حساب بهذا الجوال ورقم الهوية"));
             return new ValidationResultModel2
             {
-                Code = Store.Code(),
+                Code = x.Store.Sms(model.Mobile),
                 PatientSeq = x.Store.Family(account).First(p => p.IsMain).PatientId,
                 ValidatationResult = ValidationResultType.ValidUser,
                 Token = x.Store.SignIn(account),

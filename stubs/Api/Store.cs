@@ -274,6 +274,17 @@ public class Store
 
     public static string Code() => Random.Shared.Next(1000, 10000).ToString();
 
+    /// <summary>The SMS codes sent, to which mobile, oldest first.</summary>
+    public readonly List<(string Mobile, string Code)> Texts = new();
+
+    /// <summary>Sends a new code by SMS to the mobile.</summary>
+    public string Sms(string mobile)
+    {
+        var code = Code();
+        Texts.Add((mobile, code));
+        return code;
+    }
+
     public int Next(IEnumerable<int> ids) => ids.DefaultIfEmpty(0).Max() + 1;
 
     public static int ScheduleId(Doctor doctor, DoctorDuty duty) => doctor.Id * 1000 + doctor.Schedules.IndexOf(duty);
