@@ -144,7 +144,7 @@ public class ChangePasswordViewModel : BaseViewModel
               .Show<ToastPage>(
               new
               {
-                  Text = string.Format(Resources.Errors.Invalid, Resources.Display.Password),
+                  Message = string.Format(Resources.Errors.Invalid, Resources.Display.Password),
                   DurationMilliseconds = 2500
               });
 
@@ -170,7 +170,7 @@ public class ChangePasswordViewModel : BaseViewModel
                          .Show<ToastPage>(
                           new
                           {
-                              Text = string.Format(Resources.Display.SuccessfullyCompleted, Resources.Display.Change, Display.Password),
+                              Message = string.Format(Resources.Display.SuccessfullyCompleted, Resources.Display.Change, Display.Password),
                               DurationMilliseconds = 2500
                           });
                         // Replacing MainPage with a new shell resets navigation after a successful
@@ -187,7 +187,7 @@ public class ChangePasswordViewModel : BaseViewModel
                      .Show<ToastPage>(
                       new
                       {
-                          Text = Settings.IsArabic ? "حدث خطأ ما، يرجى المحاولة لاحقًا وسنعمل على إصلاحه في أسرع وقت ممكن." : "Something went wrong, please try later so we will fix it as soon as possible.",
+                          Message = Settings.IsArabic ? "حدث خطأ ما، يرجى المحاولة لاحقًا وسنعمل على إصلاحه في أسرع وقت ممكن." : "Something went wrong, please try later so we will fix it as soon as possible.",
                           DurationMilliseconds = 20500
                       });
                 }
@@ -197,7 +197,7 @@ public class ChangePasswordViewModel : BaseViewModel
                      .Show<ToastPage>(
                       new
                       {
-                          Text = ex.Message,
+                          Message = ex.Message,
                           DurationMilliseconds = 20500
                       });
                 }

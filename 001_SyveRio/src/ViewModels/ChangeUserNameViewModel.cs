@@ -112,7 +112,7 @@ public class ChangeUserNameViewModel : BaseViewModel
                  .Show<ToastPage>(
                   new
                   {
-                      Text = string.Format(Resources.Errors.Invalid, Resources.Display.Password),
+                      Message = string.Format(Resources.Errors.Invalid, Resources.Display.Password),
                       DurationMilliseconds = 2500
                   });
                 return;
@@ -136,7 +136,7 @@ public class ChangeUserNameViewModel : BaseViewModel
                  .Show<ToastPage>(
                   new
                   {
-                      Text = string.Format(Resources.Errors.Duplicate, Resources.Display.UserName),
+                      Message = string.Format(Resources.Errors.Duplicate, Resources.Display.UserName),
                       DurationMilliseconds = 2500
                   });
 
@@ -163,7 +163,7 @@ public class ChangeUserNameViewModel : BaseViewModel
                          .Show<ToastPage>(
                           new
                           {
-                              Text = string.Format(Resources.Display.SuccessfullyCompleted, Resources.Display.Change, Display.UserName),
+                              Message = string.Format(Resources.Display.SuccessfullyCompleted, Resources.Display.Change, Display.UserName),
                               DurationMilliseconds = 2500
                           });
                         Application.Current.MainPage = new AppShell();
@@ -181,7 +181,7 @@ public class ChangeUserNameViewModel : BaseViewModel
                      .Show<ToastPage>(
                       new
                       {
-                          Text = Settings.IsArabic ? "حدث خطأ ما، يرجى المحاولة لاحقًا وسنعمل على إصلاحه في أسرع وقت ممكن." : "Something went wrong, please try later so we will fix it as soon as possible.",
+                          Message = Settings.IsArabic ? "حدث خطأ ما، يرجى المحاولة لاحقًا وسنعمل على إصلاحه في أسرع وقت ممكن." : "Something went wrong, please try later so we will fix it as soon as possible.",
 
                           DurationMilliseconds = 20500
                       });
@@ -192,7 +192,7 @@ public class ChangeUserNameViewModel : BaseViewModel
                      .Show<ToastPage>(
                       new
                       {
-                          Text = ex.Message,
+                          Message = ex.Message,
                           DurationMilliseconds = 20500
                       });
                 }

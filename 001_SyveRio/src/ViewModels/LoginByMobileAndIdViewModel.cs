@@ -144,7 +144,7 @@ namespace SyveRio.ViewModels
                     }
                     else if (result is ErrorModel error)
                     {
-                        AiForms.Dialogs.Toast.Instance.Show<Views.Dialogs.ToastPage>(error.Error);
+                        AiForms.Dialogs.Toast.Instance.Show<Views.Dialogs.ToastPage>(new { Message = error.Error });
                     }
                 }
                 catch (HttpValidationException ex)
@@ -152,7 +152,7 @@ namespace SyveRio.ViewModels
                     // Only the first server error is shown; an empty Errors list would throw here
                     // and be swallowed by the catch below.
                     var error = ex.Errors[0];
-                    AiForms.Dialogs.Toast.Instance.Show<Views.Dialogs.ToastPage>(error.Error);
+                    AiForms.Dialogs.Toast.Instance.Show<Views.Dialogs.ToastPage>(new { Message = error.Error });
                 }
                 catch
                 {

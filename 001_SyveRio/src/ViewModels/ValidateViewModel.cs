@@ -81,7 +81,7 @@ namespace SyveRio.ViewModels
             }
             catch (HttpValidationException ex)
             {
-                AiForms.Dialogs.Toast.Instance.Show<Views.Dialogs.ToastPage>(new { Title = ex.Errors[0].Error, Duration = 2500 });
+                AiForms.Dialogs.Toast.Instance.Show<Views.Dialogs.ToastPage>(new { Message = ex.Errors[0].Error, Duration = 2500 });
             }
             catch
             {

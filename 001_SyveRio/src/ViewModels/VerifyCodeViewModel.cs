@@ -104,7 +104,7 @@ namespace SyveRio.ViewModels
             }
             catch (HttpValidationException ex)
             {
-                AiForms.Dialogs.Toast.Instance.Show<Views.Dialogs.ToastPage>(new { Title = ex.Errors[0].Error, Duration = 2500 });
+                AiForms.Dialogs.Toast.Instance.Show<Views.Dialogs.ToastPage>(new { Message = ex.Errors[0].Error, Duration = 2500 });
             }
             catch
             {
@@ -118,7 +118,7 @@ namespace SyveRio.ViewModels
 
             if (PinCode.Value != code)
             {
-                AiForms.Dialogs.Toast.Instance.Show<Views.Dialogs.ToastPage>(new { Title = string.Format(Errors.Invalid, Display.ActivationCode), Duration = 2500 });
+                AiForms.Dialogs.Toast.Instance.Show<Views.Dialogs.ToastPage>(new { Message = string.Format(Errors.Invalid, Display.ActivationCode), Duration = 2500 });
                 return;
             }
 
