@@ -14,7 +14,6 @@ using SyveRio.Services.CardPaymentServices;
 using SyveRio.Services.SpecialtyService;
 using SyveRio.Shared;
 using DoctorModel = SyveRio.Models.DoctorModel;
-using SyveRio.ValidationRules;
 using SyveRio.Views;
 using SyveRio.Views.Booking;
 using SyveRio.Views.Contents;
