@@ -4,7 +4,6 @@ using SyveRio.Helpers;
 using SyveRio.Messages;
 using SyveRio.Models;
 using SyveRio.Resources;
-using SyveRio.Services.BookingService;
 using SyveRio.Services.DoctorService;
 using SyveRio.Services.SpecialtyService;
 using SyveRio.Shared;

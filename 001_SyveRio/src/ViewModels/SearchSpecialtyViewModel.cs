@@ -7,7 +7,6 @@ using DoctorModel = SyveRio.Models.DoctorModel;
 using System.Collections.ObjectModel;
 using SyveRio.Helpers;
 using SyveRio.Views.Contents;
-using SyveRio.Helpers.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Linq;

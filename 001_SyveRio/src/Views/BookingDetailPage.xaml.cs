@@ -5,4 +5,8 @@ namespace SyveRio.Views;
 /// </summary>
 public partial class BookingDetailPage : BasePage
 {
+    public BookingDetailPage()
+    {
+        InitializeComponent();
+    }
 }

@@ -12,12 +12,6 @@ namespace SyveRio.Views;
 
 public partial class BookingPage : BasePage
 {
-    public BookingPage()
-    {
-        InitializeComponent();
-            
-    }
-
     /// <summary>
     /// Builds the page in code; BindingContext is set before the bindings below are created.
     /// </summary>

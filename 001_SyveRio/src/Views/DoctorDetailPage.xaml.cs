@@ -1,6 +1,5 @@
 namespace SyveRio.Views;
 
-[Microsoft.Maui.Controls.Xaml.XamlFilePath("Views/DoctorDetailPage.xaml")]
 public partial class DoctorDetailPage : BasePage
 {
     /// <summary>

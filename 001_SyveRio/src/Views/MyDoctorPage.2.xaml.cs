@@ -13,11 +13,13 @@ public partial class MyDoctorPage : BasePage
 {
     private sealed partial class dr
     {
+        internal MyDoctorPage root;
+
         internal object LoadDataTemplate()
         {
             // The card's own BindingContext is a doctor item, so any binding that needs the page's
             // view model goes through this named page element and its BindingContext.
-            object myDoctor = root.FindByName("myDoctor");
+            object myDoctor = root;
 
             // The fixed height keeps every card in the list the same size, whatever the length of
             // its duties or name.
@@ -268,6 +270,21 @@ public partial class MyDoctorPage : BasePage
             if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
                 return value;
             return null;
+        }
+    }
+
+    /// <summary>
+    /// One duty (a clinic's hours) in a doctor card's duties row.
+    /// </summary>
+    private sealed class dt
+    {
+        internal MyDoctorPage root;
+
+        internal object LoadDataTemplate()
+        {
+            var label = new Label { FontSize = 13, FontAutoScalingEnabled = false, VerticalTextAlignment = TextAlignment.Center };
+            label.SetBinding(Label.TextProperty, "Duty");
+            return label;
         }
     }
 }

@@ -7,6 +7,39 @@ namespace SyveRio.Views;
 
 public partial class MyDoctorPage : BasePage
 {
+    private MyDoctorPage myDoctor;
+
+    /// <summary>
+    /// Builds the page in code: the specialties carousel over the doctors list, as on the other
+    /// doctor pages.
+    /// </summary>
+    public MyDoctorPage()
+    {
+        myDoctor = this;
+        Title = SyveRio.Resources.Display.MyDoctor;
+        BindingContext = new MyDoctorViewModel();
+
+        var specialtiesView = new CollectionView
+        {
+            SelectionMode = SelectionMode.Single,
+            HeightRequest = 110,
+            ItemsLayout = new LinearItemsLayout(ItemsLayoutOrientation.Horizontal) { ItemSpacing = 3 },
+            ItemTemplate = CreateSpecialtyTemplate()
+        };
+        specialtiesView.SetBinding(ItemsView.ItemsSourceProperty, "Specialties");
+        specialtiesView.SetBinding(VisualElement.FlowDirectionProperty, "FlowDirections");
+
+        var doctorsView = new CollectionView
+        {
+            Margin = new Thickness(0, 10, 0, 0),
+            ItemsLayout = new LinearItemsLayout(ItemsLayoutOrientation.Vertical) { ItemSpacing = 10 },
+            ItemTemplate = new DataTemplate(new dr { root = this }.LoadDataTemplate)
+        };
+        doctorsView.SetBinding(ItemsView.ItemsSourceProperty, "Doctors");
+
+        Content = new StackLayout { Padding = new Thickness(10, 8, 10, 0), Children = { specialtiesView, doctorsView } };
+    }
+
     private DataTemplate CreateSpecialtyTemplate()
     {
         // The factory runs once per item, so each tile gets its own gesture and behavior instances
@@ -25,7 +58,7 @@ public partial class MyDoctorPage : BasePage
                 HasShadow = false,
                 HorizontalOptions = LayoutOptions.CenterAndExpand
             };
-            frame.SetAppTheme(Frame.BorderColorProperty, FindTemplateResource("TextColor"), FindTemplateResource("TextColorDarkSec"));
+            frame.SetAppTheme(Microsoft.Maui.Controls.Frame.BorderColorProperty, FindTemplateResource("TextColor"), FindTemplateResource("TextColorDarkSec"));
             frame.SetAppTheme(VisualElement.BackgroundColorProperty, FindTemplateResource("TextColor"), FindTemplateResource("TextColorDarkSec"));
             frame.WidthRequest = 65.26;
 

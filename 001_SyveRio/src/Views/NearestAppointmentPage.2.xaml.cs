@@ -8,12 +8,6 @@ namespace SyveRio.Views;
 [XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class NearestAppointmentPage : BasePage
 {
-	public NearestAppointmentPage()
-	{
-		InitializeComponent();
-		BindingContext = new NearestAppointmentViewModel();
-	}
-
 	/// <summary>
 	/// Page resources take precedence over application resources; returns null when neither has the
 	/// key, which the converter cast and theme setters below then receive.
@@ -49,7 +43,7 @@ public partial class NearestAppointmentPage : BasePage
 				HorizontalOptions = LayoutOptions.CenterAndExpand,
 				WidthRequest = 65.26
 			};
-			frame.SetAppTheme(Frame.BorderColorProperty, GetResource("TextColor"), GetResource("FrameBackgroundDark"));
+			frame.SetAppTheme(Microsoft.Maui.Controls.Frame.BorderColorProperty, GetResource("TextColor"), GetResource("FrameBackgroundDark"));
 			frame.SetAppTheme(VisualElement.BackgroundColorProperty, GetResource("TextColor"), GetResource("FrameBackgroundDark"));
 
 			var tapGesture = new TapGestureRecognizer();
@@ -97,5 +91,18 @@ public partial class NearestAppointmentPage : BasePage
 
 			return layout;
 		});
+	}
+
+	private partial class dw
+	{
+		internal object LoadDataTemplate() => root.CreateSpecialtyTemplate().CreateContent();
+	}
+
+	/// <summary>
+	/// The doctors list's template: a NearestAppointmentDoctorCard whose commands come from the page.
+	/// </summary>
+	private sealed class dx : dw
+	{
+		internal new object LoadDataTemplate() => new NearestAppointmentDoctorCard(root);
 	}
 }

@@ -242,7 +242,7 @@ namespace SyveRio.Views
             return null;
         }
 
-        private sealed partial class dw
+        private partial class dw
         {
             internal object[] parentValues;
             internal NearestAppointmentPage root;

@@ -41,7 +41,7 @@ namespace SyveRio.Views
                     HasShadow = false,
                     HorizontalOptions = LayoutOptions.CenterAndExpand
                 };
-                iconFrame.SetAppThemeColor(Frame.BorderColorProperty,
+                iconFrame.SetAppThemeColor(Microsoft.Maui.Controls.Frame.BorderColorProperty,
                     FindResource("TextColor") as Color,
                     FindResource("FrameBackgroundDark") as Color);
                 iconFrame.SetAppThemeColor(VisualElement.BackgroundColorProperty,

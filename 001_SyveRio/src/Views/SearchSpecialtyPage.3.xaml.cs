@@ -8,12 +8,6 @@ namespace SyveRio.Views;
 
 public partial class SearchSpecialtyPage : BasePage
 {
-	public SearchSpecialtyPage(SearchSpecialtyPageViewModel searchSpecialtyPageViewModel)
-	{
-		InitializeComponent();
-		BindingContext = searchSpecialtyPageViewModel;
-	}
-
 	/// <summary>
 	/// Page resources are checked first, then application resources. Returns null when neither has
 	/// the key, so a missing key fails at the cast or assignment where the value is used.
@@ -234,5 +228,15 @@ public partial class SearchSpecialtyPage : BasePage
 
 		frame.Content = grid;
 		return frame;
+	}
+
+	/// <summary>
+	/// One duty (a clinic's hours) in a doctor card's duties row.
+	/// </summary>
+	private object CreateDutyView()
+	{
+		var label = new Label { FontSize = 13, FontAutoScalingEnabled = false, VerticalTextAlignment = TextAlignment.Center };
+		label.SetBinding(Label.TextProperty, "Duty");
+		return label;
 	}
 }

@@ -7,6 +7,8 @@ namespace SyveRio.Views;
 
 public partial class SearchSpecialtyPage : BasePage
 {
+	private SearchSpecialtyPage SearchSpecalityView;
+
 	public SearchSpecialtyPage(SearchSpecialtyViewModel vm)
 	{
 		InitializeComponent();
@@ -60,7 +62,7 @@ public partial class SearchSpecialtyPage : BasePage
 				SnapPointsAlignment = SnapPointsAlignment.Start,
 				SnapPointsType = SnapPointsType.Mandatory
 			},
-			ItemTemplate = new DataTemplate(LoadSpecialtyTemplate)
+			ItemTemplate = CreateSpecialtyItemTemplate()
 		};
 		specialtiesView.SetBinding(ItemsView.ItemsSourceProperty, new Binding("Specialties"));
 		specialtiesView.SetBinding(VisualElement.FlowDirectionProperty, new Binding("FlowDirections"));
@@ -143,7 +145,7 @@ public partial class SearchSpecialtyPage : BasePage
 				SnapPointsAlignment = SnapPointsAlignment.Start,
 				SnapPointsType = SnapPointsType.Mandatory
 			},
-			ItemTemplate = new DataTemplate(LoadDoctorTemplate)
+			ItemTemplate = new DataTemplate(CreateDoctorCard)
 		};
 		doctorsView.SetBinding(ItemsView.ItemsSourceProperty, new Binding("Doctors"));
 		mainLayout.Children.Add(doctorsView);
