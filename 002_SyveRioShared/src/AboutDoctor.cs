@@ -1,12 +1,15 @@
 namespace SyveRio.Shared
 {
     /// <summary>
-    /// Holds a single string payload for a doctor's profile text.
+    /// One section of a doctor's profile: its title (DetailsName, ArabicName) and its text (Data, Content).
     /// </summary>
     public class AboutDoctor
     {
         public string Data { get; set; }
         public bool IsExpanded { get; set; }
+        public string Content { get; set; }
+        public string DetailsName { get; set; }
+        public string ArabicName { get; set; }
     }
 
     /// <summary>
