@@ -11,6 +11,11 @@ namespace SyveRio.Views;
 public partial class AppointmentDetailPage : BasePage
 
 {
+    public AppointmentDetailPage()
+    {
+        InitializeComponent();
+    }
+
     /// <summary>
     /// Builds the page in code; binding context must be set before bindings below resolve against
     /// it.
@@ -120,6 +125,90 @@ public partial class AppointmentDetailPage : BasePage
         mainLayout.Children.Add(emptyLayout);
 
         Content = mainLayout;
+    }
+
+    /// <summary>
+    /// One appointment card: doctor, specialty, patient, date and time, branch (a tap opens its
+    /// map), and the buttons that the appointment allows. The commands are the page view model's,
+    /// with the card's appointment as parameter.
+    /// </summary>
+    private View LoadAppointmentTemplate()
+    {
+        var frame = new Frame
+        {
+            Style = (Style)FindResource("FrameHorizontalFill"),
+            Margin = new Thickness(5)
+        };
+        var cardLayout = new StackLayout { Spacing = 3 };
+
+        var doctorLabel = new Label
+        {
+            Style = (Style)FindResource("LabelInFrame"),
+            FontAttributes = FontAttributes.Bold
+        };
+        doctorLabel.SetBinding(Label.TextProperty, new Binding("Doctor"));
+        cardLayout.Children.Add(doctorLabel);
+
+        var specialtyLabel = new Label { Style = (Style)FindResource("LabelContent") };
+        specialtyLabel.SetBinding(Label.TextProperty, new Binding("Specialty"));
+        cardLayout.Children.Add(specialtyLabel);
+
+        var patientLabel = new Label { Style = (Style)FindResource("LabelContent") };
+        patientLabel.SetBinding(Label.TextProperty, new Binding("Patient"));
+        cardLayout.Children.Add(patientLabel);
+
+        var dateLayout = new StackLayout { Orientation = StackOrientation.Horizontal, Spacing = 10 };
+        var dateLabel = new Label { Style = (Style)FindResource("LabelContent") };
+        dateLabel.SetBinding(Label.TextProperty, new Binding("Date", stringFormat: "{0:dd/MM/yyyy}"));
+        dateLayout.Children.Add(dateLabel);
+        var timeLabel = new Label { Style = (Style)FindResource("LabelContent") };
+        timeLabel.SetBinding(Label.TextProperty, new Binding("Time", stringFormat: "{0:hh:mm tt}"));
+        dateLayout.Children.Add(timeLabel);
+        cardLayout.Children.Add(dateLayout);
+
+        var branchLabel = new Label { Style = (Style)FindResource("LabelContent") };
+        branchLabel.SetBinding(Label.TextProperty, new Binding("Branch.Title"));
+        var mapTap = new TapGestureRecognizer();
+        mapTap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.SearchLocation", source: this));
+        mapTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("Map"));
+        branchLabel.GestureRecognizers.Add(mapTap);
+        cardLayout.Children.Add(branchLabel);
+
+        // Check in and joining the meeting run the same command: the server's check-in status
+        // says which one it is.
+        cardLayout.Children.Add(CreateAppointmentButton(Display.CheckIn, "CheckInCommand", new Binding("AllowCheckIn")));
+        cardLayout.Children.Add(CreateAppointmentButton(Display.JoinMeeting, "CheckInCommand", new Binding("AllowVirtualMeeting")));
+        cardLayout.Children.Add(CreateAppointmentButton(Display.Change, "RescheduleAppointment", new Binding("AllowCancel")));
+        cardLayout.Children.Add(CreateAppointmentButton(Display.CancelAppointment, "CancelCommand", new Binding("AllowCancel")));
+        cardLayout.Children.Add(CreateAppointmentButton(Display.AddToCalendar, "CalendarEventReminderCommand", null));
+        cardLayout.Children.Add(CreateAppointmentButton(Display.Services, "ViewServicesCommnad",
+            new Binding("CaseVisitId", converter: (IValueConverter)FindResource("NumberToBoolConverter"))));
+
+        frame.Content = cardLayout;
+        return frame;
+    }
+
+    /// <summary>
+    /// A card button running the page view model's command on the card's appointment; shown only
+    /// when <paramref name="isVisible"/> is true for it, or always when there is no binding.
+    /// </summary>
+    private Button CreateAppointmentButton(string text, string command, Binding isVisible)
+    {
+        var button = new Button
+        {
+            Text = text,
+            Style = (Style)FindResource("ButtonGreen"),
+            CornerRadius = 5,
+            TextColor = Colors.White,
+            HeightRequest = 40
+        };
+        button.SetBinding(Button.CommandProperty, new Binding("BindingContext." + command, source: this));
+        button.SetBinding(Button.CommandParameterProperty, new Binding("."));
+        if (isVisible != null)
+        {
+            button.SetBinding(VisualElement.IsVisibleProperty, isVisible);
+        }
+        return button;
     }
 
     /// <summary>
