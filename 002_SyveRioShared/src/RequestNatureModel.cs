@@ -22,7 +22,9 @@ namespace SyveRio.Shared
     public enum RequestSubSubjectEnum
     {
         MakeAppointment = 1,
-        Treatment = 2
+        Treatment = 2,
+        MedicalCheckups = 3,
+        UpdateInformation = 4
     }
 
     /// <summary>

@@ -11,7 +11,6 @@ namespace SyveRio.ViewModels
     using SyveRio.Helpers;
     using SyveRio.Models;
     using SyveRio.Resources;
-    using SyveRio.Services.UserService;
     using SyveRio.Shared;
     using SyveRio.Views.Dialogs;
     using System;
@@ -198,7 +197,7 @@ namespace SyveRio.ViewModels
                                     else if (!eligibility.Error.Equals(null))
                                     {
                                         // The server error text is shown for 2500 ms.
-                                        Toast.Instance.Show<ToastPage>(new { Msg = eligibility.Error, Duration = 2500 });
+                                        Toast.Instance.Show<ToastPage>(new { Message = eligibility.Error, Duration = 2500 });
                                     }
                                 }
                             }

@@ -320,6 +320,9 @@ namespace SyveRio.ViewModels
                         {
                             try
                             {
+                                // The request-report tile sends the nature alone.
+                                if (args.Value is int nature)
+                                    args = new Messages.NavigationArgs(new Tuple<int, int, string>(nature, 0, ""));
                                 int counters = 0;
 
                                 // This waits for the constructor's background load to fill

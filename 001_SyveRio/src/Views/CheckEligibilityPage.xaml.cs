@@ -10,6 +10,7 @@ public partial class CheckEligibilityPage : BasePage
     public CheckEligibilityPage()
     {
         InitializeComponent();
+        EligibilityList.ItemTemplate = CreateEligibilityTemplate();
     }
 
     private DataTemplate CreateEligibilityTemplate()
@@ -39,8 +40,8 @@ public partial class CheckEligibilityPage : BasePage
                     CreateDetailRow(CreateCaptionLabel(Display.InsuranceCompanyName, true), CreateCaptionLabel(": ", true), CreateValueLabel("InsuranceCompanyName")),
                     CreateDetailRow(CreateCaptionLabel(Display.ClassName, true), CreateCaptionLabel(": ", true), CreateValueLabel("ClassName")),
                     CreateDetailRow(CreateCaptionLabel(Display.PolicyHolder, true), CreateCaptionLabel(": ", true), CreateValueLabel("PolicyHolder")),
-                    CreateDetailRow(CreateCaptionLabel(Display.inceptionDate, true), CreateCaptionLabel(": ", true), CreateValueLabel("inceptionDate", "{0:ddd, dd MMM yyyy,}")),
-                    CreateDetailRow(CreateCaptionLabel(Display.InsurancePolicyExpiryDate, true), CreateCaptionLabel(": ", true), CreateValueLabel("InsurancePolicyExpiryDate", "{0:ddd, dd MMM yyyy,}")),
+                    CreateDetailRow(CreateCaptionLabel(Display.inceptionDate, true), CreateCaptionLabel(": ", true), CreateValueLabel("IssueDate", "{0:ddd, dd MMM yyyy,}")),
+                    CreateDetailRow(CreateCaptionLabel(Display.InsurancePolicyExpiryDate, true), CreateCaptionLabel(": ", true), CreateValueLabel("ExpiryDate", "{0:ddd, dd MMM yyyy,}")),
                     CreateDetailRow(CreateCaptionLabel(Display.MaxLimit, true), CreateCaptionLabel(": ", true), CreateValueLabel("MaxLimit")),
                     CreateDetailRow(CreateCaptionLabel(Display.ApprovalLimit, true), CreateCaptionLabel(": ", true), CreateValueLabel("ApprovalLimit"))
                 }

@@ -32,9 +32,9 @@ public class ChatOnlineAPIService : IChatService
         return data;
     }
 
-    public async Task<IEnumerable<Shared.ChatDetailModel>> ReadChatDetails(int contactusId)
+    public async Task<IEnumerable<Models.ChatDetailModel>> ReadChatDetails(int contactusId)
     {
-        var data=await requestService.GetAsync<IEnumerable<Shared.ChatDetailModel>>(Settings.BaseUrl + $"/api/chat/read?contactusId={contactusId}", "");
+        var data=await requestService.GetAsync<IEnumerable<Models.ChatDetailModel>>(Settings.BaseUrl + $"/api/chat/read?contactusId={contactusId}", "");
 
         return data;
     }

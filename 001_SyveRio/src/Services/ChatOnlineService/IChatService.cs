@@ -1,5 +1,4 @@
 using SyveRio.Models;
-using SyveRio.Shared;
 
 namespace SyveRio.Services.ChatOnlineService
 {

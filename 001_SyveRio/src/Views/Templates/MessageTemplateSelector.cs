@@ -1,6 +1,5 @@
 using Microsoft.Maui.Controls;
 using SyveRio.Models;
-using SyveRio.Shared;
 using SyveRio.Shared.Enums;
 
 namespace SyveRio.Views.Templates
