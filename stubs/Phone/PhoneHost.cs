@@ -271,7 +271,7 @@ namespace Phone
 					Add(text, "check", check.IsChecked ? "[x]" : "[ ]", check);
 					return;
 				case Picker picker:
-					Add(text, "picker", $"{picker.Title}: {picker.SelectedItem}", picker);
+					Add(text, "picker", $"{picker.Title}: {(picker.SelectedIndex >= 0 && picker.SelectedIndex < picker.Items.Count ? picker.Items[picker.SelectedIndex] : null)}", picker);
 					return;
 				case DatePicker date:
 					Add(text, "date", $"{date.Date:yyyy-MM-dd}", date);
