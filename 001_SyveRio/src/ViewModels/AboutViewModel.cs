@@ -204,6 +204,18 @@ namespace SyveRio.ViewModels
             }
         });
 
+        public ICommand Email => new Command<object>(async args =>
+        {
+            try
+            {
+                await Microsoft.Maui.ApplicationModel.Communication.Email.Default.ComposeAsync(new Microsoft.Maui.ApplicationModel.Communication.EmailMessage { To = new() { "info@clinic.example" } });
+            }
+            catch (Exception ex)
+            {
+                await Shell.Current.DisplayAlert("Error", ex.Message, "Cancel");
+            }
+        });
+
         public ICommand Facebook => new Command<object>(async args =>
         {
             try

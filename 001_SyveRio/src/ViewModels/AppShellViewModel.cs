@@ -93,7 +93,7 @@ namespace SyveRio.ViewModels
                     {
                             Text = Display.AboutUs,
                             Command = NavigateCommand, 
-                            CommandParameter = PageNames.notification.ToString(),
+                            CommandParameter = PageNames.aboutus.ToString(),
                             IconImageSource = "\ue92d"
                         },
                     ];

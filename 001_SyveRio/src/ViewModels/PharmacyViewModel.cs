@@ -4,7 +4,6 @@ using SyveRio.Helpers;
 using SyveRio.Models;
 using SyveRio.Resources;
 using SyveRio.Services.PharmacyService;
-using SyveRio.Services.SharedService;
 using SyveRio.Shared;
 using SyveRio.Views;
 using SyveRio.Views.Dialogs;
