@@ -1,7 +1,9 @@
 using CommunityToolkit.Maui;
 using Controls.UserDialogs.Maui;
 using Microsoft.Extensions.Logging;
+#if ANDROID
 using Microsoft.Maui.Controls.Compatibility.Platform.Android;
+#endif
 using Microsoft.Maui.Handlers;
 using PanCardView;
 using Plugin.Maui.SegmentedControl;
@@ -50,6 +52,7 @@ public static class MauiProgram
 					ToastConfig.DefaultBackgroundColor = Settings.ThemeName == "dark" ? Colors.Black : Colors.White;
 					ToastConfig.DefaultMessageColor = Settings.ThemeName == "dark" ? Colors.White : Colors.Black;
 				});
+#if ANDROID
 		// The element mapper runs for every element, so the type check limits the custom mapping
 		// to CustomEntry.
 		PropertyMapperExtensions.AppendToMapping(ElementHandler.ElementMapper, "Classic", (handler, view) =>
@@ -85,6 +88,7 @@ public static class MauiProgram
 			handler.PlatformView.SetBackgroundColor(Android.Graphics.Color.Transparent);
 			handler.PlatformView.BackgroundTintList = Android.Content.Res.ColorStateList.ValueOf(Colors.Transparent.ToAndroid());
 		});
+#endif
 		builder.ConfigureMauiHandlers(handlers =>
 		{
 		});

@@ -2,7 +2,6 @@ using SyveRio.Helpers;
 using SyveRio.ViewModels;
 using SyveRio.Views;
 using SyveRio.Models;
-using SyveRio.Services.HealthTipService;
 using SyveRio.Shared;
 using System.Collections.ObjectModel;
 using System.Net.NetworkInformation;
@@ -11,7 +10,6 @@ using System.Runtime.CompilerServices;
 using System.Text.Json;
 using System.Web;
 using System.Windows.Input;
-using SyveRio.Shared.Extensions;
 
 namespace SyveRio.ViewModels
 {

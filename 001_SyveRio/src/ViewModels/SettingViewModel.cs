@@ -1,6 +1,5 @@
 using SyveRio.Helpers;
 using SyveRio.ViewModels;
-using SyveRio.Services.HealthTipService;
 using SyveRio.Services.SettingsService;
 using SyveRio.Shared;
 using System.Linq;
@@ -13,7 +12,6 @@ using SyveRio.Resources;
 using SyveRio.Services.DoctorService;
 using SyveRio.Services.SpecialtyService;
 using SyveRio.Models;
-using SyveRio.Shared.Extensions;
 using System.Collections.Generic;
 using Microsoft.Maui.Controls;
 using SyveRio.Views;
