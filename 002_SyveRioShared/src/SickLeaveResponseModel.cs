@@ -5,5 +5,7 @@ namespace SyveRio.Shared
     /// </summary>
     public class SickLeaveResponseModel : BaseModel
     {
+        public bool Status { get; set; }
+        public string Message { get; set; }
     }
 }
