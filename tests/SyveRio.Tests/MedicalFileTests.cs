@@ -12,9 +12,6 @@ namespace SyveRio.Tests;
 /// </summary>
 public class MedicalFileTests : AppTest
 {
-    // The app starts once the files that wait for sick leaves and vital signs (#13) join the build.
-    const string WaitsForStart = "the app is not built yet (#13)";
-
     /// <summary>Signs in as sara (three patients) and opens the medical file tab.</summary>
     async Task<string> OpenMedicalFileAsync()
     {
@@ -45,7 +42,7 @@ public class MedicalFileTests : AppTest
         return await Phone.WaitForAsync(s => s.Contains("Explain Using AI"));
     }
 
-    [Fact(Skip = WaitsForStart)]
+    [Fact]
     public async Task The_medical_file_shows_the_members_vital_signs_card()
     {
         await OpenMedicalFileAsync();
@@ -54,7 +51,7 @@ public class MedicalFileTests : AppTest
         Assert.Contains("item: Sara Al-Harbi | O+ | 70.2 | 1.64", screen);
     }
 
-    [Fact(Skip = WaitsForStart)]
+    [Fact]
     public async Task Records_of_a_type_are_listed_for_the_family_and_filtered_by_member()
     {
         await OpenTileAsync("Laboratory");
@@ -67,7 +64,7 @@ public class MedicalFileTests : AppTest
         Assert.Contains("HbA1c, fasting glucose", screen);
     }
 
-    [Fact(Skip = WaitsForStart)]
+    [Fact]
     public async Task A_vision_measurement_shows_its_results()
     {
         var screen = await OpenRecordAsync("Vision measurement", "Vision measurement |");
@@ -75,7 +72,7 @@ public class MedicalFileTests : AppTest
         Assert.Contains("Right eye 6/6, left eye 6/9", screen.Split('\n').Single(l => l.Contains("web:")));
     }
 
-    [Fact(Skip = WaitsForStart)]
+    [Fact]
     public async Task A_record_without_details_stays_in_the_list_with_a_message()
     {
         Store.D.Visits.Single(v => v.VisitId == "L1001").Report = "";
@@ -88,7 +85,7 @@ public class MedicalFileTests : AppTest
         Assert.DoesNotContain("Explain Using AI", screen);
     }
 
-    [Fact(Skip = WaitsForStart)]
+    [Fact]
     public async Task Sharing_a_record_saves_its_report_as_pdf_and_hands_it_to_share()
     {
         var screen = await OpenRecordAsync("Laboratory", "HbA1c, fasting glucose");
@@ -100,7 +97,7 @@ public class MedicalFileTests : AppTest
         Assert.StartsWith("%PDF", File.ReadAllText(path));
     }
 
-    [Fact(Skip = WaitsForStart)]
+    [Fact]
     public async Task An_emergency_visit_is_not_shared()
     {
         await OpenTileAsync("Emergency");
@@ -111,7 +108,7 @@ public class MedicalFileTests : AppTest
         Assert.Contains("toast: The file cannot be shared", screen);
     }
 
-    [Fact(Skip = WaitsForStart)]
+    [Fact]
     public async Task The_AI_explains_a_report_and_offers_booking_with_its_doctor()
     {
         var screen = await OpenRecordAsync("Laboratory", "HbA1c, fasting glucose");
@@ -123,7 +120,7 @@ public class MedicalFileTests : AppTest
         Assert.Contains("Patient: Sara Al-Harbi", screen);
     }
 
-    [Fact(Skip = WaitsForStart)]
+    [Fact]
     public async Task The_AI_offers_no_booking_when_the_doctor_is_not_known()
     {
         Store.D.Visits.Single(v => v.VisitId == "L1001").DoctorId = 999;
@@ -135,7 +132,7 @@ public class MedicalFileTests : AppTest
         Assert.DoesNotContain("هل ترغب بحجز موعد", screen);
     }
 
-    [Fact(Skip = WaitsForStart)]
+    [Fact]
     public async Task A_lab_tests_history_shows_newest_first_and_charts_oldest_first()
     {
         var screen = await OpenTileAsync("Lab results");
@@ -148,7 +145,7 @@ public class MedicalFileTests : AppTest
         Assert.Equal(new[] { 112f, 124f, 131f, 108f }, chart.Entries.Select(e => e.Value));
     }
 
-    [Fact(Skip = WaitsForStart)]
+    [Fact]
     public async Task A_result_that_is_not_a_number_leaves_the_history_without_a_chart()
     {
         Store.D.LabResults.First(l => l.Test == "Fasting glucose (mg/dL)").LabResultDetails[0].Result = "haemolysed";
@@ -162,7 +159,7 @@ public class MedicalFileTests : AppTest
 
     static Chart ChartOf(Page page) => ((ContentPage)page).Content.GetVisualTreeDescendants().OfType<ChartView>().Single().Chart;
 
-    [Fact(Skip = WaitsForStart)]
+    [Fact]
     public async Task The_familys_medications_are_listed_and_filtered_by_member()
     {
         await OpenTileAsync("Medications");
