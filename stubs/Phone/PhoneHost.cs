@@ -314,12 +314,18 @@ namespace Phone
 					Add(text, "label", empty, list);
 				else if (list is ItemsView { EmptyView: Element emptyView })
 					Walk(emptyView, text, null);
+				else if (list is ItemsView { EmptyViewTemplate: { } emptyTemplate } && Realize(list, emptyTemplate, null) is { } emptyContent)
+					Walk(emptyContent, text, null);
 				return;
 			}
 			// A carousel shows one item at a time.
 			if (list is CarouselView carousel)
 				source = source.Cast<object>().Skip(carousel.Position).Take(1).ToList();
 			foreach (var entry in source)
+			{
+				// A group's header stands above its items.
+				if (grouped && list is GroupableItemsView { GroupHeaderTemplate: { } header } && Realize(list, header, entry) is { } headerView)
+					Walk(headerView, text, null);
 				foreach (var item in grouped && entry is IEnumerable group and not string ? group.Cast<object>() : [entry])
 				{
 					var view = Realize(list, template, item);
@@ -331,6 +337,7 @@ namespace Phone
 						foreach (var child in Children(view))
 							WalkControls(child, text, label);
 				}
+			}
 		}
 
 		/// <summary>The controls inside a list item (its texts are already on the item's line).</summary>

@@ -42,11 +42,22 @@ namespace SyveRio.Behaviors
             base.OnAttachedTo(bindable);
             tap = new TapGestureRecognizer { Command = new Command(OnTapped) };
             bindable.GestureRecognizers.Add(tap);
+            // A button takes the touch itself, so its click is the tap.
+            if (bindable is Button button)
+                button.Clicked += OnClicked;
+            if (bindable is ImageButton imageButton)
+                imageButton.Clicked += OnClicked;
         }
+
+        void OnClicked(object sender, EventArgs e) => OnTapped();
 
         protected override void OnDetachingFrom(View bindable)
         {
             bindable.GestureRecognizers.Remove(tap);
+            if (bindable is Button button)
+                button.Clicked -= OnClicked;
+            if (bindable is ImageButton imageButton)
+                imageButton.Clicked -= OnClicked;
             base.OnDetachingFrom(bindable);
         }
 
