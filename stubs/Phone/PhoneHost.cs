@@ -348,6 +348,12 @@ namespace Phone
 			// A tappable frame around the whole item is the item itself.
 			if (TapOf(element) != null && element is not (Button or ImageButton or InputView) && TextOf(element) == itemText)
 				return;
+			// A list inside the item shows its own items.
+			if (element is ItemsView or ListView)
+			{
+				WalkItems(element, text);
+				return;
+			}
 			if (element is Button or ImageButton or InputView or Switch or CheckBox or Picker || TapOf(element) != null)
 			{
 				var before = shown.Count;
