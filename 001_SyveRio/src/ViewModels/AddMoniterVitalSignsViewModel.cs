@@ -394,7 +394,7 @@ public class AddMoniterVitalSignsViewModel
                                 var ss = ValidateWeightRangeAsync(decimal.Parse(ValueVitalSigns.Value), height.Value.Value);
 
                                 // The duration is in milliseconds, so 20500 is about 20 seconds.
-                                Toast.Instance.Show<ToastPage>(new { Title = ss, Duration = 20500 });
+                                Toast.Instance.Show<ToastPage>(new { Message = ss, Duration = 20500 });
                             }
                             await ResultMoniterVitalSigns(decimal.Parse(ValueVitalSigns.Value), decimal.Zero);
                         }
@@ -546,7 +546,7 @@ public class AddMoniterVitalSignsViewModel
             if (value >= 20 && value < 60)
             {
 
-                Toast.Instance.Show<ToastPage>(new { Title = Helpers.Settings.IsArabic ? "مستوى السكر منخفض، يُفضل حجز موعد مع طبيب الباطنية " : "Blood sugar level is low; it is recommended to schedule an appointment with an internal medicine doctor.", Duration = 30500 });
+                Toast.Instance.Show<ToastPage>(new { Message = Helpers.Settings.IsArabic ? "مستوى السكر منخفض، يُفضل حجز موعد مع طبيب الباطنية " : "Blood sugar level is low; it is recommended to schedule an appointment with an internal medicine doctor.", Duration = 30500 });
 
 
             }
@@ -557,7 +557,7 @@ public class AddMoniterVitalSignsViewModel
             }
             else if (value > 160 && value <= 400)
             {
-                Toast.Instance.Show<ToastPage>(new { Title = Helpers.Settings.IsArabic ? "مستوى السكر مرتفع، يُفضل حجز موعد مع طبيب الباطنية " : "Blood sugar level is high; it is recommended to schedule an appointment with an internal medicine doctor.", Duration = 30500 });
+                Toast.Instance.Show<ToastPage>(new { Message = Helpers.Settings.IsArabic ? "مستوى السكر مرتفع، يُفضل حجز موعد مع طبيب الباطنية " : "Blood sugar level is high; it is recommended to schedule an appointment with an internal medicine doctor.", Duration = 30500 });
 
             }
         }
@@ -578,7 +578,7 @@ public class AddMoniterVitalSignsViewModel
         {
             if (systolic > 80 && systolic <= 90)
             {
-                Toast.Instance.Show<ToastPage>(new { Title = Helpers.Settings.IsArabic ? "الضغط الانقباضي منخفض يُفضل حجز موعد مع طبيب الباطنية."
+                Toast.Instance.Show<ToastPage>(new { Message = Helpers.Settings.IsArabic ? "الضغط الانقباضي منخفض يُفضل حجز موعد مع طبيب الباطنية."
                       : "Systolic blood pressure is low; it is recommended to schedule an appointment with an internal medicine doctor.", Duration = 30500 });
 
             }
@@ -590,7 +590,7 @@ public class AddMoniterVitalSignsViewModel
             }
             else if (systolic > 140 && systolic < 200)
             {
-                Toast.Instance.Show<ToastPage>(new { Title = Helpers.Settings.IsArabic ? "الضغط الانقباضي مرتفع يُفضل حجز موعد مع طبيب الباطنية."
+                Toast.Instance.Show<ToastPage>(new { Message = Helpers.Settings.IsArabic ? "الضغط الانقباضي مرتفع يُفضل حجز موعد مع طبيب الباطنية."
                        : "Systolic blood pressure is high; it is recommended to schedule an appointment with an internal medicine doctor.", Duration = 30500 });
             }
         }
@@ -599,7 +599,7 @@ public class AddMoniterVitalSignsViewModel
         {
             if (diastolic > 50 && diastolic < 60)
             {
-                Toast.Instance.Show<ToastPage>(new { Title = Helpers.Settings.IsArabic ? "الضغط الانبساطي منخفض يُفضل حجز موعد مع طبيب الباطنية."
+                Toast.Instance.Show<ToastPage>(new { Message = Helpers.Settings.IsArabic ? "الضغط الانبساطي منخفض يُفضل حجز موعد مع طبيب الباطنية."
                      : "Diastolic blood pressure is low; it is recommended to schedule an appointment with an internal medicine doctor.", Duration = 30500 });
 
             }
@@ -611,7 +611,7 @@ public class AddMoniterVitalSignsViewModel
             }
             else if (diastolic > 90 && diastolic < 120)
             {
-                Toast.Instance.Show<ToastPage>(new { Title = Helpers.Settings.IsArabic ? "الضغط الانبساطي مرتفع يُفضل حجز موعد مع طبيب الباطنية."
+                Toast.Instance.Show<ToastPage>(new { Message = Helpers.Settings.IsArabic ? "الضغط الانبساطي مرتفع يُفضل حجز موعد مع طبيب الباطنية."
                      : "Diastolic blood pressure is high; it is recommended to schedule an appointment with an internal medicine doctor.", Duration = 30500 });
             }
         }

@@ -271,7 +271,7 @@ namespace SyveRio.ViewModels
                             {
                                 Toast.Instance.Show<ToastPage>(new
                                 {
-                                    Text = Settings.IsArabic ? "لا توجد بيانات متاحة للعرض حاليًا." :
+                                    Message = Settings.IsArabic ? "لا توجد بيانات متاحة للعرض حاليًا." :
 
                                             "No data available to display at the moment.",
                                     MilliSecondsVisible = 40500
@@ -391,7 +391,7 @@ namespace SyveRio.ViewModels
                     {
                         Toast.Instance.Show<ToastPage>(new
                         {
-                            Text = Settings.IsArabic ? "لا توجد بيانات متاحة للعرض حاليًا. يمكنك إضافة بيانات جديدة ومتابعة حالتك الصحية بشكل دوري." :
+                            Message = Settings.IsArabic ? "لا توجد بيانات متاحة للعرض حاليًا. يمكنك إضافة بيانات جديدة ومتابعة حالتك الصحية بشكل دوري." :
                                 "No data is available to display at the moment. You can add new data and monitor your health regularly.",
                             MilliSecondsVisible = 40500
                         });
@@ -425,7 +425,7 @@ namespace SyveRio.ViewModels
                         {
                             Toast.Instance.Show<ToastPage>(new
                             {
-                                Text = Settings.IsArabic ? "لا توجد بيانات متاحة للعرض حاليًا. يمكنك إضافة بيانات جديدة ومتابعة حالتك الصحية بشكل دوري." :
+                                Message = Settings.IsArabic ? "لا توجد بيانات متاحة للعرض حاليًا. يمكنك إضافة بيانات جديدة ومتابعة حالتك الصحية بشكل دوري." :
                                 "No data is available to display at the moment. You can add new data and monitor your health regularly.",
                                 MilliSecondsVisible = 40500
                             });
@@ -438,7 +438,7 @@ namespace SyveRio.ViewModels
                 {
                     Toast.Instance.Show<ToastPage>(new
                     {
-                        Text = Settings.IsArabic ? "لا توجد بيانات متاحة للعرض حاليًا. يمكنك إضافة بيانات جديدة ومتابعة حالتك الصحية بشكل دوري." :
+                        Message = Settings.IsArabic ? "لا توجد بيانات متاحة للعرض حاليًا. يمكنك إضافة بيانات جديدة ومتابعة حالتك الصحية بشكل دوري." :
                                 "No data is available to display at the moment. You can add new data and monitor your health regularly.",
                         MilliSecondsVisible = 40500
                     });

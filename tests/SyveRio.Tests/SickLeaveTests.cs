@@ -1,0 +1,68 @@
+using Xunit;
+
+namespace SyveRio.Tests;
+
+/// <summary>A test that starts on an item of sara's medical file.</summary>
+public abstract class MedicalFileTest : AppTest
+{
+    /// <summary>Past the intro, signed in as sara, on the medical file's item <paramref name="item"/>.</summary>
+    protected async Task<string> OpenAsync(string item)
+    {
+        await TapAsync("Next");
+        await TapAsync("Next");
+        await TapAsync("Start");
+        await TapAsync("Medical file", "tab");
+        await Phone.RunAsync($"tap {Find(await Phone.ScreenAsync(), item) + 1}");
+        await TypeAsync(1, "sara");
+        await TypeAsync(2, "Sara@2026");
+        await TapAsync("Sign in", "button");
+        await Phone.WaitForAsync(s => s.Contains("Book an appointment"));
+        await TapAsync("Medical file", "tab");
+        return await Phone.RunAsync($"tap {Find(await Phone.ScreenAsync(), item) + 1}");
+    }
+}
+
+public class SickLeaveTests : MedicalFileTest
+{
+    [Fact]
+    public async Task FamilySickLeavesFilterByMemberAndShareOneAsPdf()
+    {
+        var screen = await OpenAsync("Sick leave");
+        Assert.Contains("Dr. Maha Al-Dosari", screen);
+        Assert.Contains("Dr. Ahmed Al-Saleh", screen);
+
+        screen = await TapAsync("Sara", "item");
+        Assert.DoesNotContain("Khalid Al-Harbi", screen);
+        var card = Find(screen, "Dr. Ahmed Al-Saleh");
+        await Phone.RunAsync($"tap {card + 1}");
+
+        var shared = await Task.Run(async () =>
+        {
+            for (var i = 0; i < 100 && !Phone.Handset.Events.Any(e => e.StartsWith("share: ")); i++)
+                await Task.Delay(50);
+            return Phone.Handset.Events.Single(e => e.StartsWith("share: "))["share: ".Length..];
+        });
+        Assert.StartsWith("%PDF", File.ReadAllText(shared));
+        Assert.Contains("Sick leave 501", File.ReadAllText(shared));
+    }
+
+    [Fact]
+    public async Task RequestSubmissionAfterConfirmingSendsItOnce()
+    {
+        var screen = await OpenAsync("Sick leave");
+        screen = await TapAsync("Sara", "item");
+        var saras = Find(screen, "Dr. Ahmed Al-Saleh") + 2;
+
+        await Phone.RunAsync($"tap {saras}");
+        screen = await Phone.RunAsync($"answer {SyveRio.Resources.Display.Confirm}");
+        screen = await Phone.WaitForAsync(s => s.Contains("toast"));
+        Assert.Contains("toast: The sick leave was sent", screen);
+        lock (Store.Lock)
+            Assert.Equal((byte)1, Store.D.SickLeaves.Single(s => s.VisitId == "501").Submitted);
+
+        await Phone.RunAsync($"tap {saras}");
+        screen = await Phone.RunAsync($"answer {SyveRio.Resources.Display.Confirm}");
+        screen = await Phone.WaitForAsync(s => s.Contains("already sent"));
+        Assert.Contains("toast: This sick leave was already sent", screen);
+    }
+}
