@@ -147,7 +147,7 @@ namespace SyveRio.Validations
 
         public bool Check(string value)
         {
-            if (value.Equals(0))
+            if (string.IsNullOrEmpty(value))
                 return false;
 
             string number = value.ToString();

@@ -1,0 +1,75 @@
+using SyveRio.Resources;
+using SyveRio.ViewModels;
+using Xunit;
+
+namespace SyveRio.Tests;
+
+public class VitalSignsTests : MedicalFileTest
+{
+    async Task<string> AddAsync(params string[] values)
+    {
+        await TapAsync("+", "button");
+        for (var i = 0; i < values.Length; i++)
+            await TypeAsync(i + 1, values[i]);
+        return await TapAsync("OK", "button");
+    }
+
+    [Fact]
+    public async Task BloodPressureAsListAndTwoLineChartAnotherMemberReloads()
+    {
+        await OpenAsync("Monitor vital signs");
+        var screen = await TapAsync("Blood pressure");
+        Assert.Contains("Systolic blood pressure: 128", screen);
+        Assert.Contains("Diastolic blood pressure: 82", screen);
+        Assert.DoesNotContain("Weight", screen);
+        var chart = ((TrackMoniterVitalSignsViewModel)(await Phone.PageAsync())!.BindingContext).MultiLinesChart;
+        Assert.Equal([[128f], [82f]], chart.MultiLineEntires.Select(l => l.Select(e => e.Value)));
+
+        screen = await TapAsync("Khalid", "item");
+        Assert.DoesNotContain("blood pressure:", screen);
+        Assert.Contains("toast: No data available to display at the moment.", screen);
+    }
+
+    [Fact]
+    public async Task AddBloodPressureWithNoteShowsAdviceAndTheReading()
+    {
+        await OpenAsync("Monitor vital signs");
+        await TapAsync("Blood pressure");
+        await AddAsync("150", "95", "After a walk");
+
+        var screen = await Phone.WaitForAsync(s => s.Contains("After a walk"));
+        Assert.Contains("Systolic blood pressure: 150.0", screen);
+        Assert.Contains("Diastolic blood pressure: 95.0", screen);
+        Assert.Contains("toast: Diastolic blood pressure is high", screen);
+        lock (Store.Lock)
+            Assert.Equal([(4520, 150m), (4521, 95m)], Store.D.Vitals.Where(v => v.Note == "After a walk" && v.PatientSeq == 5101).Select(v => (v.VitalCode, v.Value.Value)));
+    }
+
+    [Fact]
+    public async Task ReadingIsCheckedAndAdvisedBySugarLevelAndBmi()
+    {
+        await OpenAsync("Monitor vital signs");
+        await TapAsync("Blood sugar");
+        var screen = await AddAsync();
+        Assert.Contains(string.Format(Errors.RequiredField, Display.Value, 20), screen);
+        await TypeAsync(1, "5a");
+        screen = await TapAsync("OK", "button");
+        Assert.Contains(string.Format(Errors.NumericField, Display.Value, 10), screen);
+        lock (Store.Lock)
+            Assert.Equal(11, Store.D.Vitals.Count);
+
+        await TypeAsync(1, "45");
+        await TapAsync("OK", "button");
+        screen = await Phone.WaitForAsync(s => s.Contains("Blood glucose: 45"));
+        Assert.Contains("toast: Blood sugar level is low", screen);
+        screen = await AddAsync("250");
+        screen = await Phone.WaitForAsync(s => s.Contains("Blood glucose: 250"));
+        Assert.Contains("toast: Blood sugar level is high", screen);
+
+        await Phone.RunAsync("back");
+        await TapAsync("Weight");
+        await AddAsync("70");
+        screen = await Phone.WaitForAsync(s => s.Contains("Weight: 70.0"));
+        Assert.Contains("toast: Overweight, Consider a diet plan.", screen);
+    }
+}
