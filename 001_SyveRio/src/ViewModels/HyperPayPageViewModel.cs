@@ -114,7 +114,7 @@ namespace SyveRio.ViewModels
                     navigationService.GoBack();
                     AiForms.Dialogs.Toast.Instance.Show<ToastPage>(new
                     {
-                        Message = paid ? Resources.Display.SuccessfullyCompleted : Settings.IsArabic ? "لم تكتمل عملية الدفع" : "The payment was not completed.",
+                        Message = paid ? (Settings.IsArabic ? "تمت عملية الدفع بنجاح" : "The payment was completed successfully.") : Settings.IsArabic ? "لم تكتمل عملية الدفع" : "The payment was not completed.",
                         Duration = 20500
                     });
                 }
