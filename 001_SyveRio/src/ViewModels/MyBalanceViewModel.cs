@@ -53,10 +53,8 @@ public class MyBalanceViewModel : BaseViewModel
 
     public ICommand AddBalanceCommand => new Command<PatientDetailsModel>(async patient =>
     {
-        if (IsBusy) return;
         try
         {
-            IsBusy = true;
             var result = await paymentService.AddBalance(new AddBalanceModel
             {
                 PatientId = patient.PatientId,
@@ -85,10 +83,6 @@ public class MyBalanceViewModel : BaseViewModel
         catch (Exception)
         {
             Toast.Instance.Show<ToastPage>(new { Message = Settings.IsArabic ? "حدث خطأ ما، يرجى المحاولة لاحقًا وسنعمل على إصلاحه في أسرع وقت ممكن." : "Something went wrong, please try later so we will fix it as soon as possible.", Duration = 20500 });
-        }
-        finally
-        {
-            IsBusy = false;
         }
     });
 }
