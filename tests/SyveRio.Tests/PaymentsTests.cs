@@ -1,0 +1,136 @@
+using Xunit;
+
+namespace SyveRio.Tests;
+
+/// <summary>Payments as sara meets them: cards, the gateway (J23), history, balance and invoices.</summary>
+public class PaymentsTests : AppTest
+{
+    List<SyveRio.Shared.UserCards> Cards => Store.D.Accounts.First(a => a.UserName == "sara").Cards;
+
+    /// <summary>Past the intro and signed in as sara, on the Services tab's tile <paramref name="tile"/>.</summary>
+    async Task<string> OpenAsync(string tile)
+    {
+        await TapAsync("Next");
+        await TapAsync("Next");
+        await TapAsync("Start");
+        await TapAsync("Medical file", "tab");
+        await Phone.RunAsync($"tap {Find(await Phone.ScreenAsync(), "Visit") + 1}");
+        await TypeAsync(1, "sara");
+        await TypeAsync(2, "Sara@2026");
+        await TapAsync("Sign in", "button");
+        await Phone.WaitForAsync(s => s.Contains("Book an appointment"));
+        await TapAsync("Services", "tab");
+        await TapAsync(tile);
+        return await Phone.WaitForAsync(s => s.Contains("item:"));
+    }
+
+    /// <summary>Leaves the gateway's page through its link, once the test has (or has not) had the payment taken.</summary>
+    async Task<string> ReturnFromGatewayAsync(bool paid)
+    {
+        await Phone.WaitForAsync(s => s.Contains("Return to the app"));
+        var payment = Store.D.Payments.Last();
+        if (paid)
+            Assert.True(Store.MarkPaid(payment.Id));
+        await TapAsync("Return to the app", "link");
+        return await Phone.WaitForAsync(s => s.Contains("toast: The payment"));
+    }
+
+    [Fact]
+    public async Task Cards_are_listed_and_one_is_deleted_only_after_confirming()
+    {
+        var screen = await OpenAsync("Payment cards");
+        Assert.Contains("4242", screen);
+        Assert.Contains("1188", screen);
+
+        await Phone.RunAsync($"tap {Find(screen, "4242") + 1}");
+        await TapAsync("No", "button");
+        Assert.Equal(2, Cards.Count);
+
+        await Phone.RunAsync($"tap {Find(await Phone.ScreenAsync(), "4242") + 1}");
+        await TapAsync("OK", "button");
+        screen = await Phone.WaitForAsync(s => !s.Contains("4242"));
+        Assert.DoesNotContain("4242", screen);
+        Assert.Contains("The card was deleted successfully", screen);
+        Assert.Equal("c2", Assert.Single(Cards).Id);
+    }
+
+    [Fact]
+    public async Task A_new_card_is_registered_through_the_gateway_once_it_is_paid()
+    {
+        await OpenAsync("Payment cards");
+        var screen = await TapAsync("Add a new card");
+        screen = await Phone.WaitForAsync(s => s.Contains("Card registration"));
+        Assert.Contains("/Home/Register?id=", screen);
+        Assert.Equal("Registration", Store.D.Payments.Last().Kind);
+
+        screen = await ReturnFromGatewayAsync(paid: true);
+        Assert.Contains("The payment was completed successfully.", screen);
+        Assert.Equal(3, Cards.Count);
+        Assert.Contains(Cards[2].CardNumber, await Phone.WaitForAsync(s => s.Contains(Cards[2].CardNumber)));
+    }
+
+    [Fact]
+    public async Task Returning_unpaid_from_the_gateway_is_reported_and_adds_nothing()
+    {
+        await OpenAsync("Payment cards");
+        await TapAsync("Add a new card");
+
+        var screen = await ReturnFromGatewayAsync(paid: false);
+        Assert.Contains("The payment was not completed.", screen);
+        Assert.Contains("Add a new card", screen);
+        Assert.Equal(2, Cards.Count);
+        Assert.False(Store.D.Payments.Last().Paid);
+    }
+
+    [Fact]
+    public async Task Balance_is_topped_up_through_the_gateway()
+    {
+        var screen = await OpenAsync("My balance");
+        Assert.Contains("Sara Al-Harbi | My balance | : | 250.00", screen);
+
+        var sara = Find(screen, "Sara Al-Harbi");
+        await Phone.RunAsync($"type {sara + 1} 100");
+        await Phone.RunAsync($"tap {sara + 2}");
+        screen = await Phone.WaitForAsync(s => s.Contains("100.00 SAR"));
+        Assert.Contains("/Home/pay?id=", screen);
+
+        screen = await ReturnFromGatewayAsync(paid: true);
+        screen = await Phone.WaitForAsync(s => s.Contains("350.00"));
+        Assert.Contains("Sara Al-Harbi | My balance | : | 350.00", screen);
+    }
+
+    [Fact]
+    public async Task A_top_up_without_an_amount_is_refused()
+    {
+        await OpenAsync("My balance");
+        var before = Store.D.Payments.Count;
+
+        await Phone.RunAsync($"tap {Find(await Phone.ScreenAsync(), "Sara Al-Harbi") + 2}");
+        var screen = await Phone.WaitForAsync(s => s.Contains("toast: Enter an amount"));
+        Assert.Contains("toast: Enter an amount", screen);
+        Assert.Equal(before, Store.D.Payments.Count);
+    }
+
+    [Fact]
+    public async Task Invoices_are_listed_and_one_opens_its_pdf()
+    {
+        await OpenAsync("My balance");
+        await TapAsync("My invoices");
+        var screen = await Phone.WaitForAsync(s => s.Contains("Dr. Maha Al-Dosari"));
+
+        await Phone.RunAsync($"tap {Find(screen, "Dr. Maha Al-Dosari")}");
+        Assert.Contains(Phone.Handset.Events, e => e == $"browser: {Url}/api/invoice/pdf/7003");
+    }
+
+    [Fact]
+    public async Task Payment_history_lists_the_accounts_transactions()
+    {
+        await OpenAsync("My balance");
+        await TapAsync("☰", "menu");
+        await TapAsync("Payment history");
+        var screen = await Phone.WaitForAsync(s => s.Contains("Transaction no."));
+        Assert.Contains("7a1b2c3d-4e5f-4a6b-8c7d-9e0f1a2b3c4d", screen);
+        Assert.Contains("Transaction status : Paid", screen);
+        Assert.DoesNotContain("3c2b1a09", screen);
+    }
+}
