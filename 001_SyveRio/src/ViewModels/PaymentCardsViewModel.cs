@@ -47,8 +47,8 @@ namespace SyveRio.ViewModels
                     {
                         PaymentCards = new System.Collections.ObjectModel.ObservableCollection<UserCards>(c);
                     }
-                    // The empty view is only ever switched on here and is never switched off again
-                    // after a later reload.
+                    // The empty view is only switched on here; OnAppearingCommand sets it again
+                    // after each reload.
                     if (paymentCards == null || paymentCards.Count.Equals(0))
                     {
                         ShowEmptyView = true;
