@@ -173,7 +173,7 @@ public static partial class ApiServer
                 x.L($"Please pay {Store.Money(fees)} SAR for the requested services", $"يرجى دفع {Store.Money(fees)} ريال للخدمات المطلوبة"), model.CaseVisitId, fees, appointment.Id, payment.Id);
         });
         On(app, "GET", "/api/payment/cards", true, x => x.Account.Cards);
-        On(app, "POST", "/api/payment/cards/delete", true, x => x.Account.Cards.RemoveAll(c => c.Id == x.Q("cardId")) > 0 ? true : Results.NotFound());
+        On(app, "POST", "/api/payment/cards/delete", true, x => x.Account.Cards.RemoveAll(c => c.Id == x.Q("cardId")) > 0);
         On(app, "POST", "/api/payment/transaction/add", true, x =>
         {
             var model = x.Read<HyperPayTransaction>();

@@ -55,6 +55,19 @@ public class PaymentsTests : AppTest
     }
 
     [Fact]
+    public async Task A_card_the_server_did_not_delete_gets_no_success_message()
+    {
+        var screen = await OpenAsync("Payment cards");
+        Cards.RemoveAll(c => c.Id == "c1");
+
+        await Phone.RunAsync($"tap {Find(screen, "4242") + 1}");
+        await TapAsync("OK", "button");
+        screen = await Phone.WaitForAsync(s => s.Contains("The card was deleted successfully"), TimeSpan.FromSeconds(3));
+        Assert.DoesNotContain("The card was deleted successfully", screen);
+        Assert.DoesNotContain(Phone.Handset.Events, e => e.Contains("crashed"));
+    }
+
+    [Fact]
     public async Task A_new_card_is_registered_through_the_gateway_once_it_is_paid()
     {
         await OpenAsync("Payment cards");
