@@ -167,10 +167,10 @@ public static partial class ApiServer
             var fees = chosen.Sum(s => s.Fees * s.Quantity);
             if (fees == 0)
             {
-                chosen.ForEach(s => s.Confirmation = "Confirmed");
+                chosen.ForEach(s => s.State = "Confirmed");
                 return new ServiceCheckInResponseModel(Status("Saved", PaymentTransactionStatus.Done), x.L("Your request is saved", "تم حفظ طلبك"), model.CaseVisitId);
             }
-            chosen.ForEach(s => s.Confirmation = "Pending");
+            chosen.ForEach(s => s.State = "Pending");
             var payment = Pay(x, "Service", model.CaseVisitId, appointment.PatientId, fees, string.Join(", ", chosen.Select(s => s.ServiceName)));
             return new ServiceCheckInResponseModel(Status("Pending", PaymentTransactionStatus.NeedPayment),
                 x.L($"Please pay {Store.Money(fees)} SAR for the requested services", $"يرجى دفع {Store.Money(fees)} ريال للخدمات المطلوبة"), model.CaseVisitId, fees, appointment.Id, payment.Id);

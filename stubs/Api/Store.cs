@@ -72,6 +72,8 @@ public class Appointment : AppointmentModel
 public class Service : RequestedServicesModel
 {
     public int CaseVisitId { get; set; }
+    /// <summary>Requested, Pending (waits for its payment) or Confirmed.</summary>
+    public string State { get; set; }
     public decimal Fees { get; set; }
 }
 
@@ -220,8 +222,8 @@ public class Store
                     D.Appointments.First(x => x.Id == payment.RefId).CheckedIn = true;
                     break;
                 case "Service":
-                    foreach (var service in D.Services.Where(x => x.CaseVisitId == payment.RefId && x.Confirmation == "Pending"))
-                        service.Confirmation = "Confirmed";
+                    foreach (var service in D.Services.Where(x => x.CaseVisitId == payment.RefId && x.State == "Pending"))
+                        service.State = "Confirmed";
                     break;
                 case "Balance":
                     D.Patients.First(x => x.Id == payment.PatientId).Balance += payment.Amount;

@@ -241,8 +241,7 @@ namespace SyveRio.ViewModels
                             
 
                         // The reply listener is registered per cancel request and removed in the
-                        // finally block. A "No" reply does not reach that block, so the listener
-                        // stays registered until a later "OK" reply.
+                        // finally block after an "OK" reply, or at once after any other reply.
                         WeakReferenceMessenger.Default.Register<ConfirmDialog>(this, async (r, m) =>
                         {
                             if (m.Value == PopupMessageDialogResult.OK)
@@ -335,6 +334,10 @@ namespace SyveRio.ViewModels
                                     Application.Current.MainPage = new AppShell();
                                     WeakReferenceMessenger.Default.Unregister<ConfirmDialog>(this);
                                 }
+                            }
+                            else
+                            {
+                                WeakReferenceMessenger.Default.Unregister<ConfirmDialog>(this);
                             }
                         });
                     }

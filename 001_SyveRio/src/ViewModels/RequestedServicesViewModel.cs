@@ -92,7 +92,7 @@ public class RequestedServicesViewModel : BaseViewModel
 						{
 							MainThread.BeginInvokeOnMainThread(async () =>
 							{
-								Toast.Instance.Show<ToastPage>(new { text = group.Message, duration = 2500 });
+								Toast.Instance.Show<ToastPage>(new { Message = group.Message, Duration = 2500 });
 							});
 							// Returning here still runs the finally block, so IsBusy is cleared.
 							return;
@@ -147,7 +147,7 @@ public class RequestedServicesViewModel : BaseViewModel
 								{
 									MainThread.BeginInvokeOnMainThread(async () =>
 									{
-										Toast.Instance.Show<ToastPage>(new { text = PharmacyGroup.Message, duration = 2500 });
+										Toast.Instance.Show<ToastPage>(new { Message = PharmacyGroup.Message, Duration = 2500 });
 									});
 									return;
 								}
