@@ -153,7 +153,7 @@ public static partial class ApiServer
                     x.L($"Please pay {Store.Money(appointment.Fees)} SAR to complete the check-in", $"يرجى دفع {Store.Money(appointment.Fees)} ريال لإتمام تسجيل الوصول"), appointment.Id, appointment.Fees, appointment.Id, payment.Id);
             }
             appointment.CheckedIn = true;
-            return new ServiceCheckInResponseModel(PaymentTransactionStatus.Done, x.L("You have checked in", "تم تسجيل وصولك"), appointment.Id, 0, appointment.Id);
+            return new ServiceCheckInResponseModel(Status("Pending", PaymentTransactionStatus.Done), x.L("You have checked in; please wait to be called", "تم تسجيل وصولك، يرجى انتظار النداء"), appointment.Id, 0, appointment.Id);
         });
         On(app, "GET", "/api/vaccine/read", false, x => x.Store.D.Vaccines.Where(v => v.Branch == x.I("branch")).Cast<VaccineModel>().ToList());
         On(app, "POST", "/api/contactUs/nature/read", false, x => x.Store.D.Natures.Select(n => new { n.Id, n.Name, n.ArabicName, n.Group }).ToList());
