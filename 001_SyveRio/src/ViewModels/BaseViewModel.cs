@@ -74,7 +74,7 @@ namespace SyveRio.ViewModels
                 // The async callback is run as a plain Action, so the setter returns before the
                 // modal pages are pushed or popped. Setting true first pops every modal, then
                 // pushes one LoadingIndicatorPage, so only one overlay is on the stack. Setting
-                // false pops all modals, including ones not pushed here.
+                // false pops the overlay, and leaves a dialog shown over it.
                 SetProperty(ref isBusy, value, onChanged: async () =>
                 {
                     if (isBusy)
@@ -88,11 +88,8 @@ namespace SyveRio.ViewModels
                     }
                     else
                     {
-                        if (Shell.Current.Navigation.ModalStack.Count > 0)
-                        {
-                            while (Shell.Current.Navigation.ModalStack.Count > 0)
-                                await Shell.Current.Navigation.PopModalAsync();
-                        }
+                        while (Shell.Current.Navigation.ModalStack.LastOrDefault() is LoadingIndicatorPage)
+                            await Shell.Current.Navigation.PopModalAsync();
                     }
                 });
             }
