@@ -1,0 +1,184 @@
+using CommunityToolkit.Mvvm.Messaging;
+using Microsoft.Maui.Controls;
+using SyveRio.Controls.CalendarControls;
+using SyveRio.Helpers;
+using SyveRio.Views;
+using Xunit;
+
+namespace SyveRio.Tests;
+
+/// <summary>A test that starts the app: it waits until the app's start (MainApplication) is in the build.</summary>
+public sealed class AppFactAttribute : FactAttribute
+{
+    public AppFactAttribute()
+    {
+        if (Type.GetType("SyveRio.MainApplication, SyveRio") == null)
+            Skip = "the app's start (MainApplication) is not in the build yet";
+    }
+}
+
+/// <summary>My appointments and my services: cancel, check in or join, and the services of a visit.</summary>
+public class AppointmentsTests : AppTest
+{
+    /// <summary>Signs in <paramref name="userName"/> and opens My appointments as the medical file's tile does.</summary>
+    async Task<string> OpenAppointmentsAsync(string userName = "sara")
+    {
+        var token = Store.SignIn(Store.D.Accounts.First(a => a.UserName == userName));
+        await Phone.OnUi(() =>
+        {
+            Settings.TokenModel = token;
+            Settings.PaymentSource = 2;
+            Shell.Current.Navigation.PushAsync(new AppointmentDetailPage());
+            WeakReferenceMessenger.Default.Send(new Messages.Appointments(null));
+        });
+        return await Phone.WaitForAsync(s => s.Contains("Dr.") || s.Contains("You have no"));
+    }
+
+    /// <summary>The line of the appointment with <paramref name="doctor"/> at <paramref name="time"/> and the controls under it.</summary>
+    static string Card(string screen, string doctor, string time)
+    {
+        var lines = screen.Split('\n');
+        var start = Array.FindIndex(lines, l => l.Contains("item: " + doctor) && l.Contains(time));
+        return string.Join("\n", lines.Skip(start).TakeWhile((l, i) => i == 0 || !l.Contains(" item: ")));
+    }
+
+    /// <summary>Taps the button <paramref name="text"/> inside the list item of <paramref name="doctor"/> at <paramref name="time"/>.</summary>
+    async Task<string> TapInCardAsync(string doctor, string time, string text)
+    {
+        var card = Card(await Phone.ScreenAsync(), doctor, time);
+        var button = System.Text.RegularExpressions.Regex.Match(card, $@"^\s*(\d+)\s+button: {text}\s*$", System.Text.RegularExpressions.RegexOptions.Multiline);
+        Assert.True(button.Success, $"no '{text}' in:\n{card}");
+        return await Phone.RunAsync($"tap {button.Groups[1].Value}");
+    }
+
+    [AppFact]
+    public async Task My_appointments_show_the_buttons_each_allows_and_my_services_apart()
+    {
+        var screen = await OpenAppointmentsAsync();
+
+        Assert.Contains("Check in", Card(screen, "Dr. Reem Al-Shehri", "09:40"));
+        Assert.Contains("Join the meeting", Card(screen, "Dr. Ahmed Al-Saleh", "06:20 PM"));
+        var later = Card(screen, "Dr. Maha Al-Dosari", "08:15");
+        Assert.Contains("Cancel appointment", later);
+        Assert.DoesNotContain("Check in", later);
+        Assert.DoesNotContain("Dr. Youssef Haddad", screen);
+
+        screen = await TapAsync("My services");
+        Assert.Contains("Services", Card(screen, "Dr. Youssef Haddad", "01:00 PM"));
+        Assert.DoesNotContain("Dr. Reem Al-Shehri", screen);
+    }
+
+    [AppFact]
+    public async Task With_no_appointments_the_empty_view_offers_to_book()
+    {
+        var omar = Store.D.Accounts.First(a => a.UserName == "omar");
+        Store.D.Appointments.Where(a => omar.Patients.Contains(a.PatientId) && a.Group == "Appointment").ToList().ForEach(a => a.Cancelled = true);
+
+        var screen = await OpenAppointmentsAsync("omar");
+
+        Assert.Contains("You have no appointments", screen);
+        Assert.Contains("button: Appointment", screen);
+    }
+
+    [AppFact]
+    public async Task Cancelling_after_confirming_frees_the_appointment_and_removes_its_calendar_event()
+    {
+        await OpenAppointmentsAsync();
+        await Phone.OnUi(() => CalendarStore.CreateEvent("1", "Appointment Dr. Reem Al-Shehri", "Dr. Reem Al-Shehri", "", DateTime.Today.AddHours(9), DateTime.Today.AddHours(10)));
+
+        var screen = await TapInCardAsync("Dr. Reem Al-Shehri", "09:40", "Cancel appointment");
+        Assert.Contains("Are you sure you want to cancel this appointment?", screen);
+        await TapAsync("OK", "button");
+        await Phone.WaitForAsync(s => !s.Contains("Are you sure"));
+
+        Assert.True(Store.D.Appointments.First(a => a.Id == 1).Cancelled);
+        Assert.Empty(await await Phone.OnUi(() => CalendarStore.GetEvents("1")));
+    }
+
+    [AppFact]
+    public async Task Declining_a_cancellation_keeps_it_and_a_later_one_cancels_only_its_own()
+    {
+        await OpenAppointmentsAsync();
+
+        await TapInCardAsync("Dr. Reem Al-Shehri", "09:40", "Cancel appointment");
+        await TapAsync("No", "button");
+        Assert.False(Store.D.Appointments.First(a => a.Id == 1).Cancelled);
+
+        await TapInCardAsync("Dr. Ahmed Al-Saleh", "11:00", "Cancel appointment");
+        await TapAsync("OK", "button");
+        await Phone.WaitForAsync(s => !s.Contains("Are you sure"));
+
+        Assert.False(Store.D.Appointments.First(a => a.Id == 1).Cancelled);
+        Assert.True(Store.D.Appointments.First(a => a.Id == 2).Cancelled);
+    }
+
+    [AppFact]
+    public async Task Checking_in_registers_the_arrival_once()
+    {
+        await OpenAppointmentsAsync();
+
+        await TapInCardAsync("Dr. Reem Al-Shehri", "09:40", "Check in");
+        Assert.Contains("You have checked in", await Phone.WaitForAsync(s => s.Contains("checked in")));
+        Assert.True(Store.D.Appointments.First(a => a.Id == 1).CheckedIn);
+
+        await TapAsync("OK", "button");
+        await TapInCardAsync("Dr. Reem Al-Shehri", "09:40", "Check in");
+        Assert.Contains("You have already checked in", await Phone.WaitForAsync(s => s.Contains("already")));
+    }
+
+    [AppFact]
+    public async Task Joining_opens_the_meeting_and_a_check_in_with_fees_goes_on_to_pay()
+    {
+        await OpenAppointmentsAsync();
+
+        await TapInCardAsync("Dr. Ahmed Al-Saleh", "06:20 PM", "Join the meeting");
+        await Phone.WaitForAsync(_ => Phone.Handset.Events.Any(e => e.Contains("/meeting/4")));
+        Assert.Contains(Phone.Handset.Events, e => e.StartsWith("browser") && e.Contains("/meeting/4"));
+
+        await TapInCardAsync("Dr. Ahmed Al-Saleh", "11:00", "Check in");
+        Assert.Contains("Please pay 150.00 SAR", await Phone.WaitForAsync(s => s.Contains("Please pay")));
+        await TapAsync("OK", "button");
+        Assert.IsType<HyperPayPage>(await Phone.PageAsync());
+        Assert.False(Store.D.Appointments.First(a => a.Id == 2).CheckedIn);
+    }
+
+    [AppFact]
+    public async Task Requested_services_are_checked_in_by_group()
+    {
+        await OpenAppointmentsAsync();
+        await TapAsync("My services");
+        await TapInCardAsync("Dr. Youssef Haddad", "01:00 PM", "Services");
+        await Phone.WaitForAsync(s => s.Contains("Atorvastatin"));
+
+        await TapInCardAsync("", "Pharmacy", "Check in");
+        Assert.Contains("Your request is saved", await Phone.WaitForAsync(s => s.Contains("saved")));
+        Assert.Equal("Confirmed", Store.D.Services.First(s => s.ServiceName == "Atorvastatin 20 mg").State);
+    }
+
+    [AppFact]
+    public async Task A_service_that_needs_confirming_asks_first_then_goes_on_to_pay()
+    {
+        await OpenAppointmentsAsync();
+        await TapAsync("My services");
+        await TapInCardAsync("Dr. Youssef Haddad", "01:00 PM", "Services");
+        await Phone.WaitForAsync(s => s.Contains("Chest X-ray"));
+
+        await TapInCardAsync("", "Radiology", "Check in");
+        Assert.Contains("needs your insurer's approval", await Phone.WaitForAsync(s => s.Contains("insurer")));
+        await TapAsync("OK", "button");
+        Assert.Contains("Please pay 150.00 SAR for the requested services", await Phone.WaitForAsync(s => s.Contains("Please pay")));
+        Assert.Equal("Pending", Store.D.Services.First(s => s.ServiceName == "Chest X-ray").State);
+    }
+
+    [AppFact]
+    public async Task A_closed_group_is_not_checked_in_and_says_why()
+    {
+        await OpenAppointmentsAsync("omar");
+        await TapAsync("My services");
+        await TapInCardAsync("Dr. Youssef Haddad", "", "Services");
+        await Phone.WaitForAsync(s => s.Contains("Aspirin"));
+        await TapInCardAsync("", "Pharmacy", "Check in");
+        Assert.Contains("wait for the doctor's approval", await Phone.WaitForAsync(s => s.Contains("toast: Pharmacy")));
+        Assert.Equal("Requested", Store.D.Services.First(s => s.ServiceName == "Aspirin 81 mg").State);
+    }
+}
