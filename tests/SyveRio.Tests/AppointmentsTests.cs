@@ -7,22 +7,18 @@ using Xunit;
 
 namespace SyveRio.Tests;
 
-/// <summary>A test that starts the app: it waits until the app's start (MainApplication) is in the build.</summary>
-public sealed class AppFactAttribute : FactAttribute
-{
-    public AppFactAttribute()
-    {
-        if (Type.GetType("SyveRio.MainApplication, SyveRio") == null)
-            Skip = "the app's start (MainApplication) is not in the build yet";
-    }
-}
-
 /// <summary>My appointments and my services: cancel, check in or join, and the services of a visit.</summary>
 public class AppointmentsTests : AppTest
 {
     /// <summary>Signs in <paramref name="userName"/> and opens My appointments as the medical file's tile does.</summary>
     async Task<string> OpenAppointmentsAsync(string userName = "sara")
     {
+        if ((await Phone.ScreenAsync()).Contains("IntroScreenView"))
+        {
+            await TapAsync("Next");
+            await TapAsync("Next");
+            await TapAsync("Start");
+        }
         var token = Store.SignIn(Store.D.Accounts.First(a => a.UserName == userName));
         await Phone.OnUi(() =>
         {
@@ -51,7 +47,7 @@ public class AppointmentsTests : AppTest
         return await Phone.RunAsync($"tap {button.Groups[1].Value}");
     }
 
-    [AppFact]
+    [Fact]
     public async Task My_appointments_show_the_buttons_each_allows_and_my_services_apart()
     {
         var screen = await OpenAppointmentsAsync();
@@ -68,7 +64,7 @@ public class AppointmentsTests : AppTest
         Assert.DoesNotContain("Dr. Reem Al-Shehri", screen);
     }
 
-    [AppFact]
+    [Fact]
     public async Task With_no_appointments_the_empty_view_offers_to_book()
     {
         var omar = Store.D.Accounts.First(a => a.UserName == "omar");
@@ -80,7 +76,7 @@ public class AppointmentsTests : AppTest
         Assert.Contains("button: Appointment", screen);
     }
 
-    [AppFact]
+    [Fact]
     public async Task Cancelling_after_confirming_frees_the_appointment_and_removes_its_calendar_event()
     {
         await OpenAppointmentsAsync();
@@ -95,7 +91,7 @@ public class AppointmentsTests : AppTest
         Assert.Empty(await await Phone.OnUi(() => CalendarStore.GetEvents("1")));
     }
 
-    [AppFact]
+    [Fact]
     public async Task Declining_a_cancellation_keeps_it_and_a_later_one_cancels_only_its_own()
     {
         await OpenAppointmentsAsync();
@@ -112,7 +108,7 @@ public class AppointmentsTests : AppTest
         Assert.True(Store.D.Appointments.First(a => a.Id == 2).Cancelled);
     }
 
-    [AppFact]
+    [Fact]
     public async Task Checking_in_registers_the_arrival_once()
     {
         await OpenAppointmentsAsync();
@@ -126,7 +122,7 @@ public class AppointmentsTests : AppTest
         Assert.Contains("You have already checked in", await Phone.WaitForAsync(s => s.Contains("already")));
     }
 
-    [AppFact]
+    [Fact]
     public async Task Joining_opens_the_meeting_and_a_check_in_with_fees_goes_on_to_pay()
     {
         await OpenAppointmentsAsync();
@@ -142,7 +138,7 @@ public class AppointmentsTests : AppTest
         Assert.False(Store.D.Appointments.First(a => a.Id == 2).CheckedIn);
     }
 
-    [AppFact]
+    [Fact]
     public async Task Requested_services_are_checked_in_by_group()
     {
         await OpenAppointmentsAsync();
@@ -155,7 +151,7 @@ public class AppointmentsTests : AppTest
         Assert.Equal("Confirmed", Store.D.Services.First(s => s.ServiceName == "Atorvastatin 20 mg").State);
     }
 
-    [AppFact]
+    [Fact]
     public async Task A_service_that_needs_confirming_asks_first_then_goes_on_to_pay()
     {
         await OpenAppointmentsAsync();
@@ -170,7 +166,7 @@ public class AppointmentsTests : AppTest
         Assert.Equal("Pending", Store.D.Services.First(s => s.ServiceName == "Chest X-ray").State);
     }
 
-    [AppFact]
+    [Fact]
     public async Task A_closed_group_is_not_checked_in_and_says_why()
     {
         await OpenAppointmentsAsync("omar");
