@@ -1,0 +1,168 @@
+using Xunit;
+
+namespace SyveRio.Tests;
+
+/// <summary>Doctors and booking: find a doctor, book (also virtually and the nearest slot), my doctors' favourites.</summary>
+public class BookingTests : AppTest
+{
+    /// <summary>Past the intro screens to Home, signed in as sara when <paramref name="signIn"/>.</summary>
+    async Task<string> HomeAsync(bool signIn = true)
+    {
+        var screen = await Phone.ScreenAsync();
+        while (screen.StartsWith("== IntroScreenView"))
+            screen = await Phone.RunAsync($"tap {Find(screen, "", "button")}");
+        if (!signIn)
+            return screen;
+        await TapAsync("Medical file", "tap");
+        await TypeAsync(1, "sara");
+        await TypeAsync(2, "Sara@2026");
+        await TapAsync("Sign in", "button");
+        await Phone.WaitForAsync(s => s.Contains("Sara Al-Harbi"));
+        // Opened again, the app starts signed in on Home.
+        await StartPhoneAsync();
+        return await Phone.WaitForAsync(s => s.Contains("Book an appointment"));
+    }
+
+    /// <summary>On the booking detail page: the first free time, then Next.</summary>
+    async Task<string> FirstSlotAsync()
+    {
+        var screen = await Phone.WaitForAsync(s => s.Contains("button: Next"));
+        var slot = System.Text.RegularExpressions.Regex.Match(screen, @"^\s*(\d+)\s+button: \d\d:\d\d [AP]M", System.Text.RegularExpressions.RegexOptions.Multiline);
+        await Phone.RunAsync($"tap {slot.Groups[1].Value}");
+        return await TapAsync("Next", "button");
+    }
+
+    /// <summary>From the booking detail page: the first free time, then the patient on the confirmation page.</summary>
+    async Task<string> ConfirmAsync(string patient)
+    {
+        await FirstSlotAsync();
+        await Phone.WaitForAsync(s => s.Contains("Who is the patient?"));
+        await TapAsync(patient, "item");
+        return await TapAsync("Confirm", "button");
+    }
+
+    [Fact]
+    public async Task Finding_a_doctor_by_name_words_and_opening_the_profile()
+    {
+        await HomeAsync(signIn: false);
+        await TapAsync("Find a doctor", "tap");
+        await TypeAsync(1, "haddad consultant");
+        var screen = await Phone.WaitForAsync(s => !s.Contains("Al-Saleh"));
+        Assert.Contains("Dr. Youssef Haddad", screen);
+        Assert.DoesNotContain("Dr. Ahmed Al-Saleh", screen);
+
+        await TapAsync("Dr. Youssef Haddad", "item");
+        screen = await TapAsync("Doctor information", "tap");
+        var about = Store.D.Doctors.Single(d => d.Id == 3).About[0];
+        Assert.Contains(about.DetailsName, screen);
+    }
+
+    [Fact]
+    public async Task Booking_a_free_slot_takes_it_on_the_server()
+    {
+        await HomeAsync();
+        await TapAsync("Book an appointment", "tap");
+        await TapAsync("King Fahad", "tap");
+        await TapAsync("Dr. Youssef Haddad", "item");
+        await ConfirmAsync("Khalid");
+        await Phone.WaitForAsync(s => s.Contains("reminder"));
+        var screen = await TapAsync("No", "button");
+
+        Assert.Contains("booked successfully", screen);
+        var booked = Assert.Single(Store.D.Appointments, a => a.PatientId == 102 && a.DoctorId == 3 && !a.Cancelled);
+        Assert.Equal(11, booked.BranchId);
+    }
+
+    [Fact]
+    public async Task A_refused_booking_shows_the_servers_reason_and_books_nothing()
+    {
+        await HomeAsync();
+        var before = Store.D.Appointments.Count;
+        await TapAsync("Book an appointment", "tap");
+        await TapAsync("King Fahad", "tap");
+        await TapAsync("Dr. Youssef Haddad", "item");
+        // Sara already sees this doctor today.
+        var screen = await ConfirmAsync("Sara");
+
+        Assert.Contains("toast: The patient already has an appointment with this doctor on this day", screen);
+        Assert.Equal(before, Store.D.Appointments.Count);
+    }
+
+    [Fact]
+    public async Task A_guest_who_picks_a_slot_is_sent_to_sign_in()
+    {
+        await HomeAsync(signIn: false);
+        await TapAsync("Book an appointment", "tap");
+        await TapAsync("King Fahad", "tap");
+        await TapAsync("Dr. Youssef Haddad", "item");
+        var screen = await FirstSlotAsync();
+
+        Assert.StartsWith("== Login", screen);
+    }
+
+    [Fact]
+    public async Task A_radiology_section_leads_to_the_contact_form()
+    {
+        await HomeAsync();
+        await TapAsync("Book an appointment", "tap");
+        await TapAsync("King Fahad", "tap");
+        await TapAsync("Radiology", "item");
+        await TapAsync("X-Ray", "item");
+        var screen = await Phone.WaitForAsync(s => !s.StartsWith("== Book"));
+
+        Assert.StartsWith("== Suggestions and complaints", screen);
+        Assert.Contains("X-Ray", screen);
+    }
+
+    [Fact]
+    public async Task Booking_a_virtual_consultation()
+    {
+        await HomeAsync();
+        await TapAsync("Virtual consultation", "tap");
+        await TapAsync("Dr. Reem Al-Shehri", "item");
+        await ConfirmAsync("Khalid");
+        await Phone.WaitForAsync(s => s.Contains("reminder"));
+        await TapAsync("No", "button");
+
+        Assert.Single(Store.D.Appointments, a => a.PatientId == 102 && a.DoctorId == 4 && a.BranchId == 10 && !a.Cancelled);
+    }
+
+    [Fact]
+    public async Task Booking_the_nearest_free_slot_of_a_specialty()
+    {
+        await HomeAsync();
+        await TapAsync("Nearest appointment", "tap");
+        // The specialty's icon is what takes the tap.
+        await Phone.RunAsync($"tap {Find(await Phone.ScreenAsync(), "Pediatrics", "item") + 1}");
+        await Phone.WaitForAsync(s => s.Contains("Dr. Faisal Al-Mutairi") || s.Contains("Dr. Maha Al-Dosari"));
+        await TapAsync("Dr. ", "item");
+        await Phone.WaitForAsync(s => s.Contains("Who is the patient?"));
+        await TapAsync("Lina", "item");
+        await TapAsync("Confirm", "button");
+        await Phone.WaitForAsync(s => s.Contains("reminder"));
+        await TapAsync("No", "button");
+
+        Assert.Single(Store.D.Appointments, a => a.PatientId == 103 && a.SpecialtyId == 2 && !a.Cancelled);
+    }
+
+    [Fact]
+    public async Task Unmarking_and_marking_a_favourite_doctor()
+    {
+        await HomeAsync();
+        await TapAsync("Services", "tab");
+        await TapAsync("My doctors", "item");
+        var sara = Store.D.Accounts.Single(a => a.UserName == "sara");
+        // Sara's favourite is the only one her list shows.
+        var screen = await Phone.WaitForAsync(s => s.Contains("Dr. Maha Al-Dosari"));
+        Assert.DoesNotContain("Dr. Youssef Haddad", screen);
+        var heart = Find(screen, "Dr. Maha Al-Dosari", "item") + 1;
+        var marked = screen.Split('\n').Single(l => l.StartsWith($"{heart,3} "));
+
+        screen = await Phone.RunAsync($"tap {heart}");
+        Assert.DoesNotContain(2, sara.Favorites);
+        Assert.DoesNotContain(marked, screen);
+        screen = await Phone.RunAsync($"tap {heart}");
+        Assert.Contains(2, sara.Favorites);
+        Assert.Contains(marked, screen);
+    }
+}
