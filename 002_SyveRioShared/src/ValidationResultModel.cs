@@ -12,12 +12,6 @@ namespace SyveRio.Shared
         ValidMemeber = 4,
         NewMember = 5,
         NewMemberPatientFile = 6,
-        NotFoundAndAgeLessThanFiftenYear = 7,
-        FoundInFamily = 8,
-        NotFoundAndAgeMoreThanFiftenYear = 9,
-        FoundHasUsernameAndYakeenServiceException = 10,
-        FoundHasUsernameAndWantToUpdate = 11,
-        FoundHasUsernameAndYakeenServiceLessThanFiftenYear = 12,
         InvalidRegisteredData = 98,
         NA = 99
     }

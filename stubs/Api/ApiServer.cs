@@ -126,7 +126,7 @@ public static partial class ApiServer
             return new ValidationResultModel
             {
                 Code = x.Store.Sms(model.Mobile),
-                ValidatationResult = recover ? ValidationResultType.FoundHasUsernameAndWantToUpdate : patient == null ? ValidationResultType.NewPatient : ValidationResultType.ValidPatient,
+                ValidatationResult = recover ? ValidationResultType.ValidUser : patient == null ? ValidationResultType.NewPatient : ValidationResultType.ValidPatient,
                 Profile = patient == null ? new ProfileModel { NationalId = model.NationalId, MobileNumber = model.Mobile } : new ProfileModel
                 {
                     Id = patient.Id,
@@ -158,7 +158,7 @@ public static partial class ApiServer
         On(app, "POST", "/api/account/register", false, x =>
         {
             var model = x.Read<ProfileModel>();
-            if (x.I("validationResult") == (int)ValidationResultType.FoundHasUsernameAndWantToUpdate)
+            if (x.I("validationResult") == (int)ValidationResultType.ValidUser)
             {
                 var holder = x.Store.D.Accounts.FirstOrDefault(a => model.Id != null && a.Patients.Contains(model.Id.Value));
                 if (holder == null || string.IsNullOrEmpty(model.Password))
