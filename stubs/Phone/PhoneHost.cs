@@ -332,12 +332,18 @@ namespace Phone
 					Add(text, "label", empty, list);
 				else if (list is ItemsView { EmptyView: Element emptyView })
 					Walk(emptyView, text, null);
+				else if (list is ItemsView { EmptyViewTemplate: { } emptyTemplate } && Realize(list, emptyTemplate, null) is { } emptyContent)
+					Walk(emptyContent, text, null);
 				return;
 			}
 			// A carousel shows one item at a time.
 			if (list is CarouselView carousel)
 				source = source.Cast<object>().Skip(carousel.Position).Take(1).ToList();
 			foreach (var entry in source)
+			{
+				// A group's header stands above its items.
+				if (grouped && list is GroupableItemsView { GroupHeaderTemplate: { } header } && Realize(list, header, entry) is { } headerView)
+					Walk(headerView, text, null);
 				foreach (var item in grouped && entry is IEnumerable group and not string ? group.Cast<object>() : [entry])
 				{
 					var view = Realize(list, template, item);
@@ -349,6 +355,7 @@ namespace Phone
 						foreach (var child in Children(view))
 							WalkControls(child, text, label);
 				}
+			}
 		}
 
 		/// <summary>The controls inside a list item (its texts are already on the item's line).</summary>
@@ -359,6 +366,12 @@ namespace Phone
 			// A tappable frame around the whole item is the item itself.
 			if (TapOf(element) != null && element is not (Button or ImageButton or InputView) && TextOf(element) == itemText)
 				return;
+			// A list inside the item shows its own items.
+			if (element is ItemsView or ListView)
+			{
+				WalkItems(element, text);
+				return;
+			}
 			if (element is Button or ImageButton or InputView or Switch or CheckBox or Picker || TapOf(element) != null)
 			{
 				var before = shown.Count;
