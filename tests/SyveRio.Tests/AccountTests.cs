@@ -84,6 +84,21 @@ public class AccountTests : AppTest
     }
 
     [Fact]
+    public async Task A_guest_sent_to_login_from_a_medical_file_tile_gets_that_page_with_its_data()
+    {
+        await TapAsync("Next");
+        await TapAsync("Next");
+        await TapAsync("Start");
+        var screen = await TapAsync("Medical file", "tab");
+        await Phone.RunAsync($"tap {Find(screen, "My appointments", "item") + 1}");
+        await SignInAsync("sara", "Sara@2026");
+
+        screen = await Phone.WaitForAsync(s => s.Contains("Dr. Reem Al-Shehri"));
+        Assert.Contains("== My appointments ==", screen);
+        Assert.Contains("Dr. Reem Al-Shehri", screen);
+    }
+
+    [Fact]
     public async Task Signing_in_by_mobile_and_ID_takes_the_SMS_code_and_refuses_a_wrong_one()
     {
         await OpenLoginAsync();
