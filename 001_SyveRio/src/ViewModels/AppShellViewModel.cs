@@ -56,6 +56,13 @@ namespace SyveRio.ViewModels
                         },
                     new CustomMenuItem
                     {
+                            Text = Display.MyFamily,
+                            Command = NavigateCommand,
+                            CommandParameter = PageNames.myfamily.ToString(),
+                            IconImageSource = "\ue90f"
+                        },
+                    new CustomMenuItem
+                    {
                             Text = Display.Notifications,
                             Command = NavigateCommand,
                             CommandParameter = PageNames.notification.ToString(),

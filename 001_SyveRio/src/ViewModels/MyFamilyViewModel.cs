@@ -157,10 +157,14 @@ public class MyFamilyViewModel : BaseViewModel
                     });
                 });
                 // Unregistering before registering keeps a single ConfirmDialog handler, so
-                // repeated taps delete only the latest patientId once rather than once per tap.
+                // repeated taps delete only the latest patientId once rather than once per tap;
+                // the handler removes itself once answered and deletes only on OK.
                 WeakReferenceMessenger.Default.Unregister<ConfirmDialog>(this);
                 WeakReferenceMessenger.Default.Register<ConfirmDialog>(this, (r, m) =>
                 {
+                    WeakReferenceMessenger.Default.Unregister<ConfirmDialog>(this);
+                    if (m.Value != PopupMessageDialogResult.OK)
+                        return;
                     MainThread.BeginInvokeOnMainThread(async () =>
                     {
                         try
