@@ -1,0 +1,82 @@
+using SyveRio.Helpers;
+using Xunit;
+
+namespace SyveRio.Tests;
+
+/// <summary>
+/// Family: see the members, add one through identity check, SMS code and profile, remove one after confirming.
+/// </summary>
+public class FamilyTests : AppTest
+{
+    public override async Task InitializeAsync()
+    {
+        await base.InitializeAsync();
+        await TapAsync("Next");
+        await TapAsync("Next");
+        await TapAsync("Start");
+    }
+
+    async Task<string> SignInAsync(string user = "sara", string password = "Sara@2026")
+    {
+        await TapAsync("☰", "menu");
+        await TapAsync("Login");
+        await TypeAsync(1, user);
+        await TypeAsync(2, password);
+        await TapAsync("Sign in", "button");
+        return await Phone.WaitForAsync(s => s.Contains("tab: [Home]"));
+    }
+
+    async Task<string> OpenMyFamilyAsync()
+    {
+        await TapAsync("☰", "menu");
+        await TapAsync("My family");
+        return await Phone.WaitForAsync(s => s.Contains("File Number"));
+    }
+
+    /// <summary>Taps the control inside a list item (its line is indented) whose text is <paramref name="text"/>.</summary>
+    async Task<string> TapInItemAsync(string text)
+    {
+        var line = (await Phone.ScreenAsync()).Split('\n').First(l => l.EndsWith("button: " + text));
+        return await Phone.RunAsync($"tap {line.Trim().Split(' ')[0]}");
+    }
+
+    [Fact]
+    public async Task My_family_shows_each_member_with_file_number_and_insurance()
+    {
+        await SignInAsync();
+        var screen = await OpenMyFamilyAsync();
+        Assert.Contains("Sara Al-Harbi | April 12, 1988 | Saudi | 1012345672 | File number | : | 100101 | Insurance | : | Bupa Arabia", screen);
+        Assert.Contains("Khalid Al-Harbi", screen);
+        Assert.Contains("Lina Al-Harbi", screen);
+        Assert.Contains("Add family member", screen);
+    }
+
+    [Fact]
+    public async Task An_account_that_is_not_the_main_holder_sees_only_its_own_record_and_cannot_add()
+    {
+        Store.D.Patients.First(p => p.Id == 201).IsMain = false;
+        await SignInAsync("omar", "Omar@2026");
+        var screen = await OpenMyFamilyAsync();
+        Assert.Contains("Omar Al-Qahtani", screen);
+        Assert.DoesNotContain("Noura Al-Qahtani", screen);
+        Assert.DoesNotContain("Add family member", screen);
+    }
+
+    [Fact]
+    public async Task Removing_a_member_asks_first_No_keeps_them_and_OK_removes_them()
+    {
+        await SignInAsync();
+        await OpenMyFamilyAsync();
+        var screen = await TapInItemAsync("Delete member");
+        screen = await TapAsync("No", "button");
+        Assert.Contains(102, Store.D.Accounts[0].Patients);
+        Assert.Contains("Khalid Al-Harbi", await Phone.WaitForAsync(s => s.Contains("== My family")));
+
+        await TapInItemAsync("Delete member");
+        screen = await TapAsync("OK", "button");
+        screen = await Phone.WaitForAsync(s => !s.Contains("Khalid Al-Harbi"));
+        Assert.DoesNotContain("Khalid Al-Harbi", screen);
+        Assert.DoesNotContain(102, Store.D.Accounts[0].Patients);
+        Assert.DoesNotContain(Settings.FamilyList, p => p.Id == 102);
+    }
+}
