@@ -79,4 +79,26 @@ public class FamilyTests : AppTest
         Assert.DoesNotContain(102, Store.D.Accounts[0].Patients);
         Assert.DoesNotContain(Settings.FamilyList, p => p.Id == 102);
     }
+
+    [Fact]
+    public async Task Adding_a_member_goes_through_identity_check_SMS_code_and_profile()
+    {
+        await SignInAsync();
+        await OpenMyFamilyAsync();
+        await TapAsync("Add family member");
+        await TypeAsync(1, "0501112233");
+        await TypeAsync(2, "1034567899");
+        await TapAsync("Next", "button");
+        await Phone.WaitForAsync(s => s.Contains("== Verify code"));
+        await TypeAsync(1, "0000");
+        Assert.Contains("Activation code is incorrect", await TapAsync("Next", "button"));
+        await TypeAsync(1, Store.Texts.Last().Code);
+        await TapAsync("Next", "button");
+        await Phone.WaitForAsync(s => s.Contains("== Register"));
+        await TapAsync("Register", "button");
+        var screen = await Phone.WaitForAsync(s => s.Contains("tab: [Home]") && !s.Contains("== Register"));
+        Assert.Contains("The family member was added successfully", screen);
+        Assert.Contains(301, Store.D.Accounts[0].Patients);
+        Assert.Contains(Settings.FamilyList, p => p.Id == 301);
+    }
 }
