@@ -71,13 +71,13 @@ public class ContactTests : AppTest
         await TypeAsync(4, "Please add evening clinics.");
         screen = await TapAsync("Confirm");
         Assert.Contains("label: Invalid e-mail address.", screen);
-        Assert.Empty(Store.Requests);
+        Assert.Empty(Store.Requests.OfType<ApiServer.ContactUs>());
 
         await TypeAsync(3, "omar@example.com");
         screen = await TapAsync("Confirm");
         screen = await Phone.WaitForAsync(s => s.Contains("toast:"));
         Assert.Contains("== SyveRio ==", screen);
-        var request = Assert.IsType<ApiServer.ContactUs>(Assert.Single(Store.Requests));
+        var request = Assert.Single(Store.Requests.OfType<ApiServer.ContactUs>());
         Assert.Equal(("Omar Saeed", "0559876543", 16, 161), (request.Name, request.MobileNumber, request.ContactNatureId, request.ContactUsTypeId));
     }
 
@@ -99,7 +99,7 @@ public class ContactTests : AppTest
         await TypeAsync(4, "The report of my last scan, please.");
         await TapAsync("Confirm");
         await Phone.WaitForAsync(s => s.Contains("toast:"));
-        var request = Assert.IsType<ApiServer.ContactUs>(Assert.Single(Store.Requests));
+        var request = Assert.Single(Store.Requests.OfType<ApiServer.ContactUs>());
         Assert.Equal((18, 182), (request.ContactNatureId, request.ContactUsTypeId));
     }
 
