@@ -175,6 +175,7 @@ public static class MauiProgram
 		builder.Services.AddSingleton<ILodingPageService, LodingPageService>();
 		// Settings are served by the Android-specific implementation.
 		builder.Services.AddSingleton<ISettingsService, Platforms.Android.Services.SettingsService>();
+		DependencyService.Register<ISettingsService, Platforms.Android.Services.SettingsService>();
 
 		var app = builder.Build();
 		return app;

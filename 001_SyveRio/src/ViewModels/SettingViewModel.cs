@@ -207,10 +207,10 @@ namespace SyveRio.ViewModels
                         Task.Run(async () =>
                         {
                             // The field still holds the old value here, so this branch runs when
-                            // switching from on; it sets the field to true again, not false.
+                            // switching from on.
                             if (reminders == true)
                             {
-                                reminders = true;
+                                reminders = false;
                                 Settings.Reminders = reminders;
                                 OnPropertyChanged(nameof(Reminders));
                             }
@@ -250,8 +250,7 @@ namespace SyveRio.ViewModels
                                     Settings.Reminders = true;
                                     await Microsoft.Maui.Controls.Application.Current.MainPage.DisplayAlert(Display.PermissionAlreadyGranted, Display.Youhavealreadygrantedpermission, Display.Ok);
                                 }
-                                // The field reminders is never updated in this branch, so the
-                                // getter keeps returning the old value after the notification.
+                                reminders = Settings.Reminders;
                                 OnPropertyChanged(nameof(Reminders));
                             }
                             navigationService.RefreshPages();

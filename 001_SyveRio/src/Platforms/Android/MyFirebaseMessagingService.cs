@@ -4,6 +4,7 @@ using Android.OS;
 using AndroidX.Core.App;
 using Firebase.Messaging;
 using SyveRio.Helpers;
+using SyveRio.Services.BadgeCounterService;
 
 namespace SyveRio.Platforms.Android
 {
@@ -25,8 +26,8 @@ namespace SyveRio.Platforms.Android
                 message.Data.TryGetValue("notification_type", out string? type) &&
                 message.Data.TryGetValue("internal_key", out string? internalkey))
             {
-                MainThread.BeginInvokeOnMainThread(() => Settings.ShowBadges++);
                 Settings.ShowBadges++;
+                BadgeCounterService.SetCount(Settings.ShowBadges);
                 SendNotification(title, body, type, internalkey);
             }
         }

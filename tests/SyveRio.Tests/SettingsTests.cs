@@ -1,0 +1,51 @@
+using System.Text.RegularExpressions;
+using SyveRio.Helpers;
+using SyveRio.Services.BadgeCounterService;
+using Microsoft.Maui.ApplicationModel;
+using Microsoft.Maui.Controls;
+using Xunit;
+
+namespace SyveRio.Tests;
+
+/// <summary>
+/// Settings and the app's background work: theme, push messages and their badge.
+/// </summary>
+public class SettingsTests : AppTest
+{
+    public override async Task InitializeAsync()
+    {
+        await base.InitializeAsync();
+        await TapAsync("Next");
+        await TapAsync("Next");
+        await TapAsync("Start");
+    }
+
+    /// <summary>Taps the n-th switch on screen (1-based).</summary>
+    async Task<string> ToggleAsync(int n)
+    {
+        var numbers = Regex.Matches(await Phone.ScreenAsync(), @"^\s*(\d+) switch:", RegexOptions.Multiline).Select(m => m.Groups[1].Value).ToList();
+        return await Phone.RunAsync($"tap {numbers[n - 1]}");
+    }
+
+    [Fact]
+    public async Task The_theme_switch_turns_the_app_dark()
+    {
+        await TapAsync("☰", "menu");
+        await TapAsync("Settings");
+        await ToggleAsync(2);
+        Assert.Equal("dark", Settings.ThemeName);
+        Assert.Equal(AppTheme.Dark, Application.Current.UserAppTheme);
+    }
+
+    [Fact]
+    public async Task A_push_message_posts_one_notification_and_raises_the_badge_once()
+    {
+        await Phone.RunAsync("push title=Lab body=Results_ready notification_type=1 internal_key=7");
+        Assert.Contains("notification 1: Lab: Results_ready", await Phone.WaitForAsync(s => s.Contains("notification 1:")));
+        Assert.Equal(1, Settings.ShowBadges);
+        Assert.Equal(1, BadgeCounterService.Count);
+
+        await Phone.RunAsync("push title=Lab body=Results_ready");
+        Assert.Equal(1, Settings.ShowBadges);
+    }
+}
