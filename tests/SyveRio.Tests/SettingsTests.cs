@@ -30,7 +30,7 @@ public class SettingsTests : AppTest
     [Fact]
     public async Task The_theme_switch_turns_the_app_dark()
     {
-        await TapAsync("☰", "menu");
+        await TapAsync("More", "tab");
         await TapAsync("Settings");
         await ToggleAsync(2);
         Assert.Equal("dark", Settings.ThemeName);
@@ -41,7 +41,7 @@ public class SettingsTests : AppTest
     public async Task A_push_message_posts_one_notification_and_raises_the_badge_once()
     {
         await Phone.RunAsync("push title=Lab body=Results_ready notification_type=1 internal_key=7");
-        Assert.Contains("notification 1: Lab: Results_ready", await Phone.WaitForAsync(s => s.Contains("notification 1:")));
+        Assert.Contains("notification 1: Lab: Results ready", await Phone.WaitForAsync(s => s.Contains("notification 1:")));
         Assert.Equal(1, Settings.ShowBadges);
         Assert.Equal(1, BadgeCounterService.Count);
 
