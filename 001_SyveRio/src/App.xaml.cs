@@ -12,6 +12,8 @@ using SyveRio.Views;
 using SyveRio.Views.Contents;
 using SyveRio.Shared;
 using System.Globalization;
+using CommunityToolkit.Mvvm.Messaging;
+using SyveRio.Messages;
 using SyveRio.Services.NavigationService;
 using SyveRio.Services.GeneralSettingsService;
 using SyveRio.Services.DeviceService;
@@ -81,6 +83,12 @@ namespace SyveRio
                 RegisterRoutes();
 
                 _notificationService = DependencyService.Get<ISettingsService>();
+                // A tapped push message leads to the page of its type.
+                WeakReferenceMessenger.Default.Register<NotificationMessage>(this, (r, m) =>
+                {
+                    if (Enum.TryParse(m.Value, out SyveRio.Shared.Enums.NotificationType type))
+                        MainThread.BeginInvokeOnMainThread(async () => await NotificationViewModel.OpenAsync(type));
+                });
 
                 UserDialogs = userDialogs;
 

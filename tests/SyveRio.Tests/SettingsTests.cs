@@ -48,4 +48,14 @@ public class SettingsTests : AppTest
         await Phone.RunAsync("push title=Lab body=Results_ready");
         Assert.Equal(1, Settings.ShowBadges);
     }
+
+    [Fact]
+    public async Task A_tapped_push_message_opens_the_page_its_type_leads_to()
+    {
+        await Phone.RunAsync("push title=Reminder body=Tomorrow notification_type=8 internal_key=3");
+        await Phone.WaitForAsync(s => s.Contains("notification 1:"));
+        await Phone.RunAsync("notification 1");
+        Assert.Contains("== My appointments ==", await Phone.WaitForAsync(s => s.Contains("== My appointments ==")));
+        Assert.Equal(2, Settings.ShowBadges);
+    }
 }

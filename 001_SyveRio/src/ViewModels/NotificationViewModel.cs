@@ -110,9 +110,22 @@ namespace SyveRio.ViewModels
                     await Browser.OpenAsync(notification.URL);
                     return;
                 }
-                var type = (NotificationType)notification.NotificationTypes;
-                var page = Pages[type];
-                await Shell.Current.GoToAsync(page.ToString());
+                await OpenAsync((NotificationType)notification.NotificationTypes);
+            }
+            catch
+            {
+            }
+        });
+
+        /// <summary>
+        /// Opens the page a notification's type leads to; a tapped push message (MainActivity's
+        /// NotificationMessage) comes here too. A type that leads nowhere opens nothing.
+        /// </summary>
+        public static async Task OpenAsync(NotificationType type)
+        {
+            if (!Pages.TryGetValue(type, out var page))
+                return;
+            await Shell.Current.GoToAsync(page.ToString());
                 // Sent after navigating, as the home and medical file tiles do, so the opened
                 // page's view model receives what to show.
                 if (page == PageNames.visitsappointment)
@@ -121,10 +134,6 @@ namespace SyveRio.ViewModels
                     WeakReferenceMessenger.Default.Send(new BrowseVisitType(VisitTypes[type]));
                 else if (page == PageNames.homeappointment)
                     WeakReferenceMessenger.Default.Send(new NavigationArgs(0));
-            }
-            catch
-            {
-            }
-        });
+        }
     }
 }
