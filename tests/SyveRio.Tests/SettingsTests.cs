@@ -58,4 +58,15 @@ public class SettingsTests : AppTest
         Assert.Contains("== My appointments ==", await Phone.WaitForAsync(s => s.Contains("== My appointments ==")));
         Assert.Equal(2, Settings.ShowBadges);
     }
+
+    [Fact]
+    public async Task The_reminders_switch_turns_reminders_off()
+    {
+        Settings.Reminders = true;
+        await TapAsync("More", "tab");
+        await TapAsync("Settings");
+        await ToggleAsync(4);
+        await Phone.WaitForAsync(s => !Settings.Reminders);
+        Assert.False(Settings.Reminders);
+    }
 }
