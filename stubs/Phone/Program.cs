@@ -24,8 +24,12 @@ while (Console.ReadLine() is { } line)
 {
 	if (line.Trim() is "quit" or "exit")
 		break;
+	// An empty line looks at the screen again: the app may have moved on since it was shown.
 	if (line.Trim().Length == 0)
+	{
+		Console.WriteLine(await phone.ScreenAsync());
 		continue;
+	}
 	try
 	{
 		Console.WriteLine(await phone.RunAsync(line));
