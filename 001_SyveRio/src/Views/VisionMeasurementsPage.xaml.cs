@@ -5,6 +5,9 @@ namespace SyveRio.Views;
 
 public partial class VisionMeasurementsPage : ContentPage
 {
+    // The route (a vision measurement notification) opens the page with no HTML yet.
+    public VisionMeasurementsPage() : this(string.Empty) { }
+
     public VisionMeasurementsPage(string htmlContent)
     {
         // InitializeComponent must run first so HtmlWebView exists before its Source is set.
