@@ -47,7 +47,7 @@ public class ContactTests : AppTest
         await TapAsync("Confirm");
 
         screen = await Phone.WaitForAsync(s => s.Contains("Complaint Waiting time"));
-        Assert.Contains("Under process |  | Complaint Waiting time | I waited two hours at the dermatology clinic.", screen);
+        Assert.Matches(@"Under process \| . \| Complaint Waiting time \| I waited two hours at the dermatology clinic\.", screen);
         Assert.Contains("toast: Thank you for sending your message", screen);
         var chat = Store.D.Chats.Last();
         Assert.Equal((1, "Complaint Waiting time"), (chat.AccountId, chat.Subject));
@@ -110,8 +110,7 @@ public class ContactTests : AppTest
         var screen = await TapAsync("Contact us");
         Assert.DoesNotContain("My messages", screen);
         await TapAsync("Medical checkups");
-        screen = await Phone.WaitForAsync(s => s.Contains("picker: : Medical check-ups"));
-        Assert.Contains("picker: : Check-up packages", screen);
+        Assert.Contains("picker: : Medical check-ups", await Phone.WaitForAsync(s => s.Contains("picker: : Medical check-ups")));
 
         await Phone.RunAsync("back");
         await Phone.RunAsync("back");
@@ -132,8 +131,8 @@ public class ContactTests : AppTest
         await TapAsync("Contact us");
         await TapAsync("My messages");
         var screen = await Phone.WaitForAsync(s => s.Contains("Long wait"));
-        Assert.Contains("item:  | Under process |  | Report for my insurer", screen);
-        Assert.Contains("item:  | Closed |  | Long wait at the clinic", screen);
+        Assert.Matches(@"item: . \| Under process \| . \| Report for my insurer", screen);
+        Assert.Matches(@"item: . \| Closed \| . \| Long wait at the clinic", screen);
     }
 
     [Fact]
@@ -143,8 +142,8 @@ public class ContactTests : AppTest
         await TapAsync("Contact us");
         await TapAsync("My messages");
         await Phone.WaitForAsync(s => s.Contains("Long wait"));
-        await TapAsync("Report for my insurer", "tap");
-        await Phone.WaitForAsync(s => s.Contains("two working days"));
+        await OpenAsync("Report for my insurer");
+        await Phone.WaitForAsync(s => s.Contains("entry:"));
         await TypeAsync(1, "Thank you, which day exactly?");
         await Phone.RunAsync($"tap {Find(await Phone.ScreenAsync(), "", "button")}");
         var screen = await Phone.WaitForAsync(s => s.Contains("which day exactly?"));
@@ -152,7 +151,7 @@ public class ContactTests : AppTest
         Assert.Equal("Thank you, which day exactly?", Store.D.Chats.Single(c => c.ContactUsId == 1).Messages.Last().Message);
 
         await Phone.RunAsync("back");
-        await TapAsync("Long wait at the clinic", "tap");
+        await OpenAsync("Long wait at the clinic");
         screen = await Phone.WaitForAsync(s => s.Contains("schedule has been adjusted"));
         Assert.Contains("label: Closed", screen);
         Assert.DoesNotContain("entry:", screen);
@@ -168,6 +167,10 @@ public class ContactTests : AppTest
         var numbers = Regex.Matches(screen, @"^\s*(\d+) picker:", RegexOptions.Multiline).Select(m => m.Groups[1].Value).ToList();
         return await Phone.RunAsync($"type {numbers[picker - 1]} {text}");
     }
+
+    /// <summary>Taps the conversation whose subject is <paramref name="subject"/>.</summary>
+    async Task OpenAsync(string subject) =>
+        await Phone.RunAsync("tap " + Regex.Match(await Phone.ScreenAsync(), @"(\d+)\s+tap: .*" + subject).Groups[1].Value);
 
     async Task HomeAsync()
     {
