@@ -89,15 +89,24 @@ public class BookingTests : AppTest
     }
 
     [Fact]
-    public async Task A_guest_who_picks_a_slot_is_sent_to_sign_in()
+    public async Task A_guest_who_picks_a_slot_books_it_after_signing_in()
     {
         await HomeAsync(signIn: false);
         await TapAsync("Book an appointment", "tap");
         await TapAsync("King Fahad", "tap");
         await TapAsync("Dr. Youssef Haddad", "item");
-        var screen = await FirstSlotAsync();
+        Assert.StartsWith("== Login", await FirstSlotAsync());
+        await TypeAsync(1, "sara");
+        await TypeAsync(2, "Sara@2026");
+        await TapAsync("Sign in", "button");
+        // Signed in, the booking resumes on the confirmation page with the family to choose from.
+        await Phone.WaitForAsync(s => s.Contains("Who is the patient?") && s.Contains("Khalid"));
+        await TapAsync("Khalid", "item");
+        await TapAsync("Confirm", "button");
+        await Phone.WaitForAsync(s => s.Contains("reminder"));
+        await TapAsync("No", "button");
 
-        Assert.StartsWith("== Login", screen);
+        Assert.Single(Store.D.Appointments, a => a.PatientId == 102 && a.DoctorId == 3 && !a.Cancelled);
     }
 
     [Fact]

@@ -49,10 +49,17 @@ namespace SyveRio.Helpers
             set => Preferences.Set(nameof(PaymentSource), value);
         }
 
+        /// <summary>
+        /// Signing in stores the account's family, which comes with the token, as FamilyList.
+        /// </summary>
         public static TokenModel TokenModel
         {
             get => GetObject<TokenModel>(nameof(TokenModel));
-            set => SetObject(nameof(TokenModel), value);
+            set
+            {
+                SetObject(nameof(TokenModel), value);
+                FamilyList = value?.Patients;
+            }
         }
 
         public static TokenModel BioMetricToken
@@ -82,7 +89,7 @@ namespace SyveRio.Helpers
                 if (token != null)
                 {
                     token.UserName = value;
-                    TokenModel = token;
+                    SetObject(nameof(TokenModel), token);
                 }
             }
         }

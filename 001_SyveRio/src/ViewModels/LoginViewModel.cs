@@ -268,10 +268,7 @@ namespace SyveRio.ViewModels
                                 {
                                     var type = NavigateBack;
 
-                                    Device.BeginInvokeOnMainThread(() =>
-                                    {
-                                        navigationService.RefreshPages();
-                                    });
+                                    navigationService.RefreshPages();
 
                                     // ClearHistory leaves the return page as the only entry, so
                                     // Back does not lead to the login page.
