@@ -110,6 +110,52 @@ public class BookingTests : AppTest
     }
 
     [Fact]
+    public async Task A_family_member_added_from_the_confirmation_page_is_offered_there_and_booked()
+    {
+        await HomeAsync();
+        await TapAsync("Book an appointment", "tap");
+        await TapAsync("King Fahad", "tap");
+        await TapAsync("Dr. Youssef Haddad", "item");
+        await FirstSlotAsync();
+        var screen = await Phone.WaitForAsync(s => s.Contains("Who is the patient?") && s.Contains("Khalid"));
+        // The add icon beside "Who is the patient?".
+        await Phone.RunAsync($"tap {Find(screen, "Who is the patient?") + 1}");
+        await TypeAsync(1, "0501112233");
+        await TypeAsync(2, "1034567899");
+        await TapAsync("Next", "button");
+        await Phone.WaitForAsync(s => s.Contains("== Verify code"));
+        await TypeAsync(1, Store.Texts.Last().Code);
+        await TapAsync("Next", "button");
+        await Phone.WaitForAsync(s => s.Contains("== Register"));
+        await TapAsync("Register", "button");
+        screen = await Phone.WaitForAsync(s => s.Contains("Who is the patient?") && s.Contains("Fahad"));
+        await TapAsync("Fahad", "item");
+        await TapAsync("Confirm", "button");
+        await Phone.WaitForAsync(s => s.Contains("reminder"));
+        await TapAsync("No", "button");
+
+        Assert.Single(Store.D.Appointments, a => a.PatientId == 301 && a.DoctorId == 3 && !a.Cancelled);
+    }
+
+    [Fact]
+    public async Task A_guest_who_picks_one_of_my_doctors_gets_the_doctors_booking_page_after_signing_in()
+    {
+        await HomeAsync(signIn: false);
+        await TapAsync("Services", "tab");
+        await TapAsync("My doctors", "item");
+        await Phone.WaitForAsync(s => s.Contains("Dr. Faisal Al-Mutairi"));
+        await TapAsync("Dr. Faisal Al-Mutairi", "item");
+        await TypeAsync(1, "sara");
+        await TypeAsync(2, "Sara@2026");
+        await TapAsync("Sign in", "button");
+
+        var screen = await Phone.WaitForAsync(s => s.Contains("button: Next"));
+        Assert.StartsWith("== Book an appointment", screen);
+        Assert.Contains("label: Dr. Faisal Al-Mutairi", screen);
+        Assert.Contains("04:00 PM", screen);
+    }
+
+    [Fact]
     public async Task A_radiology_section_leads_to_the_contact_form()
     {
         await HomeAsync();
