@@ -284,6 +284,8 @@ public class Store
     {
         var code = Code();
         Texts.Add((mobile, code));
+        // The text reaches the person at the server's console.
+        Console.WriteLine($"(SMS to {mobile}: {code})");
         return code;
     }
 
