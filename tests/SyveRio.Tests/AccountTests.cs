@@ -11,18 +11,9 @@ public class AccountTests : AppTest
     /// <summary>Passes the intro and opens the login page from the side menu.</summary>
     async Task<string> OpenLoginAsync()
     {
-        await TapAsync("Next");
-        await TapAsync("Next");
-        await TapAsync("Start");
+        await HomeAsync();
         await TapAsync("☰");
         return await TapAsync("Login", "button");
-    }
-
-    async Task<string> SignInAsync(string userName, string password)
-    {
-        await TypeAsync(1, userName);
-        await TypeAsync(2, password);
-        return await TapAsync("Sign in", "button");
     }
 
     async Task<string> MenuAsync()
@@ -42,8 +33,7 @@ public class AccountTests : AppTest
     [Fact]
     public async Task Signing_in_shows_the_name_and_file_number_in_the_menu_and_signing_out_returns_to_guest()
     {
-        await OpenLoginAsync();
-        await SignInAsync("sara", "Sara@2026");
+        await SignInAsync();
 
         var menu = await MenuAsync();
         Assert.Contains("label: sara", menu);
@@ -59,7 +49,9 @@ public class AccountTests : AppTest
     public async Task A_wrong_password_or_empty_fields_keep_the_guest_on_the_login_page()
     {
         await OpenLoginAsync();
-        var screen = await SignInAsync("sara", "wrong");
+        await TypeAsync(1, "sara");
+        await TypeAsync(2, "wrong");
+        var screen = await TapAsync("Sign in", "button");
         Assert.Contains("== Login ==", screen);
         Assert.Contains("toast: Invalid user name or password", screen);
 
@@ -73,11 +65,11 @@ public class AccountTests : AppTest
     [Fact]
     public async Task A_guest_sent_to_login_from_the_medical_file_is_brought_back_to_it()
     {
-        await TapAsync("Next");
-        await TapAsync("Next");
-        await TapAsync("Start");
+        await HomeAsync();
         await TapAsync("Medical file", "tap");
-        await SignInAsync("sara", "Sara@2026");
+        await TypeAsync(1, "sara");
+        await TypeAsync(2, "Sara@2026");
+        await TapAsync("Sign in", "button");
 
         var screen = await Phone.WaitForAsync(s => s.Contains("== Medical file =="));
         Assert.Contains("== Medical file ==", screen);
@@ -86,12 +78,12 @@ public class AccountTests : AppTest
     [Fact]
     public async Task A_guest_sent_to_login_from_a_medical_file_tile_gets_that_page_with_its_data()
     {
-        await TapAsync("Next");
-        await TapAsync("Next");
-        await TapAsync("Start");
+        await HomeAsync();
         var screen = await TapAsync("Medical file", "tab");
         await Phone.RunAsync($"tap {Find(screen, "My appointments", "item") + 1}");
-        await SignInAsync("sara", "Sara@2026");
+        await TypeAsync(1, "sara");
+        await TypeAsync(2, "Sara@2026");
+        await TapAsync("Sign in", "button");
 
         screen = await Phone.WaitForAsync(s => s.Contains("Dr. Reem Al-Shehri"));
         Assert.Contains("== My appointments ==", screen);
@@ -186,8 +178,7 @@ public class AccountTests : AppTest
     [Fact]
     public async Task Changing_the_user_name_checks_the_password_and_that_the_name_is_free()
     {
-        await OpenLoginAsync();
-        await SignInAsync("sara", "Sara@2026");
+        await SignInAsync();
         await MenuAsync();
         await TapAsync("Change user name", "menu");
 
@@ -208,8 +199,7 @@ public class AccountTests : AppTest
     [Fact]
     public async Task Changing_the_password_needs_the_current_one_and_a_matching_confirmation()
     {
-        await OpenLoginAsync();
-        await SignInAsync("sara", "Sara@2026");
+        await SignInAsync();
         await MenuAsync();
         await TapAsync("Change password", "menu");
 

@@ -47,24 +47,58 @@ public abstract class AppTest : IAsyncLifetime
         try { Directory.Delete(DataFolder, true); } catch (IOException) { }
     }
 
-    /// <summary>The number of the first element on screen whose line holds <paramref name="text"/>.</summary>
+    /// <summary>The number of the first element on screen, a list item's own controls too, whose line holds <paramref name="text"/>.</summary>
     protected static int Find(string screen, string text, string kind = null)
     {
-        foreach (Match m in Regex.Matches(screen, @"^\s*(\d+) (\w+): (.*)$", RegexOptions.Multiline))
+        foreach (Match m in Regex.Matches(screen, @"^\s*(\d+)\s+(\w+): (.*)$", RegexOptions.Multiline))
             if ((kind == null || m.Groups[2].Value == kind) && m.Groups[3].Value.Contains(text))
                 return int.Parse(m.Groups[1].Value);
         throw new Xunit.Sdk.XunitException($"no '{text}' on screen:\n{screen}");
     }
+
+    /// <summary>The numbers of the elements of <paramref name="kind"/> on screen, in order.</summary>
+    static List<string> Numbers(string screen, string kind) =>
+        Regex.Matches(screen, $@"^\s*(\d+)\s+{kind}:", RegexOptions.Multiline).Select(m => m.Groups[1].Value).ToList();
 
     /// <summary>Taps the first element whose line holds <paramref name="text"/> and returns the screen that follows.</summary>
     protected async Task<string> TapAsync(string text, string kind = null) =>
         await Phone.RunAsync($"tap {Find(await Phone.ScreenAsync(), text, kind)}");
 
     /// <summary>Types into the n-th entry on screen (1-based among entries).</summary>
-    protected async Task<string> TypeAsync(int entry, string text)
+    protected async Task<string> TypeAsync(int entry, string text) =>
+        await Phone.RunAsync($"type {Numbers(await Phone.ScreenAsync(), "entry")[entry - 1]} {text}");
+
+    /// <summary>Picks <paramref name="text"/> in the n-th picker on screen (1-based among pickers), once its list holds it.</summary>
+    protected async Task<string> PickAsync(int picker, string text)
+    {
+        var until = DateTime.UtcNow.AddSeconds(10);
+        while (true)
+        {
+            var screen = await Phone.WaitForAsync(s => Numbers(s, "picker").Count >= picker);
+            try { return await Phone.RunAsync($"type {Numbers(screen, "picker")[picker - 1]} {text}"); }
+            // The picker's list may still be loading.
+            catch (InvalidOperationException) when (DateTime.UtcNow < until) { await Task.Delay(50); }
+        }
+    }
+
+    /// <summary>Past the intro screens to Home.</summary>
+    protected async Task<string> HomeAsync()
     {
         var screen = await Phone.ScreenAsync();
-        var numbers = Regex.Matches(screen, @"^\s*(\d+) entry:", RegexOptions.Multiline).Select(m => m.Groups[1].Value).ToList();
-        return await Phone.RunAsync($"type {numbers[entry - 1]} {text}");
+        while (screen.StartsWith("== IntroScreenView"))
+            screen = await TapAsync(screen.Contains("button: Start") ? "Start" : "Next", "button");
+        return screen;
+    }
+
+    /// <summary>Signs in from the side menu's Login and waits for Home, which then shows the patient's name first.</summary>
+    protected async Task<string> SignInAsync(string userName = "sara", string password = "Sara@2026")
+    {
+        await HomeAsync();
+        await TapAsync("☰", "menu");
+        await TapAsync("Login", "button");
+        await TypeAsync(1, userName);
+        await TypeAsync(2, password);
+        await TapAsync("Sign in", "button");
+        return await Phone.WaitForAsync(s => Regex.IsMatch(s, @"\A== SyveRio ==\s+1 label: \S"));
     }
 }

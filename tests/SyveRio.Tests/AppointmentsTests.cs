@@ -13,12 +13,7 @@ public class AppointmentsTests : AppTest
     /// <summary>Signs in <paramref name="userName"/> and opens My appointments as the medical file's tile does.</summary>
     async Task<string> OpenAppointmentsAsync(string userName = "sara")
     {
-        if ((await Phone.ScreenAsync()).Contains("IntroScreenView"))
-        {
-            await TapAsync("Next");
-            await TapAsync("Next");
-            await TapAsync("Start");
-        }
+        await HomeAsync();
         var token = Store.SignIn(Store.D.Accounts.First(a => a.UserName == userName));
         await Phone.OnUi(() =>
         {

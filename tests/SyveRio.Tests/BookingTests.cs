@@ -5,20 +5,10 @@ namespace SyveRio.Tests;
 /// <summary>Doctors and booking: find a doctor, book (also virtually and the nearest slot), my doctors' favourites.</summary>
 public class BookingTests : AppTest
 {
-    /// <summary>Past the intro screens to Home, signed in as sara when <paramref name="signIn"/>.</summary>
-    async Task<string> HomeAsync(bool signIn = true)
+    /// <summary>Signed in as sara, the app opened again: it starts signed in on Home.</summary>
+    async Task<string> SignedInHomeAsync()
     {
-        var screen = await Phone.ScreenAsync();
-        while (screen.StartsWith("== IntroScreenView"))
-            screen = await Phone.RunAsync($"tap {Find(screen, "", "button")}");
-        if (!signIn)
-            return screen;
-        await TapAsync("Medical file", "tap");
-        await TypeAsync(1, "sara");
-        await TypeAsync(2, "Sara@2026");
-        await TapAsync("Sign in", "button");
-        await Phone.WaitForAsync(s => s.Contains("Sara Al-Harbi"));
-        // Opened again, the app starts signed in on Home.
+        await SignInAsync();
         await StartPhoneAsync();
         return await Phone.WaitForAsync(s => s.Contains("Book an appointment"));
     }
@@ -44,7 +34,7 @@ public class BookingTests : AppTest
     [Fact]
     public async Task Finding_a_doctor_by_name_words_and_opening_the_profile()
     {
-        await HomeAsync(signIn: false);
+        await HomeAsync();
         await TapAsync("Find a doctor", "tap");
         await TypeAsync(1, "haddad consultant");
         var screen = await Phone.WaitForAsync(s => !s.Contains("Al-Saleh"));
@@ -60,7 +50,7 @@ public class BookingTests : AppTest
     [Fact]
     public async Task Booking_a_free_slot_takes_it_on_the_server()
     {
-        await HomeAsync();
+        await SignedInHomeAsync();
         await TapAsync("Book an appointment", "tap");
         await TapAsync("King Fahad", "tap");
         await TapAsync("Dr. Youssef Haddad", "item");
@@ -76,7 +66,7 @@ public class BookingTests : AppTest
     [Fact]
     public async Task A_refused_booking_shows_the_servers_reason_and_books_nothing()
     {
-        await HomeAsync();
+        await SignedInHomeAsync();
         var before = Store.D.Appointments.Count;
         await TapAsync("Book an appointment", "tap");
         await TapAsync("King Fahad", "tap");
@@ -91,7 +81,7 @@ public class BookingTests : AppTest
     [Fact]
     public async Task A_guest_who_picks_a_slot_is_sent_to_sign_in()
     {
-        await HomeAsync(signIn: false);
+        await HomeAsync();
         await TapAsync("Book an appointment", "tap");
         await TapAsync("King Fahad", "tap");
         await TapAsync("Dr. Youssef Haddad", "item");
@@ -103,7 +93,7 @@ public class BookingTests : AppTest
     [Fact]
     public async Task A_radiology_section_leads_to_the_contact_form()
     {
-        await HomeAsync();
+        await SignedInHomeAsync();
         await TapAsync("Book an appointment", "tap");
         await TapAsync("King Fahad", "tap");
         await TapAsync("Radiology", "item");
@@ -117,7 +107,7 @@ public class BookingTests : AppTest
     [Fact]
     public async Task Booking_a_virtual_consultation()
     {
-        await HomeAsync();
+        await SignedInHomeAsync();
         await TapAsync("Virtual consultation", "tap");
         await TapAsync("Dr. Reem Al-Shehri", "item");
         await ConfirmAsync("Khalid");
@@ -130,7 +120,7 @@ public class BookingTests : AppTest
     [Fact]
     public async Task Booking_the_nearest_free_slot_of_a_specialty()
     {
-        await HomeAsync();
+        await SignedInHomeAsync();
         await TapAsync("Nearest appointment", "tap");
         // The specialty's icon is what takes the tap.
         await Phone.RunAsync($"tap {Find(await Phone.ScreenAsync(), "Pediatrics", "item") + 1}");
@@ -148,7 +138,7 @@ public class BookingTests : AppTest
     [Fact]
     public async Task Unmarking_and_marking_a_favourite_doctor()
     {
-        await HomeAsync();
+        await SignedInHomeAsync();
         await TapAsync("Services", "tab");
         await TapAsync("My doctors", "item");
         var sara = Store.D.Accounts.Single(a => a.UserName == "sara");

@@ -1,4 +1,3 @@
-using System.Text.RegularExpressions;
 using SyveRio.Api;
 using Xunit;
 
@@ -58,8 +57,11 @@ public class ContactTests : AppTest
     {
         await HomeAsync();
         await TapAsync("Contact us");
-        var screen = await TapAsync("New message");
-        screen = await TapAsync("Confirm");
+        await TapAsync("New message");
+        // The natures and their types load in the background, and their arrival resets the pickers.
+        var page = await Phone.PageAsync();
+        await Phone.WaitForAsync(_ => Phone.OnUi(() => Pickers(page)[1].Items.Count > 0).Result);
+        var screen = await TapAsync("Confirm");
         foreach (var field in new[] { "User name", "Mobile number", "Email", "Message", "Request nature", "Request type" })
             Assert.Contains($"label: {field} is required", screen);
 
@@ -142,16 +144,16 @@ public class ContactTests : AppTest
         await TapAsync("Contact us");
         await TapAsync("My messages");
         await Phone.WaitForAsync(s => s.Contains("Long wait"));
-        await OpenAsync("Report for my insurer");
+        await TapAsync("Report for my insurer", "tap");
         await Phone.WaitForAsync(s => s.Contains("entry:"));
         await TypeAsync(1, "Thank you, which day exactly?");
-        await Phone.RunAsync($"tap {Find(await Phone.ScreenAsync(), "", "button")}");
+        await TapAsync("", "button");
         var screen = await Phone.WaitForAsync(s => s.Contains("which day exactly?"));
         Assert.Contains("item: S | Thank you, which day exactly?", screen);
         Assert.Equal("Thank you, which day exactly?", Store.D.Chats.Single(c => c.ContactUsId == 1).Messages.Last().Message);
 
         await Phone.RunAsync("back");
-        await OpenAsync("Long wait at the clinic");
+        await TapAsync("Long wait at the clinic", "tap");
         screen = await Phone.WaitForAsync(s => s.Contains("schedule has been adjusted"));
         Assert.Contains("label: Closed", screen);
         Assert.DoesNotContain("entry:", screen);
@@ -159,34 +161,4 @@ public class ContactTests : AppTest
 
     static List<Microsoft.Maui.Controls.Picker> Pickers(Microsoft.Maui.Controls.Page page) =>
         ((Microsoft.Maui.IVisualTreeElement)page).GetVisualTreeDescendants().OfType<Microsoft.Maui.Controls.Picker>().ToList();
-
-    /// <summary>Picks <paramref name="text"/> in the n-th picker on screen (1-based among pickers).</summary>
-    async Task<string> PickAsync(int picker, string text)
-    {
-        var screen = await Phone.WaitForAsync(s => Regex.Matches(s, @"^\s*\d+ picker:", RegexOptions.Multiline).Count >= picker);
-        var numbers = Regex.Matches(screen, @"^\s*(\d+) picker:", RegexOptions.Multiline).Select(m => m.Groups[1].Value).ToList();
-        return await Phone.RunAsync($"type {numbers[picker - 1]} {text}");
-    }
-
-    /// <summary>Taps the conversation whose subject is <paramref name="subject"/>.</summary>
-    async Task OpenAsync(string subject) =>
-        await Phone.RunAsync("tap " + Regex.Match(await Phone.ScreenAsync(), @"(\d+)\s+tap: .*" + subject).Groups[1].Value);
-
-    async Task HomeAsync()
-    {
-        var screen = await Phone.ScreenAsync();
-        while (screen.Contains("IntroScreenView"))
-            screen = await TapAsync(screen.Contains("Start") ? "Start" : "Next");
-    }
-
-    async Task SignInAsync()
-    {
-        await HomeAsync();
-        await TapAsync("☰");
-        await TapAsync("Login");
-        await TypeAsync(1, "sara");
-        await TypeAsync(2, "Sara@2026");
-        await TapAsync("Sign in", "button");
-        await Phone.WaitForAsync(s => s.Contains("Sara Al-Harbi"));
-    }
 }

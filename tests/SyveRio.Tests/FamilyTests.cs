@@ -8,36 +8,11 @@ namespace SyveRio.Tests;
 /// </summary>
 public class FamilyTests : AppTest
 {
-    public override async Task InitializeAsync()
-    {
-        await base.InitializeAsync();
-        await TapAsync("Next");
-        await TapAsync("Next");
-        await TapAsync("Start");
-    }
-
-    async Task<string> SignInAsync(string user = "sara", string password = "Sara@2026")
-    {
-        await TapAsync("☰", "menu");
-        await TapAsync("Login");
-        await TypeAsync(1, user);
-        await TypeAsync(2, password);
-        await TapAsync("Sign in", "button");
-        return await Phone.WaitForAsync(s => s.Contains("tab: [Home]"));
-    }
-
     async Task<string> OpenMyFamilyAsync()
     {
         await TapAsync("☰", "menu");
         await TapAsync("My family");
         return await Phone.WaitForAsync(s => s.Contains("File Number"));
-    }
-
-    /// <summary>Taps the control inside a list item (its line is indented) whose text is <paramref name="text"/>.</summary>
-    async Task<string> TapInItemAsync(string text)
-    {
-        var line = (await Phone.ScreenAsync()).Split('\n').First(l => l.EndsWith("button: " + text));
-        return await Phone.RunAsync($"tap {line.Trim().Split(' ')[0]}");
     }
 
     [Fact]
@@ -67,12 +42,12 @@ public class FamilyTests : AppTest
     {
         await SignInAsync();
         await OpenMyFamilyAsync();
-        var screen = await TapInItemAsync("Delete member");
+        var screen = await TapAsync("Delete member", "button");
         screen = await TapAsync("No", "button");
         Assert.Contains(102, Store.D.Accounts[0].Patients);
         Assert.Contains("Khalid Al-Harbi", await Phone.WaitForAsync(s => s.Contains("== My family")));
 
-        await TapInItemAsync("Delete member");
+        await TapAsync("Delete member", "button");
         screen = await TapAsync("OK", "button");
         screen = await Phone.WaitForAsync(s => !s.Contains("Khalid Al-Harbi"));
         Assert.DoesNotContain("Khalid Al-Harbi", screen);

@@ -15,15 +15,7 @@ public class MedicalFileTests : AppTest
     /// <summary>Signs in as sara (three patients) and opens the medical file tab.</summary>
     async Task<string> OpenMedicalFileAsync()
     {
-        await TapAsync("Next");
-        await TapAsync("Next");
-        await TapAsync("Start");
-        await TapAsync("☰");
-        await TapAsync("Login", "button");
-        await TypeAsync(1, "sara");
-        await TypeAsync(2, "Sara@2026");
-        await TapAsync("Sign in", "button");
-        await Phone.WaitForAsync(s => s.Contains("tab: [Home]"));
+        await SignInAsync();
         return await TapAsync("Medical file", "tab");
     }
 

@@ -10,15 +10,7 @@ public class PaymentsTests : AppTest
     /// <summary>Past the intro and signed in as sara, on the Services tab's tile <paramref name="tile"/>.</summary>
     async Task<string> OpenAsync(string tile)
     {
-        await TapAsync("Next");
-        await TapAsync("Next");
-        await TapAsync("Start");
-        await TapAsync("Medical file", "tab");
-        await Phone.RunAsync($"tap {Find(await Phone.ScreenAsync(), "Visit") + 1}");
-        await TypeAsync(1, "sara");
-        await TypeAsync(2, "Sara@2026");
-        await TapAsync("Sign in", "button");
-        await Phone.WaitForAsync(s => s.Contains("Book an appointment"));
+        await SignInAsync();
         await TapAsync("Services", "tab");
         await TapAsync(tile);
         return await Phone.WaitForAsync(s => s.Contains("item:"));
@@ -101,9 +93,9 @@ public class PaymentsTests : AppTest
         var screen = await OpenAsync("My balance");
         Assert.Contains("Sara Al-Harbi | My balance | : | 250.00", screen);
 
-        var sara = Find(screen, "Sara Al-Harbi");
-        await Phone.RunAsync($"type {sara + 1} 100");
-        await Phone.RunAsync($"tap {sara + 2}");
+        // Sara's amount and Confirm are the first.
+        await TypeAsync(1, "100");
+        await TapAsync("Confirm", "button");
         screen = await Phone.WaitForAsync(s => s.Contains("100.00 SAR"));
         Assert.Contains("/Home/pay?id=", screen);
 
@@ -118,7 +110,7 @@ public class PaymentsTests : AppTest
         await OpenAsync("My balance");
         var before = Store.D.Payments.Count;
 
-        await Phone.RunAsync($"tap {Find(await Phone.ScreenAsync(), "Sara Al-Harbi") + 2}");
+        await TapAsync("Confirm", "button");
         var screen = await Phone.WaitForAsync(s => s.Contains("toast: Enter an amount"));
         Assert.Contains("toast: Enter an amount", screen);
         Assert.Equal(before, Store.D.Payments.Count);
@@ -131,7 +123,7 @@ public class PaymentsTests : AppTest
         await TapAsync("My invoices");
         var screen = await Phone.WaitForAsync(s => s.Contains("Dr. Maha Al-Dosari"));
 
-        await Phone.RunAsync($"tap {Find(screen, "Dr. Maha Al-Dosari")}");
+        await TapAsync("Dr. Maha Al-Dosari");
         Assert.Contains(Phone.Handset.Events, e => e == $"browser: {Url}/api/invoice/pdf/7003");
     }
 

@@ -11,15 +11,7 @@ public class RoutesTests : AppTest
     [Fact]
     public async Task Each_registered_route_opens_its_page()
     {
-        await TapAsync("Next");
-        await TapAsync("Next");
-        await TapAsync("Start");
-        await TapAsync("☰");
-        await TapAsync("Login", "button");
-        await TypeAsync(1, "sara");
-        await TypeAsync(2, "Sara@2026");
-        await TapAsync("Sign in", "button");
-        await Phone.WaitForAsync(s => s.Contains("tab: [Home]"));
+        await SignInAsync();
         var routes = (IDictionary)typeof(Routing).GetField("s_routes", BindingFlags.NonPublic | BindingFlags.Static)!.GetValue(null)!;
         var failed = new List<string>();
         foreach (var route in routes.Keys.Cast<string>().ToList())

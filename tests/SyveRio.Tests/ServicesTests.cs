@@ -12,29 +12,10 @@ public class ServicesTests : AppTest
     public override async Task InitializeAsync()
     {
         await base.InitializeAsync();
-        await TapAsync("Next");
-        await TapAsync("Next");
-        await TapAsync("Start");
-    }
-
-    async Task<string> SignInAsync()
-    {
-        await TapAsync("☰", "menu");
-        await TapAsync("Login");
-        await TypeAsync(1, "sara");
-        await TypeAsync(2, "Sara@2026");
-        await TapAsync("Sign in", "button");
-        return await Phone.WaitForAsync(s => s.Contains("tab: [Home]"));
+        await HomeAsync();
     }
 
     string Opened => string.Join("\n", Phone.Handset.Events);
-
-    /// <summary>Taps the control inside a list item (its line is indented) whose text is <paramref name="text"/>.</summary>
-    async Task<string> TapInItemAsync(string text)
-    {
-        var line = (await Phone.ScreenAsync()).Split('\n').First(l => l.EndsWith("tap: " + text));
-        return await Phone.RunAsync($"tap {line.Trim().Split(' ')[0]}");
-    }
 
     [Fact]
     public async Task Child_vaccines_of_the_chosen_branch_show_each_schedule_with_its_days()
@@ -147,8 +128,8 @@ public class ServicesTests : AppTest
         await TapAsync("About us");
         await TapAsync("info@clinic.example");
         await TapAsync("facebook");
-        await TapInItemAsync("SyveRio - King Abdullah branch");
-        await TapInItemAsync("Telephone: 011 000 0001");
+        await TapAsync("SyveRio - King Abdullah branch", "tap");
+        await TapAsync("Telephone: 011 000 0001", "tap");
         Assert.Contains("email: to info@clinic.example", Opened);
         Assert.Contains("browser: https://www.facebook.com/ExampleMedicalCenter/", Opened);
         Assert.Contains("map: 24.7715623,46.7689316 SyveRio - King Abdullah branch", Opened);

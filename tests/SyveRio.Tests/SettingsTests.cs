@@ -15,9 +15,7 @@ public class SettingsTests : AppTest
     public override async Task InitializeAsync()
     {
         await base.InitializeAsync();
-        await TapAsync("Next");
-        await TapAsync("Next");
-        await TapAsync("Start");
+        await HomeAsync();
     }
 
     /// <summary>Taps the n-th switch on screen (1-based).</summary>

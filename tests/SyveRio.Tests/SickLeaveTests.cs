@@ -8,15 +8,7 @@ public abstract class MedicalFileTest : AppTest
     /// <summary>Past the intro, signed in as sara, on the medical file's item <paramref name="item"/>.</summary>
     protected async Task<string> OpenAsync(string item)
     {
-        await TapAsync("Next");
-        await TapAsync("Next");
-        await TapAsync("Start");
-        await TapAsync("Medical file", "tab");
-        await Phone.RunAsync($"tap {Find(await Phone.ScreenAsync(), item) + 1}");
-        await TypeAsync(1, "sara");
-        await TypeAsync(2, "Sara@2026");
-        await TapAsync("Sign in", "button");
-        await Phone.WaitForAsync(s => s.Contains("Book an appointment"));
+        await SignInAsync();
         await TapAsync("Medical file", "tab");
         return await Phone.RunAsync($"tap {Find(await Phone.ScreenAsync(), item) + 1}");
     }

@@ -19,9 +19,7 @@ public class StartTests : AppTest
     [Fact]
     public async Task A_later_launch_opens_home_with_the_servers_news_for_a_guest()
     {
-        await TapAsync("Next");
-        await TapAsync("Next");
-        await TapAsync("Start");
+        await HomeAsync();
         await StartPhoneAsync();
         var screen = await Phone.WaitForAsync(s => s.Contains("item:"));
         Assert.DoesNotContain("IntroScreenView", screen);
