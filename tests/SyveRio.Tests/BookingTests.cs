@@ -102,7 +102,7 @@ public class BookingTests : AppTest
     [Fact]
     public async Task A_family_member_added_from_the_confirmation_page_is_offered_there_and_booked()
     {
-        await HomeAsync();
+        await SignedInHomeAsync();
         await TapAsync("Book an appointment", "tap");
         await TapAsync("King Fahad", "tap");
         await TapAsync("Dr. Youssef Haddad", "item");
@@ -118,7 +118,7 @@ public class BookingTests : AppTest
         await TapAsync("Next", "button");
         await Phone.WaitForAsync(s => s.Contains("== Register"));
         await TapAsync("Register", "button");
-        screen = await Phone.WaitForAsync(s => s.Contains("Who is the patient?") && s.Contains("Fahad"));
+        await Phone.WaitForAsync(s => s.Contains("item: Fahad"));
         await TapAsync("Fahad", "item");
         await TapAsync("Confirm", "button");
         await Phone.WaitForAsync(s => s.Contains("reminder"));
@@ -130,7 +130,7 @@ public class BookingTests : AppTest
     [Fact]
     public async Task A_guest_who_picks_one_of_my_doctors_gets_the_doctors_booking_page_after_signing_in()
     {
-        await HomeAsync(signIn: false);
+        await HomeAsync();
         await TapAsync("Services", "tab");
         await TapAsync("My doctors", "item");
         await Phone.WaitForAsync(s => s.Contains("Dr. Faisal Al-Mutairi"));
