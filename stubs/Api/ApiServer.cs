@@ -40,7 +40,7 @@ public static partial class ApiServer
             ContentRootPath = AppContext.BaseDirectory
         });
         builder.Logging.SetMinimumLevel(LogLevel.Warning);
-        var store = new Store(seedPath ?? Path.Combine(AppContext.BaseDirectory, "seed.json"));
+        var store = new Store(seedPath ?? Path.Combine(AppContext.BaseDirectory, "seed.json")) { PaymentSource = builder.Configuration.GetValue("PaymentSource", 2) };
         builder.Services.AddSingleton(store);
         var app = builder.Build();
         MapAccount(app);
@@ -97,7 +97,7 @@ public static partial class ApiServer
         });
         On(app, "GET", "/api/settings/general", false, x => new
         {
-            PaymentSource = 2,
+            x.Store.PaymentSource,
             HyperPayURL = x.Base,
             ImagesBaseUrl = x.Base,
             URL = x.Base,

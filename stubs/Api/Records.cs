@@ -222,15 +222,16 @@ public static partial class ApiServer
                 PatientNameE = patient.EnglishName, PatientNameA = patient.ArabicName, Note = p.Description, Hospital = "SyveRio", TextOfAmount = $"{Store.Money(p.Amount)} SAR"
             } : null).ToList();
         });
-        // The payment gateway's pages: this stand-in takes no card and leaves the payment unpaid;
-        // its link returns to the result page, where the app reads the transaction's status
-        app.MapGet("/Home/{page:regex(^(pay|Register|Result)$)}", (string page, HttpContext http, Store store) =>
+        // The payment gateways' pages (HyperPay's under /Home, Hesabe's under /Hesabe): this stand-in takes
+        // no card and leaves the payment unpaid; its link returns to the result page, where the app reads
+        // the transaction's status
+        app.MapGet("/{gateway:regex(^(Home|Hesabe)$)}/{page:regex(^(pay|Register|Result)$)}", (string page, HttpContext http, Store store) =>
         {
             lock (store.Lock)
                 return store.D.Payments.FirstOrDefault(p => p.Id.Equals(http.Request.Query["id"], StringComparison.OrdinalIgnoreCase)) is { } p
                     ? Results.Content(page == "Result" ? Html("Result", $"{p.Description}: {Store.Money(p.Amount)} SAR", $"Status: {(p.Paid ? "paid" : "unpaid")}")
                         : Html(page == "pay" ? "Payment" : "Card registration", $"{p.Description}: {Store.Money(p.Amount)} SAR", "This stand-in payment page takes no payment.", "Status: unpaid")
-                        .Replace("</body>", $"<a href=\"/Home/Result?id={p.Id}\">Return to the app</a></body>"), "text/html")
+                        .Replace("</body>", $"<a href=\"Result?id={p.Id}\">Return to the app</a></body>"), "text/html")
                     : Results.NotFound();
         });
         On(app, "GET", "/api/ai/types", true, x => x.Store.D.AITypes);

@@ -188,6 +188,8 @@ public class Store
     public readonly Dictionary<string, int> Tokens = new();
     public readonly List<object> Requests = new();
     public readonly object Lock = new();
+    /// <summary>The hospital's payment pages, as its general settings give them: 1 Hesabe, 2 HyperPay (--PaymentSource).</summary>
+    public int PaymentSource { get; set; }
 
     public Store(string seedPath)
     {

@@ -1,3 +1,4 @@
+using SyveRio.Helpers;
 using Xunit;
 
 namespace SyveRio.Tests;
@@ -33,6 +34,13 @@ public class PaymentsTests : AppTest
             Assert.True(Store.MarkPaid(payment.Id));
         await TapAsync("Return to the app", "link");
         return await Phone.WaitForAsync(s => s.Contains("toast: The payment"));
+    }
+
+    /// <summary>The hospital pays through Hesabe's pages (the server's general settings, and the app's copy of them).</summary>
+    async Task HesabeAsync()
+    {
+        Store.PaymentSource = 1;
+        await Phone.OnUi(() => Settings.PaymentSource = 1);
     }
 
     [Fact]
@@ -83,6 +91,21 @@ public class PaymentsTests : AppTest
     }
 
     [Fact]
+    public async Task A_new_card_is_registered_on_the_Hesabe_form_once_it_is_paid()
+    {
+        await OpenAsync("Payment cards");
+        await HesabeAsync();
+        await TapAsync("Add a new card");
+        var screen = await Phone.WaitForAsync(s => s.Contains("Card registration"));
+        Assert.Contains("/Hesabe/Register?id=", screen);
+
+        screen = await ReturnFromGatewayAsync(paid: true);
+        Assert.Contains("The payment was completed successfully.", screen);
+        Assert.Equal(3, Cards.Count);
+        Assert.Contains(Cards[2].CardNumber, await Phone.WaitForAsync(s => s.Contains(Cards[2].CardNumber)));
+    }
+
+    [Fact]
     public async Task Returning_unpaid_from_the_gateway_is_reported_and_adds_nothing()
     {
         await OpenAsync("Payment cards");
@@ -108,6 +131,23 @@ public class PaymentsTests : AppTest
         Assert.Contains("/Home/pay?id=", screen);
 
         screen = await ReturnFromGatewayAsync(paid: true);
+        screen = await Phone.WaitForAsync(s => s.Contains("350.00"));
+        Assert.Contains("Sara Al-Harbi | My balance | : | 350.00", screen);
+    }
+
+    [Fact]
+    public async Task Balance_is_topped_up_on_the_Hesabe_page()
+    {
+        var screen = await OpenAsync("My balance");
+        await HesabeAsync();
+
+        var sara = Find(screen, "Sara Al-Harbi");
+        await Phone.RunAsync($"type {sara + 1} 100");
+        await Phone.RunAsync($"tap {sara + 2}");
+        screen = await Phone.WaitForAsync(s => s.Contains("100.00 SAR"));
+        Assert.Contains("/Hesabe/pay?id=", screen);
+
+        await ReturnFromGatewayAsync(paid: true);
         screen = await Phone.WaitForAsync(s => s.Contains("350.00"));
         Assert.Contains("Sara Al-Harbi | My balance | : | 350.00", screen);
     }

@@ -55,6 +55,11 @@ namespace SyveRio.ViewModels
         private RequestedServicesAPI requestedServices = new RequestedServicesAPI();
 
         /// <summary>
+        /// Where the gateway's pages are: HyperPay's here, Hesabe's in NewPaymentCardPageViewModel.
+        /// </summary>
+        protected virtual string Gateway => $"{Settings.HyperPayURL}/Home";
+
+        /// <summary>
         /// Sets/ call HyperPayURL url for visa payment method.
         /// </summary>
         public HyperPayPageViewModel()
@@ -72,11 +77,11 @@ namespace SyveRio.ViewModels
                     // the payment page, which also allows saving the card.
                     if (model.Value.Group == "RegisterCard")
                     {
-                        NavigationUrl = $"{Settings.HyperPayURL}/Home/Register?id={model.Value.TransacationId}&lang={Settings.Language}";
+                        NavigationUrl = $"{Gateway}/Register?id={model.Value.TransacationId}&lang={Settings.Language}";
                     }
                     else
                     {
-                        NavigationUrl = $"{Settings.HyperPayURL}/Home/pay?id={model.Value.TransacationId}&lang={Settings.Language}&allowRegistration=true";
+                        NavigationUrl = $"{Gateway}/pay?id={model.Value.TransacationId}&lang={Settings.Language}&allowRegistration=true";
                     }
                     // Unregisters after the first message, so later checkout messages do not
                     // change this page's URL.
@@ -106,7 +111,7 @@ namespace SyveRio.ViewModels
             {
                 // The gateway ends on its result page; the app reads the transaction's result from
                 // the server instead of loading that page, then goes back to where it started.
-                if (e is WebNavigatingEventArgs args && Payment != null && args.Url.StartsWith($"{Settings.HyperPayURL}/Home/Result", StringComparison.OrdinalIgnoreCase))
+                if (e is WebNavigatingEventArgs args && Payment != null && args.Url.StartsWith($"{Gateway}/Result", StringComparison.OrdinalIgnoreCase))
                 {
                     args.Cancel = true;
                     var result = await paymentService.ReadTransactionStatus(Payment.TransacationId);

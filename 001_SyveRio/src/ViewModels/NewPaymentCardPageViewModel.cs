@@ -1,16 +1,13 @@
-using Plugin.ValidationRules;
 using SyveRio.Helpers;
-using SyveRio.Shared;
 
 namespace SyveRio.ViewModels;
 
 /// <summary>
-/// Screen model for adding a new payment card. It currently holds no state or commands.
+/// Hesabe's pages (Settings.PaymentSource 1): PaymentPage pays and NewPaymentCardPage registers a
+/// card, each for the CheckoutPayment message it receives, as HyperPayPageViewModel does on
+/// HyperPay's pages.
 /// </summary>
-public class NewPaymentCardPageViewModel : BaseViewModel
+public class NewPaymentCardPageViewModel : HyperPayPageViewModel
 {
-    public NewPaymentCardPageViewModel()
-    {
-
-    }
+    protected override string Gateway => $"{Settings.HyperPayURL}/Hesabe";
 }

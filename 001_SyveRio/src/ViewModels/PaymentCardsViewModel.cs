@@ -84,9 +84,9 @@ namespace SyveRio.ViewModels
         }
 
         /// <summary>
-        /// Settings.PaymentSource 1 opens the local card form; any other value registers the card
-        /// through the gateway page. With clear set, the form replaces the navigation history
-        /// instead of being pushed on top.
+        /// Settings.PaymentSource 1 registers the card on Hesabe's card form (NewPaymentCardPage);
+        /// any other value on the HyperPay page. With clear set, the form replaces the navigation
+        /// history instead of being pushed on top.
         /// </summary>
         private async void GOTOPayment(bool clear = false)
         {
@@ -104,6 +104,7 @@ namespace SyveRio.ViewModels
                     {
                         navigationService.GoTo(new NewPaymentCardPage());
                     }
+                    GoToHyperPage(false);
                 }
                 else
                 {
@@ -266,10 +267,10 @@ namespace SyveRio.ViewModels
 
         /// <summary>
         /// Registers a card by recording a transaction with an amount of 1 and the "Registration"
-        /// type for the main family member, then opening the payment page. Nothing happens if no
-        /// member has IsMain set.
+        /// type for the main family member, then opening the payment page (unless the open card
+        /// form takes it). Nothing happens if no member has IsMain set.
         /// </summary>
-        private async void GoToHyperPage()
+        private async void GoToHyperPage(bool open = true)
         {
             var patient = Settings.FamilyList.FirstOrDefault(x => x.IsMain);
             if (patient != null)
@@ -295,7 +296,8 @@ namespace SyveRio.ViewModels
                 });
                 // The result of AddTransaction is not checked, so the page opens even if saving
                 // the transaction failed.
-                navigationService.GoTo(new HyperPayPage());
+                if (open)
+                    navigationService.GoTo(new HyperPayPage());
                 // The message is sent right after navigating, so the payment page must already be
                 // subscribed to CheckoutPayment when this runs.
                 WeakReferenceMessenger.Default.Send(new CheckoutPayment(new PaymentModel

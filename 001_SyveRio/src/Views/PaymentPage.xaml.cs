@@ -1,6 +1,6 @@
 namespace SyveRio.Views;
 
-public partial class PaymentPage : ContentPage
+public partial class PaymentPage : BasePage
 {
 	/// <summary>
 	/// Code-behind for the XAML page declared with x:Class SyveRio.Views.PaymentPage.
