@@ -36,11 +36,11 @@ public class PaymentsTests : AppTest
         return await Phone.WaitForAsync(s => s.Contains("toast: The payment"));
     }
 
-    /// <summary>The hospital pays through Hesabe's pages (the server's general settings, and the app's copy of them).</summary>
-    async Task HesabeAsync()
+    /// <summary>The hospital's payment pages, 1 Hesabe's or 2 HyperPay's: the server's general settings, and the app's copy of them.</summary>
+    async Task GatewayAsync(int paymentSource)
     {
-        Store.PaymentSource = 1;
-        await Phone.OnUi(() => Settings.PaymentSource = 1);
+        Store.PaymentSource = paymentSource;
+        await Phone.OnUi(() => Settings.PaymentSource = paymentSource);
     }
 
     [Fact]
@@ -75,29 +75,17 @@ public class PaymentsTests : AppTest
         Assert.DoesNotContain(Phone.Handset.Events, e => e.Contains("crashed"));
     }
 
-    [Fact]
-    public async Task A_new_card_is_registered_through_the_gateway_once_it_is_paid()
+    [Theory]
+    [InlineData(2, "/Home/Register?id=")]
+    [InlineData(1, "/Hesabe/Register?id=")]
+    public async Task A_new_card_is_registered_through_the_gateway_once_it_is_paid(int paymentSource, string page)
     {
         await OpenAsync("Payment cards");
+        await GatewayAsync(paymentSource);
         var screen = await TapAsync("Add a new card");
         screen = await Phone.WaitForAsync(s => s.Contains("Card registration"));
-        Assert.Contains("/Home/Register?id=", screen);
+        Assert.Contains(page, screen);
         Assert.Equal("Registration", Store.D.Payments.Last().Kind);
-
-        screen = await ReturnFromGatewayAsync(paid: true);
-        Assert.Contains("The payment was completed successfully.", screen);
-        Assert.Equal(3, Cards.Count);
-        Assert.Contains(Cards[2].CardNumber, await Phone.WaitForAsync(s => s.Contains(Cards[2].CardNumber)));
-    }
-
-    [Fact]
-    public async Task A_new_card_is_registered_on_the_Hesabe_form_once_it_is_paid()
-    {
-        await OpenAsync("Payment cards");
-        await HesabeAsync();
-        await TapAsync("Add a new card");
-        var screen = await Phone.WaitForAsync(s => s.Contains("Card registration"));
-        Assert.Contains("/Hesabe/Register?id=", screen);
 
         screen = await ReturnFromGatewayAsync(paid: true);
         Assert.Contains("The payment was completed successfully.", screen);
@@ -118,36 +106,22 @@ public class PaymentsTests : AppTest
         Assert.False(Store.D.Payments.Last().Paid);
     }
 
-    [Fact]
-    public async Task Balance_is_topped_up_through_the_gateway()
+    [Theory]
+    [InlineData(2, "/Home/pay?id=")]
+    [InlineData(1, "/Hesabe/pay?id=")]
+    public async Task Balance_is_topped_up_through_the_gateway(int paymentSource, string page)
     {
         var screen = await OpenAsync("My balance");
+        await GatewayAsync(paymentSource);
         Assert.Contains("Sara Al-Harbi | My balance | : | 250.00", screen);
 
         var sara = Find(screen, "Sara Al-Harbi");
         await Phone.RunAsync($"type {sara + 1} 100");
         await Phone.RunAsync($"tap {sara + 2}");
         screen = await Phone.WaitForAsync(s => s.Contains("100.00 SAR"));
-        Assert.Contains("/Home/pay?id=", screen);
+        Assert.Contains(page, screen);
 
         screen = await ReturnFromGatewayAsync(paid: true);
-        screen = await Phone.WaitForAsync(s => s.Contains("350.00"));
-        Assert.Contains("Sara Al-Harbi | My balance | : | 350.00", screen);
-    }
-
-    [Fact]
-    public async Task Balance_is_topped_up_on_the_Hesabe_page()
-    {
-        var screen = await OpenAsync("My balance");
-        await HesabeAsync();
-
-        var sara = Find(screen, "Sara Al-Harbi");
-        await Phone.RunAsync($"type {sara + 1} 100");
-        await Phone.RunAsync($"tap {sara + 2}");
-        screen = await Phone.WaitForAsync(s => s.Contains("100.00 SAR"));
-        Assert.Contains("/Hesabe/pay?id=", screen);
-
-        await ReturnFromGatewayAsync(paid: true);
         screen = await Phone.WaitForAsync(s => s.Contains("350.00"));
         Assert.Contains("Sara Al-Harbi | My balance | : | 350.00", screen);
     }
