@@ -6,6 +6,7 @@ using Microsoft.Maui.Controls.Compatibility.Platform.Android;
 #endif
 using Microsoft.Maui.Handlers;
 using PanCardView;
+using Plugin.Firebase.CloudMessaging;
 using Plugin.Maui.SegmentedControl;
 using SyveRio.Controls.CalendarControls;
 using SyveRio.Helpers;
@@ -176,6 +177,13 @@ public static class MauiProgram
 		// Settings are served by the Android-specific implementation.
 		builder.Services.AddSingleton<ISettingsService, Platforms.Android.Services.SettingsService>();
 		DependencyService.Register<ISettingsService, Platforms.Android.Services.SettingsService>();
+		// A new push token is registered with the server; a push message is handled by its type.
+		CrossFirebaseCloudMessaging.Current.TokenChanged += (s, e) => PushNotification.NewToken(e.Token);
+		CrossFirebaseCloudMessaging.Current.NotificationReceived += (s, e) =>
+		{
+			var data = new Dictionary<string, string>(e.Notification.Data);
+			PushNotification.Received(ref data, true);
+		};
 
 		var app = builder.Build();
 		return app;

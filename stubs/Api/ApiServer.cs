@@ -107,8 +107,12 @@ public static partial class ApiServer
         On(app, "POST", "/api/device/add", false, x =>
         {
             var model = x.Read<DeviceToken>();
-            x.Store.Requests.Add(new { Device = model, AccountId = x.Account?.Id });
-            return !string.IsNullOrEmpty(model.NewDeviceToken) || !string.IsNullOrEmpty(model.OldDeviceToken);
+            if (string.IsNullOrEmpty(model.NewDeviceToken))
+                return false;
+            // The new token replaces the old one, for the signed-in account (none for a guest).
+            x.Store.Devices.Remove(model.OldDeviceToken ?? "");
+            x.Store.Devices[model.NewDeviceToken] = x.Account?.Id;
+            return true;
         });
         On(app, "GET", "/api/account/resend", false, x => x.Store.Sms(x.Q("mobile")));
         On(app, "POST", "/api/account/validate", false, x =>

@@ -187,6 +187,8 @@ public class Store
     public Data D { get; }
     public readonly Dictionary<string, int> Tokens = new();
     public readonly List<object> Requests = new();
+    /// <summary>The devices' push tokens, each with the account it was registered for (null for a guest).</summary>
+    public readonly Dictionary<string, int?> Devices = new();
     public readonly object Lock = new();
 
     public Store(string seedPath)

@@ -26,12 +26,17 @@ namespace Phone
 			CommunityToolkit.Mvvm.Messaging.WeakReferenceMessenger.Default.Reset();
 			CommunityToolkit.Mvvm.Messaging.StrongReferenceMessenger.Default.Reset();
 			Handset = new Handset(app, dataFolder);
+			// The push registration is the install's: the token it was given is kept in its data folder.
+			TokenFile = Path.Combine(Handset.DataFolder, "push_token");
+			Plugin.Firebase.CloudMessaging.CrossFirebaseCloudMessaging.Start(File.Exists(TokenFile) ? File.ReadAllText(TokenFile) : null);
 			if (api != null)
 				foreach (var key in ApiKeys)
 					Handset.Preferences.Set(key, api.TrimEnd('/'));
 		}
 
 		public Handset Handset { get; }
+
+		string TokenFile { get; }
 
 		/// <summary>How long the main thread must stay quiet before the screen is read.</summary>
 		public TimeSpan Settle { get; set; } = TimeSpan.FromMilliseconds(150);
@@ -40,6 +45,12 @@ namespace Phone
 		{
 			await Handset.StartAsync();
 			await IdleAsync();
+			// The push service gives a new install its token once the app runs.
+			if (Plugin.Firebase.CloudMessaging.CrossFirebaseCloudMessaging.Token == null)
+			{
+				File.WriteAllText(TokenFile, Guid.NewGuid().ToString("N"));
+				Plugin.Firebase.CloudMessaging.CrossFirebaseCloudMessaging.GiveToken(File.ReadAllText(TokenFile));
+			}
 		}
 
 		/// <summary>Waits until the main thread is quiet; a main thread busy for 10 s is an app not responding, as Android says.</summary>
@@ -105,9 +116,12 @@ namespace Phone
 					await OnUi(() => Answer(line.Trim().Substring("answer".Length).Trim()));
 					break;
 				case "push":
-					await Handset.DeliverPushAsync(line.Trim().Substring("push".Length)
+					var data = line.Trim().Substring("push".Length)
 						.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(p => p.Split('=', 2))
-						.ToDictionary(p => p[0], p => p.Length > 1 ? p[1].Replace('_', ' ') : ""));
+						.ToDictionary(p => p[0], p => p.Length > 1 ? p[1].Replace('_', ' ') : "");
+					await Handset.DeliverPushAsync(data);
+					// The Firebase plugin hears the message too, and tells the app on its main thread.
+					Handset.Ui.Dispatch(() => Plugin.Firebase.CloudMessaging.CrossFirebaseCloudMessaging.Current.Receive(data));
 					break;
 				case "notification":
 					Handset.OpenNotification(int.Parse(parts[1]) - 1);

@@ -1,11 +1,10 @@
 using System.ComponentModel;
-using SyveRio.Services.BadgeCounterService;
 
 namespace SyveRio.Helpers
 {
     /// <summary>
-    /// The count of notifications not yet seen, for the pages (resource "BadgeSetting") and the
-    /// tab bar's badge.
+    /// The count of notifications not yet seen, for the pages (resource "BadgeSetting"); the tab
+    /// bar's badge follows Settings.ShowBadges.
     /// </summary>
     public class BadgeSettings : INotifyPropertyChanged
     {
@@ -20,7 +19,6 @@ namespace SyveRio.Helpers
             {
                 count = value;
                 PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Count)));
-                BadgeCounterService.SetCount(count);
             }
         }
 

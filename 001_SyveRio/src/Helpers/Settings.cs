@@ -161,6 +161,8 @@ namespace SyveRio.Helpers
             set
             {
                 Preferences.Set(nameof(ShowBadges), value);
+                // The tab bar's badge follows.
+                Services.BadgeCounterService.BadgeCounterService.SetCount(value);
                 StaticPropertyChanged?.Invoke(null, new PropertyChangedEventArgs(nameof(ShowBadges)));
             }
         }

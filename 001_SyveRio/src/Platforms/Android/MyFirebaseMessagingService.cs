@@ -4,7 +4,6 @@ using Android.OS;
 using AndroidX.Core.App;
 using Firebase.Messaging;
 using SyveRio.Helpers;
-using SyveRio.Services.BadgeCounterService;
 
 namespace SyveRio.Platforms.Android
 {
@@ -27,7 +26,6 @@ namespace SyveRio.Platforms.Android
                 message.Data.TryGetValue("internal_key", out string? internalkey))
             {
                 Settings.ShowBadges++;
-                BadgeCounterService.SetCount(Settings.ShowBadges);
                 SendNotification(title, body, type, internalkey);
             }
         }
