@@ -57,6 +57,7 @@ public class SettingsTests : AppTest
         await Phone.RunAsync("notification 1");
         Assert.Contains("== My appointments ==", await Phone.WaitForAsync(s => s.Contains("== My appointments ==")));
         Assert.Equal(2, Settings.ShowBadges);
+        Assert.Equal(2, BadgeCounterService.Count);
     }
 
     [Fact]
