@@ -177,7 +177,8 @@ public static class MauiProgram
 		// Settings are served by the Android-specific implementation.
 		builder.Services.AddSingleton<ISettingsService, Platforms.Android.Services.SettingsService>();
 		DependencyService.Register<ISettingsService, Platforms.Android.Services.SettingsService>();
-		// A new push token is registered with the server; a push message is handled by its type.
+		// A new push token is registered with the server; a push message, heard while the app runs
+		// (in the foreground), is handled by its type.
 		CrossFirebaseCloudMessaging.Current.TokenChanged += (s, e) => PushNotification.NewToken(e.Token);
 		CrossFirebaseCloudMessaging.Current.NotificationReceived += (s, e) =>
 		{

@@ -48,8 +48,9 @@ namespace Phone
 			// The push service gives a new install its token once the app runs.
 			if (Plugin.Firebase.CloudMessaging.CrossFirebaseCloudMessaging.Token == null)
 			{
-				File.WriteAllText(TokenFile, Guid.NewGuid().ToString("N"));
-				Plugin.Firebase.CloudMessaging.CrossFirebaseCloudMessaging.GiveToken(File.ReadAllText(TokenFile));
+				var token = Guid.NewGuid().ToString("N");
+				File.WriteAllText(TokenFile, token);
+				Plugin.Firebase.CloudMessaging.CrossFirebaseCloudMessaging.GiveToken(token);
 			}
 		}
 
