@@ -1,7 +1,5 @@
 using Plugin.Firebase.CloudMessaging;
 using SyveRio.Helpers;
-using SyveRio.Shared;
-using SyveRio.Shared.Enums;
 using Xunit;
 
 namespace SyveRio.Tests;
@@ -11,19 +9,6 @@ namespace SyveRio.Tests;
 /// </summary>
 public class PushTests : AppTest
 {
-    async Task SignInAsync()
-    {
-        var screen = await Phone.ScreenAsync();
-        while (screen.Contains("IntroScreenView"))
-            screen = await TapAsync(screen.Contains("Start") ? "Start" : "Next");
-        await TapAsync("☰");
-        await TapAsync("Login");
-        await TypeAsync(1, "sara");
-        await TypeAsync(2, "Sara@2026");
-        await TapAsync("Sign in", "button");
-        await Phone.WaitForAsync(s => s.Contains("Sara Al-Harbi"));
-    }
-
     /// <summary>Whether the server holds the token, and for which account.</summary>
     (bool, int?) Device(string token)
     {
