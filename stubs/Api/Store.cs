@@ -187,6 +187,8 @@ public class Store
     public Data D { get; }
     public readonly Dictionary<string, int> Tokens = new();
     public readonly List<object> Requests = new();
+    /// <summary>The devices' push tokens, each with the account it was registered for (null for a guest).</summary>
+    public readonly Dictionary<string, int?> Devices = new();
     public readonly object Lock = new();
     /// <summary>The hospital's payment pages, as its general settings give them: 1 Hesabe, 2 HyperPay (--PaymentSource).</summary>
     public int PaymentSource { get; set; }
