@@ -27,7 +27,8 @@ public class AccountTests : AppTest
     {
         await Phone.WaitForAsync(s => s.Contains("== Verify code =="));
         await TypeAsync(1, code ?? Store.Texts.Last().Code);
-        return await TapAsync("Next", "button");
+        await TapAsync("Next", "button");
+        return await Phone.WaitForAsync(s => !s.StartsWith("== Verify code") || s.Contains("toast:"));
     }
 
     [Fact]
@@ -51,7 +52,8 @@ public class AccountTests : AppTest
         await OpenLoginAsync();
         await TypeAsync(1, "sara");
         await TypeAsync(2, "wrong");
-        var screen = await TapAsync("Sign in", "button");
+        await TapAsync("Sign in", "button");
+        var screen = await Phone.WaitForAsync(s => s.Contains("toast:"));
         Assert.Contains("== Login ==", screen);
         Assert.Contains("toast: Invalid user name or password", screen);
 
@@ -184,11 +186,13 @@ public class AccountTests : AppTest
 
         await TypeAsync(1, "wrong");
         await TypeAsync(2, "sarah");
-        Assert.Contains("toast: Password is incorrect", await TapAsync("Change user name", "button"));
+        await TapAsync("Change user name", "button");
+        Assert.Contains("toast: Password is incorrect", await Phone.WaitForAsync(s => s.Contains("toast:")));
 
         await TypeAsync(1, "Sara@2026");
         await TypeAsync(2, "omar");
-        Assert.Contains("toast: User name already exists", await TapAsync("Change user name", "button"));
+        await TapAsync("Change user name", "button");
+        Assert.Contains("toast: User name already exists", await Phone.WaitForAsync(s => s.Contains("already exists")));
 
         await TypeAsync(2, "sarah");
         await TapAsync("Change user name", "button");

@@ -54,7 +54,8 @@ public class AppointmentsTests : AppTest
         Assert.DoesNotContain("Check in", later);
         Assert.DoesNotContain("Dr. Youssef Haddad", screen);
 
-        screen = await TapAsync("My services");
+        await TapAsync("My services");
+        screen = await Phone.WaitForAsync(s => s.Contains("Dr. Youssef Haddad"));
         Assert.Contains("Services", Card(screen, "Dr. Youssef Haddad", "01:00 PM"));
         Assert.DoesNotContain("Dr. Reem Al-Shehri", screen);
     }

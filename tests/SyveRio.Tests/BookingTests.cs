@@ -72,7 +72,8 @@ public class BookingTests : AppTest
         await TapAsync("King Fahad", "tap");
         await TapAsync("Dr. Youssef Haddad", "item");
         // Sara already sees this doctor today.
-        var screen = await ConfirmAsync("Sara");
+        await ConfirmAsync("Sara");
+        var screen = await Phone.WaitForAsync(s => s.Contains("toast:"));
 
         Assert.Contains("toast: The patient already has an appointment with this doctor on this day", screen);
         Assert.Equal(before, Store.D.Appointments.Count);
@@ -148,10 +149,12 @@ public class BookingTests : AppTest
         var heart = Find(screen, "Dr. Maha Al-Dosari", "item") + 1;
         var marked = screen.Split('\n').Single(l => l.StartsWith($"{heart,3} "));
 
-        screen = await Phone.RunAsync($"tap {heart}");
+        await Phone.RunAsync($"tap {heart}");
+        screen = await Phone.WaitForAsync(s => !sara.Favorites.Contains(2) && !s.Contains(marked));
         Assert.DoesNotContain(2, sara.Favorites);
         Assert.DoesNotContain(marked, screen);
-        screen = await Phone.RunAsync($"tap {heart}");
+        await Phone.RunAsync($"tap {heart}");
+        screen = await Phone.WaitForAsync(s => sara.Favorites.Contains(2) && s.Contains(marked));
         Assert.Contains(2, sara.Favorites);
         Assert.Contains(marked, screen);
     }

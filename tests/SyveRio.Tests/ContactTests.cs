@@ -14,8 +14,9 @@ public class ContactTests : AppTest
     {
         await SignInAsync();
         await TapAsync("Services", "tab");
-        var screen = await TapAsync("Check eligibility");
-        screen = await TapAsync("Check eligibility", "button");
+        await TapAsync("Check eligibility");
+        await LoadedAsync(2);
+        var screen = await TapAsync("Check eligibility", "button");
         Assert.Contains("Insurance is required", screen);
         Assert.Contains("Select a branch is required", screen);
 
@@ -37,7 +38,8 @@ public class ContactTests : AppTest
     {
         await SignInAsync();
         await TapAsync("Contact us");
-        var screen = await TapAsync("New message");
+        await TapAsync("New message");
+        var screen = await LoadedAsync(2);
         Assert.Contains("entry: : Sara", screen);
         await PickAsync(1, "Complaint");
         await PickAsync(2, "Waiting time");
@@ -58,9 +60,7 @@ public class ContactTests : AppTest
         await HomeAsync();
         await TapAsync("Contact us");
         await TapAsync("New message");
-        // The natures and their types load in the background, and their arrival resets the pickers.
-        var page = await Phone.PageAsync();
-        await Phone.WaitForAsync(_ => Phone.OnUi(() => Pickers(page)[1].Items.Count > 0).Result);
+        await LoadedAsync(2);
         var screen = await TapAsync("Confirm");
         foreach (var field in new[] { "User name", "Mobile number", "Email", "Message", "Request nature", "Request type" })
             Assert.Contains($"label: {field} is required", screen);
@@ -157,6 +157,13 @@ public class ContactTests : AppTest
         screen = await Phone.WaitForAsync(s => s.Contains("schedule has been adjusted"));
         Assert.Contains("label: Closed", screen);
         Assert.DoesNotContain("entry:", screen);
+    }
+
+    /// <summary>Waits until the n-th picker has its list: the lists load in the background and reset the pickers when they arrive.</summary>
+    async Task<string> LoadedAsync(int picker)
+    {
+        var page = await Phone.PageAsync();
+        return await Phone.WaitForAsync(_ => Phone.OnUi(() => Pickers(page)[picker - 1].Items.Count > 0).Result);
     }
 
     static List<Microsoft.Maui.Controls.Picker> Pickers(Microsoft.Maui.Controls.Page page) =>

@@ -66,7 +66,8 @@ public class FamilyTests : AppTest
         await TapAsync("Next", "button");
         await Phone.WaitForAsync(s => s.Contains("== Verify code"));
         await TypeAsync(1, "0000");
-        Assert.Contains("Activation code is incorrect", await TapAsync("Next", "button"));
+        await TapAsync("Next", "button");
+        Assert.Contains("Activation code is incorrect", await Phone.WaitForAsync(s => s.Contains("toast:")));
         await TypeAsync(1, Store.Texts.Last().Code);
         await TapAsync("Next", "button");
         await Phone.WaitForAsync(s => s.Contains("== Register"));

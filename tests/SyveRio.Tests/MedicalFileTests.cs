@@ -50,9 +50,11 @@ public class MedicalFileTests : AppTest
         var screen = await Phone.WaitForAsync(s => s.Contains("HbA1c, fasting glucose"));
         Assert.Contains("Sara Al-Harbi", screen);
 
-        screen = await TapAsync("Khalid", "item");
+        await TapAsync("Khalid", "item");
+        screen = await Phone.WaitForAsync(s => !s.Contains("HbA1c, fasting glucose"));
         Assert.DoesNotContain("HbA1c, fasting glucose", screen);
-        screen = await TapAsync("All family", "button");
+        await TapAsync("All family", "button");
+        screen = await Phone.WaitForAsync(s => s.Contains("HbA1c, fasting glucose"));
         Assert.Contains("HbA1c, fasting glucose", screen);
     }
 
@@ -71,7 +73,8 @@ public class MedicalFileTests : AppTest
         await OpenTileAsync("Laboratory");
         var list = await Phone.WaitForAsync(s => s.Contains("HbA1c, fasting glucose"));
 
-        var screen = await Phone.RunAsync($"tap {Find(list, "HbA1c, fasting glucose", "item")}");
+        await Phone.RunAsync($"tap {Find(list, "HbA1c, fasting glucose", "item")}");
+        var screen = await Phone.WaitForAsync(s => s.Contains("toast:"));
 
         Assert.Contains("toast: Something went wrong", screen);
         Assert.DoesNotContain("Explain Using AI", screen);
@@ -95,7 +98,8 @@ public class MedicalFileTests : AppTest
         await OpenTileAsync("Emergency");
         var list = await Phone.WaitForAsync(s => s.Contains("Emergency visit"));
 
-        var screen = await Phone.RunAsync($"tap {Find(list, "Emergency visit", "item") + 1}");
+        await Phone.RunAsync($"tap {Find(list, "Emergency visit", "item") + 1}");
+        var screen = await Phone.WaitForAsync(s => s.Contains("toast:"));
 
         Assert.Contains("toast: The file cannot be shared", screen);
     }
@@ -128,7 +132,8 @@ public class MedicalFileTests : AppTest
     public async Task A_lab_tests_history_shows_newest_first_and_charts_oldest_first()
     {
         var screen = await OpenTileAsync("Lab results");
-        screen = await Phone.RunAsync($"type {Find(screen, "Select a test", "picker")} Fasting glucose (mg/dL)");
+        await Phone.RunAsync($"type {Find(screen, "Select a test", "picker")} Fasting glucose (mg/dL)");
+        screen = await Phone.WaitForAsync(s => s.Contains("| 70-100"));
 
         var results = screen.Split('\n').Where(l => l.Contains("| 70-100")).Select(l => l.Split(" | ")[2]).ToList();
         Assert.Equal(new[] { "108", "131", "124", "112" }, results);
@@ -142,9 +147,9 @@ public class MedicalFileTests : AppTest
     {
         Store.D.LabResults.First(l => l.Test == "Fasting glucose (mg/dL)").LabResultDetails[0].Result = "haemolysed";
         var screen = await OpenTileAsync("Lab results");
-        screen = await Phone.RunAsync($"type {Find(screen, "Select a test", "picker")} Fasting glucose (mg/dL)");
+        await Phone.RunAsync($"type {Find(screen, "Select a test", "picker")} Fasting glucose (mg/dL)");
 
-        Assert.Contains("haemolysed", screen);
+        Assert.Contains("haemolysed", await Phone.WaitForAsync(s => s.Contains("haemolysed")));
         var page = await Phone.PageAsync();
         Assert.Null(await Phone.OnUi(() => ChartOf(page)));
     }
@@ -158,7 +163,8 @@ public class MedicalFileTests : AppTest
         var screen = await Phone.WaitForAsync(s => s.Contains("Amoxicillin"));
         Assert.Contains("Metformin 500 mg tablet", screen);
 
-        screen = await TapAsync("Lina", "item");
+        await TapAsync("Lina", "item");
+        screen = await Phone.WaitForAsync(s => !s.Contains("Metformin"));
 
         Assert.Contains("Amoxicillin", screen);
         Assert.DoesNotContain("Metformin", screen);

@@ -27,7 +27,8 @@ public class ServicesTests : AppTest
         Assert.Contains("12 months", screen);
         Assert.Contains("Wednesday | 08:00 AM | 12:00 PM", screen);
 
-        screen = await TapAsync("12 months");
+        await TapAsync("12 months");
+        screen = await Phone.WaitForAsync(s => s.Contains("MMR"));
         Assert.Contains("MMR | ✓", screen);
         Assert.Contains("Thursday | 10:00 AM | 02:00 PM", screen);
         Assert.DoesNotContain("Hepatitis B", screen);

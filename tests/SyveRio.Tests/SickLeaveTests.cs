@@ -19,11 +19,13 @@ public class SickLeaveTests : MedicalFileTest
     [Fact]
     public async Task FamilySickLeavesFilterByMemberAndShareOneAsPdf()
     {
-        var screen = await OpenAsync("Sick leave");
+        await OpenAsync("Sick leave");
+        var screen = await Phone.WaitForAsync(s => s.Contains("Dr. Maha Al-Dosari"));
         Assert.Contains("Dr. Maha Al-Dosari", screen);
         Assert.Contains("Dr. Ahmed Al-Saleh", screen);
 
-        screen = await TapAsync("Sara", "item");
+        await TapAsync("Sara", "item");
+        screen = await Phone.WaitForAsync(s => !s.Contains("Khalid Al-Harbi"));
         Assert.DoesNotContain("Khalid Al-Harbi", screen);
         var card = Find(screen, "Dr. Ahmed Al-Saleh");
         await Phone.RunAsync($"tap {card + 1}");
@@ -41,8 +43,10 @@ public class SickLeaveTests : MedicalFileTest
     [Fact]
     public async Task RequestSubmissionAfterConfirmingSendsItOnce()
     {
-        var screen = await OpenAsync("Sick leave");
-        screen = await TapAsync("Sara", "item");
+        await OpenAsync("Sick leave");
+        await Phone.WaitForAsync(s => s.Contains("Khalid Al-Harbi"));
+        await TapAsync("Sara", "item");
+        var screen = await Phone.WaitForAsync(s => !s.Contains("Khalid Al-Harbi"));
         var saras = Find(screen, "Dr. Ahmed Al-Saleh") + 2;
 
         await Phone.RunAsync($"tap {saras}");

@@ -18,14 +18,16 @@ public class VitalSignsTests : MedicalFileTest
     public async Task BloodPressureAsListAndTwoLineChartAnotherMemberReloads()
     {
         await OpenAsync("Monitor vital signs");
-        var screen = await TapAsync("Blood pressure");
+        await TapAsync("Blood pressure");
+        var screen = await Phone.WaitForAsync(s => s.Contains("Systolic blood pressure: 128"));
         Assert.Contains("Systolic blood pressure: 128", screen);
         Assert.Contains("Diastolic blood pressure: 82", screen);
         Assert.DoesNotContain("Weight", screen);
         var chart = ((TrackMoniterVitalSignsViewModel)(await Phone.PageAsync())!.BindingContext).MultiLinesChart;
         Assert.Equal([[128f], [82f]], chart.MultiLineEntires.Select(l => l.Select(e => e.Value)));
 
-        screen = await TapAsync("Khalid", "item");
+        await TapAsync("Khalid", "item");
+        screen = await Phone.WaitForAsync(s => s.Contains("toast:"));
         Assert.DoesNotContain("blood pressure:", screen);
         Assert.Contains("toast: No data available to display at the moment.", screen);
     }
