@@ -40,13 +40,13 @@ namespace SyveRio.Behaviors
         protected override void OnAttachedTo(View bindable)
         {
             base.OnAttachedTo(bindable);
-            tap = new TapGestureRecognizer { Command = new Command(OnTapped) };
-            bindable.GestureRecognizers.Add(tap);
-            // A button takes the touch itself, so its click is the tap.
+            // A button takes the touch itself, so its click is the tap (and no gesture runs it again).
             if (bindable is Button button)
                 button.Clicked += OnClicked;
-            if (bindable is ImageButton imageButton)
+            else if (bindable is ImageButton imageButton)
                 imageButton.Clicked += OnClicked;
+            else
+                bindable.GestureRecognizers.Add(tap = new TapGestureRecognizer { Command = new Command(OnTapped) });
         }
 
         void OnClicked(object sender, EventArgs e) => OnTapped();
