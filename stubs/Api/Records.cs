@@ -213,15 +213,6 @@ public static partial class ApiServer
                 PaymentURL = $"{x.Base}/Home/pay?id={payment.Id}"
             };
         });
-        On(app, "POST", "/api/balance/receipts", true, x =>
-        {
-            var patients = x.Patients(x.Read<MedicalFilterModel>());
-            return x.Store.D.Payments.Where(p => p.Paid && p.Kind != "Registration" && patients.Contains(p.PatientId)).OrderByDescending(p => p.Date).Select(p => x.Store.D.Patients.First(q => q.Id == p.PatientId) is var patient ? new PatientReceiptModel
-            {
-                Id = x.Store.D.Payments.IndexOf(p) + 1, Kind = p.Kind, Date = p.Date, Code = p.Id[..8], Amount = p.Amount, PaymentType = 2, Mrn = patient.MRN,
-                PatientNameE = patient.EnglishName, PatientNameA = patient.ArabicName, Note = p.Description, Hospital = "SyveRio", TextOfAmount = $"{Store.Money(p.Amount)} SAR"
-            } : null).ToList();
-        });
         // The payment gateway's pages: this stand-in takes no card and leaves the payment unpaid;
         // its link returns to the result page, where the app reads the transaction's status
         app.MapGet("/Home/{page:regex(^(pay|Register|Result)$)}", (string page, HttpContext http, Store store) =>
@@ -233,7 +224,6 @@ public static partial class ApiServer
                         .Replace("</body>", $"<a href=\"/Home/Result?id={p.Id}\">Return to the app</a></body>"), "text/html")
                     : Results.NotFound();
         });
-        On(app, "GET", "/api/ai/types", true, x => x.Store.D.AITypes);
         On(app, "POST", "/api/ai/explain", true, x =>
         {
             var input = x.Read<ChatParameter>().userInput ?? "";
@@ -242,20 +232,6 @@ public static partial class ApiServer
                 return Error(x.L("There is nothing to explain", "لا يوجد نص للشرح"));
             return x.L($"Stand-in answer: the text has {words.Length} words and begins: \"{string.Join(' ', words.Take(12))}\". Please discuss it with your doctor.",
                 $"إجابة بديلة: النص من {words.Length} كلمة ويبدأ بـ \"{string.Join(' ', words.Take(12))}\". يرجى مناقشته مع طبيبك.");
-        });
-        On(app, "POST", "/api/ai/consultation", true, x =>
-        {
-            var model = x.Read<AIConsultationsModel>();
-            if (string.IsNullOrWhiteSpace(model.UserInput) && (model.Fields == null || model.Fields.Count == 0))
-                return Error(x.L("Describe your question", "اكتب سؤالك"));
-            model.Id = Random.Shared.Next(1, int.MaxValue);
-            model.UserSeq = x.Family.First().PatientId;
-            model.CreatedDate = Store.Now;
-            model.Status = 1;
-            model.AIResponse = $"Stand-in answer to \"{model.RequestType}\": you wrote \"{model.UserInput}\""
-                + string.Concat((model.Fields ?? new()).Select(f => $"; {f.FieldName}: {f.FieldValue}")) + ". Please book a visit for a doctor's advice.";
-            model.Notes = "stand-in";
-            return model;
         });
     }
 

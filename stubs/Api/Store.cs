@@ -176,7 +176,6 @@ public class Data
     public List<Lookup> Types { get; set; }
     public List<Chat> Chats { get; set; }
     public List<Payment> Payments { get; set; }
-    public List<AIConsultationTypesModel> AITypes { get; set; }
 }
 
 public class Store
