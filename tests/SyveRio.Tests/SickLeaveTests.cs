@@ -27,8 +27,8 @@ public class SickLeaveTests : MedicalFileTest
     [Fact]
     public async Task FamilySickLeavesFilterByMemberAndShareOneAsPdf()
     {
-        var screen = await OpenAsync("Sick leave");
-        Assert.Contains("Dr. Maha Al-Dosari", screen);
+        await OpenAsync("Sick leave");
+        var screen = await Phone.WaitForAsync(s => s.Contains("Dr. Maha Al-Dosari"));
         Assert.Contains("Dr. Ahmed Al-Saleh", screen);
 
         screen = await TapAsync("Sara", "item");
@@ -47,22 +47,25 @@ public class SickLeaveTests : MedicalFileTest
     }
 
     [Fact]
-    public async Task RequestSubmissionAfterConfirmingSendsItOnce()
+    public async Task RequestSubmissionAfterConfirmingShowsTheCardSubmitted()
     {
-        var screen = await OpenAsync("Sick leave");
+        await OpenAsync("Sick leave");
+        var screen = await Phone.WaitForAsync(s => s.Contains("King Abdullah"));
+        Assert.DoesNotContain("King Abdullah | Request", screen);
         screen = await TapAsync("Sara", "item");
-        var saras = Find(screen, "Dr. Ahmed Al-Saleh") + 2;
+        Assert.Contains("King Fahad | Request a sick leave", screen);
+        var request = Find(screen, "Dr. Ahmed Al-Saleh") + 2;
 
-        await Phone.RunAsync($"tap {saras}");
-        screen = await Phone.RunAsync($"answer {SyveRio.Resources.Display.Confirm}");
+        await Phone.RunAsync($"tap {request}");
+        await Phone.RunAsync($"answer {SyveRio.Resources.Display.No}");
+        lock (Store.Lock)
+            Assert.Equal((byte)0, Store.D.SickLeaves.Single(s => s.VisitId == "501").Submitted);
+        await Phone.RunAsync($"tap {request}");
+        await Phone.RunAsync($"answer {SyveRio.Resources.Display.Confirm}");
         screen = await Phone.WaitForAsync(s => s.Contains("toast"));
         Assert.Contains("toast: The sick leave was sent", screen);
+        Assert.DoesNotContain("Request a sick leave", screen);
         lock (Store.Lock)
             Assert.Equal((byte)1, Store.D.SickLeaves.Single(s => s.VisitId == "501").Submitted);
-
-        await Phone.RunAsync($"tap {saras}");
-        screen = await Phone.RunAsync($"answer {SyveRio.Resources.Display.Confirm}");
-        screen = await Phone.WaitForAsync(s => s.Contains("already sent"));
-        Assert.Contains("toast: This sick leave was already sent", screen);
     }
 }

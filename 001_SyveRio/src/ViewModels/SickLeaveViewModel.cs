@@ -135,7 +135,11 @@ public class SickLeaveViewModel : BaseViewModel
         {
             var response = await sickLeaveService.UploadSickLeave(int.Parse(sickLeave.VisitId));
             if (response.Status)
+            {
                 sickLeave.Submitted = 1;
+                // The model raises no change, so the cards are built again from a new list.
+                SickLeaves = new ObservableCollection<SickLeaveModel>(SickLeaves);
+            }
             Toast.Instance.Show<ToastPage>(new { Message = response.Message, Count = 20500 });
         }
         catch (Exception)

@@ -386,6 +386,8 @@ public partial class SickLeavePage : BasePage
             Grid.SetRow(requestLayout, 8);
             Grid.SetColumnSpan(requestLayout, 4);
             Grid.SetColumn(requestLayout, 0);
+            // A submitted sick leave offers no request.
+            requestLayout.Triggers.Add(new DataTrigger(typeof(StackLayout)) { Binding = new Binding("Submitted"), Value = (byte)1, Setters = { new Setter { Property = VisualElement.IsVisibleProperty, Value = false } } });
 
             var requestTap = new TapGestureRecognizer();
             // The command is reached through the page's BindingContext because inside the template
