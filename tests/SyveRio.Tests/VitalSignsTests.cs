@@ -35,9 +35,12 @@ public class VitalSignsTests : MedicalFileTest
     {
         await OpenAsync("Monitor vital signs");
         await TapAsync("Blood pressure");
-        await AddAsync("150", "95", "After a walk");
+        var screen = await AddAsync("150", "", "After a walk");
+        Assert.Contains(string.Format(Errors.RequiredField, Display.Value, 20), screen);
+        await TypeAsync(2, "95");
+        await TapAsync("OK", "button");
 
-        var screen = await Phone.WaitForAsync(s => s.Contains("After a walk"));
+        screen = await Phone.WaitForAsync(s => s.Contains("After a walk"));
         Assert.Contains("Systolic blood pressure: 150.0", screen);
         Assert.Contains("Diastolic blood pressure: 95.0", screen);
         Assert.Contains("toast: Diastolic blood pressure is high", screen);

@@ -181,11 +181,9 @@ public class AddMoniterVitalSignsViewModel
     private void AddValidations()
     {
         ValueVitalSigns.Validations.Add(new VitalSignsRule());
-
-        if (!VitalSec.Equals(0))
-        {
-            ValueVitalSignsSec.Validations.Add(new VitalSignsRule());
-        }
+        // VitalSec comes later with the opener's parameters; Validate checks the second value only
+        // when it is not 0.
+        ValueVitalSignsSec.Validations.Add(new VitalSignsRule());
         // With no PatientId set, the main family member is chosen. The member that is found
         // supplies both the displayed first name, in the current language, and PatientId.
         var childFamily = PatientId != null ? Helpers.Settings.FamilyList.FirstOrDefault(x => x.PatientId == PatientId) : Helpers.Settings.FamilyList.FirstOrDefault(x => x.IsMain);
