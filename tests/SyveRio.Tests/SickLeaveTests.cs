@@ -19,7 +19,13 @@ public class SickLeaveTests : MedicalFileTest
     [Fact]
     public async Task FamilySickLeavesFilterByMemberAndShareOneAsPdf()
     {
-        await OpenAsync("Sick leave");
+        // A guest taps Sick leave, signs in, and is back on it with the family to filter by.
+        await HomeAsync();
+        await TapAsync("Medical file", "tab");
+        await Phone.RunAsync($"tap {Find(await Phone.ScreenAsync(), "Sick leave") + 1}");
+        await TypeAsync(1, "sara");
+        await TypeAsync(2, "Sara@2026");
+        await TapAsync("Sign in", "button");
         var screen = await Phone.WaitForAsync(s => s.Contains("Dr. Maha Al-Dosari"));
         Assert.Contains("Dr. Ahmed Al-Saleh", screen);
 

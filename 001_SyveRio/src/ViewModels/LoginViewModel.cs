@@ -210,6 +210,8 @@ namespace SyveRio.ViewModels
                     // Stored before the device registration starts, which reads Settings on a
                     // background thread.
                     Settings.TokenModel = result;
+                    // The family comes with the token, so a page opened right after login has it.
+                    Settings.FamilyList = result?.Patients;
 
                     // Runs without being awaited, so a failure in AddDevice does not reach the
                     // catch blocks and the login continues regardless.
