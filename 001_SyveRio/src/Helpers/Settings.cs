@@ -49,17 +49,10 @@ namespace SyveRio.Helpers
             set => Preferences.Set(nameof(PaymentSource), value);
         }
 
-        /// <summary>
-        /// Signing in stores the account's family, which comes with the token, as FamilyList.
-        /// </summary>
         public static TokenModel TokenModel
         {
             get => GetObject<TokenModel>(nameof(TokenModel));
-            set
-            {
-                SetObject(nameof(TokenModel), value);
-                FamilyList = value?.Patients;
-            }
+            set => SetObject(nameof(TokenModel), value);
         }
 
         public static TokenModel BioMetricToken
@@ -89,7 +82,7 @@ namespace SyveRio.Helpers
                 if (token != null)
                 {
                     token.UserName = value;
-                    SetObject(nameof(TokenModel), token);
+                    TokenModel = token;
                 }
             }
         }
