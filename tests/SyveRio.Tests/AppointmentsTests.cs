@@ -1,8 +1,6 @@
-using CommunityToolkit.Mvvm.Messaging;
-using Microsoft.Maui.Controls;
 using SyveRio.Controls.CalendarControls;
-using SyveRio.Helpers;
 using SyveRio.Views;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace SyveRio.Tests;
@@ -10,23 +8,17 @@ namespace SyveRio.Tests;
 /// <summary>My appointments and my services: cancel, check in or join, and the services of a visit.</summary>
 public class AppointmentsTests : AppTest
 {
-    /// <summary>Signs in <paramref name="userName"/> and opens My appointments as the medical file's tile does.</summary>
+    /// <summary>Opens My appointments from the medical file's tile, signing in <paramref name="userName"/> on the way.</summary>
     async Task<string> OpenAppointmentsAsync(string userName = "sara")
     {
-        if ((await Phone.ScreenAsync()).Contains("IntroScreenView"))
-        {
-            await TapAsync("Next");
-            await TapAsync("Next");
-            await TapAsync("Start");
-        }
-        var token = Store.SignIn(Store.D.Accounts.First(a => a.UserName == userName));
-        await Phone.OnUi(() =>
-        {
-            Settings.TokenModel = token;
-            Settings.PaymentSource = 2;
-            Shell.Current.Navigation.PushAsync(new AppointmentDetailPage());
-            WeakReferenceMessenger.Default.Send(new Messages.Appointments(null));
-        });
+        var screen = await Phone.ScreenAsync();
+        while (screen.StartsWith("== IntroScreenView"))
+            screen = await Phone.RunAsync($"tap {Find(screen, "", "button")}");
+        await TapAsync("Medical file", "tab");
+        await Phone.RunAsync($"tap {Find(await Phone.ScreenAsync(), "My appointments") + 1}");
+        await TypeAsync(1, userName);
+        await TypeAsync(2, Store.D.Accounts.First(a => a.UserName == userName).Password);
+        await TapAsync("Sign in", "button");
         return await Phone.WaitForAsync(s => s.Contains("Dr.") || s.Contains("You have no"));
     }
 
@@ -123,19 +115,55 @@ public class AppointmentsTests : AppTest
     }
 
     [Fact]
-    public async Task Joining_opens_the_meeting_and_a_check_in_with_fees_goes_on_to_pay()
+    public async Task Joining_opens_the_meeting_in_the_browser()
     {
         await OpenAppointmentsAsync();
 
         await TapInCardAsync("Dr. Ahmed Al-Saleh", "06:20 PM", "Join the meeting");
         await Phone.WaitForAsync(_ => Phone.Handset.Events.Any(e => e.Contains("/meeting/4")));
         Assert.Contains(Phone.Handset.Events, e => e.StartsWith("browser") && e.Contains("/meeting/4"));
+    }
+
+    [Fact]
+    public async Task A_check_in_with_fees_is_paid_at_the_gateway_and_so_completed()
+    {
+        await OpenAppointmentsAsync();
 
         await TapInCardAsync("Dr. Ahmed Al-Saleh", "11:00", "Check in");
         Assert.Contains("Please pay 150.00 SAR", await Phone.WaitForAsync(s => s.Contains("Please pay")));
         await TapAsync("OK", "button");
         Assert.IsType<HyperPayPage>(await Phone.PageAsync());
+        await Phone.WaitForAsync(s => s.Contains("Return to the app"));
         Assert.False(Store.D.Appointments.First(a => a.Id == 2).CheckedIn);
+
+        Assert.True(Store.MarkPaid(Store.D.Payments.Last().Id));
+        await TapAsync("Return to the app", "link");
+        var screen = await Phone.WaitForAsync(s => s.Contains("toast: The payment"));
+        Assert.StartsWith("== My appointments", screen);
+        Assert.Contains("The payment was completed successfully.", screen);
+        Assert.True(Store.D.Appointments.First(a => a.Id == 2).CheckedIn);
+    }
+
+    [Fact]
+    public async Task Rescheduling_cancels_the_old_appointment_and_books_the_new_time()
+    {
+        await OpenAppointmentsAsync();
+
+        await TapInCardAsync("Dr. Maha Al-Dosari", "08:15", "Change");
+        var screen = await Phone.WaitForAsync(s => Regex.IsMatch(s, @"button: \d\d:\d\d"));
+        await Phone.RunAsync($"tap {Regex.Match(screen, @"^\s*(\d+)\s+button: \d\d:\d\d [AP]M", RegexOptions.Multiline).Groups[1].Value}");
+        await TapAsync("Next", "button");
+        await Phone.WaitForAsync(s => s.Contains("item: Khalid"));
+        await TapAsync("Khalid", "item");
+        await TapAsync("Confirm", "button");
+        Assert.Contains("Are you sure you want to change your appointment?", await Phone.WaitForAsync(s => s.Contains("change your")));
+        await TapAsync("OK", "button");
+        await Phone.WaitForAsync(s => s.Contains("reminder"));
+        Assert.Contains("booked successfully", await TapAsync("No", "button"));
+
+        Assert.True(Store.D.Appointments.First(a => a.Id == 3).Cancelled);
+        var booked = Assert.Single(Store.D.Appointments, a => a.DoctorId == 2 && a.PatientId == 102 && !a.Cancelled);
+        Assert.NotEqual(3, booked.Id);
     }
 
     [Fact]
