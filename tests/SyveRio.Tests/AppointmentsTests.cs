@@ -8,17 +8,12 @@ namespace SyveRio.Tests;
 /// <summary>My appointments and my services: cancel, check in or join, and the services of a visit.</summary>
 public class AppointmentsTests : AppTest
 {
-    /// <summary>Opens My appointments from the medical file's tile, signing in <paramref name="userName"/> on the way.</summary>
+    /// <summary>Signs in <paramref name="userName"/> and opens My appointments as the medical file's tile does.</summary>
     async Task<string> OpenAppointmentsAsync(string userName = "sara")
     {
-        var screen = await Phone.ScreenAsync();
-        while (screen.StartsWith("== IntroScreenView"))
-            screen = await Phone.RunAsync($"tap {Find(screen, "", "button")}");
+        await SignInAsync(userName, Store.D.Accounts.First(a => a.UserName == userName).Password);
         await TapAsync("Medical file", "tab");
         await Phone.RunAsync($"tap {Find(await Phone.ScreenAsync(), "My appointments") + 1}");
-        await TypeAsync(1, userName);
-        await TypeAsync(2, Store.D.Accounts.First(a => a.UserName == userName).Password);
-        await TapAsync("Sign in", "button");
         return await Phone.WaitForAsync(s => s.Contains("Dr.") || s.Contains("You have no"));
     }
 

@@ -15,9 +15,7 @@ public class SettingsTests : AppTest
     public override async Task InitializeAsync()
     {
         await base.InitializeAsync();
-        await TapAsync("Next");
-        await TapAsync("Next");
-        await TapAsync("Start");
+        await HomeAsync();
     }
 
     /// <summary>Taps the n-th switch on screen (1-based).</summary>
@@ -57,6 +55,7 @@ public class SettingsTests : AppTest
         await Phone.RunAsync("notification 1");
         Assert.Contains("== My appointments ==", await Phone.WaitForAsync(s => s.Contains("== My appointments ==")));
         Assert.Equal(2, Settings.ShowBadges);
+        Assert.Equal(2, BadgeCounterService.Count);
     }
 
     [Fact]
