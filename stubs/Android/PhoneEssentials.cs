@@ -37,7 +37,9 @@ namespace Android
 		void Save()
 		{
 			Directory.CreateDirectory(Path.GetDirectoryName(path)!);
-			File.WriteAllText(path, JsonSerializer.Serialize(values));
+			// Written aside, then moved over the file, as Android keeps its shared preferences: an app stopped mid-write loses no settings.
+			File.WriteAllText(path + ".tmp", JsonSerializer.Serialize(values));
+			File.Move(path + ".tmp", path, true);
 		}
 	}
 

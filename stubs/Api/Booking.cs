@@ -24,14 +24,14 @@ public static partial class ApiServer
         }).ToList());
         On(app, "GET", "/api/doctor/read", false, x => x.Store.D.Doctors.Select(d => new DoctorModel
         {
-            Id = d.Id, SpecialtyId = d.SpecialtyId, Name = d.Name, OtherLangName = d.OtherLangName, ImageUrl = d.ImageUrl, Position = d.Position,
-            Specialty = d.Specialty, OtherLangSpecialty = d.OtherLangSpecialty, Flag = d.Flag, Sort = d.Sort, Rate = d.Rate,
+            Id = d.Id, SpecialtyId = d.SpecialtyId, Name = x.L(d.Name, d.OtherLangName), OtherLangName = x.L(d.OtherLangName, d.Name), ImageUrl = d.ImageUrl, Position = d.Position,
+            Specialty = x.L(d.Specialty, d.OtherLangSpecialty), OtherLangSpecialty = x.L(d.OtherLangSpecialty, d.Specialty), Flag = d.Flag, Sort = d.Sort, Rate = d.Rate,
             IsFavorite = x.Account?.Favorites.Contains(d.Id) == true, Schedules = d.Schedules, Branches = d.Branches, DoctorGender = d.DoctorGender
         }).ToList());
         On(app, "GET", "/api/Doctor/doctor", false, x => x.Store.D.Doctors.FirstOrDefault(d => d.Id == x.I("doctorId")) is { } d ? new DoctorModel
         {
-            Id = d.Id, SpecialtyId = d.SpecialtyId, Name = d.Name, OtherLangName = d.OtherLangName, ImageUrl = d.ImageUrl, Position = d.Position,
-            Specialty = d.Specialty, OtherLangSpecialty = d.OtherLangSpecialty, Flag = d.Flag, Sort = d.Sort, Rate = d.Rate,
+            Id = d.Id, SpecialtyId = d.SpecialtyId, Name = x.L(d.Name, d.OtherLangName), OtherLangName = x.L(d.OtherLangName, d.Name), ImageUrl = d.ImageUrl, Position = d.Position,
+            Specialty = x.L(d.Specialty, d.OtherLangSpecialty), OtherLangSpecialty = x.L(d.OtherLangSpecialty, d.Specialty), Flag = d.Flag, Sort = d.Sort, Rate = d.Rate,
             IsFavorite = x.Account?.Favorites.Contains(d.Id) == true, Schedules = d.Schedules, Branches = d.Branches, DoctorGender = d.DoctorGender
         } : null);
         On(app, "GET", "/api/doctor/about", false, x =>

@@ -12,7 +12,7 @@ namespace Phone
 	public sealed class PhoneHost : IDisposable
 	{
 		public const string Help =
-			"commands: tap N | type N text | back | answer BUTTON-or-TEXT | push key=value ... | notification N | quit";
+			"commands: tap N | type N text | back | answer BUTTON-or-TEXT | push key=value ... | notification N | network on|off | quit";
 
 		/// <summary>The Preferences keys the app's Settings reads its server addresses from; --api writes each of them.</summary>
 		public static readonly string[] ApiKeys = ["BaseUrl", "URL", "ImagesBaseUrl", "HyperPayURL"];
@@ -111,6 +111,10 @@ namespace Phone
 					break;
 				case "notification":
 					Handset.OpenNotification(int.Parse(parts[1]) - 1);
+					break;
+				case "network":
+					// The phone's connection, as the quick settings' aeroplane mode turns it off and on.
+					await OnUi(() => Handset.Connectivity.NetworkAccess = parts.Length > 1 && parts[1] == "off" ? Microsoft.Maui.Networking.NetworkAccess.None : Microsoft.Maui.Networking.NetworkAccess.Internet);
 					break;
 				default:
 					throw new ArgumentException(Help);

@@ -499,7 +499,7 @@ namespace SyveRio.ViewModels
             // whatever they held before.
             if (accessType != NetworkAccess.Internet)
             {
-                Toast.Instance.Show<ToastPage>(new { Text = "Whoops! application lost the connectivity", HideTime = 20500 });
+                Toast.Instance.Show<ToastPage>(new { Message = "Whoops! application lost the connectivity", Duration = 20500 });
                 return;
             }
             // Always true at this point because the branch above returns otherwise.
@@ -577,9 +577,9 @@ namespace SyveRio.ViewModels
                         catch (UnauthorizedAccessException ee)
                         {
                             // Clearing the token and replacing MainPage with a new AppShell
-                            // touches UI, so it is marshalled to the main thread. It happens only
-                            // while logged in; a guest hitting 401 changes nothing.
-                            if (Settings.IsLoggedIn)
+                            // touches UI, so it is marshalled to the main thread. Appointments are
+                            // read only while logged in; the doctors' or vital signs' 401 may have
+                            // cleared the token already, and the shell is rebuilt all the same.
                             {
                                 Device.BeginInvokeOnMainThread(() =>
                                 {

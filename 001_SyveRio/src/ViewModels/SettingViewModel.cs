@@ -75,6 +75,7 @@ namespace SyveRio.ViewModels
                         // and Settings.IsArabic are read below.
                         Settings.Language = value == true ? LanguageType.Arabic : LanguageType.English;
                         Settings.FontFamily = Settings.Language == LanguageType.Arabic ? "Ducowheadlinearbic" : "Coheadlineltengkish";
+                        Microsoft.Maui.Controls.Application.Current.Resources["AppFontFamily"] = Settings.FontFamily;
                         if (Settings.IsArabic)
                         {
                             // Both resource cultures are derived from Display.Culture, so errors
