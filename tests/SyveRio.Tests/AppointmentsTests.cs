@@ -13,12 +13,7 @@ public class AppointmentsTests : AppTest
     /// <summary>Signs in <paramref name="userName"/> and opens My appointments as the medical file's tile does.</summary>
     async Task<string> OpenAppointmentsAsync(string userName = "sara")
     {
-        if ((await Phone.ScreenAsync()).Contains("IntroScreenView"))
-        {
-            await TapAsync("Next");
-            await TapAsync("Next");
-            await TapAsync("Start");
-        }
+        await HomeAsync();
         var token = Store.SignIn(Store.D.Accounts.First(a => a.UserName == userName));
         await Phone.OnUi(() =>
         {
@@ -59,7 +54,8 @@ public class AppointmentsTests : AppTest
         Assert.DoesNotContain("Check in", later);
         Assert.DoesNotContain("Dr. Youssef Haddad", screen);
 
-        screen = await TapAsync("My services");
+        await TapAsync("My services");
+        screen = await Phone.WaitForAsync(s => s.Contains("Dr. Youssef Haddad"));
         Assert.Contains("Services", Card(screen, "Dr. Youssef Haddad", "01:00 PM"));
         Assert.DoesNotContain("Dr. Reem Al-Shehri", screen);
     }

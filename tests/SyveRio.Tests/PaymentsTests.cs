@@ -1,3 +1,4 @@
+using SyveRio.Helpers;
 using Xunit;
 
 namespace SyveRio.Tests;
@@ -10,15 +11,7 @@ public class PaymentsTests : AppTest
     /// <summary>Past the intro and signed in as sara, on the Services tab's tile <paramref name="tile"/>.</summary>
     async Task<string> OpenAsync(string tile)
     {
-        await TapAsync("Next");
-        await TapAsync("Next");
-        await TapAsync("Start");
-        await TapAsync("Medical file", "tab");
-        await Phone.RunAsync($"tap {Find(await Phone.ScreenAsync(), "Visit") + 1}");
-        await TypeAsync(1, "sara");
-        await TypeAsync(2, "Sara@2026");
-        await TapAsync("Sign in", "button");
-        await Phone.WaitForAsync(s => s.Contains("Book an appointment"));
+        await SignInAsync();
         await TapAsync("Services", "tab");
         await TapAsync(tile);
         return await Phone.WaitForAsync(s => s.Contains("item:"));
@@ -33,6 +26,13 @@ public class PaymentsTests : AppTest
             Assert.True(Store.MarkPaid(payment.Id));
         await TapAsync("Return to the app", "link");
         return await Phone.WaitForAsync(s => s.Contains("toast: The payment"));
+    }
+
+    /// <summary>The hospital's payment pages, 1 Hesabe's or 2 HyperPay's: the server's general settings, and the app's copy of them.</summary>
+    async Task GatewayAsync(int paymentSource)
+    {
+        Store.PaymentSource = paymentSource;
+        await Phone.OnUi(() => Settings.PaymentSource = paymentSource);
     }
 
     [Fact]
@@ -67,13 +67,16 @@ public class PaymentsTests : AppTest
         Assert.DoesNotContain(Phone.Handset.Events, e => e.Contains("crashed"));
     }
 
-    [Fact]
-    public async Task A_new_card_is_registered_through_the_gateway_once_it_is_paid()
+    [Theory]
+    [InlineData(2, "/Home/Register?id=")]
+    [InlineData(1, "/Hesabe/Register?id=")]
+    public async Task A_new_card_is_registered_through_the_gateway_once_it_is_paid(int paymentSource, string page)
     {
         await OpenAsync("Payment cards");
+        await GatewayAsync(paymentSource);
         var screen = await TapAsync("Add a new card");
         screen = await Phone.WaitForAsync(s => s.Contains("Card registration"));
-        Assert.Contains("/Home/Register?id=", screen);
+        Assert.Contains(page, screen);
         Assert.Equal("Registration", Store.D.Payments.Last().Kind);
 
         screen = await ReturnFromGatewayAsync(paid: true);
@@ -95,17 +98,20 @@ public class PaymentsTests : AppTest
         Assert.False(Store.D.Payments.Last().Paid);
     }
 
-    [Fact]
-    public async Task Balance_is_topped_up_through_the_gateway()
+    [Theory]
+    [InlineData(2, "/Home/pay?id=")]
+    [InlineData(1, "/Hesabe/pay?id=")]
+    public async Task Balance_is_topped_up_through_the_gateway(int paymentSource, string page)
     {
         var screen = await OpenAsync("My balance");
+        await GatewayAsync(paymentSource);
         Assert.Contains("Sara Al-Harbi | My balance | : | 250.00", screen);
 
-        var sara = Find(screen, "Sara Al-Harbi");
-        await Phone.RunAsync($"type {sara + 1} 100");
-        await Phone.RunAsync($"tap {sara + 2}");
+        // Sara's amount and Confirm are the first.
+        await TypeAsync(1, "100");
+        await TapAsync("Confirm", "button");
         screen = await Phone.WaitForAsync(s => s.Contains("100.00 SAR"));
-        Assert.Contains("/Home/pay?id=", screen);
+        Assert.Contains(page, screen);
 
         screen = await ReturnFromGatewayAsync(paid: true);
         screen = await Phone.WaitForAsync(s => s.Contains("350.00"));
@@ -118,7 +124,7 @@ public class PaymentsTests : AppTest
         await OpenAsync("My balance");
         var before = Store.D.Payments.Count;
 
-        await Phone.RunAsync($"tap {Find(await Phone.ScreenAsync(), "Sara Al-Harbi") + 2}");
+        await TapAsync("Confirm", "button");
         var screen = await Phone.WaitForAsync(s => s.Contains("toast: Enter an amount"));
         Assert.Contains("toast: Enter an amount", screen);
         Assert.Equal(before, Store.D.Payments.Count);
@@ -131,7 +137,7 @@ public class PaymentsTests : AppTest
         await TapAsync("My invoices");
         var screen = await Phone.WaitForAsync(s => s.Contains("Dr. Maha Al-Dosari"));
 
-        await Phone.RunAsync($"tap {Find(screen, "Dr. Maha Al-Dosari")}");
+        await TapAsync("Dr. Maha Al-Dosari");
         Assert.Contains(Phone.Handset.Events, e => e == $"browser: {Url}/api/invoice/pdf/7003");
     }
 
