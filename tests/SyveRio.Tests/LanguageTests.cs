@@ -1,5 +1,4 @@
 using System.Globalization;
-using System.Text.RegularExpressions;
 using Microsoft.Maui.Controls;
 using SyveRio.Helpers;
 using SyveRio.Resources;
@@ -35,10 +34,13 @@ public class LanguageTests : AppTest
     }
 
     [Fact]
-    public async Task The_servers_general_settings_reach_the_app_at_start()
+    public async Task The_servers_general_settings_reach_the_app_at_each_start()
     {
-        await Phone.WaitForAsync(_ => Settings.PaymentSource != 0);
-        Assert.Equal(2, Settings.PaymentSource);
+        await Phone.WaitForAsync(_ => Settings.PaymentSource == 2);
+        Store.PaymentSource = 1;
+        await StartPhoneAsync();
+        await Phone.WaitForAsync(_ => Settings.PaymentSource == 1);
+        Assert.Equal(1, Settings.PaymentSource);
     }
 
     [Fact]
@@ -75,25 +77,5 @@ public class LanguageTests : AppTest
         await Phone.WaitForAsync(s => s.Contains(Store.D.News.First(n => n.ContentTypeId == 1).Title));
         Assert.Null(Settings.Token);
         Assert.Contains("button: Login", await TapAsync("☰", "menu"));
-    }
-
-    // to be replaced by AppTest's helpers (tidy)
-    async Task<string> HomeAsync()
-    {
-        var screen = await Phone.ScreenAsync();
-        while (screen.StartsWith("== IntroScreenView"))
-            screen = await TapAsync(screen.Contains("button: Start") ? "Start" : "Next", "button");
-        return screen;
-    }
-
-    async Task<string> SignInAsync(string userName = "sara", string password = "Sara@2026")
-    {
-        await HomeAsync();
-        await TapAsync("☰", "menu");
-        await TapAsync("Login", "button");
-        await TypeAsync(1, userName);
-        await TypeAsync(2, password);
-        await TapAsync("Sign in", "button");
-        return await Phone.WaitForAsync(s => Regex.IsMatch(s, @"\A== SyveRio ==\s+1 label: \S"));
     }
 }
