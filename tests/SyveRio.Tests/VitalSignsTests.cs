@@ -18,14 +18,16 @@ public class VitalSignsTests : MedicalFileTest
     public async Task BloodPressureAsListAndTwoLineChartAnotherMemberReloads()
     {
         await OpenAsync("Monitor vital signs");
-        var screen = await TapAsync("Blood pressure");
+        await TapAsync("Blood pressure");
+        var screen = await Phone.WaitForAsync(s => s.Contains("Systolic blood pressure: 128"));
         Assert.Contains("Systolic blood pressure: 128", screen);
         Assert.Contains("Diastolic blood pressure: 82", screen);
         Assert.DoesNotContain("Weight", screen);
         var chart = ((TrackMoniterVitalSignsViewModel)(await Phone.PageAsync())!.BindingContext).MultiLinesChart;
         Assert.Equal([[128f], [82f]], chart.MultiLineEntires.Select(l => l.Select(e => e.Value)));
 
-        screen = await TapAsync("Khalid", "item");
+        await TapAsync("Khalid", "item");
+        screen = await Phone.WaitForAsync(s => s.Contains("toast:"));
         Assert.DoesNotContain("blood pressure:", screen);
         Assert.Contains("toast: No data available to display at the moment.", screen);
     }
@@ -35,9 +37,12 @@ public class VitalSignsTests : MedicalFileTest
     {
         await OpenAsync("Monitor vital signs");
         await TapAsync("Blood pressure");
-        await AddAsync("150", "95", "After a walk");
+        var screen = await AddAsync("150", "", "After a walk");
+        Assert.Contains(string.Format(Errors.RequiredField, Display.Value, 20), screen);
+        await TypeAsync(2, "95");
+        await TapAsync("OK", "button");
 
-        var screen = await Phone.WaitForAsync(s => s.Contains("After a walk"));
+        screen = await Phone.WaitForAsync(s => s.Contains("After a walk"));
         Assert.Contains("Systolic blood pressure: 150.0", screen);
         Assert.Contains("Diastolic blood pressure: 95.0", screen);
         Assert.Contains("toast: Diastolic blood pressure is high", screen);
