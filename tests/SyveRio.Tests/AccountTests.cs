@@ -50,9 +50,7 @@ public class AccountTests : AppTest
     public async Task A_wrong_password_or_empty_fields_keep_the_guest_on_the_login_page()
     {
         await OpenLoginAsync();
-        await TypeAsync(1, "sara");
-        await TypeAsync(2, "wrong");
-        await TapAsync("Sign in", "button");
+        await LoginAsync("sara", "wrong");
         var screen = await Phone.WaitForAsync(s => s.Contains("toast:"));
         Assert.Contains("== Login ==", screen);
         Assert.Contains("toast: Invalid user name or password", screen);
@@ -69,9 +67,7 @@ public class AccountTests : AppTest
     {
         await HomeAsync();
         await TapAsync("Medical file", "tap");
-        await TypeAsync(1, "sara");
-        await TypeAsync(2, "Sara@2026");
-        await TapAsync("Sign in", "button");
+        await LoginAsync();
 
         var screen = await Phone.WaitForAsync(s => s.Contains("== Medical file =="));
         Assert.Contains("== Medical file ==", screen);
@@ -83,9 +79,7 @@ public class AccountTests : AppTest
         await HomeAsync();
         var screen = await TapAsync("Medical file", "tab");
         await Phone.RunAsync($"tap {Find(screen, "My appointments", "item") + 1}");
-        await TypeAsync(1, "sara");
-        await TypeAsync(2, "Sara@2026");
-        await TapAsync("Sign in", "button");
+        await LoginAsync();
 
         screen = await Phone.WaitForAsync(s => s.Contains("Dr. Reem Al-Shehri"));
         Assert.Contains("== My appointments ==", screen);

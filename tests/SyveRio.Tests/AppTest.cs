@@ -96,9 +96,15 @@ public abstract class AppTest : IAsyncLifetime
         await HomeAsync();
         await TapAsync("☰", "menu");
         await TapAsync("Login", "button");
+        await LoginAsync(userName, password);
+        return await Phone.WaitForAsync(s => Regex.IsMatch(s, @"\A== SyveRio ==\s+1 label: \S"));
+    }
+
+    /// <summary>Types the user name and password on the open Login page and taps Sign in.</summary>
+    protected async Task<string> LoginAsync(string userName = "sara", string password = "Sara@2026")
+    {
         await TypeAsync(1, userName);
         await TypeAsync(2, password);
-        await TapAsync("Sign in", "button");
-        return await Phone.WaitForAsync(s => Regex.IsMatch(s, @"\A== SyveRio ==\s+1 label: \S"));
+        return await TapAsync("Sign in", "button");
     }
 }

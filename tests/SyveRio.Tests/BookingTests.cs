@@ -87,9 +87,7 @@ public class BookingTests : AppTest
         await TapAsync("King Fahad", "tap");
         await TapAsync("Dr. Youssef Haddad", "item");
         Assert.StartsWith("== Login", await FirstSlotAsync());
-        await TypeAsync(1, "sara");
-        await TypeAsync(2, "Sara@2026");
-        await TapAsync("Sign in", "button");
+        await LoginAsync();
         // Signed in, the booking resumes on the confirmation page with the family to choose from.
         await Phone.WaitForAsync(s => s.Contains("Who is the patient?") && s.Contains("Khalid"));
         await TapAsync("Khalid", "item");
@@ -136,9 +134,7 @@ public class BookingTests : AppTest
         await TapAsync("My doctors", "item");
         await Phone.WaitForAsync(s => s.Contains("Dr. Faisal Al-Mutairi"));
         await TapAsync("Dr. Faisal Al-Mutairi", "item");
-        await TypeAsync(1, "sara");
-        await TypeAsync(2, "Sara@2026");
-        await TapAsync("Sign in", "button");
+        await LoginAsync();
 
         var screen = await Phone.WaitForAsync(s => s.Contains("button: Next"));
         Assert.StartsWith("== Book an appointment", screen);

@@ -23,9 +23,7 @@ public class SickLeaveTests : MedicalFileTest
         await HomeAsync();
         await TapAsync("Medical file", "tab");
         await Phone.RunAsync($"tap {Find(await Phone.ScreenAsync(), "Sick leave") + 1}");
-        await TypeAsync(1, "sara");
-        await TypeAsync(2, "Sara@2026");
-        await TapAsync("Sign in", "button");
+        await LoginAsync();
         var screen = await Phone.WaitForAsync(s => s.Contains("Dr. Maha Al-Dosari"));
         Assert.Contains("Dr. Ahmed Al-Saleh", screen);
 
