@@ -65,10 +65,12 @@ public class AppointmentsTests : AppTest
     }
 
     [Fact]
-    public async Task Cancelling_after_confirming_frees_the_appointment_and_removes_its_calendar_event()
+    public async Task Added_to_the_calendar_then_cancelled_the_appointment_is_freed_and_its_event_removed()
     {
         await OpenAppointmentsAsync();
-        await Phone.OnUi(() => CalendarStore.CreateEvent("1", "Appointment Dr. Reem Al-Shehri", "Dr. Reem Al-Shehri", "", DateTime.Today.AddHours(9), DateTime.Today.AddHours(10)));
+        await TapInCardAsync("Dr. Reem Al-Shehri", "09:40", "Add to calendar");
+        await Phone.WaitForAsync(s => s.Contains("added to your calendar"));
+        Assert.Contains("Dr. Reem Al-Shehri", Assert.Single(await await Phone.OnUi(() => CalendarStore.GetEvents("1"))).Title);
 
         var screen = await TapInCardAsync("Dr. Reem Al-Shehri", "09:40", "Cancel appointment");
         Assert.Contains("Are you sure you want to cancel this appointment?", screen);
