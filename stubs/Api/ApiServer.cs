@@ -122,6 +122,8 @@ public static partial class ApiServer
                 return Error(x.L("Enter the national ID or the file number", "أدخل رقم الهوية أو رقم الملف"));
             var patient = x.Store.D.Patients.FirstOrDefault(p => !string.IsNullOrEmpty(model.NationalId) && p.NationalId == model.NationalId || !string.IsNullOrEmpty(model.MRN) && p.MRN == model.MRN);
             var owner = patient == null ? null : x.Store.D.Accounts.FirstOrDefault(a => a.Patients.Contains(patient.Id));
+            if (patient != null && model.Mobile != patient.Mobile && model.Mobile != owner?.Mobile)
+                return Error(x.L("This mobile number is not the one on this person's file", "رقم الجوال هذا ليس المسجل في ملف هذا الشخص"));
             // A guest who holds the account himself is shown his user name and may set his password again.
             var recover = x.Account == null && owner != null && patient.IsMain;
             if (owner != null && !recover)

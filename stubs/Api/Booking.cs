@@ -55,8 +55,9 @@ public static partial class ApiServer
             var model = x.Read<ScheduleSearchModel>();
             var doctor = x.Store.D.Doctors.FirstOrDefault(d => d.Id == model.DoctorId);
             if (doctor == null)
-                return Results.NotFound();
-            return x.Store.FreeSlots(doctor, model.BranchId, model.Start).Select(s => new ScheduleModel
+                return new List<ScheduleModel>();
+            // The booking page shows five days at a time: the first five from Start that have free slots.
+            return x.Store.FreeSlots(doctor, model.BranchId, model.Start).GroupBy(s => s.Time.Date).Take(5).SelectMany(d => d).Select(s => new ScheduleModel
             {
                 Id = Store.ScheduleId(doctor, s.Duty),
                 Date = s.Time.Date,
@@ -114,7 +115,13 @@ public static partial class ApiServer
         });
         On(app, "POST", "/api/appointment/read", true, x =>
             x.Store.D.Appointments.Where(a => !a.Cancelled && x.Account.Patients.Contains(a.PatientId) && a.Date >= Store.Today)
-                .OrderBy(a => a.Time).Select(x.Store.Refresh).Cast<AppointmentModel>().ToList());
+                .OrderBy(a => a.Time).Select(x.Store.Refresh).Select(a =>
+                {
+                    var doctor = x.Store.D.Doctors.First(d => d.Id == a.DoctorId);
+                    var named = a.Copy();
+                    (named.Doctor, named.Specialty) = (x.L(doctor.Name, doctor.OtherLangName), x.L(doctor.Specialty, doctor.OtherLangSpecialty));
+                    return named;
+                }).Cast<AppointmentModel>().ToList());
         On(app, "POST", "/api/appointment/cancel", true, x =>
         {
             var appointment = x.Store.D.Appointments.FirstOrDefault(a => a.Id == x.I("appointmentId") && !a.Cancelled && x.Account.Patients.Contains(a.PatientId));

@@ -67,6 +67,7 @@ public class Appointment : AppointmentModel
     public decimal Fees { get; set; }
     public bool Cancelled { get; set; }
     public bool CheckedIn { get; set; }
+    public Appointment Copy() => (Appointment)MemberwiseClone();
 }
 
 public class Service : RequestedServicesModel

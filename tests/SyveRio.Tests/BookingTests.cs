@@ -154,6 +154,7 @@ public class BookingTests : AppTest
 
         Assert.StartsWith("== Suggestions and complaints", screen);
         Assert.Contains("X-Ray", screen);
+        Assert.DoesNotContain("Something went wrong", screen);
     }
 
     [Fact]
