@@ -167,9 +167,6 @@ public static class MauiProgram
 		builder.Services.AddTransient<VisitViewModel>();
 		builder.Services.AddTransient<WelcomeChatViewModel>();
 
-		// LoginPage is also registered as transient above. Microsoft DI resolves a single service
-		// from the last registration, so LoginPage comes back as one shared instance.
-		builder.Services.AddSingleton<LoginPage>();
 		// Every consumer of ICalendarStore gets the same CalendarStore.Default instance.
 		builder.Services.AddSingleton<ICalendarStore>(CalendarStore.Default);
 		builder.UseMauiCommunityToolkit();

@@ -44,7 +44,7 @@ public class BookingTests : AppTest
         await TapAsync("Dr. Youssef Haddad", "item");
         screen = await TapAsync("Doctor information", "tap");
         var about = Store.D.Doctors.Single(d => d.Id == 3).About[0];
-        Assert.Contains(about.DetailsName, screen);
+        Assert.Contains($"{about.DetailsName} | {about.Content}", screen);
     }
 
     [Fact]

@@ -68,6 +68,7 @@ public class ServicesTests : AppTest
         Assert.Contains("Visit purpose is required", screen);
         Assert.Contains("Mobile number is required", screen);
         Assert.Contains("Message is required", screen);
+        Assert.DoesNotContain("home visit request has been received", screen);
         Assert.Empty(Store.Requests.OfType<HomeVisitModel>());
 
         await Phone.RunAsync($"type {Find(screen, "", "picker")} Physiotherapy");
@@ -130,10 +131,10 @@ public class ServicesTests : AppTest
         await TapAsync("info@clinic.example");
         await TapAsync("facebook");
         await TapAsync("SyveRio - King Abdullah branch", "tap");
-        await TapAsync("Telephone: 011 000 0001", "tap");
+        await TapAsync("011 000 0001", "tap");
         Assert.Contains("email: to info@clinic.example", Opened);
         Assert.Contains("browser: https://www.facebook.com/ExampleMedicalCenter/", Opened);
         Assert.Contains("map: 24.7715623,46.7689316 SyveRio - King Abdullah branch", Opened);
-        Assert.Contains("dialer: Telephone: 011 000 0001", Opened);
+        Assert.Contains("dialer: 011 000 0001", Opened);
     }
 }

@@ -361,15 +361,14 @@ namespace SyveRio.ViewModels
         {
             try
             {
-                // The services page is opened for every input. An item with a CaseVisitId opens it
-                // a second time and then sends the item to load its services.
+                // The services page is opened for every input. An item with a CaseVisitId is then
+                // sent to it to load its services.
                 navigationService.GoTo(new RequestedServicesPage());
                 var appointment = input as AppointmentModel;
                 if (appointment != null)
                 {
                     if (appointment.CaseVisitId != null)
                     {
-                        navigationService.GoTo(new RequestedServicesPage());
                         WeakReferenceMessenger.Default.Send(new Loadservices(appointment));
                     }
                 }

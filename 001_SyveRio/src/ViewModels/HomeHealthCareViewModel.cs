@@ -118,9 +118,8 @@ namespace SyveRio.ViewModels
                 };
                 if (await homeVisitService.AddHomeVisitRequest(model))
                 {
-                    // On success the pages are refreshed; the confirmation toast comes from the
-                    // finally block.
                     navigationService.RefreshPages();
+                    Toast.Instance.Show<ToastPage>(new { Message = Display.HomeVisitMessage, Duration = 1500 });
                 }
                 else
                 {
@@ -137,9 +136,6 @@ namespace SyveRio.ViewModels
             }
             finally
             {
-                // The finally block shows this message after every run, including failed and
-                // invalid ones.
-                Toast.Instance.Show<ToastPage>(new { Message = Display.HomeVisitMessage, Duration = 1500 });
                 Device.BeginInvokeOnMainThread(() => IsBusy = false);
             }
         });

@@ -37,7 +37,7 @@ namespace SyveRio.ViewModels
             { NotificationType.ChattingNotification, PageNames.chatting },
             { NotificationType.ChattingAlert, PageNames.chatting },
             { NotificationType.ChattingUpdate, PageNames.chatting },
-            { NotificationType.VisionMeasurement, PageNames.visionMeasurements },
+            { NotificationType.VisionMeasurement, PageNames.visits },
             { NotificationType.BookAppointment, PageNames.homeappointment },
             { NotificationType.BookAppointmentWithDoctor, PageNames.searchspecialty },
             { NotificationType.BookAppointmentWithSpecialist, PageNames.searchspecialty },
@@ -51,6 +51,7 @@ namespace SyveRio.ViewModels
             { NotificationType.RadiologyReportAdded, VisitType.Radiology },
             { NotificationType.DirectedToSpecificRadiology, VisitType.Radiology },
             { NotificationType.ApprovalAdded, VisitType.Approvals },
+            { NotificationType.VisionMeasurement, VisitType.VisionMeasurement },
         };
 
         public NotificationViewModel()

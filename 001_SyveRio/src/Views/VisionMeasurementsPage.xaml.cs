@@ -5,7 +5,7 @@ namespace SyveRio.Views;
 
 public partial class VisionMeasurementsPage : ContentPage
 {
-    // The route (a vision measurement notification) opens the page with no HTML yet.
+    // The route opens the page with no HTML yet.
     public VisionMeasurementsPage() : this(string.Empty) { }
 
     public VisionMeasurementsPage(string htmlContent)
