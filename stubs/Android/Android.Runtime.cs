@@ -71,8 +71,6 @@ namespace Android
 			public const string PostNotifications = "android.permission.POST_NOTIFICATIONS";
 			public const string ReadCalendar = "android.permission.READ_CALENDAR";
 			public const string WriteCalendar = "android.permission.WRITE_CALENDAR";
-			public const string ReadExternalStorage = "android.permission.READ_EXTERNAL_STORAGE";
-			public const string WriteExternalStorage = "android.permission.WRITE_EXTERNAL_STORAGE";
 		}
 	}
 }

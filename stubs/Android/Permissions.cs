@@ -2,7 +2,6 @@
 // each permission class names the Android runtime permissions it stands for, none on this Android version being always
 // granted; a check asks the phone whether they are granted, and a request asks the phone for them through the current
 // activity, as ActivityCompat.RequestPermissions does. The app's csproj points the name Permissions here outside Android.
-using Android.OS;
 using Microsoft.Maui.ApplicationModel;
 
 namespace Android
@@ -44,17 +43,9 @@ namespace Android
 		/// <summary>Android has no permission of its own for reminders.</summary>
 		public class Reminders : BasePlatformPermission { }
 
-		/// <summary>From Android 13 (API 33) storage needs no permission.</summary>
-		public class StorageRead : BasePlatformPermission
-		{
-			public override string[] RequiredPermissions =>
-				Build.VERSION.SdkInt >= BuildVersionCodes.Tiramisu ? Array.Empty<string>() : new[] { Manifest.Permission.ReadExternalStorage };
-		}
+		/// <summary>From Android 13 (API 33), which the phone runs, storage needs no permission.</summary>
+		public class StorageRead : BasePlatformPermission { }
 
-		public class StorageWrite : BasePlatformPermission
-		{
-			public override string[] RequiredPermissions =>
-				Build.VERSION.SdkInt >= BuildVersionCodes.Tiramisu ? Array.Empty<string>() : new[] { Manifest.Permission.WriteExternalStorage };
-		}
+		public class StorageWrite : BasePlatformPermission { }
 	}
 }

@@ -68,33 +68,36 @@ public class AppointmentsTests : AppTest
     public async Task Added_to_the_calendar_then_cancelled_the_appointment_is_freed_and_its_event_removed()
     {
         await OpenAppointmentsAsync();
-        await TapInCardAsync("Dr. Reem Al-Shehri", "09:40", "Add to calendar");
+        await TapInCardAsync("Dr. Maha Al-Dosari", "08:15", "Add to calendar");
         await Phone.WaitForAsync(s => s.Contains("added to your calendar"));
-        Assert.Contains("Dr. Reem Al-Shehri", Assert.Single(await await Phone.OnUi(() => CalendarStore.GetEvents("1"))).Title);
+        Assert.Contains("Dr. Maha Al-Dosari", Assert.Single(await await Phone.OnUi(() => CalendarStore.GetEvents("1"))).Title);
 
-        var screen = await TapInCardAsync("Dr. Reem Al-Shehri", "09:40", "Cancel appointment");
+        var screen = await TapInCardAsync("Dr. Maha Al-Dosari", "08:15", "Cancel appointment");
         Assert.Contains("Are you sure you want to cancel this appointment?", screen);
         await TapAsync("OK", "button");
         await Phone.WaitForAsync(s => !s.Contains("Are you sure"));
 
-        Assert.True(Store.D.Appointments.First(a => a.Id == 1).Cancelled);
+        Assert.True(Store.D.Appointments.First(a => a.Id == 3).Cancelled);
         Assert.Empty(await await Phone.OnUi(() => CalendarStore.GetEvents("1")));
     }
 
     [Fact]
     public async Task Declining_a_cancellation_keeps_it_and_a_later_one_cancels_only_its_own()
     {
+        // Today's 11:00 can no longer be cancelled once its time has passed: it moves to tomorrow.
+        var later = Store.D.Appointments.First(a => a.Id == 2);
+        (later.Date, later.Time) = (later.Date.AddDays(1), later.Time.AddDays(1));
         await OpenAppointmentsAsync();
 
-        await TapInCardAsync("Dr. Reem Al-Shehri", "09:40", "Cancel appointment");
+        await TapInCardAsync("Dr. Maha Al-Dosari", "08:15", "Cancel appointment");
         await TapAsync("No", "button");
-        Assert.False(Store.D.Appointments.First(a => a.Id == 1).Cancelled);
+        Assert.False(Store.D.Appointments.First(a => a.Id == 3).Cancelled);
 
         await TapInCardAsync("Dr. Ahmed Al-Saleh", "11:00", "Cancel appointment");
         await TapAsync("OK", "button");
         await Phone.WaitForAsync(s => !s.Contains("Are you sure"));
 
-        Assert.False(Store.D.Appointments.First(a => a.Id == 1).Cancelled);
+        Assert.False(Store.D.Appointments.First(a => a.Id == 3).Cancelled);
         Assert.True(Store.D.Appointments.First(a => a.Id == 2).Cancelled);
     }
 
