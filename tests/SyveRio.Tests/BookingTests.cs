@@ -1,3 +1,4 @@
+using SyveRio.Controls.CalendarControls;
 using Xunit;
 
 namespace SyveRio.Tests;
@@ -165,9 +166,11 @@ public class BookingTests : AppTest
         await TapAsync("Dr. Reem Al-Shehri", "item");
         await ConfirmAsync("Khalid");
         await Phone.WaitForAsync(s => s.Contains("reminder"));
-        await TapAsync("No", "button");
+        await TapAsync("OK", "button");
+        await Phone.WaitForAsync(s => s.Contains("added to your calendar"));
 
         Assert.Single(Store.D.Appointments, a => a.PatientId == 102 && a.DoctorId == 4 && a.BranchId == 10 && !a.Cancelled);
+        Assert.Contains("Dr. Reem Al-Shehri", Assert.Single(await await Phone.OnUi(() => CalendarStore.GetEvents("1"))).Title);
     }
 
     [Fact]

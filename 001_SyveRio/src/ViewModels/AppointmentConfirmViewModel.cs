@@ -399,8 +399,8 @@ namespace SyveRio.ViewModels
                                         Patient = SelectedPatient.FullName,
                                         Doctor = Doctor.Name,
                                         Branch = branch,
-                                        Location = Doctor.SpecialtyLocation.Location,
-                                        Map = Doctor.SpecialtyLocation.Map
+                                        Location = Doctor.SpecialtyLocation?.Location,
+                                        Map = Doctor.SpecialtyLocation?.Map
                                     });
                                     IsBusy = false;
                                     
