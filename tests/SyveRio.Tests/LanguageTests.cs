@@ -66,6 +66,21 @@ public class LanguageTests : AppTest
     }
 
     [Fact]
+    public async Task A_screen_once_left_is_not_kept_alive_to_hear_the_connection()
+    {
+        await HomeAsync();
+        await TapAsync("More", "tab");
+        await TapAsync("About");
+        var left = new WeakReference((await Phone.PageAsync()).BindingContext);
+        await Phone.RunAsync("back");
+
+        GC.Collect();
+        GC.WaitForPendingFinalizers();
+        GC.Collect();
+        Assert.False(left.IsAlive);
+    }
+
+    [Fact]
     public async Task A_session_the_server_no_longer_knows_signs_the_user_out()
     {
         await SignInAsync();

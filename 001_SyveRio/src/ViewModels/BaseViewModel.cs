@@ -39,6 +39,7 @@ namespace SyveRio.ViewModels
         protected INavigationService navigationService = DependencyService.Get<INavigationService>();
 
         private NetworkAccess accessType = Connectivity.Current.NetworkAccess;
+        private readonly EventHandler<ConnectivityChangedEventArgs> connectivityChanged;
         public BaseViewModel()
         {
             // Direction is fixed at construction from Settings.Language. Instances that already
@@ -47,8 +48,11 @@ namespace SyveRio.ViewModels
                 ? FlowDirection.RightToLeft
                 : FlowDirection.LeftToRight;
             // Every instance subscribes to this static event, so one connectivity change raises a
-            // toast from each live view model.
-            Connectivity.ConnectivityChanged += Connectivity_ConnectivityChanged;
+            // toast from each live view model. The handler holds the instance weakly, so the event
+            // does not keep it alive and the finalizer can remove the handler.
+            var self = new WeakReference<BaseViewModel>(this);
+            connectivityChanged = (s, e) => { if (self.TryGetTarget(out var vm)) vm.Connectivity_ConnectivityChanged(s, e); };
+            Connectivity.ConnectivityChanged += connectivityChanged;
         }
         string title = string.Empty;
         public string Title
@@ -73,8 +77,9 @@ namespace SyveRio.ViewModels
             {
                 // The async callback is run as a plain Action, so the setter returns before the
                 // modal pages are pushed or popped. Setting true first pops every modal, then
-                // pushes one LoadingIndicatorPage, so only one overlay is on the stack. Setting
-                // false pops the overlay, and leaves a dialog shown over it.
+                // pushes one LoadingIndicatorPage unless busy was cleared meanwhile, so only one
+                // overlay is on the stack. Setting false pops the overlay, and leaves a dialog
+                // shown over it.
                 SetProperty(ref isBusy, value, onChanged: async () =>
                 {
                     if (isBusy)
@@ -84,7 +89,8 @@ namespace SyveRio.ViewModels
                             while (Shell.Current.Navigation.ModalStack.Count > 0)
                                 await Shell.Current.Navigation.PopModalAsync();
                         }
-                        await Shell.Current.Navigation.PushModalAsync(new LoadingIndicatorPage());
+                        if (isBusy)
+                            await Shell.Current.Navigation.PushModalAsync(new LoadingIndicatorPage());
                     }
                     else
                     {
@@ -97,7 +103,7 @@ namespace SyveRio.ViewModels
 
         ~BaseViewModel()
         {
-            Connectivity.ConnectivityChanged -= Connectivity_ConnectivityChanged;
+            Connectivity.ConnectivityChanged -= connectivityChanged;
         }
 
         private void Connectivity_ConnectivityChanged(object sender, ConnectivityChangedEventArgs e)
