@@ -129,17 +129,18 @@ namespace SyveRio.ViewModels
                 ShowBadge = false;
             }
 
-            // The handler is attached to a static event and never removed, so Settings keeps this
-            // view model reachable for the life of the app, and each new HomeViewModel adds one
-            // more handler.
+            // The handler is attached to a static event and never removed, and each new
+            // HomeViewModel adds one more handler; it holds this view model weakly, so Settings
+            // does not keep it reachable for the life of the app.
+            var self = new WeakReference<HomeViewModel>(this);
             Settings.StaticPropertyChanged += (sender, args) =>
             {
-                if (args.PropertyName == nameof(Settings.ShowBadges))
+                if (args.PropertyName == nameof(Settings.ShowBadges) && self.TryGetTarget(out var home))
                 {
-                    Badge = Settings.ShowBadges;
-                    ShowBadge = Badge.Equals(0) ? false : true;
-                    OnPropertyChanged(nameof(Badge));
-                    OnPropertyChanged(nameof(ShowBadge));
+                    home.Badge = Settings.ShowBadges;
+                    home.ShowBadge = home.Badge.Equals(0) ? false : true;
+                    home.OnPropertyChanged(nameof(Badge));
+                    home.OnPropertyChanged(nameof(ShowBadge));
                     // A change of the badge count also closes the shell flyout.
                     Shell.Current.FlyoutIsPresented = false;
                 }
