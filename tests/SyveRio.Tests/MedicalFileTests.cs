@@ -67,6 +67,14 @@ public class MedicalFileTests : AppTest
     }
 
     [Fact]
+    public async Task A_records_details_show_its_date_as_the_list_does()
+    {
+        var screen = await OpenRecordAsync("Laboratory", "HbA1c, fasting glucose");
+
+        Assert.Contains($"label: {Store.D.Visits.Single(v => v.VisitId == "L1001").VisitDate:dddd, MMM dd, yyyy}\n", screen);
+    }
+
+    [Fact]
     public async Task A_record_without_details_stays_in_the_list_with_a_message()
     {
         Store.D.Visits.Single(v => v.VisitId == "L1001").Report = "";

@@ -121,7 +121,7 @@ namespace SyveRio.Views
                 ShowMonthName = true,
                 ShowTime = false
             };
-            dateLabel.SetBinding(Label.TextProperty, new Binding("Visit.VisitDate", converterParameter: dateFormat));
+            dateLabel.SetBinding(Label.TextProperty, new Binding("Visit.VisitDate", converter: (IValueConverter)FindResource("DateTimeFormatConverter"), converterParameter: dateFormat));
 
             var dateRow = new StackLayout
             {
