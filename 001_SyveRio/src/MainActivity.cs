@@ -119,7 +119,7 @@ namespace SyveRio
 				notificationManager.CreateNotificationChannel(channel);
 			}
 
-			var channel1 = new NotificationChannel(channelId, "General", NotificationImportance.Default);
+			var channel1 = new NotificationChannel(channelId, "General", NotificationImportance.High);
 			notificationManager.CreateNotificationChannel(channel1);
 			// Notifications shown by the plugin go to this channel.
 			FirebaseCloudMessagingImplementation.ChannelId = channelId;

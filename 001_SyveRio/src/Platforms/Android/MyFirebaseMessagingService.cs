@@ -42,9 +42,9 @@ namespace SyveRio.Platforms.Android
             // ✅ Buat channel untuk Android 8.0+ (API 26+)
             if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
             {
-                // Creating a channel that already exists does not change its importance, so this
+                // Creating the channel again with its own importance leaves it unchanged, so this
                 // is repeated on every message.
-                var channel = new NotificationChannel(channelId, "General Notifications", NotificationImportance.Default)
+                var channel = new NotificationChannel(channelId, "General Notifications", NotificationImportance.High)
                 {
                     Description = "Default Channel"
                 };
