@@ -171,7 +171,7 @@ namespace SyveRio
             }
             catch (Exception fox)
             {
-
+                throw;
             }
 
 
