@@ -9,10 +9,9 @@ namespace SyveRio.Controls
         {
             // The cast yields null if attached to another type.
             var self = b as CustomShell;
-            // Replaces the whole flyout on every assignment; a null value throws, since items is
-            // enumerated unchecked.
+            // Replaces the whole flyout on every assignment; a null value leaves it empty.
             self.Items.Clear();
-            var items = (IEnumerable<CustomMenuItem>)n;
+            var items = (IEnumerable<CustomMenuItem>)n ?? new List<CustomMenuItem>();
             foreach (var item in items)
             {
                 self.Items.Add(item);

@@ -44,6 +44,11 @@ namespace SyveRio.Coverters
                                     // layouts the abbreviated one (MMM).
                                     format = string.Format(format, Settings.IsArabic ? "MMMM" : "MMM");
                                 }
+                                else
+                                {
+                                    // Without the month name the month shows as a number.
+                                    format = string.Format(format, "MM");
+                                }
                             }
                             else if (f.ShowMonthName)
                             {

@@ -15,7 +15,7 @@ namespace SyveRio.Models
     /// Home-screen shortcut tile. ImageCommand decides whether the target page needs a signed-in
     /// user.
     /// </summary>
-    public class ItemsDisplay
+    public class ItemsDisplay : INotifyPropertyChanged
     {
         public int IdItem { get; set; }
         public string Name { get; set; }

@@ -73,7 +73,7 @@ namespace SyveRio.Models
                                                 WeakReferenceMessenger.Default.Send(new NavigationArgs(new Tuple<int, int, string>(18, 0, "")));
 
                                             }
-                                            else if (quick.NavigationArgs.Equals(20) || quick.NavigationArgs.Equals(21) || quick.NavigationArgs.Equals(22) || quick.NavigationArgs.Equals(23))
+                                            else if (quick.NavigationArgs is 20 or 21 or 22 or 23)
                                             {
                                                 await Shell.Current.GoToAsync(quick.NavigatePage.ToString());
                                                 WeakReferenceMessenger.Default.Send(new NavigationArgs(NavigationArgs));
