@@ -26,7 +26,7 @@ public class DoctorAPIService : IDoctorService
             if (doctor is not null && doctor.AboutDoctor is null)
             {
                 var data = await requestService.GetAsync<IEnumerable<AboutDoctor>>(Settings.BaseUrl + $"/api/doctor/about?language={Settings.Language}&doctorId={doctorId}", null);
-                doctor.AboutDoctor = data.ToList();
+                doctor.AboutDoctor = data?.ToList();
                 Settings.DoctorList.FirstOrDefault(x => x.Id == doctorId).AboutDoctor = doctor.AboutDoctor;
             }
             return doctor?.AboutDoctor;
@@ -47,10 +47,12 @@ public class DoctorAPIService : IDoctorService
 
         if (data)
         {
-            // Flips the cached flag rather than assigning isfavorite, so the cache follows the
-            // server only if it already matched the old state.
-            var doctor = Settings.DoctorList.FirstOrDefault(x => x.Id == doctorId);
-            doctor.IsFavorite = doctor.IsFavorite == false ? true : false;
+            // The cached doctor, if the list is loaded, takes the state the server now holds.
+            var doctor = Settings.DoctorList?.FirstOrDefault(x => x.Id == doctorId);
+            if (doctor is not null)
+            {
+                doctor.IsFavorite = isfavorite;
+            }
         }
 
         return data;
@@ -66,6 +68,11 @@ public class DoctorAPIService : IDoctorService
         if (Settings.DoctorList is null)
         {
             var data = await requestService.GetAsync<IEnumerable<Shared.DoctorModel>>(Settings.BaseUrl + $"/api/doctor/read?language={Settings.Language}", Settings.Token);
+            // A reply without a body leaves the cache empty, so the next call asks the server again.
+            if (data == null)
+            {
+                return null;
+            }
 
             // Duties holds only today's slots as "hh:mm tt" ranges, for example "09:00 AM-01:00
             // PM"; DoctorSchedules groups all slots by calendar date.
