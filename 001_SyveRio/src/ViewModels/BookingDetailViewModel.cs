@@ -318,8 +318,8 @@ public class BookingDetailViewModel : BaseViewModel
 
                     // The earliest returned day becomes FromDate, whose setter calls RefreshData;
                     // RefreshData only schedules another load while isLoading is still true, so
-                    // isLoading is cleared on the line after ToDate. An empty result leaves
-                    // isLoading unchanged.
+                    // isLoading is cleared on the line after ToDate. After an empty result or a
+                    // failure the finally block clears it.
                     FromDate = res.Min(t => t.Date);
                     ToDate = res.Max(t => t.Date);
                     isLoading = false;
@@ -359,6 +359,7 @@ public class BookingDetailViewModel : BaseViewModel
             try
             {
                 IsBusy = false;
+                isLoading = false;
 
                 // Specialty 20 always adds the RequestAppointment key, even after a successful
                 // load, so that doctor's booking screen hands off to the contact form instead of
