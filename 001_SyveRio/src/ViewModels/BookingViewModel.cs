@@ -422,6 +422,10 @@ namespace SyveRio.ViewModels
                                     { }
                                 }
 
+                                // A specialty selected while this one loaded shows its own doctors.
+                                if (model != SelectedSpecialty)
+                                    return;
+
                                 Doctors = new ObservableCollection<DoctorModel>(doctors);
                             }
                             catch (Exception ex)
@@ -495,17 +499,18 @@ namespace SyveRio.ViewModels
 
                         // With "all doctors" chosen, the doctor's own specialty is looked up so
                         // its locations can be read.
+                        var specialty = selectedSpecialty;
                         if (selectedSpecialty.Id == 0)
                         {
                             // The result of this call is discarded; the lookup below uses the
                             // already-loaded Specialties.
                             await specialtyService.ReadSpecialties(SelectedBranch);
-                            selectedSpecialty = Specialties.FirstOrDefault(x => x.Id == selectedDoctor.SpecialtyId);
+                            specialty = Specialties.FirstOrDefault(x => x.Id == selectedDoctor.SpecialtyId);
                         }
 
                         // Location is the specialty's entry for the current branch, or null if it
                         // has none.
-                        selectedDoctor.SpecialtyLocation = selectedSpecialty.Locations.FirstOrDefault(x => x.BranchId == selectedBranch);
+                        selectedDoctor.SpecialtyLocation = specialty.Locations.FirstOrDefault(x => x.BranchId == selectedBranch);
 
                         // Not awaited: the branch and doctor messages below are sent while
                         // navigation is still in progress.

@@ -44,7 +44,7 @@ public class SearchSpecialtyViewModel : BaseViewModel
                     fillData();
                 });
             }
-            FilteredSpecialties = new ObservableCollection<SpecialtyModel>(Specialties);
+            FilteredSpecialties = new ObservableCollection<SpecialtyModel>(Specialties ?? []);
             IsDropdownVisible = true;
             ShowSearchEntry = true;
 
@@ -127,7 +127,8 @@ public class SearchSpecialtyViewModel : BaseViewModel
             SelectedSpecialty = specialty;
             IList<DoctorModel> doctors;
             doctors = await getDoctors();
-            if (doctors == null)
+            // A specialty selected while this one loaded shows its own doctors.
+            if (doctors == null || specialty != SelectedSpecialty)
                 return;
             // Descending on a bool puts favourites (true) first. Within each group, doctors are
             // ordered by specialty, then Sort, then name.
