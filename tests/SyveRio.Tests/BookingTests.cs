@@ -49,6 +49,42 @@ public class BookingTests : AppTest
     }
 
     [Fact]
+    public async Task A_search_after_picking_a_doctor_among_all_doctors_still_looks_among_all()
+    {
+        await HomeAsync();
+        await TapAsync("Book an appointment", "tap");
+        await TapAsync("King Fahad", "tap");
+        await TapAsync("Dr. Youssef Haddad", "item");
+        await Phone.WaitForAsync(s => s.Contains("button: Next"));
+        await Phone.RunAsync("back");
+        await TypeAsync(1, "ahmed");
+        var screen = await Phone.WaitForAsync(s => s.Contains("Dr. Ahmed Al-Saleh"));
+
+        Assert.Contains("item: Dr. Ahmed Al-Saleh", screen);
+        Assert.DoesNotContain("Dr. Youssef Haddad", screen);
+    }
+
+    [Fact]
+    public async Task A_date_picked_after_paging_past_the_schedule_shows_its_slots()
+    {
+        await HomeAsync();
+        await TapAsync("Book an appointment", "tap");
+        await TapAsync("King Fahad", "tap");
+        await TapAsync("Dr. Youssef Haddad", "item");
+        var date = Find(await Phone.WaitForAsync(s => s.Contains("button: Next")), "", "date");
+        string Day(int days) => "item: " + DateTime.Today.AddDays(days).ToString("ddd dd MMMM", System.Globalization.CultureInfo.InvariantCulture);
+        // The arrow after the date pages on: the doctor's days up to 12 come next, then none.
+        await Phone.RunAsync($"tap {date + 1}");
+        await Phone.WaitForAsync(s => s.Contains(Day(12)));
+        await Phone.RunAsync($"tap {date + 1}");
+        await Phone.WaitForAsync(s => !s.Contains("item:"));
+        await Phone.RunAsync($"type {date} {DateTime.Today.AddDays(1):yyyy-MM-dd}");
+        var screen = await Phone.WaitForAsync(s => s.Contains(Day(1)));
+
+        Assert.Contains(Day(1), screen);
+    }
+
+    [Fact]
     public async Task Booking_a_free_slot_takes_it_on_the_server()
     {
         await SignedInHomeAsync();
