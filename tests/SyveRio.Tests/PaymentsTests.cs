@@ -46,6 +46,10 @@ public class PaymentsTests : AppTest
         await TapAsync("No", "button");
         Assert.Equal(2, Cards.Count);
 
+        // A dialog left with the back key deletes nothing, nor later on.
+        await Phone.RunAsync($"tap {Find(await Phone.ScreenAsync(), "1188") + 1}");
+        await Phone.RunAsync("back");
+
         await Phone.RunAsync($"tap {Find(await Phone.ScreenAsync(), "4242") + 1}");
         await TapAsync("OK", "button");
         screen = await Phone.WaitForAsync(s => !s.Contains("4242"));
@@ -65,6 +69,23 @@ public class PaymentsTests : AppTest
         screen = await Phone.WaitForAsync(s => s.Contains("The card was deleted successfully"), TimeSpan.FromSeconds(3));
         Assert.DoesNotContain("The card was deleted successfully", screen);
         Assert.DoesNotContain(Phone.Handset.Events, e => e.Contains("crashed"));
+    }
+
+    [Fact]
+    public async Task Without_the_server_a_card_is_neither_deleted_nor_added_and_the_app_says_so()
+    {
+        var screen = await OpenAsync("Payment cards");
+        await Server.StopAsync();
+
+        await Phone.RunAsync($"tap {Find(screen, "4242") + 1}");
+        await TapAsync("OK", "button");
+        screen = await Phone.WaitForAsync(s => s.Contains("toast: Something went wrong"));
+        Assert.Contains("toast: Something went wrong", screen);
+        Assert.StartsWith("== Payment cards ==", screen);
+
+        screen = await TapAsync("Add a new card");
+        Assert.DoesNotContain("Card registration", screen);
+        Assert.DoesNotContain(Phone.Handset.Events, e => e.StartsWith("unhandled exception"));
     }
 
     [Theory]

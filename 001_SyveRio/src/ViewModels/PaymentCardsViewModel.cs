@@ -92,8 +92,7 @@ namespace SyveRio.ViewModels
         {
             try
             {
-                // async void: the catches below only see exceptions thrown before the first await,
-                // and GoToHyperPage is itself async void, so its failures never reach them.
+                // GoToHyperPage is awaited, so its failures reach the catches below.
                 if (Settings.PaymentSource == 1)
                 {
                     if (clear)
@@ -104,11 +103,11 @@ namespace SyveRio.ViewModels
                     {
                         navigationService.GoTo(new NewPaymentCardPage());
                     }
-                    GoToHyperPage(false);
+                    await GoToHyperPage(false);
                 }
                 else
                 {
-                    GoToHyperPage();
+                    await GoToHyperPage();
                 }
             }
             catch (HttpNotFoundException ex)
@@ -182,7 +181,9 @@ namespace SyveRio.ViewModels
                            WeakReferenceMessenger.Default.Send(new DialogParameters(datas));
                        });
                         // A handler is registered for ConfirmDialog on every execution of this
-                        // command; it removes itself once the dialog is answered.
+                        // command, in place of one left by a dialog closed unanswered; it removes
+                        // itself once the dialog is answered.
+                        WeakReferenceMessenger.Default.Unregister<Messages.ConfirmDialog>(this);
                         WeakReferenceMessenger.Default.Register<Messages.ConfirmDialog>(this, async (r, m) =>
                         {
                             WeakReferenceMessenger.Default.Unregister<Messages.ConfirmDialog>(this);
@@ -194,17 +195,28 @@ namespace SyveRio.ViewModels
                                 });
 
                                 // The list is reloaded and the success toast shown only if the
-                                // service reports success.
-                                if (await paymentService.CancelUserCard(args.ToString()))
+                                // service reports success; a failed call shows the error toast.
+                                try
                                 {
-                                    await loadCards();
-                                    MainThread.BeginInvokeOnMainThread(() =>
+                                    if (await paymentService.CancelUserCard(args.ToString()))
                                     {
-                                        Toast.Instance.Show<ToastPage>(new
+                                        await loadCards();
+                                        MainThread.BeginInvokeOnMainThread(() =>
                                         {
-                                            Message = String.Format(Display.SuccessfullyDeleteCard),
-                                            Duration = 1500
+                                            Toast.Instance.Show<ToastPage>(new
+                                            {
+                                                Message = String.Format(Display.SuccessfullyDeleteCard),
+                                                Duration = 1500
+                                            });
                                         });
+                                    }
+                                }
+                                catch (Exception)
+                                {
+                                    Toast.Instance.Show<ToastPage>(new
+                                    {
+                                        Message = Settings.IsArabic ? "حدث خطأ ما، يرجى المحاولة لاحقًا وسنعمل على إصلاحه في أسرع وقت ممكن." : "Something went wrong, please try later so we will fix it as soon as possible.",
+                                        Duration = 20500
                                     });
                                 }
 
@@ -270,7 +282,7 @@ namespace SyveRio.ViewModels
         /// type for the main family member, then opening the payment page (unless the open card
         /// form takes it). Nothing happens if no member has IsMain set.
         /// </summary>
-        private async void GoToHyperPage(bool open = true)
+        private async Task GoToHyperPage(bool open = true)
         {
             var patient = Settings.FamilyList.FirstOrDefault(x => x.IsMain);
             if (patient != null)
@@ -294,8 +306,9 @@ namespace SyveRio.ViewModels
                     TransactionType = (int)Shared.Enums.PaymentType.Verification,
 
                 });
-                // The result of AddTransaction is not checked, so the page opens even if saving
-                // the transaction failed.
+                // Nothing opens unless the transaction was saved; the caller shows the error.
+                if (!savepayment)
+                    throw new HttpRequestException();
                 if (open)
                     navigationService.GoTo(new HyperPayPage());
                 // The message is sent right after navigating, so the payment page must already be
