@@ -173,4 +173,14 @@ public class PaymentsTests : AppTest
         Assert.Contains("Transaction status : Paid", screen);
         Assert.DoesNotContain("3c2b1a09", screen);
     }
+
+    [Fact]
+    public async Task Payment_history_without_the_server_says_something_went_wrong()
+    {
+        await OpenAsync("My balance");
+        await TapAsync("☰", "menu");
+        await Server.StopAsync();
+        await TapAsync("Payment history");
+        Assert.Contains("toast: Something went wrong", await Phone.WaitForAsync(s => s.Contains("toast: Something went wrong")));
+    }
 }

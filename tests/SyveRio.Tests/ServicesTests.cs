@@ -124,6 +124,15 @@ public class ServicesTests : AppTest
     }
 
     [Fact]
+    public async Task News_without_the_server_says_something_went_wrong()
+    {
+        await TapAsync("More", "tab");
+        await Server.StopAsync();
+        await TapAsync("News");
+        Assert.Contains("toast: Something went wrong", await Phone.WaitForAsync(s => s.Contains("toast: Something went wrong")));
+    }
+
+    [Fact]
     public async Task About_us_opens_mail_social_links_branch_maps_and_the_dialer()
     {
         await TapAsync("☰", "menu");

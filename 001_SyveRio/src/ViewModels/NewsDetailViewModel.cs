@@ -18,9 +18,9 @@ namespace SyveRio.ViewModels
         INewsService newsService = DependencyService.Get<INewsService>();
         public NewsDetailViewModel()
         {
-            try
-            {                              
-                Task.Run(async () => 
+            Task.Run(async () => 
+            {
+                try
                 {
                     var _news = await newsService.ReadNews();
                     // A null result or one that is not a NewsModel sequence leaves News unchanged,
@@ -31,22 +31,20 @@ namespace SyveRio.ViewModels
                         // SetProperty is also raised off the main thread.
                         News = new ObservableCollection<NewsModel>(_collection);
                     }
-                });
-            }
-            catch (HttpNotFoundException)
-            {
-                Toast.Instance.Show<Views.Dialogs.ToastPage>(new { GrowlMessage = Settings.IsArabic ? "حدث خطأ ما، يرجى المحاولة لاحقًا وسنعمل على إصلاحه في أسرع وقت ممكن." : "Something went wrong, please try later so we will fix it as soon as possible." });
-            }
-            catch (Exception)
-            {
-                Toast.Instance.Show<Views.Dialogs.ToastPage>(new { GrowlMessage = Settings.IsArabic ? "حدث خطأ ما، يرجى المحاولة لاحقًا وسنعمل على إصلاحه في أسرع وقت ممكن." : "Something went wrong, please try later so we will fix it as soon as possible." });
-            }
-            finally
-            {
-                // This is queued as soon as the background task has been started, so IsBusy turns
-                // false before the news has finished loading.
-                Device.BeginInvokeOnMainThread(() => IsBusy = false);
-            }
+                }
+                catch (HttpNotFoundException)
+                {
+                    Toast.Instance.Show<Views.Dialogs.ToastPage>(new { Message = Settings.IsArabic ? "حدث خطأ ما، يرجى المحاولة لاحقًا وسنعمل على إصلاحه في أسرع وقت ممكن." : "Something went wrong, please try later so we will fix it as soon as possible." });
+                }
+                catch (Exception)
+                {
+                    Toast.Instance.Show<Views.Dialogs.ToastPage>(new { Message = Settings.IsArabic ? "حدث خطأ ما، يرجى المحاولة لاحقًا وسنعمل على إصلاحه في أسرع وقت ممكن." : "Something went wrong, please try later so we will fix it as soon as possible." });
+                }
+                finally
+                {
+                    Device.BeginInvokeOnMainThread(() => IsBusy = false);
+                }
+            });
         }
 
         public ObservableCollection<NewsModel> News 
