@@ -47,6 +47,24 @@ public abstract class AppTest : IAsyncLifetime
         try { Directory.Delete(DataFolder, true); } catch (IOException) { }
     }
 
+    /// <summary>The server answers nothing for <paramref name="seconds"/>, as over a slow network; the task ends when it answers again.</summary>
+    protected Task SlowServerAsync(double seconds)
+    {
+        var held = new ManualResetEventSlim();
+        var answering = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
+        new Thread(() =>
+        {
+            lock (Store.Lock)
+            {
+                held.Set();
+                Thread.Sleep(TimeSpan.FromSeconds(seconds));
+            }
+            answering.SetResult();
+        }).Start();
+        held.Wait();
+        return answering.Task;
+    }
+
     /// <summary>The number of the first element on screen, a list item's own controls too, whose line holds <paramref name="text"/>.</summary>
     protected static int Find(string screen, string text, string kind = null)
     {

@@ -88,6 +88,8 @@ public class ContactTests : AppTest
     {
         await HomeAsync();
         await TapAsync("Services", "tab");
+        // Over a slow network too, the form opens on the nature once the natures arrive.
+        _ = SlowServerAsync(5);
         var screen = await TapAsync("Request a medical report");
         screen = await Phone.WaitForAsync(s => s.Contains("picker: : Request medical report"));
         Assert.Contains("picker: : Request medical report", screen);

@@ -81,6 +81,17 @@ public class ServicesTests : AppTest
     }
 
     [Fact]
+    public async Task Home_health_care_opens_at_once_over_a_slow_network_and_its_purposes_follow()
+    {
+        var answering = SlowServerAsync(3);
+        var screen = await TapAsync("Home health care");
+        Assert.Contains("== Home health care ==", screen);
+        Assert.False(answering.IsCompleted);
+        await answering;
+        await PickAsync(1, "Physiotherapy");
+    }
+
+    [Fact]
     public async Task Notifications_are_listed_the_badge_clears_and_one_opens_its_link()
     {
         await SignInAsync();

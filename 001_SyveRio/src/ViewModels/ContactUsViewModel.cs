@@ -326,14 +326,13 @@ namespace SyveRio.ViewModels
                                 int counters = 0;
 
                                 // This waits for the constructor's background load to fill
-                                // RequestNatures. It gives up after 300 delays of at least 1 ms
-                                // each, which is roughly 0.3 s or more depending on timer
-                                // resolution.
+                                // RequestNatures. It gives up after 300 delays of 100 ms each,
+                                // about 30 s, as over a slow network.
                                 while (this.RequestNatures == null)
                                 {
                                     if (counters == 300)
                                         return;
-                                    await Task.Delay(1);
+                                    await Task.Delay(100);
                                     counters++;
                                 }
 

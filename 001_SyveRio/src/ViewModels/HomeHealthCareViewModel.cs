@@ -69,8 +69,8 @@ namespace SyveRio.ViewModels
         {
             try
             {
-                // The .Wait() blocks the constructor until the visit types load, so the picker is
-                // filled before the page binds.
+                // The visit types load in the background, so the page opens at once and the
+                // picker fills when they arrive.
                 Task.Run(async () =>
                 {
                     try
@@ -89,7 +89,7 @@ namespace SyveRio.ViewModels
                     {
                         Toast.Instance.Show<ToastPage>(new { Message = ex.Message, Duration = 20500 });
                     }
-                }).Wait();
+                });
             }
             catch
             {
