@@ -135,6 +135,7 @@ namespace SyveRio.ViewModels
         {
             // Returns at once while the view model is busy, so no second PDF request starts.
             if (IsBusy) return;
+            IsBusy = true;
             try
             {
                 if (args is InvoicesModel invoices)
@@ -161,6 +162,10 @@ namespace SyveRio.ViewModels
             catch(Exception)
             {
 
+            }
+            finally
+            {
+                IsBusy = false;
             }
 
       
