@@ -81,6 +81,17 @@ public class ServicesTests : AppTest
     }
 
     [Fact]
+    public async Task Home_health_care_opens_at_once_over_a_slow_network_and_its_purposes_follow()
+    {
+        var answering = SlowServerAsync(3);
+        var screen = await TapAsync("Home health care");
+        Assert.Contains("== Home health care ==", screen);
+        Assert.False(answering.IsCompleted);
+        await answering;
+        await PickAsync(1, "Physiotherapy");
+    }
+
+    [Fact]
     public async Task Notifications_are_listed_the_badge_clears_and_one_opens_its_link()
     {
         await SignInAsync();
@@ -121,6 +132,15 @@ public class ServicesTests : AppTest
         await Phone.WaitForAsync(s => s.Contains("Holiday working hours"));
         await TapAsync("Flu vaccine available", "item");
         Assert.Contains("https://news.example/flu.jpg", Opened);
+    }
+
+    [Fact]
+    public async Task News_without_the_server_says_something_went_wrong()
+    {
+        await TapAsync("More", "tab");
+        await Server.StopAsync();
+        await TapAsync("News");
+        Assert.Contains("toast: Something went wrong", await Phone.WaitForAsync(s => s.Contains("toast: Something went wrong")));
     }
 
     [Fact]
