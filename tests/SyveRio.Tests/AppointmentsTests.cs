@@ -34,6 +34,14 @@ public class AppointmentsTests : AppTest
         return await Phone.RunAsync($"tap {button.Groups[1].Value}");
     }
 
+    /// <summary>Presses the back key until the screen starts with <paramref name="title"/> (a dialog may stand over the busy overlay).</summary>
+    async Task BackToAsync(string title)
+    {
+        for (var i = 0; i < 3 && !(await Phone.ScreenAsync()).StartsWith(title); i++)
+            await Phone.RunAsync("back");
+        Assert.StartsWith(title, await Phone.ScreenAsync());
+    }
+
     [Fact]
     public async Task My_appointments_show_the_buttons_each_allows_and_my_services_apart()
     {
@@ -92,6 +100,9 @@ public class AppointmentsTests : AppTest
         await TapInCardAsync("Dr. Maha Al-Dosari", "08:15", "Cancel appointment");
         await TapAsync("No", "button");
         Assert.False(Store.D.Appointments.First(a => a.Id == 3).Cancelled);
+        // Closed with the back key, with no answer.
+        await TapInCardAsync("Dr. Maha Al-Dosari", "08:15", "Cancel appointment");
+        await BackToAsync("== My appointments");
 
         await TapInCardAsync("Dr. Ahmed Al-Saleh", "11:00", "Cancel appointment");
         await TapAsync("OK", "button");
@@ -146,6 +157,21 @@ public class AppointmentsTests : AppTest
     }
 
     [Fact]
+    public async Task A_cancellation_closed_with_the_back_key_leaves_a_later_check_in_its_payment()
+    {
+        await OpenAppointmentsAsync();
+        await TapInCardAsync("Dr. Maha Al-Dosari", "08:15", "Cancel appointment");
+        await BackToAsync("== My appointments");
+
+        await TapInCardAsync("Dr. Ahmed Al-Saleh", "11:00", "Check in");
+        await Phone.WaitForAsync(s => s.Contains("Please pay"));
+        await TapAsync("OK", "button");
+        await Phone.WaitForAsync(s => s.Contains("Return to the app"));
+        Assert.IsType<HyperPayPage>(await Phone.PageAsync());
+        Assert.False(Store.D.Appointments.First(a => a.Id == 3).Cancelled);
+    }
+
+    [Fact]
     public async Task Rescheduling_cancels_the_old_appointment_and_books_the_new_time()
     {
         await OpenAppointmentsAsync();
@@ -193,6 +219,29 @@ public class AppointmentsTests : AppTest
         await TapAsync("OK", "button");
         Assert.Contains("Please pay 150.00 SAR for the requested services", await Phone.WaitForAsync(s => s.Contains("Please pay")));
         Assert.Equal("Pending", Store.D.Services.First(s => s.ServiceName == "Chest X-ray").State);
+    }
+
+    [Fact]
+    public async Task A_confirmation_closed_with_the_back_key_leaves_later_check_ins_their_own_answers()
+    {
+        await OpenAppointmentsAsync();
+        await TapAsync("My services");
+        await TapInCardAsync("Dr. Youssef Haddad", "01:00 PM", "Services");
+        await Phone.WaitForAsync(s => s.Contains("Chest X-ray"));
+
+        await TapInCardAsync("", "Radiology", "Check in");
+        await Phone.WaitForAsync(s => s.Contains("insurer"));
+        await BackToAsync("== Services");
+        await TapInCardAsync("", "Radiology", "Check in");
+        Assert.Contains("insurer's approval", await Phone.WaitForAsync(s => s.Contains("insurer")));
+        await BackToAsync("== Services");
+
+        await TapInCardAsync("", "Laboratory", "Check in");
+        await Phone.WaitForAsync(s => s.Contains("Please pay 200.00 SAR"));
+        await TapAsync("OK", "button");
+        await Phone.WaitForAsync(s => s.Contains("Return to the app"));
+        Assert.IsType<HyperPayPage>(await Phone.PageAsync());
+        Assert.Equal("Requested", Store.D.Services.First(s => s.ServiceName == "Chest X-ray").State);
     }
 
     [Fact]

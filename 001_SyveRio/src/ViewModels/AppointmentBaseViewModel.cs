@@ -224,9 +224,11 @@ public class AppointmentBaseViewModel : BaseViewModel
     {
         try
         {
-            // Registers a one-shot handler for the confirm dialog's result. It runs for any
-            // result, but only Ok starts payment, and it always unregisters itself afterwards, so
-            // each check-in gets at most one payment attempt.
+            // Registers a one-shot handler for the confirm dialog's result, in place of one left
+            // by a dialog closed without a reply. It runs for any result, but only Ok starts
+            // payment, and it always unregisters itself afterwards, so each check-in gets at most
+            // one payment attempt.
+            WeakReferenceMessenger.Default.Unregister<ConfirmDialog>(this);
             WeakReferenceMessenger.Default.Register<ConfirmDialog>(this, async (type, result) =>
             {
                 if (result.Value.Equals(PopupMessageDialogResult.Ok))

@@ -240,8 +240,10 @@ namespace SyveRio.ViewModels
                             });
                             
 
-                        // The reply listener is registered per cancel request and removed in the
-                        // finally block after an "OK" reply, or at once after any other reply.
+                        // The reply listener is registered per cancel request, in place of one left
+                        // by a dialog closed without a reply, and removed in the finally block after
+                        // an "OK" reply, or at once after any other reply.
+                        WeakReferenceMessenger.Default.Unregister<ConfirmDialog>(this);
                         WeakReferenceMessenger.Default.Register<ConfirmDialog>(this, async (r, m) =>
                         {
                             if (m.Value == PopupMessageDialogResult.OK)

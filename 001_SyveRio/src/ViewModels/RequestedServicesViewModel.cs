@@ -103,8 +103,10 @@ public class RequestedServicesViewModel : BaseViewModel
 							string message = string.Join("\r\n", confirmations);
 							data.Add("Message", message);
 							// The handler stays registered when the user cancels, so the next
-							// confirmation result for this view model reaches it; only a BackHome
-							// result leads to check-in.
+							// confirmation result for this view model reaches it, until the next
+							// check-in registers its own in place of it; only a BackHome result
+							// leads to check-in.
+							WeakReferenceMessenger.Default.Unregister<Messages.ConfirmDialog>(this);
 							WeakReferenceMessenger.Default.Register<Messages.ConfirmDialog>(this, (type, result) =>
 							{
 								if (result.Value == PopupMessageDialogResult.Cancel)
@@ -255,8 +257,10 @@ public class RequestedServicesViewModel : BaseViewModel
 	{
 		try
 		{
-			// Waits for the patient's answer on the pending dialog; only BackHome opens payment,
-			// and the handler unregisters itself after any result.
+			// Waits for the patient's answer on the pending dialog, in place of a handler left by a
+			// dialog closed without a reply; only BackHome opens payment, and the handler
+			// unregisters itself after any result.
+			WeakReferenceMessenger.Default.Unregister<Messages.ConfirmDialog>(this);
 			WeakReferenceMessenger.Default.Register<Messages.ConfirmDialog>(this, (type, result) =>
 			{
 				if (result.Value == PopupMessageDialogResult.BackHome)
