@@ -79,6 +79,11 @@ public class AppointmentsTests : AppTest
         await TapInCardAsync("Dr. Maha Al-Dosari", "08:15", "Add to calendar");
         await Phone.WaitForAsync(s => s.Contains("added to your calendar"));
         Assert.Contains("Dr. Maha Al-Dosari", Assert.Single(await await Phone.OnUi(() => CalendarStore.GetEvents("1"))).Title);
+        // The person's own events: on the appointment's day, at its time without a description, and naming the doctor.
+        var day = Store.D.Appointments.First(a => a.Id == 3).Time.Date;
+        await await Phone.OnUi(() => CalendarStore.CreateEvent("1", "School trip", "Khalid's class", "", day, day.AddHours(1)));
+        await await Phone.OnUi(() => CalendarStore.CreateEvent("1", "Pharmacy", null, "", day.AddHours(8.25), day.AddHours(8.5)));
+        await await Phone.OnUi(() => CalendarStore.CreateEvent("1", "Thank-you card", "For Dr. Maha Al-Dosari", "", day.AddDays(1), day.AddDays(1).AddHours(1)));
 
         var screen = await TapInCardAsync("Dr. Maha Al-Dosari", "08:15", "Cancel appointment");
         Assert.Contains("Are you sure you want to cancel this appointment?", screen);
@@ -86,7 +91,7 @@ public class AppointmentsTests : AppTest
         await Phone.WaitForAsync(s => !s.Contains("Are you sure"));
 
         Assert.True(Store.D.Appointments.First(a => a.Id == 3).Cancelled);
-        Assert.Empty(await await Phone.OnUi(() => CalendarStore.GetEvents("1")));
+        Assert.Equal(new[] { "School trip", "Pharmacy", "Thank-you card" }, (await await Phone.OnUi(() => CalendarStore.GetEvents("1"))).Select(e => e.Title));
     }
 
     [Fact]

@@ -281,11 +281,10 @@ namespace SyveRio.ViewModels
                                                     {
                                                         foreach (var event1 in events)
                                                         {
-                                                            // An event matches if its start equals the
-                                                            // appointment date or its description contains the
-                                                            // doctor text. This can delete several events,
-                                                            // including unrelated ones for the same doctor.
-                                                            if (event1.StartDate.Equals(appointment.Date) || event1.Description.Contains(appointment.Doctor))
+                                                            // An event matches if it starts at the appointment's
+                                                            // time and its description names the doctor, as the
+                                                            // reminder added for it does.
+                                                            if (event1.StartDate.Equals(appointment.Time) && (event1.Description?.Contains(appointment.Doctor) ?? false))
                                                             {
                                                                 await Controls.CalendarControls.CalendarStore.Default.DeleteEvent(event1.Id);
                                                             }
@@ -324,6 +323,9 @@ namespace SyveRio.ViewModels
                                     // Only the first validation error is shown to the user.
                                     ErrorModel errorValue = exception.Errors[0];
                                     ashException.Add("Message", errorValue.Error);
+                                }
+                                catch
+                                {
                                 }
                                 finally
                                 {
