@@ -199,6 +199,29 @@ public class AppointmentsTests : AppTest
     }
 
     [Fact]
+    public async Task A_change_whose_old_appointment_can_no_longer_be_cancelled_books_nothing()
+    {
+        await OpenAppointmentsAsync();
+
+        await TapInCardAsync("Dr. Maha Al-Dosari", "08:15", "Change");
+        var screen = await Phone.WaitForAsync(s => Regex.IsMatch(s, @"button: \d\d:\d\d"));
+        await Phone.RunAsync($"tap {Regex.Match(screen, @"^\s*(\d+)\s+button: \d\d:\d\d [AP]M", RegexOptions.Multiline).Groups[1].Value}");
+        await TapAsync("Next", "button");
+        await Phone.WaitForAsync(s => s.Contains("item: Khalid"));
+        await TapAsync("Khalid", "item");
+        await TapAsync("Confirm", "button");
+        await Phone.WaitForAsync(s => s.Contains("change your"));
+        // Meanwhile the old appointment's time has come.
+        var old = Store.D.Appointments.First(a => a.Id == 3);
+        old.Time = DateTime.Now.AddMinutes(-1);
+        await TapAsync("OK", "button");
+
+        Assert.Contains("toast: This appointment can no longer be cancelled", await Phone.WaitForAsync(s => s.Contains("toast:")));
+        Assert.False(old.Cancelled);
+        Assert.Single(Store.D.Appointments, a => a.DoctorId == 2 && a.PatientId == 102);
+    }
+
+    [Fact]
     public async Task Requested_services_are_checked_in_by_group()
     {
         await OpenAppointmentsAsync();

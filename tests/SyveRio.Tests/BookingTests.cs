@@ -81,6 +81,22 @@ public class BookingTests : AppTest
     }
 
     [Fact]
+    public async Task The_confirmation_shows_the_doctor_and_time_also_when_the_reasons_cannot_be_read()
+    {
+        await SignedInHomeAsync();
+        await TapAsync("Book an appointment", "tap");
+        await TapAsync("King Fahad", "tap");
+        await TapAsync("Dr. Youssef Haddad", "item");
+        await Phone.WaitForAsync(s => s.Contains("button: Next"));
+        // The server is out of reach when the confirmation opens.
+        await Server.StopAsync();
+        await FirstSlotAsync();
+
+        var screen = await Phone.WaitForAsync(s => s.Contains("Who is the patient?") && s.Contains("Dr. Youssef Haddad"));
+        Assert.Contains("King Fahad", screen);
+    }
+
+    [Fact]
     public async Task A_guest_who_picks_a_slot_books_it_after_signing_in()
     {
         await HomeAsync();

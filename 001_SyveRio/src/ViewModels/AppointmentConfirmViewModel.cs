@@ -105,12 +105,18 @@ namespace SyveRio.ViewModels
                 WeakReferenceMessenger.Default.Register<AppointmentConfirm>(this, async (r, data) =>
                 {
                     // Reasons are loaded before the slot data is applied. If the service returns
-                    // null, the earlier list stays and the picker can still be shown.
-                    var result = await bookingDetailService.ReadReasonAsync(data.Value.Doctor.SpecialtyId);
-                     if(result is  not null)
-                     {
-                        AppointmentReason = new ObservableCollection<ReadModel>(result);
+                    // null or fails, the earlier list stays and the picker can still be shown.
+                    try
+                    {
+                        var result = await bookingDetailService.ReadReasonAsync(data.Value.Doctor.SpecialtyId);
+                        if(result is  not null)
+                        {
+                            AppointmentReason = new ObservableCollection<ReadModel>(result);
 
+                        }
+                    }
+                    catch
+                    {
                     }
                     handleAppointmentMessage(data.Value);
                     WeakReferenceMessenger.Default.Unregister<AppointmentConfirm>(this);
@@ -215,19 +221,29 @@ namespace SyveRio.ViewModels
                                         IsBusy = false;
                                     });
 
-
+                                    // The booking goes ahead only once the old appointment is
+                                    // cancelled; a failed cancel books nothing.
+                                    // استمرار الى الحجز الجديد
+                                    BookAppointment();
+                                }
+                                catch (HttpValidationException ex)
+                                {
+                                    Device.BeginInvokeOnMainThread(() =>
+                                    {
+                                        IsBusy = false;
+                                    });
+                                    AiForms.Dialogs.Toast.Instance.Show<ToastPage>(new { Message = ex.Errors[0].Error, Duration = 1500 });
                                 }
                                 catch
                                 {
+                                    Device.BeginInvokeOnMainThread(() =>
+                                    {
+                                        IsBusy = false;
+                                    });
                                 }
                                 finally
                                 {
-                                    // The booking goes ahead in finally even if the cancel call
-                                    // throws. The cancel result is not checked.
                                     WeakReferenceMessenger.Default.Unregister<ConfirmDialog>(this);
-
-                                    // استمرار الى الحجز الجديد
-                                    BookAppointment();
                                 }
                             }
                         });
