@@ -314,7 +314,8 @@ public class AppointmentBaseViewModel : BaseViewModel
                 if (statusRemnders != PermissionStatus.Granted)
                 {
                     // Request the reminders permission
-                    RequestReminderPermissionAsync();
+                    await RequestReminderPermissionAsync();
+                    statusRemnders = await Permissions.CheckStatusAsync<Permissions.Reminders>();
                 }
                 // The event is added only when write, read and reminders are all granted at this
                 // point. Otherwise no event is created and no toast is shown.
@@ -325,6 +326,7 @@ public class AppointmentBaseViewModel : BaseViewModel
                         IsBusy = true;
                     });
                     var calendars = await CalendarStore.Default.GetCalendars();
+                    bool added = false;
                     // Each calendar is tried in turn until one accepts the event. The break stops
                     // after the first success, so at most one event is created.
                     foreach (var cal in calendars)
@@ -337,15 +339,16 @@ public class AppointmentBaseViewModel : BaseViewModel
                             " " + Resources.Display.Doctors + " "+ appointment.Doctor + " " + Resources.Display.In + " " + branch + " " +
                             location + " " + Resources.Display.location + " " + map,
                             map, appointment.Time, appointment.Time.AddMinutes(15));
+                            added = true;
                             break;
                         }
                         catch(Exception ex)
                         {
                         }
                     }
-                    // This toast is shown after the loop whether or not any calendar accepted the
-                    // event.
-                    Toast.Instance.Show<ToastPage>(new { Message = Resources.Display.AppointmentAddedToYourCalendar, Duration = 2500 });
+                    // This toast is shown after the loop only when a calendar accepted the event.
+                    if (added)
+                        Toast.Instance.Show<ToastPage>(new { Message = Resources.Display.AppointmentAddedToYourCalendar, Duration = 2500 });
                 }
                 MainThread.BeginInvokeOnMainThread(() =>
                 {
