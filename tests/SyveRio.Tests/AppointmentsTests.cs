@@ -273,6 +273,21 @@ public class AppointmentsTests : AppTest
     }
 
     [Fact]
+    public async Task Rows_of_a_group_that_differ_in_being_enabled_are_each_shown_once()
+    {
+        var lipid = Store.D.Services.First(s => s.ServiceName == "Lipid profile");
+        (lipid.Enabled, lipid.Message) = (false, "The lipid profile waits for the doctor's approval");
+        await OpenAppointmentsAsync();
+        await TapAsync("My services");
+        await TapInCardAsync("Dr. Youssef Haddad", "01:00 PM", "Services");
+        var screen = await Phone.WaitForAsync(s => s.Contains("Complete blood count"));
+
+        Assert.Equal(2, Regex.Matches(screen, @"item: .*\| Laboratory \|").Count);
+        Assert.Single(Regex.Matches(screen, "Lipid profile"));
+        Assert.Single(Regex.Matches(screen, "Complete blood count"));
+    }
+
+    [Fact]
     public async Task A_closed_group_is_not_checked_in_and_says_why()
     {
         await OpenAppointmentsAsync("omar");

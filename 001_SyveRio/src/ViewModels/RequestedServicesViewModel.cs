@@ -52,9 +52,8 @@ public class RequestedServicesViewModel : BaseViewModel
 							{
 								// Groups by group name, display text, enabled flag and message
 								// together; rows of one group that differ in any of these form
-								// separate groups, each of which still takes every row with that
-								// group name.
-								this.Services = new ObservableCollection<RequestedServicesGroup>(result.GroupBy(x => new { x.Group, x.GroupDisplay, x.Enabled, x.Message }).Select(x => new RequestedServicesGroup(x.Key.Group, x.Key.GroupDisplay, x.Key.Enabled, x.Key.Message, new ObservableCollection<RequestedServicesModel>(result.Where(y => y.Group == x.Key.Group).ToList()))));
+								// separate groups, each of which takes only its own rows.
+								this.Services = new ObservableCollection<RequestedServicesGroup>(result.GroupBy(x => new { x.Group, x.GroupDisplay, x.Enabled, x.Message }).Select(x => new RequestedServicesGroup(x.Key.Group, x.Key.GroupDisplay, x.Key.Enabled, x.Key.Message, new ObservableCollection<RequestedServicesModel>(x.ToList()))));
 							}
 				}
 				finally
@@ -234,8 +233,11 @@ public class RequestedServicesViewModel : BaseViewModel
 				{
 					if (Shell.Current.Navigation.ModalStack.Count > 0)
 					{
-						while (Shell.Current.Navigation.ModalStack.Count > 0)
-							await Shell.Current.Navigation.PopModalAsync();
+						await MainThread.InvokeOnMainThreadAsync(async () =>
+						{
+							while (Shell.Current.Navigation.ModalStack.Count > 0)
+								await Shell.Current.Navigation.PopModalAsync();
+						});
 					}
 					MessageDialogView messageView = new();
 					Device.BeginInvokeOnMainThread(async () =>
