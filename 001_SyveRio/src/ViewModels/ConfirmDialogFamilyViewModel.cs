@@ -23,6 +23,7 @@ namespace SyveRio.ViewModels
 
         private int? _patientId;
         private PatientDisplayModel _selectedPatient;
+        private ObservableCollection<PatientDisplayModel> _family;
         #endregion DataMembers
 
         #region Constructors
@@ -31,8 +32,8 @@ namespace SyveRio.ViewModels
         {
             this.Name = new Validatable<string>();
 
-            // Family is assigned on a worker thread without change notification, so a binding read
-            // before it is set does not update.
+            // Family is assigned on a worker thread; its change notification updates a binding read
+            // before it is set.
             _ = Task.Run(() =>
             {
                 if (Settings.FamilyList != null)
@@ -45,7 +46,7 @@ namespace SyveRio.ViewModels
         #endregion Constructors
 
         #region Properties
-        public ObservableCollection<PatientDisplayModel> Family { get; set; }
+        public ObservableCollection<PatientDisplayModel> Family { get => this._family; set => this.SetProperty(ref this._family, value); }
         public int? PatientId
         {
             get
