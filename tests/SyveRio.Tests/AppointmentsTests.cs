@@ -42,6 +42,19 @@ public class AppointmentsTests : AppTest
         Assert.StartsWith(title, await Phone.ScreenAsync());
     }
 
+    /// <summary>Changes Khalid's appointment with Dr. Maha Al-Dosari to her first free time, up to the question whether to change it.</summary>
+    async Task ChangeToFirstFreeTimeAsync()
+    {
+        await TapInCardAsync("Dr. Maha Al-Dosari", "08:15", "Change");
+        var screen = await Phone.WaitForAsync(s => Regex.IsMatch(s, @"button: \d\d:\d\d"));
+        await Phone.RunAsync($"tap {Regex.Match(screen, @"^\s*(\d+)\s+button: \d\d:\d\d [AP]M", RegexOptions.Multiline).Groups[1].Value}");
+        await TapAsync("Next", "button");
+        await Phone.WaitForAsync(s => s.Contains("item: Khalid"));
+        await TapAsync("Khalid", "item");
+        await TapAsync("Confirm", "button");
+        await Phone.WaitForAsync(s => s.Contains("change your"));
+    }
+
     [Fact]
     public async Task My_appointments_show_the_buttons_each_allows_and_my_services_apart()
     {
@@ -199,18 +212,32 @@ public class AppointmentsTests : AppTest
     }
 
     [Fact]
+    public async Task A_declined_change_is_not_made_by_a_later_cancellation()
+    {
+        // Today's 11:00 can no longer be cancelled once its time has passed: it moves to tomorrow.
+        var later = Store.D.Appointments.First(a => a.Id == 2);
+        (later.Date, later.Time) = (later.Date.AddDays(1), later.Time.AddDays(1));
+        await OpenAppointmentsAsync();
+
+        await ChangeToFirstFreeTimeAsync();
+        await TapAsync("No", "button");
+        await BackToAsync("== My appointments");
+
+        await TapInCardAsync("Dr. Ahmed Al-Saleh", "11:00", "Cancel appointment");
+        await TapAsync("OK", "button");
+        await Phone.WaitForAsync(s => s.StartsWith("== SyveRio"));
+
+        Assert.True(later.Cancelled);
+        Assert.False(Store.D.Appointments.First(a => a.Id == 3).Cancelled);
+        Assert.Single(Store.D.Appointments, a => a.DoctorId == 2 && a.PatientId == 102);
+    }
+
+    [Fact]
     public async Task A_change_whose_old_appointment_can_no_longer_be_cancelled_books_nothing()
     {
         await OpenAppointmentsAsync();
 
-        await TapInCardAsync("Dr. Maha Al-Dosari", "08:15", "Change");
-        var screen = await Phone.WaitForAsync(s => Regex.IsMatch(s, @"button: \d\d:\d\d"));
-        await Phone.RunAsync($"tap {Regex.Match(screen, @"^\s*(\d+)\s+button: \d\d:\d\d [AP]M", RegexOptions.Multiline).Groups[1].Value}");
-        await TapAsync("Next", "button");
-        await Phone.WaitForAsync(s => s.Contains("item: Khalid"));
-        await TapAsync("Khalid", "item");
-        await TapAsync("Confirm", "button");
-        await Phone.WaitForAsync(s => s.Contains("change your"));
+        await ChangeToFirstFreeTimeAsync();
         // Meanwhile the old appointment's time has come.
         var old = Store.D.Appointments.First(a => a.Id == 3);
         old.Time = DateTime.Now.AddMinutes(-1);

@@ -200,9 +200,8 @@ namespace SyveRio.ViewModels
                             WeakReferenceMessenger.Default.Send(new DialogParameters(datatonfirm));
 
                         });
-                        // The listener is registered only here, after a confirm press. Nothing
-                        // unregisters it on a non-OK answer, so a second press while it is still
-                        // registered would try to register it again.
+                        // The listener is registered only here, after a confirm press, and removed
+                        // after any answer.
                         WeakReferenceMessenger.Default.Register<ConfirmDialog>(this, async (r, m) =>
                         {
                             if (m.Value.Equals(PopupMessageDialogResult.OK))
@@ -245,6 +244,10 @@ namespace SyveRio.ViewModels
                                 {
                                     WeakReferenceMessenger.Default.Unregister<ConfirmDialog>(this);
                                 }
+                            }
+                            else
+                            {
+                                WeakReferenceMessenger.Default.Unregister<ConfirmDialog>(this);
                             }
                         });
 
