@@ -34,6 +34,27 @@ public class AppointmentsTests : AppTest
         return await Phone.RunAsync($"tap {button.Groups[1].Value}");
     }
 
+    /// <summary>Presses the back key until the screen starts with <paramref name="title"/> (a dialog may stand over the busy overlay).</summary>
+    async Task BackToAsync(string title)
+    {
+        for (var i = 0; i < 3 && !(await Phone.ScreenAsync()).StartsWith(title); i++)
+            await Phone.RunAsync("back");
+        Assert.StartsWith(title, await Phone.ScreenAsync());
+    }
+
+    /// <summary>Changes Khalid's appointment with Dr. Maha Al-Dosari to her first free time, up to the question whether to change it.</summary>
+    async Task ChangeToFirstFreeTimeAsync()
+    {
+        await TapInCardAsync("Dr. Maha Al-Dosari", "08:15", "Change");
+        var screen = await Phone.WaitForAsync(s => Regex.IsMatch(s, @"button: \d\d:\d\d"));
+        await Phone.RunAsync($"tap {Regex.Match(screen, @"^\s*(\d+)\s+button: \d\d:\d\d [AP]M", RegexOptions.Multiline).Groups[1].Value}");
+        await TapAsync("Next", "button");
+        await Phone.WaitForAsync(s => s.Contains("item: Khalid"));
+        await TapAsync("Khalid", "item");
+        await TapAsync("Confirm", "button");
+        await Phone.WaitForAsync(s => s.Contains("change your"));
+    }
+
     [Fact]
     public async Task My_appointments_show_the_buttons_each_allows_and_my_services_apart()
     {
@@ -71,6 +92,11 @@ public class AppointmentsTests : AppTest
         await TapInCardAsync("Dr. Maha Al-Dosari", "08:15", "Add to calendar");
         await Phone.WaitForAsync(s => s.Contains("added to your calendar"));
         Assert.Contains("Dr. Maha Al-Dosari", Assert.Single(await await Phone.OnUi(() => CalendarStore.GetEvents("1"))).Title);
+        // The person's own events: on the appointment's day, at its time without a description, and naming the doctor.
+        var day = Store.D.Appointments.First(a => a.Id == 3).Time.Date;
+        await await Phone.OnUi(() => CalendarStore.CreateEvent("1", "School trip", "Khalid's class", "", day, day.AddHours(1)));
+        await await Phone.OnUi(() => CalendarStore.CreateEvent("1", "Pharmacy", null, "", day.AddHours(8.25), day.AddHours(8.5)));
+        await await Phone.OnUi(() => CalendarStore.CreateEvent("1", "Thank-you card", "For Dr. Maha Al-Dosari", "", day.AddDays(1), day.AddDays(1).AddHours(1)));
 
         var screen = await TapInCardAsync("Dr. Maha Al-Dosari", "08:15", "Cancel appointment");
         Assert.Contains("Are you sure you want to cancel this appointment?", screen);
@@ -78,7 +104,7 @@ public class AppointmentsTests : AppTest
         await Phone.WaitForAsync(s => !s.Contains("Are you sure"));
 
         Assert.True(Store.D.Appointments.First(a => a.Id == 3).Cancelled);
-        Assert.Empty(await await Phone.OnUi(() => CalendarStore.GetEvents("1")));
+        Assert.Equal(new[] { "School trip", "Pharmacy", "Thank-you card" }, (await await Phone.OnUi(() => CalendarStore.GetEvents("1"))).Select(e => e.Title));
     }
 
     [Fact]
@@ -92,6 +118,9 @@ public class AppointmentsTests : AppTest
         await TapInCardAsync("Dr. Maha Al-Dosari", "08:15", "Cancel appointment");
         await TapAsync("No", "button");
         Assert.False(Store.D.Appointments.First(a => a.Id == 3).Cancelled);
+        // Closed with the back key, with no answer.
+        await TapInCardAsync("Dr. Maha Al-Dosari", "08:15", "Cancel appointment");
+        await BackToAsync("== My appointments");
 
         await TapInCardAsync("Dr. Ahmed Al-Saleh", "11:00", "Cancel appointment");
         await TapAsync("OK", "button");
@@ -146,6 +175,21 @@ public class AppointmentsTests : AppTest
     }
 
     [Fact]
+    public async Task A_cancellation_closed_with_the_back_key_leaves_a_later_check_in_its_payment()
+    {
+        await OpenAppointmentsAsync();
+        await TapInCardAsync("Dr. Maha Al-Dosari", "08:15", "Cancel appointment");
+        await BackToAsync("== My appointments");
+
+        await TapInCardAsync("Dr. Ahmed Al-Saleh", "11:00", "Check in");
+        await Phone.WaitForAsync(s => s.Contains("Please pay"));
+        await TapAsync("OK", "button");
+        await Phone.WaitForAsync(s => s.Contains("Return to the app"));
+        Assert.IsType<HyperPayPage>(await Phone.PageAsync());
+        Assert.False(Store.D.Appointments.First(a => a.Id == 3).Cancelled);
+    }
+
+    [Fact]
     public async Task Rescheduling_cancels_the_old_appointment_and_books_the_new_time()
     {
         await OpenAppointmentsAsync();
@@ -165,6 +209,43 @@ public class AppointmentsTests : AppTest
         Assert.True(Store.D.Appointments.First(a => a.Id == 3).Cancelled);
         var booked = Assert.Single(Store.D.Appointments, a => a.DoctorId == 2 && a.PatientId == 102 && !a.Cancelled);
         Assert.NotEqual(3, booked.Id);
+    }
+
+    [Fact]
+    public async Task A_declined_change_is_not_made_by_a_later_cancellation()
+    {
+        // Today's 11:00 can no longer be cancelled once its time has passed: it moves to tomorrow.
+        var later = Store.D.Appointments.First(a => a.Id == 2);
+        (later.Date, later.Time) = (later.Date.AddDays(1), later.Time.AddDays(1));
+        await OpenAppointmentsAsync();
+
+        await ChangeToFirstFreeTimeAsync();
+        await TapAsync("No", "button");
+        await BackToAsync("== My appointments");
+
+        await TapInCardAsync("Dr. Ahmed Al-Saleh", "11:00", "Cancel appointment");
+        await TapAsync("OK", "button");
+        await Phone.WaitForAsync(s => s.StartsWith("== SyveRio"));
+
+        Assert.True(later.Cancelled);
+        Assert.False(Store.D.Appointments.First(a => a.Id == 3).Cancelled);
+        Assert.Single(Store.D.Appointments, a => a.DoctorId == 2 && a.PatientId == 102);
+    }
+
+    [Fact]
+    public async Task A_change_whose_old_appointment_can_no_longer_be_cancelled_books_nothing()
+    {
+        await OpenAppointmentsAsync();
+
+        await ChangeToFirstFreeTimeAsync();
+        // Meanwhile the old appointment's time has come.
+        var old = Store.D.Appointments.First(a => a.Id == 3);
+        old.Time = DateTime.Now.AddMinutes(-1);
+        await TapAsync("OK", "button");
+
+        Assert.Contains("toast: This appointment can no longer be cancelled", await Phone.WaitForAsync(s => s.Contains("toast:")));
+        Assert.False(old.Cancelled);
+        Assert.Single(Store.D.Appointments, a => a.DoctorId == 2 && a.PatientId == 102);
     }
 
     [Fact]
@@ -193,6 +274,44 @@ public class AppointmentsTests : AppTest
         await TapAsync("OK", "button");
         Assert.Contains("Please pay 150.00 SAR for the requested services", await Phone.WaitForAsync(s => s.Contains("Please pay")));
         Assert.Equal("Pending", Store.D.Services.First(s => s.ServiceName == "Chest X-ray").State);
+    }
+
+    [Fact]
+    public async Task A_confirmation_closed_with_the_back_key_leaves_later_check_ins_their_own_answers()
+    {
+        await OpenAppointmentsAsync();
+        await TapAsync("My services");
+        await TapInCardAsync("Dr. Youssef Haddad", "01:00 PM", "Services");
+        await Phone.WaitForAsync(s => s.Contains("Chest X-ray"));
+
+        await TapInCardAsync("", "Radiology", "Check in");
+        await Phone.WaitForAsync(s => s.Contains("insurer"));
+        await BackToAsync("== Services");
+        await TapInCardAsync("", "Radiology", "Check in");
+        Assert.Contains("insurer's approval", await Phone.WaitForAsync(s => s.Contains("insurer")));
+        await BackToAsync("== Services");
+
+        await TapInCardAsync("", "Laboratory", "Check in");
+        await Phone.WaitForAsync(s => s.Contains("Please pay 200.00 SAR"));
+        await TapAsync("OK", "button");
+        await Phone.WaitForAsync(s => s.Contains("Return to the app"));
+        Assert.IsType<HyperPayPage>(await Phone.PageAsync());
+        Assert.Equal("Requested", Store.D.Services.First(s => s.ServiceName == "Chest X-ray").State);
+    }
+
+    [Fact]
+    public async Task Rows_of_a_group_that_differ_in_being_enabled_are_each_shown_once()
+    {
+        var lipid = Store.D.Services.First(s => s.ServiceName == "Lipid profile");
+        (lipid.Enabled, lipid.Message) = (false, "The lipid profile waits for the doctor's approval");
+        await OpenAppointmentsAsync();
+        await TapAsync("My services");
+        await TapInCardAsync("Dr. Youssef Haddad", "01:00 PM", "Services");
+        var screen = await Phone.WaitForAsync(s => s.Contains("Complete blood count"));
+
+        Assert.Equal(2, Regex.Matches(screen, @"item: .*\| Laboratory \|").Count);
+        Assert.Single(Regex.Matches(screen, "Lipid profile"));
+        Assert.Single(Regex.Matches(screen, "Complete blood count"));
     }
 
     [Fact]

@@ -52,9 +52,8 @@ public class RequestedServicesViewModel : BaseViewModel
 							{
 								// Groups by group name, display text, enabled flag and message
 								// together; rows of one group that differ in any of these form
-								// separate groups, each of which still takes every row with that
-								// group name.
-								this.Services = new ObservableCollection<RequestedServicesGroup>(result.GroupBy(x => new { x.Group, x.GroupDisplay, x.Enabled, x.Message }).Select(x => new RequestedServicesGroup(x.Key.Group, x.Key.GroupDisplay, x.Key.Enabled, x.Key.Message, new ObservableCollection<RequestedServicesModel>(result.Where(y => y.Group == x.Key.Group).ToList()))));
+								// separate groups, each of which takes only its own rows.
+								this.Services = new ObservableCollection<RequestedServicesGroup>(result.GroupBy(x => new { x.Group, x.GroupDisplay, x.Enabled, x.Message }).Select(x => new RequestedServicesGroup(x.Key.Group, x.Key.GroupDisplay, x.Key.Enabled, x.Key.Message, new ObservableCollection<RequestedServicesModel>(x.ToList()))));
 							}
 				}
 				finally
@@ -103,8 +102,10 @@ public class RequestedServicesViewModel : BaseViewModel
 							string message = string.Join("\r\n", confirmations);
 							data.Add("Message", message);
 							// The handler stays registered when the user cancels, so the next
-							// confirmation result for this view model reaches it; only a BackHome
-							// result leads to check-in.
+							// confirmation result for this view model reaches it, until the next
+							// check-in registers its own in place of it; only a BackHome result
+							// leads to check-in.
+							WeakReferenceMessenger.Default.Unregister<Messages.ConfirmDialog>(this);
 							WeakReferenceMessenger.Default.Register<Messages.ConfirmDialog>(this, (type, result) =>
 							{
 								if (result.Value == PopupMessageDialogResult.Cancel)
@@ -232,8 +233,11 @@ public class RequestedServicesViewModel : BaseViewModel
 				{
 					if (Shell.Current.Navigation.ModalStack.Count > 0)
 					{
-						while (Shell.Current.Navigation.ModalStack.Count > 0)
-							await Shell.Current.Navigation.PopModalAsync();
+						await MainThread.InvokeOnMainThreadAsync(async () =>
+						{
+							while (Shell.Current.Navigation.ModalStack.Count > 0)
+								await Shell.Current.Navigation.PopModalAsync();
+						});
 					}
 					MessageDialogView messageView = new();
 					Device.BeginInvokeOnMainThread(async () =>
@@ -255,8 +259,10 @@ public class RequestedServicesViewModel : BaseViewModel
 	{
 		try
 		{
-			// Waits for the patient's answer on the pending dialog; only BackHome opens payment,
-			// and the handler unregisters itself after any result.
+			// Waits for the patient's answer on the pending dialog, in place of a handler left by a
+			// dialog closed without a reply; only BackHome opens payment, and the handler
+			// unregisters itself after any result.
+			WeakReferenceMessenger.Default.Unregister<Messages.ConfirmDialog>(this);
 			WeakReferenceMessenger.Default.Register<Messages.ConfirmDialog>(this, (type, result) =>
 			{
 				if (result.Value == PopupMessageDialogResult.BackHome)
