@@ -83,9 +83,9 @@ public class ValidationRulesTests
 
     [Theory]
     [InlineData(null, false)]
-    [InlineData("Sara Ali", false)]
-    [InlineData("Sara Mohammed Abdullah Ali", true)]
-    public void NameRule_wants_25_characters(string value, bool valid)
+    [InlineData("Sara Ali", true)]
+    [InlineData("Sara Mohammed Abdullah Ali", false)]
+    public void NameRule_takes_up_to_25_characters(string value, bool valid)
     {
         var rule = new NameRule();
 

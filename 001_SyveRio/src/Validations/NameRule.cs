@@ -8,7 +8,7 @@ public class NameRule : IValidationRule<string>
     public string ValidationMessage { get; set; }
 
     /// <summary>
-    /// Null and any name shorter than 25 characters are rejected. A name of 25 or more characters
+    /// Null and any name longer than 25 characters are rejected. A name of up to 25 characters
     /// passes.
     /// </summary>
     public bool Check(string value)
@@ -18,9 +18,9 @@ public class NameRule : IValidationRule<string>
             ValidationMessage = $"A name is required.";
             return false;
         }
-        else if (value.Length < 25)
+        else if (value.Length > 25)
         {
-            ValidationMessage = $"Name must be 25 characters minimum.";
+            ValidationMessage = $"Name must be 25 characters maximum.";
             return false;
         }
         return true;
