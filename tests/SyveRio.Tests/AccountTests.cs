@@ -126,8 +126,8 @@ public class AccountTests : AppTest
         Assert.Equal(sent, Store.Texts.Count);
     }
 
-    [Fact]
-    public async Task A_new_patient_registers_after_the_identity_check_and_the_SMS_code()
+    /// <summary>Passes the identity check and the SMS code as a new patient and fills the Register page; returns it as first shown.</summary>
+    async Task<string> FillRegistrationAsync()
     {
         await OpenLoginAsync();
         await TapAsync("Register");
@@ -135,7 +135,7 @@ public class AccountTests : AppTest
         await TypeAsync(2, "1055555518");
         await TapAsync("Next", "button");
         await VerifyAsync();
-        await Phone.WaitForAsync(s => s.Contains("== Register =="));
+        var shown = await Phone.WaitForAsync(s => s.Contains("== Register =="));
         await TypeAsync(2, "Nora");
         await TypeAsync(3, "Saleh");
         var screen = await Phone.ScreenAsync();
@@ -144,10 +144,30 @@ public class AccountTests : AppTest
         await TypeAsync(6, "nora@mail.com");
         await TypeAsync(7, "Nora@2026");
         await TypeAsync(8, "Nora@2026");
+        return shown;
+    }
+
+    [Fact]
+    public async Task A_new_patient_registers_after_the_identity_check_and_the_SMS_code()
+    {
+        var shown = await FillRegistrationAsync();
+        Assert.Matches(@"entry: : 1055555518\s+\d+ label:\s+User name", shown);
         await TapAsync("Register", "button");
 
         Assert.Contains("label: nora", await MenuAsync());
         Assert.Contains(Store.D.Accounts, a => a.UserName == "nora" && a.Password == "Nora@2026");
+    }
+
+    [Fact]
+    public async Task A_registration_the_server_does_not_answer_is_told_on_the_Register_page()
+    {
+        await FillRegistrationAsync();
+        await Server.StopAsync();
+        await TapAsync("Register", "button");
+
+        var screen = await Phone.WaitForAsync(s => s.Contains("toast:"));
+        Assert.StartsWith("== Register ==", screen);
+        Assert.Contains("toast:", screen);
     }
 
     [Fact]
@@ -211,4 +231,5 @@ public class AccountTests : AppTest
         await MenuAsync();
         Assert.Equal("New@2026", Store.D.Accounts.Single(a => a.UserName == "sara").Password);
     }
+
 }

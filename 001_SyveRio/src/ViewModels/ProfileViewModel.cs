@@ -261,13 +261,14 @@ namespace SyveRio.ViewModels
 
 
                     // Filled after the switch, so the values appear whether or not the field is
-                    // editable.
+                    // editable. An empty user name leaves UserName as set above.
                     FirstName.Value = result.Value.Profile.FirstName;
                     FamilyName.Value = result.Value.Profile.FamilyName;
                     NationalId.Value = result.Value.Profile.NationalId;
                     MobileNumber.Value = result.Value.Profile.MobileNumber;
                     DateOfBirth.Value = result.Value.Profile.DateOfBirth;
-                    UserName.Value = result.Value.Profile.UserName;
+                    if (!string.IsNullOrEmpty(result.Value.Profile.UserName))
+                        UserName.Value = result.Value.Profile.UserName;
 
                     WeakReferenceMessenger.Default.Unregister<VerifyUser>(this);
                 });
@@ -587,9 +588,9 @@ namespace SyveRio.ViewModels
 
                         Toast.Instance.Show<ToastPage>(new { Message = Error.Error, Duration = 1500 });
                     }
-                    catch
+                    catch (Exception ex)
                     {
-                        return;
+                        Toast.Instance.Show<ToastPage>(new { Message = ex.Message, Duration = 1500 });
                     }
                     finally
                     {
