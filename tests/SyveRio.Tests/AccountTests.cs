@@ -232,4 +232,28 @@ public class AccountTests : AppTest
         Assert.Equal("New@2026", Store.D.Accounts.Single(a => a.UserName == "sara").Password);
     }
 
+    [Fact]
+    public async Task Changing_the_password_or_the_user_name_while_the_server_does_not_answer_says_so()
+    {
+        await SignInAsync();
+        await MenuAsync();
+        await TapAsync("Change password", "menu");
+        await TypeAsync(1, "Sara@2026");
+        await TypeAsync(2, "New@2026");
+        await TypeAsync(3, "New@2026");
+        await Server.StopAsync();
+        await TapAsync("Change password", "button");
+        var screen = await Phone.WaitForAsync(s => s.Contains("toast:"));
+        Assert.StartsWith("== Change password ==", screen);
+        Assert.Contains("toast:", screen);
+
+        await MenuAsync();
+        await TapAsync("Change user name", "menu");
+        await TypeAsync(1, "Sara@2026");
+        await TypeAsync(2, "sarah");
+        await TapAsync("Change user name", "button");
+        screen = await Phone.WaitForAsync(s => s.StartsWith("== Change user name ==") && s.Contains("toast:"));
+        Assert.StartsWith("== Change user name ==", screen);
+        Assert.Contains("toast:", screen);
+    }
 }

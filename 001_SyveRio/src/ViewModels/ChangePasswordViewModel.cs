@@ -214,7 +214,8 @@ public class ChangePasswordViewModel : BaseViewModel
         }
         catch (Exception ex)
         {
-
+            Device.BeginInvokeOnMainThread(() => IsBusy = false);
+            Toast.Instance.Show<ToastPage>(new { Message = ex.Message, DurationMilliseconds = 20500 });
         }
     });
 

@@ -52,10 +52,9 @@ public class ChangeUserNameViewModel : BaseViewModel
         // validation runs.
         CurrentPassword = Validator.Build<string>().IsRequired(string.Format(Errors.RequiredField, Display.CurrentPassword));
         NewUserName = Validator.Build<string>().IsRequired(string.Format(Errors.RequiredField, Display.UserName));
-        // This second assignment replaces the IsRequired validator, so only these rules apply. An
-        // empty name skips both Must rules through When. Length must be under 25, so 24 characters
-        // pass and 25 fail.
-        NewUserName = Validator.Build<string>()
+        // These rules are added after IsRequired, so an empty name fails as required and skips
+        // both Must rules through When. Length must be under 25, so 24 characters pass and 25 fail.
+        NewUserName
              .When(x => !string.IsNullOrEmpty(x))
             .Must(x => { return (x.Length < 25); },
            string.Format(Resources.Errors.MaximumLength, Resources.Display.UserName, 15))
@@ -210,7 +209,8 @@ public class ChangeUserNameViewModel : BaseViewModel
         }
         catch (Exception ex)
         {
-
+            Device.BeginInvokeOnMainThread(() => IsBusy = false);
+            Toast.Instance.Show<ToastPage>(new { Message = ex.Message, DurationMilliseconds = 20500 });
         }
     });
     
