@@ -75,7 +75,7 @@ namespace SyveRio.ViewModels
                 // IsBusy is cleared on the main thread whether or not the payer list arrived.
                 Device.BeginInvokeOnMainThread(() => { IsBusy = false; });
             });
-            // AddValidations replaces the Branch and ListPayer instances created above, so
+            // AddValidations replaces the Branch, ListPayer and PatientId instances created above, so
             // bindings made before this point refer to the old objects.
             this.AddValidations();
         }
@@ -237,6 +237,8 @@ namespace SyveRio.ViewModels
          .IsRequired(string.Format(Errors.RequiredField, Display.SelectBranch));
             this.ListPayer = Validator.Build<PayerModel>()
          .IsRequired(string.Format(Errors.RequiredField, Display.Insurance));
+            this.PatientId = Validator.Build<PatientDisplayModel>()
+         .IsRequired(string.Format(Errors.RequiredField, Display.Patient));
         }
         /// <summary>
         /// All three validators are called before their results are combined, so every field shows
