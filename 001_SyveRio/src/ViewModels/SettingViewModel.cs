@@ -167,7 +167,7 @@ namespace SyveRio.ViewModels
                         DependencyService.Get<ISettingsService>().OpenNotificationSettings();
                         // The check runs right after opening the settings screen, so it reflects
                         // the state at that moment, not what the user changes later.
-                        Task.Run(async () =>
+                        MainThread.BeginInvokeOnMainThread(async () =>
                         {
                             if (await _notificationService.AreNotificationsEnabledAsync())
                             {
@@ -205,7 +205,7 @@ namespace SyveRio.ViewModels
                 {
                     if (value != reminders)
                     {
-                        Task.Run(async () =>
+                        MainThread.BeginInvokeOnMainThread(async () =>
                         {
                             // The field still holds the old value here, so this branch runs when
                             // switching from on.
