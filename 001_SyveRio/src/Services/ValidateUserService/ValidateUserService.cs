@@ -16,7 +16,7 @@ namespace SyveRio.Services.ValidateUserService
         public async Task<string> ResendSMS(string Mobile)
         {
             var result = await requestService.GetAsync<string>
-                 ($"{Settings.BaseUrl}/api/account/resend?lang={Settings.Language}&mobile={Mobile}", "");
+                 ($"{Settings.BaseUrl}/api/account/resend?lang={Settings.Language}&mobile={Uri.EscapeDataString(Mobile ?? "")}", "");
 
             return result;
         }
