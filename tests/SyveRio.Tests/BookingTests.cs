@@ -144,6 +144,21 @@ public class BookingTests : AppTest
     }
 
     [Fact]
+    public async Task One_of_my_doctors_who_also_consults_virtually_is_booked_at_the_branch()
+    {
+        await SignInAsync("omar", "Omar@2026");
+        await TapAsync("Services", "tab");
+        await TapAsync("My doctors", "item");
+        await Phone.WaitForAsync(s => s.Contains("Dr. Reem Al-Shehri"));
+        await TapAsync("Dr. Reem Al-Shehri", "item");
+
+        // Her King Abdullah mornings, not her virtual evenings.
+        var screen = await Phone.WaitForAsync(s => System.Text.RegularExpressions.Regex.IsMatch(s, @"button: \d\d:\d\d [AP]M"));
+        Assert.Contains("09:00 AM", screen);
+        Assert.DoesNotContain("04:00 PM", screen);
+    }
+
+    [Fact]
     public async Task A_radiology_section_leads_to_the_contact_form()
     {
         await SignedInHomeAsync();

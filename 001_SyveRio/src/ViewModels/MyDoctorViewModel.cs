@@ -158,8 +158,7 @@ public class MyDoctorViewModel : BaseViewModel
                         SelectedDoctor = data;
                     }
                     // Branch 10 is left out of the count, so a doctor whose only other branch is
-                    // 10 still books directly; note that First() below takes the first branch in
-                    // the list, which may itself be 10.
+                    // 10 still books directly, at that other branch.
                     if (SelectedDoctor.Branches.Where(x => x != 10).Count() == 1)
                     {
                         // A guest is sent to the login page with history cleared, and the branch
@@ -169,7 +168,7 @@ public class MyDoctorViewModel : BaseViewModel
                         if (!Settings.IsLoggedIn)
                         {
                             Dictionary<string, object> messages = new Dictionary<string, object>();
-                            messages.Add("SelectBranch", SelectedDoctor.Branches.First());
+                            messages.Add("SelectBranch", SelectedDoctor.Branches.First(x => x != 10));
                             messages.Add("BookAppointment", SelectedDoctor);
                             navigationService.NavigateTo(typeof(LoginPage), HistoryBehavior.ClearHistory);
                             // This is sent after navigation starts, so the login page must already
@@ -182,7 +181,7 @@ public class MyDoctorViewModel : BaseViewModel
                         // messages are sent, so the booking detail page exists to receive them;
                         // sending first would drop them.
                         await Microsoft.Maui.Controls.Shell.Current.GoToAsync(PageNames.bookingdetail.ToString());
-                        WeakReferenceMessenger.Default.Send(new Messages.SelectBranch(selectedDoctor.Branches.First()));
+                        WeakReferenceMessenger.Default.Send(new Messages.SelectBranch(selectedDoctor.Branches.First(x => x != 10)));
                         WeakReferenceMessenger.Default.Send(new Messages.BookAppointment(SelectedDoctor));
                     }
                     else if (SelectedDoctor.Branches.Where(x => x != 10).Count() > 1)
@@ -201,7 +200,7 @@ public class MyDoctorViewModel : BaseViewModel
                         // The handler is registered after the picker is pushed and is removed
                         // inside each path, so one branch choice triggers one booking; a second
                         // tap before a choice would register again for the same recipient.
-                        WeakReferenceMessenger.Default.Register<Messages.SelectBranchDialog>(this, (type, result) =>
+                        WeakReferenceMessenger.Default.Register<Messages.SelectBranchDialog>(this, async (type, result) =>
                         {
                             if (!Settings.IsLoggedIn)
                             {
@@ -213,7 +212,7 @@ public class MyDoctorViewModel : BaseViewModel
                                 WeakReferenceMessenger.Default.Unregister<Messages.SelectBranchDialog>(this);
                                 return;
                             }
-                            navigationService.GoToAsync(PageNames.bookingdetail.ToString());
+                            await navigationService.GoToAsync(PageNames.bookingdetail.ToString());
                             WeakReferenceMessenger.Default.Send(new Messages.SelectBranch(result.Value));
                             WeakReferenceMessenger.Default.Send(new Messages.BookAppointment(SelectedDoctor));
                             WeakReferenceMessenger.Default.Unregister<Messages.SelectBranchDialog>(this);
