@@ -118,9 +118,8 @@ namespace SyveRio.ViewModels
                     if (!Settings.IsLoggedIn)
                     {
                         Dictionary<string, object> messages = new Dictionary<string, object>();
-                        // First() is taken over all branches, telemedicine included, so it can
-                        // differ from the single physical branch counted above.
-                        messages.Add("SelectBranch", doctor.Branches.First());
+                        // The single physical branch counted above, not telemedicine.
+                        messages.Add("SelectBranch", doctor.Branches.First(x => x != (int)Branches.national));
                         messages.Add("BookAppointment", Doctor);
 
                         // Login clears history, so the booking target and its payload go in
@@ -140,7 +139,7 @@ namespace SyveRio.ViewModels
                     // SelectBranch and BookAppointment.
                     await Shell.Current.GoToAsync(PageNames.bookingdetail.ToString());
 
-                    WeakReferenceMessenger.Default.Send(new SelectBranch(doctor.Branches.First()));
+                    WeakReferenceMessenger.Default.Send(new SelectBranch(doctor.Branches.First(x => x != (int)Branches.national)));
                     WeakReferenceMessenger.Default.Send(new BookAppointment(Doctor));
                 }
                 else if (doctor.Branches.Where(x => x != (int)Branches.national).Count() > 1)
@@ -159,7 +158,7 @@ namespace SyveRio.ViewModels
                     await Shell.Current.Navigation.PushModalAsync(branchesDialog);
                     // Registered after the dialog opens; the handler unregisters on both paths so
                     // a second Book tap doesn't double-handle the choice.
-                    WeakReferenceMessenger.Default.Register<SelectBranchDialog>(this, (r, m) =>
+                    WeakReferenceMessenger.Default.Register<SelectBranchDialog>(this, async (r, m) =>
                     {
                         if (!Settings.IsLoggedIn)
                         {
@@ -179,9 +178,9 @@ namespace SyveRio.ViewModels
 
                             return;
                         }
-                        // Not awaited, unlike the single-branch path, so the two messages below
-                        // may be sent before the booking page is ready.
-                        navigationService.GoToAsync(PageNames.bookingdetail.ToString());
+                        // Awaited, as in the single-branch path, so the booking page is ready for
+                        // the two messages below.
+                        await navigationService.GoToAsync(PageNames.bookingdetail.ToString());
 
                         WeakReferenceMessenger.Default.Send(new SelectBranch(m.Value));
                         WeakReferenceMessenger.Default.Send(new BookAppointment(Doctor));
