@@ -111,14 +111,13 @@ public class NearestAppointmentViewModel : BaseViewModel
             {
                 try
                 {
-                    // An Id of 0 maps to null, and the .Value on the next call then throws. The
-                    // outer catch toasts that exception's message, and the method returns null.
-                    int? SpecialtyId = SelectedSpecialty.Id != 0 ? SelectedSpecialty.Id : null;
+                    // The service takes the specialty's own id, 0 included.
+                    int SpecialtyId = SelectedSpecialty.Id;
 
                     // IsBusy is set through the main thread because the code after the await can
                     // resume off it.
                     Device.BeginInvokeOnMainThread(() => IsBusy = true);
-                    var response = await appointmentDetaliService.NearestAppointment(SpecialtyId.Value);
+                    var response = await appointmentDetaliService.NearestAppointment(SpecialtyId);
                     Device.BeginInvokeOnMainThread(() => IsBusy = false);
 
                     if (response is null) return null;
@@ -291,14 +290,13 @@ public class NearestAppointmentViewModel : BaseViewModel
             {
                 var doctor = Settings.DoctorList.FirstOrDefault(t => t.Id == data.DoctorId);
                 // Branches.national is left out of the count. Exactly one other branch skips the
-                // picker, while more than one opens BranchesView. The booking still receives
-                // doctor.Branches.First(), which is not filtered.
+                // picker and is the one booked, while more than one opens BranchesView.
                 if (doctor.Branches.Where(x => x != (int)Branches.national).Count() == 1)
                 {
                     if (!Settings.IsLoggedIn)
                     {
                         Dictionary<string, object> messages = [];
-                        messages.Add("SelectBranch", doctor.Branches.First());
+                        messages.Add("SelectBranch", doctor.Branches.First(x => x != (int)Branches.national));
                         messages.Add("BookAppointment", doctor);
 
                         Device.BeginInvokeOnMainThread(() => IsBusy = false);
@@ -317,7 +315,7 @@ public class NearestAppointmentViewModel : BaseViewModel
 
                     Device.BeginInvokeOnMainThread(() => IsBusy = false);
                     await Shell.Current.GoToAsync(PageNames.bookingdetail.ToString());
-                    WeakReferenceMessenger.Default.Send(new SelectBranch(doctor.Branches.First()));
+                    WeakReferenceMessenger.Default.Send(new SelectBranch(doctor.Branches.First(x => x != (int)Branches.national)));
                     WeakReferenceMessenger.Default.Send(new BookAppointment(doctor));
                 }
                 else if (doctor.Branches.Where(x => x != (int)Branches.national).Count() > 1)
@@ -336,10 +334,10 @@ public class NearestAppointmentViewModel : BaseViewModel
 
                     await Shell.Current.Navigation.PushModalAsync(view);
 
-                    // The handler is registered each time. It unregisters itself after the first
-                    // selection, so one picker result triggers one booking. If no branch is ever
-                    // chosen, the registration stays, and the next registration for this recipient
-                    // throws.
+                    // The handler is registered each time, for this doctor, in place of one left
+                    // by a picker closed without a choice. It unregisters itself after the first
+                    // selection, so one picker result triggers one booking.
+                    WeakReferenceMessenger.Default.Unregister<SelectBranchDialog>(this);
                     WeakReferenceMessenger.Default.Register<SelectBranchDialog>(this, async (type, result)
                         =>
                     {
@@ -362,9 +360,9 @@ public class NearestAppointmentViewModel : BaseViewModel
                         }
 
                         Device.BeginInvokeOnMainThread(() => IsBusy = false);
-                        // This call is not awaited, so the SelectBranch and BookAppointment sends
-                        // can run before the booking page exists.
-                        navigationService.GoToAsync(PageNames.bookingdetail.ToString());
+                        // Awaited, so the booking page exists for the SelectBranch and
+                        // BookAppointment sends.
+                        await navigationService.GoToAsync(PageNames.bookingdetail.ToString());
                         WeakReferenceMessenger.Default.Send(new SelectBranch(result.Value));
                         WeakReferenceMessenger.Default.Send(new BookAppointment(doctor));
                         WeakReferenceMessenger.Default.Unregister<SelectBranchDialog>(this);
