@@ -243,12 +243,9 @@ namespace SyveRio.ViewModels
                             while (Shell.Current.Navigation.ModalStack.Count > 0)
                             {
                                 await Shell.Current.Navigation.PopModalAsync();
-                                // This navigation call is not awaited and runs once for each modal
-                                // page popped.
-                                this.navigationService.GoToAsync($"{PageNames.bookingdetail}");
-
                             }
                         }
+                        await this.navigationService.GoToAsync($"{PageNames.bookingdetail}");
                         // The branch message is sent before the doctor message; receivers on the
                         // booking page may rely on that order.
                         WeakReferenceMessenger.Default.Send(new SelectBranch(BranchId));
