@@ -1,3 +1,4 @@
+using SyveRio.Api;
 using SyveRio.Resources;
 using SyveRio.ViewModels;
 using Xunit;
@@ -33,11 +34,30 @@ public class VitalSignsTests : MedicalFileTest
     }
 
     [Fact]
+    public async Task ReadingsWithoutValueAreChartedAsZero()
+    {
+        Store.D.Vitals.Add(new Vital { Seq = 12, PatientSeq = 5101, VitalCode = 4520, VitalDescription = "Systolic blood pressure", InsertedOn = Store.Now.AddDays(-10) });
+        Store.D.Vitals.Add(new Vital { Seq = 13, PatientSeq = 5101, VitalCode = 1685, VitalDescription = "Weight", InsertedOn = Store.Now.AddDays(-10) });
+        await OpenAsync("Monitor vital signs");
+        await TapAsync("Blood pressure");
+        await Phone.WaitForAsync(s => s.Contains("Systolic blood pressure: 128"));
+        var chart = ((TrackMoniterVitalSignsViewModel)(await Phone.PageAsync())!.BindingContext).MultiLinesChart;
+        Assert.Equal([[0f, 128f], [82f]], chart.MultiLineEntires.Select(l => l.Select(e => e.Value)));
+
+        await Phone.RunAsync("back");
+        await TapAsync("Weight");
+        await Phone.WaitForAsync(s => s.Contains("Weight: 70.2"));
+        var line = ((TrackMoniterVitalSignsViewModel)(await Phone.PageAsync())!.BindingContext).LineChart;
+        Assert.Equal([71.5f, 0f, 70.2f], line.Entries.Select(e => e.Value));
+    }
+
+    [Fact]
     public async Task AddBloodPressureWithNoteShowsAdviceAndTheReading()
     {
         await OpenAsync("Monitor vital signs");
         await TapAsync("Blood pressure");
         var screen = await AddAsync("150", "", "After a walk");
+        Assert.Contains("picker: Sara: Sara", screen);
         Assert.Contains(string.Format(Errors.RequiredField, Display.Value, 20), screen);
         await TypeAsync(2, "95");
         await TapAsync("OK", "button");

@@ -89,7 +89,7 @@ public class AddMoniterVitalSignsViewModel
                 
                     Family = new ObservableCollection<PatientDisplayModel>(mappedcheckFamilyPatients);
                 }
-            });
+            }).Wait();
 
             // This handler runs when the opener sends its parameters, after the constructor's try
             // block has finished. An int.Parse of a non-numeric "Vital", "VitalSec" or

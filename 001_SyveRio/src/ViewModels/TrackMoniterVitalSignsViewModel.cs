@@ -535,7 +535,7 @@ namespace SyveRio.ViewModels
 
                         if (item.VitalCode.Equals(4520))
                         {
-                            entries.Add(new ChartEntry((float)item.Value)
+                            entries.Add(new ChartEntry((float)(item.Value ?? 0))
                             {
                                 Label = item.InsertedOn?.ToString("dd/MM/yyyy") ?? "",
                                 ValueLabel = item.InsertedOn?.ToString("dd/MM/yyyy") ?? "",
@@ -597,7 +597,7 @@ namespace SyveRio.ViewModels
                     List<ChartEntry> entries = new List<ChartEntry>();
                     foreach (var item in vitalsModel.OrderBy(x => x.InsertedOn))
                     {
-                        entries.Add(new ChartEntry((float)item.Value)
+                        entries.Add(new ChartEntry((float)(item.Value ?? 0))
                         {
                             ValueLabelColor = Settings.ThemeName == "light" ? SKColor.Parse("#006C39") :
                             SKColor.Parse("#cbced4"),
