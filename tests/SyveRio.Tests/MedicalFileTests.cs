@@ -105,6 +105,33 @@ public class MedicalFileTests : AppTest
     }
 
     [Fact]
+    public async Task A_record_kind_without_a_report_is_not_shared_and_leaves_no_loading_screen()
+    {
+        await OpenTileAsync("Vision measurement");
+        var list = await Phone.WaitForAsync(s => s.Contains("Vision measurement |"));
+
+        await Phone.RunAsync($"tap {Find(list, "Vision measurement |", "item") + 1}");
+        var screen = await Phone.WaitForAsync(s => s.StartsWith("== Vision measurement"));
+
+        Assert.StartsWith("== Vision measurement", screen);
+        Assert.DoesNotContain(Phone.Handset.Events, e => e.StartsWith("share:"));
+    }
+
+    [Fact]
+    public async Task Records_that_failed_to_load_are_filtered_without_an_error()
+    {
+        var screen = await OpenMedicalFileAsync();
+        lock (Store.Lock)
+            Store.Tokens.Clear();
+        await Phone.RunAsync($"tap {Find(screen, "Laboratory", "item") + 1}");
+        await Phone.WaitForAsync(s => s.Contains("toast:"));
+
+        await TapAsync("Khalid", "item");
+
+        Assert.DoesNotContain(Phone.Handset.Events, e => e.Contains("unhandled exception"));
+    }
+
+    [Fact]
     public async Task The_AI_explains_a_report_and_offers_booking_with_its_doctor()
     {
         var screen = await OpenRecordAsync("Laboratory", "HbA1c, fasting glucose");

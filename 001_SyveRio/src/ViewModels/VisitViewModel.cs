@@ -115,7 +115,7 @@ public class VisitViewModel : BaseViewModel
                             List<PatientDisplayModel> patients;
 
                             patients = args as List<PatientDisplayModel>;
-                            if (patients != null)
+                            if (patients != null && familyVisits != null)
                             {
                                 // The order of familyVisits is kept. For example, with Ids 3 and 7
                                 // selected, only visits whose PatientId is 3 or 7 stay.
@@ -205,7 +205,9 @@ public class VisitViewModel : BaseViewModel
                                     case VisitType.MedicalHistory:
                                         reportType = Shared.Enums.ReportType.MEDICALHISTORY;
                                         break;
-                                    default: return;
+                                    default:
+                                        Device.BeginInvokeOnMainThread(() => IsBusy = false);
+                                        return;
                                 }
                                 byte[] content = null;
                                 content = await reportService.GetReportAsync(reportType, visit.VisitId, visit.Type);
@@ -229,6 +231,10 @@ public class VisitViewModel : BaseViewModel
                                         IsBusy = false;
                                     });
 
+                                }
+                                else
+                                {
+                                    Device.BeginInvokeOnMainThread(() => IsBusy = false);
                                 }
                             }
                         }
@@ -315,19 +321,19 @@ public class VisitViewModel : BaseViewModel
                     catch (Shared.HttpValidationException) { return; }
                     catch (Shared.HttpNotFoundException)
                     {
-                        Toast.Instance.Show<ToastPage>(new
+                        Device.BeginInvokeOnMainThread(() => Toast.Instance.Show<ToastPage>(new
                         {
                             Message = Settings.IsArabic ? "حدث خطأ ما، يرجى المحاولة لاحقًا وسنعمل على إصلاحه في أسرع وقت ممكن." : "Something went wrong, please try later so we will fix it as soon as possible.",
                             Count = 20500
-                        });
+                        }));
                     }
                     catch (Exception)
                     {
-                        Toast.Instance.Show<ToastPage>(new
+                        Device.BeginInvokeOnMainThread(() => Toast.Instance.Show<ToastPage>(new
                         {
                             Message = Settings.IsArabic ? "حدث خطأ ما، يرجى المحاولة لاحقًا وسنعمل على إصلاحه في أسرع وقت ممكن." : "Something went wrong, please try later so we will fix it as soon as possible.",
                             Count = 20500
-                        });
+                        }));
                     }
                     finally
                     {
