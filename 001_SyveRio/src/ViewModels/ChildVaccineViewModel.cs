@@ -40,15 +40,13 @@ namespace SyveRio.ViewModels
                     await Shell.Current.Navigation.PushModalAsync(model);
                 });
                 // Only the first branch selection is handled, because the handler unregisters
-                // itself after starting the load.
+                // itself once the load has run.
                 WeakReferenceMessenger.Default.Register<SelectBranchDialog>(this, (r, result) =>
                 {
                     Device.BeginInvokeOnMainThread(() => { IsBusy = true; });
                     _ = Task.Run(async () =>
                     {
-                        // DefulteVaccine is async void, so the busy flag below is cleared before
-                        // the load finishes.
-                        this.DefulteVaccine(result.Value);
+                        await this.DefulteVaccine(result.Value);
                         WeakReferenceMessenger.Default.Unregister<SelectBranchDialog>(this);
 
                         Device.BeginInvokeOnMainThread(() => { IsBusy = false; });
@@ -80,7 +78,7 @@ namespace SyveRio.ViewModels
         /// Loads vaccines for the branch and selects the first one. An empty list throws at index
         /// 0, and that exception is caught here.
         /// </summary>
-        async void DefulteVaccine(int branchid)
+        async Task DefulteVaccine(int branchid)
         {
             try
             {

@@ -90,7 +90,7 @@ namespace SyveRio.ViewModels
                 if (args == null) return;
                 if (args is List<PatientDisplayModel> patients)
                 {
-                    var filter = patients?.Where(x => x.IsSelected = true)?.Select(x => new FilterModel { PatientId = x.Id })?.ToList();
+                    var filter = patients?.Where(x => x.IsSelected)?.Select(x => new FilterModel { PatientId = x.Id })?.ToList();
                     var results = await visitService.ReadLabResults(filter);
                     // The cast requires the service result to implement IList<LabResult>;
                     // otherwise the exception is swallowed and nothing changes.

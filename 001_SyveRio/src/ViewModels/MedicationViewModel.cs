@@ -76,21 +76,21 @@ namespace SyveRio.ViewModels
                     {
                         // A not-found response shows a fixed, localized message; any other failure
                         // shows the exception text itself. Both stay up for 20500 ms.
-                        Toast.Instance.Show<ToastPage>(new
+                        Device.BeginInvokeOnMainThread(() => Toast.Instance.Show<ToastPage>(new
                         {
                             Message = Settings.IsArabic
                                 ? "حدث خطأ ما، يرجى المحاولة لاحقًا وسنعمل على إصلاحه في أسرع وقت ممكن."
                                 : "Something went wrong, please try later so we will fix it as soon as possible.",
                             Duration = 20500
-                        });
+                        }));
                     }
                     catch (Exception ex)
                     {
-                        Toast.Instance.Show<ToastPage>(new
+                        Device.BeginInvokeOnMainThread(() => Toast.Instance.Show<ToastPage>(new
                         {
                             Message = ex.Message,
                             Duration = 20500
-                        });
+                        }));
                     }
                     finally
                     {

@@ -102,12 +102,12 @@ public class MyFamilyViewModel : BaseViewModel
                                 PatientDetails = new ObservableCollection<PatientDetailsModel>(new List<PatientDetailsModel> { data });
                             }
                         }
-                        catch (HttpNotFoundException)
-                        {
-                            Toast.Instance.Show<ToastPage>(new { Message = Settings.IsArabic ? "حدث خطأ ما، يرجى المحاولة لاحقًا وسنعمل على إصلاحه في أسرع وقت ممكن." : "Something went wrong, please try later so we will fix it as soon as possible.", Duration = 20500 });
-                        }
                         catch { }
                     }
+                }
+                catch (HttpNotFoundException)
+                {
+                    Device.BeginInvokeOnMainThread(() => Toast.Instance.Show<ToastPage>(new { Message = Settings.IsArabic ? "حدث خطأ ما، يرجى المحاولة لاحقًا وسنعمل على إصلاحه في أسرع وقت ممكن." : "Something went wrong, please try later so we will fix it as soon as possible.", Duration = 20500 }));
                 }
                 finally
                 {
