@@ -83,11 +83,11 @@ namespace SyveRio.ViewModels
                     }
                     catch (HttpNotFoundException)
                     {
-                        Toast.Instance.Show<ToastPage>(new { Message = Settings.IsArabic ? "حدث خطأ ما، يرجى المحاولة لاحقًا وسنعمل على إصلاحه في أسرع وقت ممكن." : "Something went wrong, please try later so we will fix it as soon as possible.", Duration = 20500 });
+                        Device.BeginInvokeOnMainThread(() => Toast.Instance.Show<ToastPage>(new { Message = Settings.IsArabic ? "حدث خطأ ما، يرجى المحاولة لاحقًا وسنعمل على إصلاحه في أسرع وقت ممكن." : "Something went wrong, please try later so we will fix it as soon as possible.", Duration = 20500 }));
                     }
                     catch (Exception ex)
                     {
-                        Toast.Instance.Show<ToastPage>(new { Message = ex.Message, Duration = 20500 });
+                        Device.BeginInvokeOnMainThread(() => Toast.Instance.Show<ToastPage>(new { Message = ex.Message, Duration = 20500 }));
                     }
                 });
             }

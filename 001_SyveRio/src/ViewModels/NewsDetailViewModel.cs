@@ -34,11 +34,11 @@ namespace SyveRio.ViewModels
                 }
                 catch (HttpNotFoundException)
                 {
-                    Toast.Instance.Show<Views.Dialogs.ToastPage>(new { Message = Settings.IsArabic ? "حدث خطأ ما، يرجى المحاولة لاحقًا وسنعمل على إصلاحه في أسرع وقت ممكن." : "Something went wrong, please try later so we will fix it as soon as possible." });
+                    Device.BeginInvokeOnMainThread(() => Toast.Instance.Show<Views.Dialogs.ToastPage>(new { Message = Settings.IsArabic ? "حدث خطأ ما، يرجى المحاولة لاحقًا وسنعمل على إصلاحه في أسرع وقت ممكن." : "Something went wrong, please try later so we will fix it as soon as possible." }));
                 }
                 catch (Exception)
                 {
-                    Toast.Instance.Show<Views.Dialogs.ToastPage>(new { Message = Settings.IsArabic ? "حدث خطأ ما، يرجى المحاولة لاحقًا وسنعمل على إصلاحه في أسرع وقت ممكن." : "Something went wrong, please try later so we will fix it as soon as possible." });
+                    Device.BeginInvokeOnMainThread(() => Toast.Instance.Show<Views.Dialogs.ToastPage>(new { Message = Settings.IsArabic ? "حدث خطأ ما، يرجى المحاولة لاحقًا وسنعمل على إصلاحه في أسرع وقت ممكن." : "Something went wrong, please try later so we will fix it as soon as possible." }));
                 }
                 finally
                 {

@@ -67,7 +67,7 @@ namespace SyveRio.ViewModels
                 }
                 catch (Exception)
                 {
-                    AiForms.Dialogs.Toast.Instance.Show<Views.Dialogs.ToastPage>(new { Message = Helpers.Settings.IsArabic ? "حدث خطأ ما، يرجى المحاولة لاحقًا وسنعمل على إصلاحه في أسرع وقت ممكن." : "Something went wrong, please try later so we will fix it as soon as possible.", Duration = 20500 });
+                    Device.BeginInvokeOnMainThread(() => AiForms.Dialogs.Toast.Instance.Show<Views.Dialogs.ToastPage>(new { Message = Helpers.Settings.IsArabic ? "حدث خطأ ما، يرجى المحاولة لاحقًا وسنعمل على إصلاحه في أسرع وقت ممكن." : "Something went wrong, please try later so we will fix it as soon as possible.", Duration = 20500 }));
                 }
                 finally
                 {
