@@ -34,6 +34,15 @@ public class AppointmentsTests : AppTest
         return await Phone.RunAsync($"tap {button.Groups[1].Value}");
     }
 
+    /// <summary>My services of the patient's visit with Dr. Youssef Haddad, once it lists <paramref name="service"/>.</summary>
+    async Task<string> OpenServicesAsync(string service, string userName = "sara", string time = "01:00 PM")
+    {
+        await OpenAppointmentsAsync(userName);
+        await TapAsync("My services");
+        await TapInCardAsync("Dr. Youssef Haddad", time, "Services");
+        return await Phone.WaitForAsync(s => s.Contains(service));
+    }
+
     /// <summary>Presses the back key until the screen starts with <paramref name="title"/> (a dialog may stand over the busy overlay).</summary>
     async Task BackToAsync(string title)
     {
@@ -251,10 +260,7 @@ public class AppointmentsTests : AppTest
     [Fact]
     public async Task Requested_services_are_checked_in_by_group()
     {
-        await OpenAppointmentsAsync();
-        await TapAsync("My services");
-        await TapInCardAsync("Dr. Youssef Haddad", "01:00 PM", "Services");
-        await Phone.WaitForAsync(s => s.Contains("Atorvastatin"));
+        await OpenServicesAsync("Atorvastatin");
 
         await TapInCardAsync("", "Pharmacy", "Check in");
         Assert.Contains("Your request is saved", await Phone.WaitForAsync(s => s.Contains("saved")));
@@ -264,10 +270,7 @@ public class AppointmentsTests : AppTest
     [Fact]
     public async Task A_service_that_needs_confirming_asks_first_then_goes_on_to_pay()
     {
-        await OpenAppointmentsAsync();
-        await TapAsync("My services");
-        await TapInCardAsync("Dr. Youssef Haddad", "01:00 PM", "Services");
-        await Phone.WaitForAsync(s => s.Contains("Chest X-ray"));
+        await OpenServicesAsync("Chest X-ray");
 
         await TapInCardAsync("", "Radiology", "Check in");
         Assert.Contains("needs your insurer's approval", await Phone.WaitForAsync(s => s.Contains("insurer")));
@@ -279,10 +282,7 @@ public class AppointmentsTests : AppTest
     [Fact]
     public async Task A_confirmation_closed_with_the_back_key_leaves_later_check_ins_their_own_answers()
     {
-        await OpenAppointmentsAsync();
-        await TapAsync("My services");
-        await TapInCardAsync("Dr. Youssef Haddad", "01:00 PM", "Services");
-        await Phone.WaitForAsync(s => s.Contains("Chest X-ray"));
+        await OpenServicesAsync("Chest X-ray");
 
         await TapInCardAsync("", "Radiology", "Check in");
         await Phone.WaitForAsync(s => s.Contains("insurer"));
@@ -304,10 +304,7 @@ public class AppointmentsTests : AppTest
     {
         var lipid = Store.D.Services.First(s => s.ServiceName == "Lipid profile");
         (lipid.Enabled, lipid.Message) = (false, "The lipid profile waits for the doctor's approval");
-        await OpenAppointmentsAsync();
-        await TapAsync("My services");
-        await TapInCardAsync("Dr. Youssef Haddad", "01:00 PM", "Services");
-        var screen = await Phone.WaitForAsync(s => s.Contains("Complete blood count"));
+        var screen = await OpenServicesAsync("Complete blood count");
 
         Assert.Equal(2, Regex.Matches(screen, @"item: .*\| Laboratory \|").Count);
         Assert.Single(Regex.Matches(screen, "Lipid profile"));
@@ -317,10 +314,7 @@ public class AppointmentsTests : AppTest
     [Fact]
     public async Task A_closed_group_is_not_checked_in_and_says_why()
     {
-        await OpenAppointmentsAsync("omar");
-        await TapAsync("My services");
-        await TapInCardAsync("Dr. Youssef Haddad", "", "Services");
-        await Phone.WaitForAsync(s => s.Contains("Aspirin"));
+        await OpenServicesAsync("Aspirin", "omar", "");
         await TapInCardAsync("", "Pharmacy", "Check in");
         Assert.Contains("wait for the doctor's approval", await Phone.WaitForAsync(s => s.Contains("toast: Pharmacy")));
         Assert.Equal("Requested", Store.D.Services.First(s => s.ServiceName == "Aspirin 81 mg").State);
