@@ -24,14 +24,12 @@ public class AppointmentDetaliAPIService : IAppointmentDetaliService
     public async Task<BaseModel> CancelAppointment(int appointmentId)
     {
         // The returned status tells the caller whether cancellation succeeded; nothing is cached.
-        var data = await requestService.PostAsync<AppointmentStatusModel>(Settings.BaseUrl + $"/api/appointment/cancel?appointmentId={appointmentId}&language={Settings.Language}", null, Settings.Token);
-        return data;
+        return await requestService.PostAsync<AppointmentStatusModel>(Settings.BaseUrl + $"/api/appointment/cancel?appointmentId={appointmentId}&language={Settings.Language}", null, Settings.Token);
     }
 
     public async Task<BaseModel> GetCheckInStatus(int appointmentId)
     {
-        var data=await requestService.PostAsync<AppointmentStatusModel>(Settings.BaseUrl+ $"/api/appointment/getcheckinstatus?appointmentId={appointmentId}&language={Settings.Language}",null, Settings.Token);
-        return data;
+        return await requestService.PostAsync<AppointmentStatusModel>(Settings.BaseUrl+ $"/api/appointment/getcheckinstatus?appointmentId={appointmentId}&language={Settings.Language}",null, Settings.Token);
     }
 
     public async Task<BaseModel> MakeArriveAppointment(int appointmentId)
@@ -43,21 +41,18 @@ public class AppointmentDetaliAPIService : IAppointmentDetaliService
             ,SourcePayment = Settings.PaymentSource
         };
         
-        var apiUrl = "";
         
-        apiUrl = Settings.BaseUrl + $"/api/appointment/arrive?language={Settings.Language}";
+        var apiUrl = Settings.BaseUrl + $"/api/appointment/arrive?language={Settings.Language}";
 
-        var data= await requestService.PostAsync<AppointmentCheckInModel,ServiceCheckInResponseModel>(apiUrl, model, Settings.Token);
+        return await requestService.PostAsync<AppointmentCheckInModel,ServiceCheckInResponseModel>(apiUrl, model, Settings.Token);
 
-        return data;
     }
 
     public async Task<IEnumerable<BaseModel>> NearestAppointment(int specality)
     {
         // Language is sent as its numeric value and no token is passed, unlike the other
         // appointment calls.
-        var data = await requestService.PostAsync<IEnumerable<AvailableNearsetSlots>>(Settings.BaseUrl + $"/api/appointment/external/getsNearestchedule?specality={specality}&language={(int)Settings.Language}",null,null);
+        return await requestService.PostAsync<IEnumerable<AvailableNearsetSlots>>(Settings.BaseUrl + $"/api/appointment/external/getsNearestchedule?specality={specality}&language={(int)Settings.Language}",null,null);
 
-        return data;
     }
 }

@@ -23,26 +23,23 @@ public class BookingDetailAPIService : IBookingDetailService
             Start = start
         };
         
-        var data = await requestService.PostAsync<ScheduleSearchModel, IEnumerable<ScheduleModel>>(Settings.BaseUrl + "/api/appointment/getschedule", model, Settings.Token);
+        return await requestService.PostAsync<ScheduleSearchModel, IEnumerable<ScheduleModel>>(Settings.BaseUrl + "/api/appointment/getschedule", model, Settings.Token);
 
-        return data;
     }
 
     public async Task<BaseModel> AddAppointmentAsync(AddAppointmentModel appointment)
     {
         // The returned status tells the caller whether the booking was accepted; this method does
         // not check it.
-        var data = await requestService.PostAsync<AddAppointmentModel, AppointmentStatusModel>(Settings.BaseUrl + "/api/appointment/add", appointment, Settings.Token);
+        return await requestService.PostAsync<AddAppointmentModel, AppointmentStatusModel>(Settings.BaseUrl + "/api/appointment/add", appointment, Settings.Token);
 
-        return data;
     }
 
     public async Task<IList<ReadModel>> ReadReasonAsync(int specialty)
     {
         // Parameters go in the query string, so the post body is null.
-        var data = await requestService.PostAsync<IList<ReadModel>>(Settings.BaseUrl + $"/api/appointment/getReason?specialty={specialty}&language={Settings.Language}", null, Settings.Token);
+        return await requestService.PostAsync<IList<ReadModel>>(Settings.BaseUrl + $"/api/appointment/getReason?specialty={specialty}&language={Settings.Language}", null, Settings.Token);
 
-        return data;
     }
 
 }

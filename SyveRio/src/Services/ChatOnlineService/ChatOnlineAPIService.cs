@@ -27,23 +27,20 @@ public class ChatOnlineAPIService : IChatService
 
         // Sent with an empty token; ReadChatsOnline is the only call here that sends
         // Settings.Token.
-        var data = await requestService.PostAsync<Shared.ChatDetailModel,bool>(Settings.BaseUrl + "/api/chat/add",chatDetail,"");
+        return await requestService.PostAsync<Shared.ChatDetailModel,bool>(Settings.BaseUrl + "/api/chat/add",chatDetail,"");
 
-        return data;
     }
 
     public async Task<IEnumerable<Models.ChatDetailModel>> ReadChatDetails(int contactusId)
     {
-        var data=await requestService.GetAsync<IEnumerable<Models.ChatDetailModel>>(Settings.BaseUrl + $"/api/chat/read?contactusId={contactusId}", "");
+        return await requestService.GetAsync<IEnumerable<Models.ChatDetailModel>>(Settings.BaseUrl + $"/api/chat/read?contactusId={contactusId}", "");
 
-        return data;
     }
 
     public async Task<IEnumerable<ChatOnlineModel>> ReadChatsOnline()
     {
         // Lists the current user's chats, which is why the token is passed.
-        var data=await requestService.GetAsync<IEnumerable<ChatOnlineModel>>(Settings.BaseUrl+ "/api/chat/list",Settings.Token);
+        return await requestService.GetAsync<IEnumerable<ChatOnlineModel>>(Settings.BaseUrl+ "/api/chat/list",Settings.Token);
 
-        return data;
     }
 }

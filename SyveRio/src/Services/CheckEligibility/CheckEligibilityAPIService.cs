@@ -12,9 +12,8 @@ public class CheckEligibilityAPIService : ICheckEligibilityService
     public async Task<IList<PayerModel>> ReadPayerList()
     {
         // Sent without a user token.
-        var data = await requestService.GetAsync<IList<PayerModel>>(Settings.BaseUrl + $"/api/nphies/payerList/read?language={Settings.Language}","");
+        return await requestService.GetAsync<IList<PayerModel>>(Settings.BaseUrl + $"/api/nphies/payerList/read?language={Settings.Language}","");
 
-        return data;
     }
 
     /// <summary>
@@ -22,8 +21,7 @@ public class CheckEligibilityAPIService : ICheckEligibilityService
     /// </summary>
     public async Task<EligibilityModel> CheckAligibility(int patient, int payer,int branch , LanguageType language)
     {
-        var data = await requestService.GetAsync<EligibilityModel>(Settings.BaseUrl + $"/api/nphies/checkAligibility?patient={patient}&payer={payer}&branch={branch}&language={Settings.Language}", "");
+        return await requestService.GetAsync<EligibilityModel>(Settings.BaseUrl + $"/api/nphies/checkAligibility?patient={patient}&payer={payer}&branch={branch}&language={Settings.Language}", "");
 
-        return data;
     }
 }

@@ -41,7 +41,6 @@ public class ContatcUsAPIService : IContactUsService
 	/// </summary>
 	public async Task<bool> Request(ContactUsModel model)
 	{
-		var data=await requestService.PostAsync<ContactUsModel, bool>(Settings.BaseUrl + "/api/contactUs/add", model, Settings.Token);
-		return data;
+		return await requestService.PostAsync<ContactUsModel, bool>(Settings.BaseUrl + "/api/contactUs/add", model, Settings.Token);
 	}
 }

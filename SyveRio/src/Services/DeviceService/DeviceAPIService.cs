@@ -21,8 +21,7 @@ public class DeviceAPIService : IDeviceService
         };
 
 
-        var data = await requestService.PostAsync<DeviceToken, bool>(Settings.BaseUrl + "/api/device/add", token,Settings.Token);
+        return await requestService.PostAsync<DeviceToken, bool>(Settings.BaseUrl + "/api/device/add", token,Settings.Token);
 
-        return data;
     }
 }

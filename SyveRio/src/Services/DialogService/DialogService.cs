@@ -18,9 +18,8 @@ public class DialogService : IDialogService
     /// </summary>
     public Task<bool> ShowConfirmAsync(string message, string title, string buttonOk, string cancelOk)
     {
-        var confirmTask = UserDialogs.Instance.ConfirmAsync(message, title, buttonOk, cancelOk);
+        return UserDialogs.Instance.ConfirmAsync(message, title, buttonOk, cancelOk);
 
-        return confirmTask;
     }
 
     public async Task ShowToastAsync(string message)

@@ -64,7 +64,6 @@ public class DoctorAPIService : IDoctorService
     /// </summary>
     public async Task<IEnumerable<BaseModel>> ReadDoctors(int? branchId, int? specialtyId, string doctor = null)
     {
-        var list = new List<Models.DoctorModel>();
         if (Settings.DoctorList is null)
         {
             var data = await requestService.GetAsync<IEnumerable<Shared.DoctorModel>>(Settings.BaseUrl + $"/api/doctor/read?language={Settings.Language}", Settings.Token);
@@ -110,7 +109,7 @@ public class DoctorAPIService : IDoctorService
         }
         
         // Filters work on a copy so the cached list keeps every doctor.
-        list = Settings.DoctorList.ToList();
+        var list = Settings.DoctorList.ToList();
 
         if (branchId.HasValue == true)
         {
@@ -141,12 +140,7 @@ public class DoctorAPIService : IDoctorService
 
     public async Task<Models.DoctorModel> GetDoctor(int doctorId)
     {
-        var data = await requestService.GetAsync<Models.DoctorModel>(Settings.BaseUrl + $"/api/Doctor/doctor?doctorId={doctorId}&language={Settings.Language}", Settings.Token);
-        if (data == null)
-        {
-            return null;
-        }
-        return data;
+        return await requestService.GetAsync<Models.DoctorModel>(Settings.BaseUrl + $"/api/Doctor/doctor?doctorId={doctorId}&language={Settings.Language}", Settings.Token);
     }
 
     public async Task<IEnumerable<BaseModel>> RadiologyTypes()

@@ -15,15 +15,13 @@ namespace SyveRio.Services.FamilyService
         /// </summary>
         public async Task<IEnumerable<BaseModel>> ReadPatientDetails()
         {
-            var data = await requestService.GetAsync<IList<PatientDetailsModel>>(Settings.BaseUrl + $"/api/patient/details?language={Settings.Language}", Settings.Token);
-            return data;
+            return await requestService.GetAsync<IList<PatientDetailsModel>>(Settings.BaseUrl + $"/api/patient/details?language={Settings.Language}", Settings.Token);
         }
 
         public async Task<bool> DeletePatient(int patientId)
         {
             // The patient id goes in the query string, and the body is null.
-            var result = await requestService.PostAsync<object, bool>($"{Settings.BaseUrl}/api/family/delete?patientId={patientId}", null, Settings.Token);
-            return result;
+            return await requestService.PostAsync<object, bool>($"{Settings.BaseUrl}/api/family/delete?patientId={patientId}", null, Settings.Token);
         }
     }
 }

@@ -16,14 +16,12 @@ namespace SyveRio.Services.InvoicesService
         public async Task<IEnumerable<BaseModel>> GetSimplifiedInvoicePDF(List<FilterModel> patients)
         {
             var model = new MedicalFilterModel { language = Settings.Language, filters = patients };
-            var data = await requestService.PostAsync<MedicalFilterModel, List<InvoicesModel>>(Settings.BaseUrl + "/api/invoice/read", model, Settings.Token);
-            return data;
+            return await requestService.PostAsync<MedicalFilterModel, List<InvoicesModel>>(Settings.BaseUrl + "/api/invoice/read", model, Settings.Token);
         }
 
         public async Task<string> GetSimplifiedInvoicePDF(int InvoiceSysKey)
         {
-            var result = await requestService.GetAsync<string>($"{Settings.BaseUrl}/api/invoice/simplifiedpdf?invoiceSysKey={InvoiceSysKey}", Settings.Token);
-            return result;
+            return await requestService.GetAsync<string>($"{Settings.BaseUrl}/api/invoice/simplifiedpdf?invoiceSysKey={InvoiceSysKey}", Settings.Token);
         }
     }
 }

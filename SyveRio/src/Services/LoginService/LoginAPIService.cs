@@ -13,13 +13,11 @@ public class LoginAPIService : ILoginService
     /// </summary>
     public async Task<TokenModel> Login(UserModel model)
     {
-        var data = await requestService.PostAsync<UserModel, TokenModel>(Settings.BaseUrl + "/api/account/login", model, "");
-        return data;
+        return await requestService.PostAsync<UserModel, TokenModel>(Settings.BaseUrl + "/api/account/login", model, "");
     }
 
     public async Task<List<PatientModel>> GetFamily()
     {
-        var data = await requestService.GetAsync<List<PatientModel>>(Settings.BaseUrl + $"/api/account/family?language={Settings.Language}", Settings.Token);
-        return data;
+        return await requestService.GetAsync<List<PatientModel>>(Settings.BaseUrl + $"/api/account/family?language={Settings.Language}", Settings.Token);
     }
 }

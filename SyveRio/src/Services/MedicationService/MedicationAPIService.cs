@@ -11,8 +11,7 @@ namespace SyveRio.Services.MedicationService
         public async Task<IEnumerable<BaseModel>> ReadMedications(List<FilterModel> patients)
         {
             var model = new MedicalFilterModel { language = Settings.Language, filters = patients };
-            var data = await requestService.PostAsync<MedicalFilterModel, List<Models.MedicationModel>>(Settings.BaseUrl + "/api/medication/read", model, Settings.Token);
-            return data;
+            return await requestService.PostAsync<MedicalFilterModel, List<Models.MedicationModel>>(Settings.BaseUrl + "/api/medication/read", model, Settings.Token);
         }
     }
 }

@@ -15,27 +15,23 @@ namespace SyveRio.Services.PaymentService
 
         public async Task<IEnumerable<BaseModel>> GetCards()
         {
-            var data = await requestService.GetAsync<IList<UserCards>>(Settings.BaseUrl + "/api/payment/cards", Settings.Token);
-            return data;
+            return await requestService.GetAsync<IList<UserCards>>(Settings.BaseUrl + "/api/payment/cards", Settings.Token);
         }
 
         public async Task<bool> CancelUserCard(string cardId)
         {
             // The card id goes in the query string, and the body is null.
-            var result = await requestService.PostAsync<object, bool>($"{Settings.BaseUrl}/api/payment/cards/delete?cardId={Uri.EscapeDataString(cardId)}", null, Settings.Token);
-            return result;
+            return await requestService.PostAsync<object, bool>($"{Settings.BaseUrl}/api/payment/cards/delete?cardId={Uri.EscapeDataString(cardId)}", null, Settings.Token);
         }
 
         public async Task<bool> AddTransaction(HyperPayTransaction transaction)
         {
-            var result = await requestService.PostAsync<HyperPayTransaction, bool>(Settings.BaseUrl + "/api/payment/transaction/add", transaction, Settings.Token);
-            return result;
+            return await requestService.PostAsync<HyperPayTransaction, bool>(Settings.BaseUrl + "/api/payment/transaction/add", transaction, Settings.Token);
         }
 
         public async Task<IEnumerable<BaseModel>> ReadTransactionsHistory()
         {
-            var data = await requestService.GetAsync<IList<PaymentHistoryModel>>(Settings.BaseUrl + $"/api/payment/history?language={Settings.Language}", Settings.Token);
-            return data;
+            return await requestService.GetAsync<IList<PaymentHistoryModel>>(Settings.BaseUrl + $"/api/payment/history?language={Settings.Language}", Settings.Token);
         }
 
         /// <summary>
@@ -43,14 +39,12 @@ namespace SyveRio.Services.PaymentService
         /// </summary>
         public async Task<PaymentTransactionResponseModel> ReadTransactionStatus(string transactionId)
         {
-            var result = await requestService.GetAsync<PaymentTransactionResponseModel>(Settings.BaseUrl + $"/api/payment/transaction/status?id={transactionId}&language={Settings.Language}", Settings.Token);
-            return result;
+            return await requestService.GetAsync<PaymentTransactionResponseModel>(Settings.BaseUrl + $"/api/payment/transaction/status?id={transactionId}&language={Settings.Language}", Settings.Token);
         }
 
         public async Task<PaymentTransactionAction> AddBalance(AddBalanceModel model)
         {
-            var result = await requestService.PostAsync<AddBalanceModel, PaymentTransactionAction>(Settings.BaseUrl + "/api/balance/add", model, Settings.Token);
-            return result;
+            return await requestService.PostAsync<AddBalanceModel, PaymentTransactionAction>(Settings.BaseUrl + "/api/balance/add", model, Settings.Token);
         }
     }
 }

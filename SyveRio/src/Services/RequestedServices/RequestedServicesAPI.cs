@@ -14,8 +14,7 @@ public class RequestedServicesAPI
 
     public async Task<IEnumerable<BaseModel>> ReadRequetsedServices(int caseVisitId)
     {
-        var data = await requestService.GetAsync<List<RequestedServicesModel>>(Settings.BaseUrl + $"/api/services/read?caseVisitId={caseVisitId}&language={Settings.Language}", Settings.Token);
-        return data;
+        return await requestService.GetAsync<List<RequestedServicesModel>>(Settings.BaseUrl + $"/api/services/read?caseVisitId={caseVisitId}&language={Settings.Language}", Settings.Token);
     }
 
     public async Task<BaseModel> CheckInServices(int caseVisitId, string group, List<ServiceCheckIn> services)
@@ -28,7 +27,6 @@ public class RequestedServicesAPI
             SourcePayment = Settings.PaymentSource,
             Services = services
         };
-        var data = await requestService.PostAsync<ServicesCheckInModel, ServiceCheckInResponseModel>(Settings.BaseUrl + $"/api/services/checkin?language={Settings.Language}", model, Settings.Token);
-        return data;
+        return await requestService.PostAsync<ServicesCheckInModel, ServiceCheckInResponseModel>(Settings.BaseUrl + $"/api/services/checkin?language={Settings.Language}", model, Settings.Token);
     }
 }

@@ -19,15 +19,13 @@ namespace SyveRio.Services.SickLeaveService
         public async Task<IEnumerable<BaseModel>> ReadSickLeave(List<FilterModel> patients)
         {
             var model = new MedicalFilterModel { language = Settings.Language, filters = patients };
-            var data = await requestService.PostAsync<MedicalFilterModel, IList<SickLeaveModel>>(Settings.BaseUrl + "/api/sickleave/read", model, Settings.Token);
-            return data;
+            return await requestService.PostAsync<MedicalFilterModel, IList<SickLeaveModel>>(Settings.BaseUrl + "/api/sickleave/read", model, Settings.Token);
         }
 
         public async Task<SickLeaveResponseModel> UploadSickLeave(int sickleavId)
         {
             // The sick leave id goes in the query string, and the body is null.
-            var result = await requestService.PostAsync<SickLeaveResponseModel>($"{Settings.BaseUrl}/api/sickleave/upload?sickleaveId={sickleavId}", null, Settings.Token);
-            return result;
+            return await requestService.PostAsync<SickLeaveResponseModel>($"{Settings.BaseUrl}/api/sickleave/upload?sickleaveId={sickleavId}", null, Settings.Token);
         }
     }
 }

@@ -29,7 +29,7 @@ namespace SyveRio.Services.SpecialtyService
 
                 if (specialties != null)
                 {
-                    var specialties2 = specialties.Select(x => new Shared.SpecialtyModel
+                    Settings.Specialties = specialties.Select(x => new Shared.SpecialtyModel
                     {
                         Id = x.Id,
                         Name = x.Name,
@@ -37,7 +37,6 @@ namespace SyveRio.Services.SpecialtyService
                         Locations = x.Locations
                     }).ToList();
 
-                    Settings.Specialties = specialties2;
 
 
                 }

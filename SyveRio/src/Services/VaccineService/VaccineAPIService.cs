@@ -21,10 +21,9 @@ namespace SyveRio.Services.VaccineService
         {
             IList<VaccineModel> data = await requestService.GetAsync<IList<VaccineModel>>($"{Settings.BaseUrl}/api/vaccine/read?language={Settings.Language}&branch={branchid}", null);
 
-            List<VaccineScheduleModel> result = null;
             // Example: rows (S1,V1,day1), (S1,V1,day2) and (S1,V2,no day) give one S1 schedule.
             // Under it, V1 has two times and V2 has an empty time list.
-            result = data.DistinctBy(x => x.ScheduleId).Select(x => new VaccineScheduleModel
+            return data.DistinctBy(x => x.ScheduleId).Select(x => new VaccineScheduleModel
             {
                 ScheduleId = x.ScheduleId,
                 Schedule = x.Schedule,
@@ -38,7 +37,6 @@ namespace SyveRio.Services.VaccineService
                                        .Select(z => new VaccineTimeModel { DayId = z.DayId.Value, FromTime = z.FromTime, ToTime = z.ToTime }))
                     }).ToList()
             }).ToList();
-            return result;
         }
     }
 }

@@ -15,18 +15,16 @@ namespace SyveRio.Services.ValidateUserService
         /// </summary>
         public async Task<string> ResendSMS(string Mobile)
         {
-            var result = await requestService.GetAsync<string>
+            return await requestService.GetAsync<string>
                  ($"{Settings.BaseUrl}/api/account/resend?lang={Settings.Language}&mobile={Uri.EscapeDataString(Mobile ?? "")}", "");
 
-            return result;
         }
 
         public async Task<BaseModel> Validate(ValidateModel model)
         {
-            var result = await requestService.PostAsync<ValidateModel, ValidationResultModel>
+            return await requestService.PostAsync<ValidateModel, ValidationResultModel>
                 ($"{Settings.BaseUrl}/api/account/validate?lang={Settings.Language}", model, Settings.Token);
 
-            return result;
         }
 
         /// <summary>
@@ -35,10 +33,9 @@ namespace SyveRio.Services.ValidateUserService
         /// </summary>
         public async Task<BaseModel> Validate2(ValidateModel model)
         {
-            var result = await requestService.PostAsync<ValidateModel, ValidationResultModel2>
+            return await requestService.PostAsync<ValidateModel, ValidationResultModel2>
                 ($"{Settings.BaseUrl}/api/account/validate2?lang={Settings.Language}", model, "");
 
-            return result;
         }
     }
 }

@@ -23,11 +23,10 @@ namespace SyveRio.Services.VisitService
                 requrl = requrl + $"&dataType={dataType}";
             }
 
-            var result = await requestService.GetAsync<bool>
+            return await requestService.GetAsync<bool>
                             (Settings.BaseUrl + requrl,
                             Settings.Token);
 
-            return result;
         }
 
         public async Task<IEnumerable<BaseModel>> ReadVisits(VisitType type, List<FilterModel> patients, string visitId)
@@ -81,13 +80,11 @@ namespace SyveRio.Services.VisitService
             // Every other type is read as VisitModel.
             if (VisitType.Medications == type)
             {
-                var data = await requestService.PostAsync<MedicalFilterModel, IList<Models.MedicationModel>>(url, model, Settings.Token);
-                return data;
+                return await requestService.PostAsync<MedicalFilterModel, IList<Models.MedicationModel>>(url, model, Settings.Token);
             }
             else
             {
-                var data = await requestService.PostAsync<MedicalFilterModel, IList<Models.VisitModel>>(url, model, Settings.Token);
-                return data;
+                return await requestService.PostAsync<MedicalFilterModel, IList<Models.VisitModel>>(url, model, Settings.Token);
             }
         }
 
@@ -99,8 +96,7 @@ namespace SyveRio.Services.VisitService
         {
             var url = Settings.BaseUrl + "/api/lab/charts";
             var model = new MedicalFilterModel { language = Settings.Language, filters = patients };
-            var data = await requestService.PostAsync<MedicalFilterModel, IList<LabResult>>(url, model, Settings.Token);
-            return data;
+            return await requestService.PostAsync<MedicalFilterModel, IList<LabResult>>(url, model, Settings.Token);
         }
 
         public async Task<string> ReadVisionDetails(string visitId, VisitType type)

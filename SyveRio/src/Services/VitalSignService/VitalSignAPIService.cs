@@ -22,7 +22,6 @@ namespace SyveRio.Services.VitalSignService
         {
             try
             {
-                List<VitalSignBasicModel> result = new List<VitalSignBasicModel>();
                 if (Settings.VitalSigns == null)
                 {
                     var res = await requestService.GetAsync<IEnumerable<VitalSignBasicModel>>($"{Settings.BaseUrl}/api/vitalsign/basic?language={Settings.Language}", Settings.Token);
@@ -33,8 +32,7 @@ namespace SyveRio.Services.VitalSignService
                 }
                 else
                 {
-                    result = Settings.VitalSigns.ToList();
-                    return result;
+                    return Settings.VitalSigns.ToList();
                 }
             }
             catch
