@@ -101,8 +101,8 @@ namespace SyveRio.Services.VisitService
 
         public async Task<string> ReadVisionDetails(string visitId, VisitType type)
         {
-            // The type in the query is fixed at 22 for this endpoint.
-            var requrl = "/api/visionMeasurement/details?visitId=" + visitId + "&type=22";
+            // The type in the query is fixed at VisitType.VisionMeasurement for this endpoint.
+            var requrl = "/api/visionMeasurement/details?visitId=" + visitId + "&type=" + (int)VisitType.VisionMeasurement;
 
             var result = await requestService.GetAsync<List<Models.HtmlResultModel>>
                             (Settings.BaseUrl + requrl, Settings.Token);
