@@ -27,7 +27,7 @@ namespace SyveRio.Helpers
         /// <summary>
         /// A notification arrived: one more to see.
         /// </summary>
-        public void HandleChatMessage(ref Dictionary<string, string> data)
+        public void HandleNotification(ref Dictionary<string, string> data)
         {
             Count++;
         }

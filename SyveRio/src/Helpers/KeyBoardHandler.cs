@@ -16,12 +16,12 @@ namespace SyveRio.Helpers
             new Command(() =>
             {
                 var currentPage = (Shell.Current?.CurrentItem?.CurrentItem as IShellSectionController)?.PresentedPage;
-                var secondPage = Application.Current.MainPage.Navigation.NavigationStack.LastOrDefault();
+                var topPage = Application.Current.MainPage.Navigation.NavigationStack.LastOrDefault();
 
                 if (currentPage != null)
                     Shell.SetTabBarIsVisible(currentPage, false);
-                if (secondPage != null)
-                    Shell.SetTabBarIsVisible(secondPage, false);
+                if (topPage != null)
+                    Shell.SetTabBarIsVisible(topPage, false);
             });
 
         /// <summary>
@@ -32,12 +32,12 @@ namespace SyveRio.Helpers
             new Command(() =>
             {
                 var currentPage = (Shell.Current?.CurrentItem?.CurrentItem as IShellSectionController)?.PresentedPage;
-                var secondPage = Application.Current.MainPage.Navigation.NavigationStack.LastOrDefault();
+                var topPage = Application.Current.MainPage.Navigation.NavigationStack.LastOrDefault();
 
                 if (currentPage != null)
                     Shell.SetTabBarIsVisible(currentPage, true);
-                if (secondPage != null)
-                    Shell.SetTabBarIsVisible(secondPage, true);
+                if (topPage != null)
+                    Shell.SetTabBarIsVisible(topPage, true);
             });
     }
 }

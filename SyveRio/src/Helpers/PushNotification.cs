@@ -171,7 +171,7 @@ namespace SyveRio.Helpers
         {
             try
             {
-                BadgeSettings.Instance.HandleChatMessage(ref data);
+                BadgeSettings.Instance.HandleNotification(ref data);
             }
             catch { }
         }

@@ -78,7 +78,7 @@ namespace SyveRio.ViewModels
             var filter = Settings.FamilyList?.Select(x => new FilterModel { PatientId = x.Id })?.ToList();
             try
             {
-                var results = await invoicesService.GetSimplifiedInvoicePDF(filter);
+                var results = await invoicesService.ReadInvoices(filter);
                 // A null result leaves the previous list and empty-view state untouched.
                 if (results == null) return;
                 // Only a List<InvoicesModel> is accepted; any other result type is ignored without

@@ -16,9 +16,9 @@ public class DialogService : IDialogService
     /// <summary>
     /// Resolves true when the first button is pressed and false on the second.
     /// </summary>
-    public Task<bool> ShowConfirmAsync(string message, string title, string buttonOk, string cancelOk)
+    public Task<bool> ShowConfirmAsync(string message, string title, string buttonOk, string buttonCancel)
     {
-        return UserDialogs.Instance.ConfirmAsync(message, title, buttonOk, cancelOk);
+        return UserDialogs.Instance.ConfirmAsync(message, title, buttonOk, buttonCancel);
 
     }
 

@@ -9,6 +9,6 @@ namespace SyveRio.Services.DialogService
         /// <summary>
         /// Returns true when the ok button is chosen.
         /// </summary>
-        Task<bool> ShowConfirmAsync(string message, string title, string buttonOk, string cancelOk);
+        Task<bool> ShowConfirmAsync(string message, string title, string buttonOk, string buttonCancel);
     }
 }

@@ -3,11 +3,11 @@ using SyveRio.Shared;
 namespace SyveRio.Services.InvoicesService
 {
     /// <summary>
-    /// Two overloads: a list for the chosen patients, and one invoice by its key.
+    /// Two methods: a list for the chosen patients, and one invoice by its key.
     /// </summary>
     public interface IInvoicesService
     {
-        Task<IEnumerable<BaseModel>> GetSimplifiedInvoicePDF(List<FilterModel> patients);
+        Task<IEnumerable<BaseModel>> ReadInvoices(List<FilterModel> patients);
         /// <summary>
         /// Returns the invoice PDF as a string.
         /// </summary>

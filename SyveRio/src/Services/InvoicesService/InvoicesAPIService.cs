@@ -13,7 +13,7 @@ namespace SyveRio.Services.InvoicesService
         /// <summary>
         /// Posts the language and patient filters, then returns the invoices as InvoicesModel items.
         /// </summary>
-        public async Task<IEnumerable<BaseModel>> GetSimplifiedInvoicePDF(List<FilterModel> patients)
+        public async Task<IEnumerable<BaseModel>> ReadInvoices(List<FilterModel> patients)
         {
             var model = new MedicalFilterModel { language = Settings.Language, filters = patients };
             return await requestService.PostAsync<MedicalFilterModel, List<InvoicesModel>>(Settings.BaseUrl + "/api/invoice/read", model, Settings.Token);
