@@ -13,17 +13,15 @@ namespace SyveRio.Services.InvoicesService
         /// <summary>
         /// Posts the language and patient filters, then returns the invoices as InvoicesModel items.
         /// </summary>
-        public async Task<IEnumerable<BaseModel>> GetSimplifiedInvoicePDF(List<FilterModel> patients)
+        public async Task<IEnumerable<BaseModel>> ReadInvoices(List<FilterModel> patients)
         {
             var model = new MedicalFilterModel { language = Settings.Language, filters = patients };
-            var data = await requestService.PostAsync<MedicalFilterModel, List<InvoicesModel>>(Settings.BaseUrl + "/api/invoice/read", model, Settings.Token);
-            return data;
+            return await requestService.PostAsync<MedicalFilterModel, List<InvoicesModel>>(Settings.BaseUrl + "/api/invoice/read", model, Settings.Token);
         }
 
         public async Task<string> GetSimplifiedInvoicePDF(int InvoiceSysKey)
         {
-            var result = await requestService.GetAsync<string>($"{Settings.BaseUrl}/api/invoice/simplifiedpdf?invoiceSysKey={InvoiceSysKey}", Settings.Token);
-            return result;
+            return await requestService.GetAsync<string>($"{Settings.BaseUrl}/api/invoice/simplifiedpdf?invoiceSysKey={InvoiceSysKey}", Settings.Token);
         }
     }
 }
