@@ -116,12 +116,11 @@ namespace SyveRio.ViewModels
         /// </summary>
         public ICommand NavigateCommand => new Command(args =>
         {
-            if (args is string )
+            if (args is string route)
             {
-                var str = (string)args;
                 // Routes in this list need sign-in. A null or empty Settings.Token counts as
                 // signed out: the guest is sent to login and the flyout is closed instead.
-                if(str == PageNames.changeusername.ToString() || str == PageNames.changepassword.ToString() || str == PageNames.paymentcards.ToString() || str == PageNames.paymenthistorypage.ToString() || str == PageNames.notification.ToString())
+                if(route == PageNames.changeusername.ToString() || route == PageNames.changepassword.ToString() || route == PageNames.paymentcards.ToString() || route == PageNames.paymenthistorypage.ToString() || route == PageNames.notification.ToString())
                 {
                     if(string.IsNullOrEmpty(Settings.Token))
                     {

@@ -61,14 +61,12 @@ public class AppointmentBaseViewModel : BaseViewModel
                     {
                         IsBusy = true;
                     });
-                    // The appointment Id is cast to int for the service calls.
-                    var response = await appointmentDetaliService.GetCheckInStatus((int)appointment.Id);
-                    BaseModel responseModel = response;
+                    var response = await appointmentDetaliService.GetCheckInStatus(appointment.Id);
 
                     // Only an AppointmentStatusModel response is handled; any other response ends
                     // the check-in silently. The order of checks is: virtual URL first, then a
                     // non-empty message, and otherwise the arrive call.
-                    if (responseModel is AppointmentStatusModel status)
+                    if (response is AppointmentStatusModel status)
                     {
                         if (!string.IsNullOrEmpty(status.VirtuaURL))
                         {
@@ -99,15 +97,14 @@ public class AppointmentBaseViewModel : BaseViewModel
                         }
                         else
                         {
-                            var arriveResponse = await appointmentDetaliService.MakeArriveAppointment((int)appointment.Id);
-                            BaseModel arriveModel = arriveResponse;
-                            if (arriveModel != null)
+                            var arriveResponse = await appointmentDetaliService.MakeArriveAppointment(appointment.Id);
+                            if (arriveResponse != null)
                             {
                                 MainThread.BeginInvokeOnMainThread(() =>
                                 {
                                     IsBusy = false;
                                 });
-                                var arriveStatus = arriveModel as ServiceCheckInResponseModel;
+                                var arriveStatus = arriveResponse as ServiceCheckInResponseModel;
                                 if (arriveStatus != null)
                                 {
                                     // Failed and Pending only show the server message.
@@ -139,7 +136,7 @@ public class AppointmentBaseViewModel : BaseViewModel
                                         {
                                             await Shell.Current.Navigation.PushModalAsync(messageView);
                                         });
-                                        GotoPayment(arriveStatus.CheckIn, arriveStatus.Fees, arriveStatus.TransactionId, (int)appointment.Id);
+                                        GotoPayment(arriveStatus.CheckIn, arriveStatus.Fees, arriveStatus.TransactionId, appointment.Id);
                                         // Clearing the message keeps the finally block from
                                         // showing a second, plain message dialog over the confirm
                                         // dialog.

@@ -98,7 +98,7 @@ namespace SyveRio.ViewModels
                         {
                             // A null payload keeps any list already held. If none is held, the
                             // service is queried below instead.
-                            itemsSource = (List<AppointmentModel>)model.Value;
+                            itemsSource = model.Value;
                         }
 
                         // Loading runs off the UI thread, so IsBusy changes are marshalled back to

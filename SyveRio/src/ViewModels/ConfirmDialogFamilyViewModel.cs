@@ -90,8 +90,7 @@ namespace SyveRio.ViewModels
         }
         public bool Validate()
         {
-            bool isValid = this.ValidateNameCommand();
-            return isValid;
+            return this.ValidateNameCommand();
 
         }
         public ICommand NextCommand
