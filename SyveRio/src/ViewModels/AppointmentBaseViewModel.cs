@@ -285,11 +285,11 @@ public class AppointmentBaseViewModel : BaseViewModel
                 string map = appointment.Map;
                 // Branch Id 11 and Id 12 map to their named branches. Every other Id is labelled
                 // as a virtual consultation.
-                if (appointment.Branch.Id.Equals(11))
+                if (appointment.Branch.Id.Equals((int)Branches.jeddah))
                 {
                     branch = Resources.Display.SELLEZOKingFahad;
                 }
-                else if (appointment.Branch.Id.Equals(12))
+                else if (appointment.Branch.Id.Equals((int)Branches.riyadh))
                 {
                     branch = Resources.Display.SELLEZOKingAbdullah;
                 }

@@ -363,7 +363,7 @@ namespace SyveRio.ViewModels
                         Duration = selectedSlot.Duration,
                         PatientId = SelectedPatient.Id,
                         language = Settings.Language,
-                        Type = branchId == 10 ? 2 : 1,
+                        Type = branchId == (int)Branches.national ? 2 : 1,
                         Reason = SelectedAppointmentReason?.Id ?? 4553 ,
                         NeedHelp = IsChecked == true ? (byte)1 : (byte)0
                     });

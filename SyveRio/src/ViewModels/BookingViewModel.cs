@@ -40,7 +40,7 @@ namespace SyveRio.ViewModels
         /// Starting branch before any message sets one; fillData overwrites it with the branch it
         /// is given.
         /// </summary>
-        private int selectedBranch = 11;
+        private int selectedBranch = (int)Branches.jeddah;
         private int specialtyId;
        
         private string doctorSearch;

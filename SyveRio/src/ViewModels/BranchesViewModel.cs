@@ -47,7 +47,7 @@ public class BranchesViewModel : BaseViewModel
             {
                 new AboutUsModel
                 {
-                    Id = 11,
+                    Id = (int)Branches.jeddah,
                     Name = Display.SELLEZOKingFahad,
                     Image="SyveRio.Resources.Images.smcone.png",
 
@@ -56,7 +56,7 @@ public class BranchesViewModel : BaseViewModel
                 },
                 new AboutUsModel
                 {
-                    Id = 12,
+                    Id = (int)Branches.riyadh,
                     Name = Display.SELLEZOKingAbdullah,
                     Image="SyveRio.Resources.Images.twosmc.png",
                     Description=Display.ContectTelphoneAbudall,
@@ -125,7 +125,7 @@ public class BranchesViewModel : BaseViewModel
             }
 
             navigationService.NavigateTo(typeof(BookingPage));
-            WeakReferenceMessenger.Default.Send(new NavigationArgs(10));
+            WeakReferenceMessenger.Default.Send(new NavigationArgs((int)Branches.national));
         }
         catch (Exception ex)
         {

@@ -48,7 +48,7 @@ namespace SyveRio.ViewModels
 
             // The branch list is fixed to two entries with ids 11 and 12; the selected IdItem is
             // what CheckAligibility receives as the branch.
-            this.BranchList = new ObservableCollection<QuickHelp>() { new QuickHelp() { IdItem = 11, Name = $"{Display.SELLEZOKingFahad}" }, new QuickHelp() { IdItem = 12, Name = $"{Display.SELLEZOKingAbdullah}" } };
+            this.BranchList = new ObservableCollection<QuickHelp>() { new QuickHelp() { IdItem = (int)Branches.jeddah, Name = $"{Display.SELLEZOKingFahad}" }, new QuickHelp() { IdItem = (int)Branches.riyadh, Name = $"{Display.SELLEZOKingAbdullah}" } };
             // Family is built on a worker thread; it stays null when Settings.FamilyList is null,
             // so bindings must handle an empty picker.
             _ = Task.Run(() =>
