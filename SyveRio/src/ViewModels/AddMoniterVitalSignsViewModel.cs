@@ -389,10 +389,10 @@ public class AddMoniterVitalSignsViewModel
                             var height = result.FirstOrDefault(x => x.VitalCode.Equals(LengthVitalCode));
                             if (height != null)
                             {
-                                var ss = ValidateWeightRangeAsync(decimal.Parse(ValueVitalSigns.Value), height.Value.Value);
+                                var bmiAdvice = ValidateWeightRange(decimal.Parse(ValueVitalSigns.Value), height.Value.Value);
 
                                 // The duration is in milliseconds, so 20500 is about 20 seconds.
-                                Toast.Instance.Show<ToastPage>(new { Message = ss, Duration = 20500 });
+                                Toast.Instance.Show<ToastPage>(new { Message = bmiAdvice, Duration = 20500 });
                             }
                             await ResultMoniterVitalSigns(decimal.Parse(ValueVitalSigns.Value), decimal.Zero);
                         }
@@ -620,7 +620,7 @@ public class AddMoniterVitalSignsViewModel
     /// 22.86, which gives "Normal weight". A height of 0 makes the decimal division throw
     /// DivideByZeroException.
     /// </summary>
-    private string ValidateWeightRangeAsync(decimal weight, decimal height)
+    private string ValidateWeightRange(decimal weight, decimal height)
     {
 
 

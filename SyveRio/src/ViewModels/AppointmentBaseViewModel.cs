@@ -155,9 +155,9 @@ public class AppointmentBaseViewModel : BaseViewModel
                         IsBusy = false;
                     });
                     // Only the first validation error is kept for display.
-                    var errors = ex.Errors[0];
+                    var error = ex.Errors[0];
                     data = new Dictionary<string, string>();
-                    data.Add("Message", errors.Error);
+                    data.Add("Message", error.Error);
                     var messageView = new ConfirmDialogView();
                 }
                 catch (SyveRio.Shared.HttpNoContentException)

@@ -252,8 +252,8 @@ namespace SyveRio.ViewModels
                               {
                                   IsBusy = true;
                               }); 
-                                Dictionary<string, string> ashException = new Dictionary<string, string>();
-                                ashException.Clear();
+                                Dictionary<string, string> errorData = new Dictionary<string, string>();
+                                errorData.Clear();
                                 try
                                 {
                                     var value = await appointmentDetaliService.CancelAppointment(appointment.Id);
@@ -279,14 +279,14 @@ namespace SyveRio.ViewModels
                                                     var events = await Controls.CalendarControls.CalendarStore.GetEvents(calendar.Id);
                                                     if (events != null)
                                                     {
-                                                        foreach (var event1 in events)
+                                                        foreach (var calendarEvent in events)
                                                         {
                                                             // An event matches if it starts at the appointment's
                                                             // time and its description names the doctor, as the
                                                             // reminder added for it does.
-                                                            if (event1.StartDate.Equals(appointment.Time) && (event1.Description?.Contains(appointment.Doctor) ?? false))
+                                                            if (calendarEvent.StartDate.Equals(appointment.Time) && (calendarEvent.Description?.Contains(appointment.Doctor) ?? false))
                                                             {
-                                                                await Controls.CalendarControls.CalendarStore.Default.DeleteEvent(event1.Id);
+                                                                await Controls.CalendarControls.CalendarStore.Default.DeleteEvent(calendarEvent.Id);
                                                             }
                                                         }
                                                     }
@@ -298,8 +298,8 @@ namespace SyveRio.ViewModels
                                     // rather than removing the item locally, so it reflects the
                                     // server state. Only the "Appointment" group is shown,
                                     // whichever segment was selected.
-                                    var value1 = await appointmentDetaliService.ReadAppointments();
-                                    if (value1 is IEnumerable<AppointmentModel> data)
+                                    var appointmentsResponse = await appointmentDetaliService.ReadAppointments();
+                                    if (appointmentsResponse is IEnumerable<AppointmentModel> data)
                                     {
                                         itemsSource = data.ToList();
                                         data = itemsSource.Where(x => x.Group == "Appointment");
@@ -322,16 +322,16 @@ namespace SyveRio.ViewModels
                                 {
                                     // Only the first validation error is shown to the user.
                                     ErrorModel errorValue = exception.Errors[0];
-                                    ashException.Add("Message", errorValue.Error);
+                                    errorData.Add("Message", errorValue.Error);
                                 }
                                 catch
                                 {
                                 }
                                 finally
                                 {
-                                    if (ashException.Count > 0)
+                                    if (errorData.Count > 0)
                                     {
-                                        Toast.Instance.Show<ToastPage>(new { Message = ashException["Message"], Duration = 1500 });
+                                        Toast.Instance.Show<ToastPage>(new { Message = errorData["Message"], Duration = 1500 });
                                     }
                                     // The shell is rebuilt whether cancellation succeeded or
                                     // failed, which resets navigation and the pages built on it.

@@ -180,15 +180,15 @@ public class BookingDetailViewModel : BaseViewModel
                         #region data get about doctor
                         if (Doctor.AboutDoctor == null && Doctor.Id != 0)
                     {
-                        var doctors = await doctorService.AboutDoctor(Doctor.Id);
-                        if (doctors == null || doctors.Count() == 0)
+                        var aboutDoctor = await doctorService.AboutDoctor(Doctor.Id);
+                        if (aboutDoctor == null || aboutDoctor.Count() == 0)
                         {
                             HasInformation = false;
                         }
                         else
                         {
                             HasInformation = true;
-                            Doctor.AboutDoctor = doctors.ToList<AboutDoctor>();
+                            Doctor.AboutDoctor = aboutDoctor.ToList<AboutDoctor>();
                         }
 
                     }
@@ -383,11 +383,11 @@ public class BookingDetailViewModel : BaseViewModel
                             // This is the last entry of the stack, the page currently shown, and
                             // it is removed so that back navigation from the contact form skips
                             // it.
-                            var previousPage = navigation.NavigationStack[navigation.NavigationStack.Count - 1];
+                            var currentPage = navigation.NavigationStack[navigation.NavigationStack.Count - 1];
 
                             MainThread.BeginInvokeOnMainThread(() =>
                             {
-                                navigation.RemovePage(previousPage);
+                                navigation.RemovePage(currentPage);
                             });
                         }
 
@@ -508,7 +508,7 @@ public class BookingDetailViewModel : BaseViewModel
                // confirm page opened above.
                if (Helpers.Settings.IsLoggedIn == false)
                {
-                   var appointments = new AppointmentConfirmModel()
+                   var appointmentConfirm = new AppointmentConfirmModel()
                    {
                        Doctor = Doctor,
                        SelectedSlot = selectedSlot,
@@ -519,7 +519,7 @@ public class BookingDetailViewModel : BaseViewModel
 
                    var navigate = new NavigationModel
                    {
-                       AppointmentConfirm = appointments,
+                       AppointmentConfirm = appointmentConfirm,
                        NavigateBack = typeof(AppointmentConfirmPage)
                    };
                    navigationService.NavigateTo(typeof(LoginPage), Helpers.HistoryBehavior.ClearHistory);

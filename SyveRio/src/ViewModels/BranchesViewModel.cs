@@ -85,7 +85,7 @@ public class BranchesViewModel : BaseViewModel
         {
             if (branchId is int)
             {
-                int BranchId = (int)branchId;
+                int selectedBranchId = (int)branchId;
                 if (Shell.Current.Navigation.ModalStack.Count > 0)
                 {
                     // Each pop is awaited, so the count is re-read after each removal, and the
@@ -98,7 +98,7 @@ public class BranchesViewModel : BaseViewModel
 
                 // Sent only after all modals are closed, so the receiver never runs while a modal
                 // is still on top.
-                WeakReferenceMessenger.Default.Send(new SelectBranchDialog(BranchId));
+                WeakReferenceMessenger.Default.Send(new SelectBranchDialog(selectedBranchId));
             }
         }
         catch (Exception ex)

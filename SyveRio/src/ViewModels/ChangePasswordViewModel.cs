@@ -90,7 +90,7 @@ public class ChangePasswordViewModel : BaseViewModel
     /// Only sets IsEditePassword from the server check. An exception leaves the previous value in
     /// place.
     /// </summary>
-    public ICommand CancelCommand => new Command(async () =>
+    public ICommand CheckPasswordCommand => new Command(async () =>
     {
         try
         {

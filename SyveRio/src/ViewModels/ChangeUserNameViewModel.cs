@@ -122,14 +122,14 @@ public class ChangeUserNameViewModel : BaseViewModel
                 IsBusy = true;
             });
             // The availability check runs on the raw value, before any local validation.
-            var emailAvailable = await profileService.CheckNewUserName(NewUserName.Value);
+            var userNameAvailable = await profileService.CheckNewUserName(NewUserName.Value);
             Device.BeginInvokeOnMainThread(() =>
             {
                 IsBusy = false;
             });
 
             // False means the name is taken. The flow stops with a duplicate message.
-            if (emailAvailable == false)
+            if (userNameAvailable == false)
             {
                 Toast.Instance
                  .Show<ToastPage>(

@@ -55,18 +55,18 @@ namespace SyveRio.ViewModels
             {
                 if (Settings.FamilyList != null)
                 {
-                    var Fa = Settings.FamilyList.Select(t => new PatientDisplayModel(t));
-                    Family = new ObservableCollection<PatientDisplayModel>(Fa);
+                    var familyPatients = Settings.FamilyList.Select(t => new PatientDisplayModel(t));
+                    Family = new ObservableCollection<PatientDisplayModel>(familyPatients);
                 }
             });
             // Payers load in the background. Only a List<PayerModel> result fills ListPayers; any
             // other result type leaves the list unset without an error.
             _ = Task.Run(async () =>
             {
-                var r = await this.checkEligibilityService.ReadPayerList();
-                if (r != null)
+                var payers = await this.checkEligibilityService.ReadPayerList();
+                if (payers != null)
                 {
-                    if (r is List<PayerModel> items)
+                    if (payers is List<PayerModel> items)
                     {
                         ListPayers = new ObservableCollection<PayerModel>(items);
                     }
@@ -246,10 +246,10 @@ namespace SyveRio.ViewModels
         /// </summary>
         public bool Validate()
         {
-            bool isValid = ValidateListPayersCommand();
-            bool isValid1 = ValidatePatientCommand();
-            bool isValid2 = ValidateBranchCommand();
-            return isValid && isValid1 && isValid2;
+            bool isPayerValid = ValidateListPayersCommand();
+            bool isPatientValid = ValidatePatientCommand();
+            bool isBranchValid = ValidateBranchCommand();
+            return isPayerValid && isPatientValid && isBranchValid;
 
         }
         #endregion Validations

@@ -34,10 +34,10 @@ namespace SyveRio.ViewModels
             {
                 // The branch picker is pushed modally as soon as this view model is built, before
                 // any branch is known.
-                BranchesView model = new();
+                BranchesView branchesView = new();
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    await Shell.Current.Navigation.PushModalAsync(model);
+                    await Shell.Current.Navigation.PushModalAsync(branchesView);
                 });
                 // Only the first branch selection is handled, because the handler unregisters
                 // itself once the load has run.
@@ -127,19 +127,17 @@ namespace SyveRio.ViewModels
             {
                 return new Command<object>(async (args) =>
                 {
-                    if (args is VaccineScheduleModel Vaccines)
+                    if (args is VaccineScheduleModel vaccine)
                     {
 
 
-                        foreach (var Vaccin in this.Vaccines)
+                        foreach (var item in this.Vaccines)
                         {
-                            Vaccin.IsSelected = false;
+                            item.IsSelected = false;
                         }
 
-                        // Inside this block, Vaccines means the pattern variable, not the property
-                        // iterated above.
-                        Vaccines.IsSelected = true;
-                        this.VaccineDetails = new(Vaccines.VaccineDetails);
+                        vaccine.IsSelected = true;
+                        this.VaccineDetails = new(vaccine.VaccineDetails);
                     }
                 });
             }

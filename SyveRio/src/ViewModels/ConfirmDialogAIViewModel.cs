@@ -107,8 +107,8 @@ namespace SyveRio.ViewModels
         #endregion Constructors
         async void CheakDoctor(int id)
         {
-            var doctors = await this.doctorService.GetDoctor(id);
-            if (doctors != null)
+            var doctor = await this.doctorService.GetDoctor(id);
+            if (doctor != null)
             {
                 ShowBookAppointemant = true;
             }

@@ -38,8 +38,8 @@ namespace SyveRio.ViewModels
             {
                 if (Settings.FamilyList != null)
                 {
-                    var Fa = Settings.FamilyList.Select(t => new PatientDisplayModel(t));
-                    Family = new ObservableCollection<PatientDisplayModel>(Fa);
+                    var familyPatients = Settings.FamilyList.Select(t => new PatientDisplayModel(t));
+                    Family = new ObservableCollection<PatientDisplayModel>(familyPatients);
                 }
             });
         }
