@@ -61,14 +61,12 @@ public class AppointmentBaseViewModel : BaseViewModel
                     {
                         IsBusy = true;
                     });
-                    // The appointment Id is cast to int for the service calls.
-                    var response = await appointmentDetaliService.GetCheckInStatus((int)appointment.Id);
-                    BaseModel responseModel = response;
+                    var response = await appointmentDetaliService.GetCheckInStatus(appointment.Id);
 
                     // Only an AppointmentStatusModel response is handled; any other response ends
                     // the check-in silently. The order of checks is: virtual URL first, then a
                     // non-empty message, and otherwise the arrive call.
-                    if (responseModel is AppointmentStatusModel status)
+                    if (response is AppointmentStatusModel status)
                     {
                         if (!string.IsNullOrEmpty(status.VirtuaURL))
                         {
@@ -99,15 +97,14 @@ public class AppointmentBaseViewModel : BaseViewModel
                         }
                         else
                         {
-                            var arriveResponse = await appointmentDetaliService.MakeArriveAppointment((int)appointment.Id);
-                            BaseModel arriveModel = arriveResponse;
-                            if (arriveModel != null)
+                            var arriveResponse = await appointmentDetaliService.MakeArriveAppointment(appointment.Id);
+                            if (arriveResponse != null)
                             {
                                 MainThread.BeginInvokeOnMainThread(() =>
                                 {
                                     IsBusy = false;
                                 });
-                                var arriveStatus = arriveModel as ServiceCheckInResponseModel;
+                                var arriveStatus = arriveResponse as ServiceCheckInResponseModel;
                                 if (arriveStatus != null)
                                 {
                                     // Failed and Pending only show the server message.
@@ -139,7 +136,7 @@ public class AppointmentBaseViewModel : BaseViewModel
                                         {
                                             await Shell.Current.Navigation.PushModalAsync(messageView);
                                         });
-                                        GotoPayment(arriveStatus.CheckIn, arriveStatus.Fees, arriveStatus.TransactionId, (int)appointment.Id);
+                                        GotoPayment(arriveStatus.CheckIn, arriveStatus.Fees, arriveStatus.TransactionId, appointment.Id);
                                         // Clearing the message keeps the finally block from
                                         // showing a second, plain message dialog over the confirm
                                         // dialog.
@@ -158,9 +155,9 @@ public class AppointmentBaseViewModel : BaseViewModel
                         IsBusy = false;
                     });
                     // Only the first validation error is kept for display.
-                    var errors = ex.Errors[0];
+                    var error = ex.Errors[0];
                     data = new Dictionary<string, string>();
-                    data.Add("Message", errors.Error);
+                    data.Add("Message", error.Error);
                     var messageView = new ConfirmDialogView();
                 }
                 catch (SyveRio.Shared.HttpNoContentException)
@@ -288,11 +285,11 @@ public class AppointmentBaseViewModel : BaseViewModel
                 string map = appointment.Map;
                 // Branch Id 11 and Id 12 map to their named branches. Every other Id is labelled
                 // as a virtual consultation.
-                if (appointment.Branch.Id.Equals(11))
+                if (appointment.Branch.Id.Equals((int)Branches.jeddah))
                 {
                     branch = Resources.Display.SELLEZOKingFahad;
                 }
-                else if (appointment.Branch.Id.Equals(12))
+                else if (appointment.Branch.Id.Equals((int)Branches.riyadh))
                 {
                     branch = Resources.Display.SELLEZOKingAbdullah;
                 }

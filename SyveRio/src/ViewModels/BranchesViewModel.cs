@@ -47,7 +47,7 @@ public class BranchesViewModel : BaseViewModel
             {
                 new AboutUsModel
                 {
-                    Id = 11,
+                    Id = (int)Branches.jeddah,
                     Name = Display.SELLEZOKingFahad,
                     Image="SyveRio.Resources.Images.smcone.png",
 
@@ -56,7 +56,7 @@ public class BranchesViewModel : BaseViewModel
                 },
                 new AboutUsModel
                 {
-                    Id = 12,
+                    Id = (int)Branches.riyadh,
                     Name = Display.SELLEZOKingAbdullah,
                     Image="SyveRio.Resources.Images.twosmc.png",
                     Description=Display.ContectTelphoneAbudall,
@@ -85,7 +85,7 @@ public class BranchesViewModel : BaseViewModel
         {
             if (branchId is int)
             {
-                int BranchId = (int)branchId;
+                int selectedBranchId = (int)branchId;
                 if (Shell.Current.Navigation.ModalStack.Count > 0)
                 {
                     // Each pop is awaited, so the count is re-read after each removal, and the
@@ -98,7 +98,7 @@ public class BranchesViewModel : BaseViewModel
 
                 // Sent only after all modals are closed, so the receiver never runs while a modal
                 // is still on top.
-                WeakReferenceMessenger.Default.Send(new SelectBranchDialog(BranchId));
+                WeakReferenceMessenger.Default.Send(new SelectBranchDialog(selectedBranchId));
             }
         }
         catch (Exception ex)
@@ -125,7 +125,7 @@ public class BranchesViewModel : BaseViewModel
             }
 
             navigationService.NavigateTo(typeof(BookingPage));
-            WeakReferenceMessenger.Default.Send(new NavigationArgs(10));
+            WeakReferenceMessenger.Default.Send(new NavigationArgs((int)Branches.national));
         }
         catch (Exception ex)
         {

@@ -48,25 +48,25 @@ namespace SyveRio.ViewModels
 
             // The branch list is fixed to two entries with ids 11 and 12; the selected IdItem is
             // what CheckAligibility receives as the branch.
-            this.BranchList = new ObservableCollection<QuickHelp>() { new QuickHelp() { IdItem = 11, Name = $"{Display.SELLEZOKingFahad}" }, new QuickHelp() { IdItem = 12, Name = $"{Display.SELLEZOKingAbdullah}" } };
+            this.BranchList = new ObservableCollection<QuickHelp>() { new QuickHelp() { IdItem = (int)Branches.jeddah, Name = $"{Display.SELLEZOKingFahad}" }, new QuickHelp() { IdItem = (int)Branches.riyadh, Name = $"{Display.SELLEZOKingAbdullah}" } };
             // Family is built on a worker thread; it stays null when Settings.FamilyList is null,
             // so bindings must handle an empty picker.
             _ = Task.Run(() =>
             {
                 if (Settings.FamilyList != null)
                 {
-                    var Fa = Settings.FamilyList.Select(t => new PatientDisplayModel(t));
-                    Family = new ObservableCollection<PatientDisplayModel>(Fa);
+                    var familyPatients = Settings.FamilyList.Select(t => new PatientDisplayModel(t));
+                    Family = new ObservableCollection<PatientDisplayModel>(familyPatients);
                 }
             });
             // Payers load in the background. Only a List<PayerModel> result fills ListPayers; any
             // other result type leaves the list unset without an error.
             _ = Task.Run(async () =>
             {
-                var r = await this.checkEligibilityService.ReadPayerList();
-                if (r != null)
+                var payers = await this.checkEligibilityService.ReadPayerList();
+                if (payers != null)
                 {
-                    if (r is List<PayerModel> items)
+                    if (payers is List<PayerModel> items)
                     {
                         ListPayers = new ObservableCollection<PayerModel>(items);
                     }
@@ -246,10 +246,10 @@ namespace SyveRio.ViewModels
         /// </summary>
         public bool Validate()
         {
-            bool isValid = ValidateListPayersCommand();
-            bool isValid1 = ValidatePatientCommand();
-            bool isValid2 = ValidateBranchCommand();
-            return isValid && isValid1 && isValid2;
+            bool isPayerValid = ValidateListPayersCommand();
+            bool isPatientValid = ValidatePatientCommand();
+            bool isBranchValid = ValidateBranchCommand();
+            return isPayerValid && isPatientValid && isBranchValid;
 
         }
         #endregion Validations
