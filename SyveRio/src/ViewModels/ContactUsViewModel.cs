@@ -495,8 +495,7 @@ namespace SyveRio.ViewModels
             bool requestNature = this.ValidateRequestNatureCommand();
             bool requestType = this.ValidateSelectedRequestTypeCommand();
 
-            bool isValid = name && email && mobile && message && requestNature && requestType;
-            return isValid;
+            return name && email && mobile && message && requestNature && requestType;
         }
 
         #endregion

@@ -66,8 +66,7 @@ namespace SyveRio.ViewModels
                 AllFamilySelected = Family.Where(x => x.IsSelected).Count() == Family.Count;
                 WeakReferenceMessenger.Default.Register<SingleSelect>(this, (r, args) =>
                 {
-                    bool value = args.Value;
-                    singleSelection = value;
+                    singleSelection = args.Value;
                     WeakReferenceMessenger.Default.Unregister<SingleSelect>(this);
                 });
             }

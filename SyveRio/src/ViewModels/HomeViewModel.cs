@@ -172,8 +172,7 @@ namespace SyveRio.ViewModels
         {
             try
             {
-                List<PatientModel> familyList = await getFamilyService.GetFamily();
-                Settings.FamilyList = familyList;
+                Settings.FamilyList = await getFamilyService.GetFamily();
             }
             catch (Exception ex)
             {

@@ -90,9 +90,8 @@ namespace SyveRio.ViewModels
                 });
                 _ = Task.Run(async () =>
                 {
-                    GeneralSettingsAPIService apiServc = new GeneralSettingsAPIService();
                     // Settings are requested in the background and the result is not awaited here.
-                    _ = apiServc.GetGenralSettings();
+                    _ = new GeneralSettingsAPIService().GetGenralSettings();
                 });
             }
             catch

@@ -49,9 +49,7 @@ namespace SyveRio.ViewModels
                 // so later messages are ignored for this instance.
                 WeakReferenceMessenger.Default.Register<BioMetric>(this, (r, input) =>
                 {
-                    var value = input.Value;
-
-                    BioMetricId = value;
+                    BioMetricId = input.Value;
 
                     WeakReferenceMessenger.Default.Unregister<BioMetric>(this);
 
@@ -101,8 +99,7 @@ namespace SyveRio.ViewModels
 
         public bool Verify()
         {
-            var isValidActivationCode = ValidateActivationCodeCommand();
-            return isValidActivationCode;
+            return ValidateActivationCodeCommand();
         }
 
         /// <summary>

@@ -29,8 +29,6 @@ namespace SyveRio.ViewModels
 			{
 				try
 				{
-					var f = Helpers.Settings.FamilyList;
-					
 						// Prefers the member marked main, falling back to the first member; an
 						// empty family list leaves x null and the catch swallows it.
 						var x = (from p in Helpers.Settings.FamilyList where (p.IsMain == true) select p).FirstOrDefault();
@@ -43,8 +41,7 @@ namespace SyveRio.ViewModels
 					// A null result leaves VitalSigns unassigned rather than set to an empty list.
 					if (result != null)
 					{
-						var vitalsList = result;
-						VitalSigns = new ObservableCollection<PatientMonitorVitalsModel>(vitalsList);
+						VitalSigns = new ObservableCollection<PatientMonitorVitalsModel>(result);
 					}
 				}
 				catch (Exception)

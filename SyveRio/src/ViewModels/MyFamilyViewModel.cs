@@ -61,8 +61,7 @@ public class MyFamilyViewModel : BaseViewModel
     {
         try
         {
-            var isValid = false;
-            return isValid;
+            return false;
         }
         catch
         {

@@ -129,7 +129,7 @@ public class NearestAppointmentViewModel : BaseViewModel
                         // Each slot row becomes one entry, so a doctor with several slots appears
                         // several times. The per-doctor fields come from that doctor's first row,
                         // while date, time and Id come from the row itself.
-                        var result = model.Select(t => new NearestAppointments()
+                        return model.Select(t => new NearestAppointments()
                         {
                             DoctorId = t.DoctorId,
                             Position = model.FirstOrDefault(x => x.DoctorId == t.DoctorId).Position,
@@ -147,7 +147,6 @@ public class NearestAppointmentViewModel : BaseViewModel
                         .OrderBy(x => x.Date)
                         .ThenBy(x => x.Time)
                         .ToList();
-                        return result;
                     }
                 }
                 catch (HttpNotFoundException)

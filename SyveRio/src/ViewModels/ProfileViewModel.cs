@@ -479,8 +479,7 @@ namespace SyveRio.ViewModels
         {
             try
             {
-                bool validate = Validate();
-                if (validate)
+                if (Validate())
                 {
                     try
                     {
@@ -584,9 +583,7 @@ namespace SyveRio.ViewModels
                     {
                         // Only the first server validation error is shown, and the list is read at
                         // index 0 without a length check.
-                        var Error = error.Errors[0];
-
-                        Toast.Instance.Show<ToastPage>(new { Message = Error.Error, Duration = 1500 });
+                        Toast.Instance.Show<ToastPage>(new { Message = error.Errors[0].Error, Duration = 1500 });
                     }
                     catch (Exception ex)
                     {

@@ -99,8 +99,7 @@ public class RequestedServicesViewModel : BaseViewModel
 						IEnumerable<string> confirmations = group.RequestedServices.Where(x => !string.IsNullOrEmpty(x.Confirmation)).Select(x => x.Confirmation);
 						if (confirmations.Count() > 0)
 						{
-							string message = string.Join("\r\n", confirmations);
-							data.Add("Message", message);
+							data.Add("Message", string.Join("\r\n", confirmations));
 							// The handler stays registered when the user cancels, so the next
 							// confirmation result for this view model reaches it, until the next
 							// check-in registers its own in place of it; only a BackHome result

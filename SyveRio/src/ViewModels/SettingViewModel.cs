@@ -97,10 +97,9 @@ namespace SyveRio.ViewModels
                         Task.Run(async () =>
                         {
                             Settings.Specialties = null;
-                            var temp = await specialtyService.ReadSpecialties();
-                            var ret = temp as IEnumerable<SpecialtyModel>;
-                            if (ret != null)
-                                Settings.Specialties = ret.ToList();
+                            var specialties = await specialtyService.ReadSpecialties() as IEnumerable<SpecialtyModel>;
+                            if (specialties != null)
+                                Settings.Specialties = specialties.ToList();
                         });
                         // Badge count and visit types are reset because they depend on the
                         // previous language.

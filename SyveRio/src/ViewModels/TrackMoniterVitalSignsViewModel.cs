@@ -246,7 +246,7 @@ namespace SyveRio.ViewModels
                         return;
                     }
                     // Arguments that are not a PatientDisplayModel do nothing.
-                    if ((args as PatientDisplayModel) is PatientDisplayModel patient)
+                    if (args is PatientDisplayModel patient)
                     {
                         this.PatientId = patient.PatientId;
 
@@ -267,7 +267,7 @@ namespace SyveRio.ViewModels
                         Results = (IList<PatientMonitorVitalsModel>)result;
                         if (this.Results != null)
                         {
-                            if ((this.Results as IList<PatientMonitorVitalsModel>).Count == 0)
+                            if (this.Results.Count == 0)
                             {
                                 Toast.Instance.Show<ToastPage>(new
                                 {

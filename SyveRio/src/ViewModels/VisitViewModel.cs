@@ -378,7 +378,7 @@ public class VisitViewModel : BaseViewModel
                                 {
                                     try
                                     {
-                                        var result = await visitService.ReadVisitDetails(visit.VisitId, visitType, visit.Type); if (result)
+                                        if (await visitService.ReadVisitDetails(visit.VisitId, visitType, visit.Type))
                                         {
                                             // Medical history, referFriend, and prescriptions
                                             // whose data type is 2 open a web page instead of the
