@@ -267,7 +267,7 @@ namespace SyveRio.ViewModels
                  new SyveRio.Models.ItemsDisplay{ IdItem =4 , Name = Display.SELLEZOServices, Image= "SyveRio.Resources.Images."+Settings.ThemeName+".services.png", NavigatePage = PageNames.services},
                  new SyveRio.Models.ItemsDisplay{ IdItem =5, Show=false , Name= Display.ContactUs, Image= "SyveRio.Resources.Images."+Settings.ThemeName+".support.png",NavigatePage = PageNames.welcomechat},
                  new SyveRio.Models.ItemsDisplay{ IdItem =6 ,Show=false ,Name= Display.HomeHealthCare, Image= "SyveRio.Resources.Images."+Settings.ThemeName+".homehealthcare.png",NavigatePage = PageNames.homehomeHealthCare },
-                 new SyveRio.Models.ItemsDisplay{ IdItem =7 ,Show=false ,Name= Display.VirtualConsulltation, Image= "SyveRio.Resources.Images."+Settings.ThemeName+".virtualconsulltation.png",NavigatePage = PageNames.homevirtualConsulltation  ,NavigationArgs=10},
+                 new SyveRio.Models.ItemsDisplay{ IdItem =7 ,Show=false ,Name= Display.VirtualConsulltation, Image= "SyveRio.Resources.Images."+Settings.ThemeName+".virtualconsulltation.png",NavigatePage = PageNames.homevirtualConsulltation  ,NavigationArgs=(int)Branches.national},
                  new SyveRio.Models.ItemsDisplay{ IdItem =8 ,Show=false ,Name= Display.NearsetAppointment, Image= "SyveRio.Resources.Images."+Settings.ThemeName+".nearstappotiment.png",NavigatePage = PageNames.nearsetappointment }
             };
         }
@@ -376,7 +376,7 @@ namespace SyveRio.ViewModels
                     await Shell.Current.GoToAsync("homevirtualConsulltation");
                     // Argument 10 matches the NavigationArgs of the virtual consultation item in
                     // FillService.
-                    WeakReferenceMessenger.Default.Send(new NavigationArgs(10));
+                    WeakReferenceMessenger.Default.Send(new NavigationArgs((int)Branches.national));
                 });
             }
         }

@@ -30,7 +30,7 @@ namespace SyveRio.ViewModels
         bool isVisible;
         List<MedicationModel> familyVisits;
         List<string> familyNames;
-        int selectedBranch = 11;
+        int selectedBranch = (int)Branches.jeddah;
 
         public MedicationViewModel()
         {

@@ -44,7 +44,7 @@ public class MyDoctorViewModel : BaseViewModel
     /// <summary>
     /// Branch 11 is the default until a branch is chosen.
     /// </summary>
-    private int selectedBranch = 11;
+    private int selectedBranch = (int)Branches.jeddah;
     public MyDoctorViewModel()
     {
         try
@@ -159,7 +159,7 @@ public class MyDoctorViewModel : BaseViewModel
                     }
                     // Branch 10 is left out of the count, so a doctor whose only other branch is
                     // 10 still books directly, at that other branch.
-                    if (SelectedDoctor.Branches.Where(x => x != 10).Count() == 1)
+                    if (SelectedDoctor.Branches.Where(x => x != (int)Branches.national).Count() == 1)
                     {
                         // A guest is sent to the login page with history cleared, and the branch
                         // and doctor travel in the "messages" dictionary under "SelectBranch" and
@@ -168,7 +168,7 @@ public class MyDoctorViewModel : BaseViewModel
                         if (!Settings.IsLoggedIn)
                         {
                             Dictionary<string, object> messages = new Dictionary<string, object>();
-                            messages.Add("SelectBranch", SelectedDoctor.Branches.First(x => x != 10));
+                            messages.Add("SelectBranch", SelectedDoctor.Branches.First(x => x != (int)Branches.national));
                             messages.Add("BookAppointment", SelectedDoctor);
                             navigationService.NavigateTo(typeof(LoginPage), HistoryBehavior.ClearHistory);
                             // This is sent after navigation starts, so the login page must already
@@ -181,10 +181,10 @@ public class MyDoctorViewModel : BaseViewModel
                         // messages are sent, so the booking detail page exists to receive them;
                         // sending first would drop them.
                         await Microsoft.Maui.Controls.Shell.Current.GoToAsync(PageNames.bookingdetail.ToString());
-                        WeakReferenceMessenger.Default.Send(new Messages.SelectBranch(selectedDoctor.Branches.First(x => x != 10)));
+                        WeakReferenceMessenger.Default.Send(new Messages.SelectBranch(selectedDoctor.Branches.First(x => x != (int)Branches.national)));
                         WeakReferenceMessenger.Default.Send(new Messages.BookAppointment(SelectedDoctor));
                     }
-                    else if (SelectedDoctor.Branches.Where(x => x != 10).Count() > 1)
+                    else if (SelectedDoctor.Branches.Where(x => x != (int)Branches.national).Count() > 1)
                     {
                         var branchesView = new Views.Contents.BranchesView();
                         // Any open modal is popped first so the branch picker is the only modal
@@ -427,7 +427,7 @@ public class MyDoctorViewModel : BaseViewModel
             {
                 // The synthetic "all doctors" entry always sits at index 0 with Id 0, which
                 // getDoctors treats as no filter; it lists branches 11 and 12.
-                result.Insert(0, new SpecialtyModel { Id = 0, Name = Resources.Display.AllDoctors, Branch = new List<int> { 11, 12 } });
+                result.Insert(0, new SpecialtyModel { Id = 0, Name = Resources.Display.AllDoctors, Branch = new List<int> { (int)Branches.jeddah, (int)Branches.riyadh } });
                 Specialties = new ObservableCollection<SpecialtyModel>(result);
                 SelectedSpecialty = specialties[0];
                 // This runs the specialty command to fill Doctors for the "all doctors" entry

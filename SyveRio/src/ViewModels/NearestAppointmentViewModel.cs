@@ -36,7 +36,7 @@ public class NearestAppointmentViewModel : BaseViewModel
     bool showSearchEntry;
     ItemsViewScrolledEventArgs scrolledData;
     readonly IAppointmentDetaliService appointmentDetaliService = DependencyService.Get<IAppointmentDetaliService>();
-    int selectedBranch = 11;
+    int selectedBranch = (int)Branches.jeddah;
     /// <summary>
     /// fillData is async void and starts loading here without being awaited, so construction
     /// finishes before Specialties is filled.

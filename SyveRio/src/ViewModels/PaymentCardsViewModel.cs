@@ -294,7 +294,7 @@ namespace SyveRio.ViewModels
                 {
                     Amount = 1,
                     Application = "SELLEZO",
-                    BranchId = 11,
+                    BranchId = (int)Branches.jeddah,
                     DeviceType = Microsoft.Maui.Devices.DeviceInfo.Platform.ToString(),
                     Email = patient.PatientId.ToString() + "@patients.example",
                     FirstName = patient.EnglishFirstName,

@@ -22,7 +22,7 @@ public class SearchSpecialtyViewModel : BaseViewModel
 {
     private readonly ISpecialtyService specialtyService = DependencyService.Get<ISpecialtyService>();
     private readonly IDoctorService doctorService = DependencyService.Get<IDoctorService>();
-    private int selectedBranch = 11;
+    private int selectedBranch = (int)Branches.jeddah;
     public SearchSpecialtyViewModel()
     {
 
@@ -308,7 +308,7 @@ public class SearchSpecialtyViewModel : BaseViewModel
                 // "All doctors" is added only after the SpecialtyId lookup above. Its Id of 0
                 // never clashes with that lookup, because the lookup only runs for a non-zero
                 // SpecialtyId.
-                specialties.Insert(0, new SpecialtyModel { Id = 0, Name = Resources.Display.AllDoctors, Branch = new List<int> { 11, 12 } });
+                specialties.Insert(0, new SpecialtyModel { Id = 0, Name = Resources.Display.AllDoctors, Branch = new List<int> { (int)Branches.jeddah, (int)Branches.riyadh } });
 
                 Specialties = new ObservableCollection<SpecialtyModel>(specialties);
 

@@ -40,7 +40,7 @@ public class VisitViewModel : BaseViewModel
     /// <summary>
     /// Replaced by the chosen doctor's first branch when an appointment is booked.
     /// </summary>
-    private int selectedBranch = 11;
+    private int selectedBranch = (int)Branches.jeddah;
     private bool showEmptyView;
     private ObservableCollection<DoctorModel> doctors;
     private DoctorModel selectedDoctor;
