@@ -38,7 +38,7 @@ namespace SyveRio.ViewModels
                 AboutDoctor = null;
                 // Registers for SelectDoctor, so the sender must send after this page appears or
                 // the doctor is never received.
-                WeakReferenceMessenger.Default.Register<SelectDoctor>(this, (type, input) =>
+                WeakReferenceMessenger.Default.Register<SelectDoctor>(this, (r, input) =>
                 {
                     DoctorModel value = input.Value;
                     if (value != null)

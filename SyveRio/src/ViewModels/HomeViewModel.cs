@@ -32,7 +32,7 @@ namespace SyveRio.ViewModels
     {
         readonly IVitalSignService vitalSignService = DependencyService.Get<IVitalSignService>();
         IFamilyService familyService = DependencyService.Get<IFamilyService>();
-        ILoginService getFamilyService = DependencyService.Get<ILoginService>();
+        ILoginService loginService = DependencyService.Get<ILoginService>();
         IDoctorService doctorService = DependencyService.Get<IDoctorService>();
         IAppointmentDetaliService appointmentDetaliService = DependencyService.Get<IAppointmentDetaliService>();
         INewsService newsService = DependencyService.Get<INewsService>();
@@ -172,7 +172,7 @@ namespace SyveRio.ViewModels
         {
             try
             {
-                Settings.FamilyList = await getFamilyService.GetFamily();
+                Settings.FamilyList = await loginService.GetFamily();
             }
             catch (Exception ex)
             {

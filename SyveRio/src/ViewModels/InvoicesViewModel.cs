@@ -138,12 +138,12 @@ namespace SyveRio.ViewModels
             IsBusy = true;
             try
             {
-                if (args is InvoicesModel invoices)
+                if (args is InvoicesModel invoice)
                 {
                     // The same service method name is used with an invoice id here and with a
                     // filter list on load; here its result is the URL opened in the external
                     // browser.
-                    var pdfurl = await invoicesService.GetSimplifiedInvoicePDF(invoices.InvoiceId);
+                    var pdfurl = await invoicesService.GetSimplifiedInvoicePDF(invoice.InvoiceId);
                     if(pdfurl == null) return;
                     try
                     {

@@ -28,7 +28,7 @@ namespace SyveRio.ViewModels
 
         ObservableCollection<MedicationModel> medications;
         bool isVisible;
-        List<MedicationModel> familyVisits;
+        List<MedicationModel> familyMedications;
         List<string> familyNames;
         int selectedBranch = (int)Branches.jeddah;
 
@@ -55,12 +55,12 @@ namespace SyveRio.ViewModels
                     try
                     {
                         var data = await medicationService.ReadMedications(selectedFamily);
-                        if (data is List<MedicationModel> vi)
+                        if (data is List<MedicationModel> medicationList)
                         {
                             // The unfiltered result is kept so later filters work from the full
                             // list rather than an already narrowed one.
-                            familyVisits = vi;
-                            Medications = new ObservableCollection<MedicationModel>(vi);
+                            familyMedications = medicationList;
+                            Medications = new ObservableCollection<MedicationModel>(medicationList);
 
                             if (Medications == null || Medications.Count == 0)
                             {
@@ -122,9 +122,9 @@ namespace SyveRio.ViewModels
                         if (args is List<PatientDisplayModel> patients)
                         {
                             // Keeps medications whose PatientId belongs to any selected patient;
-                            // if the load has not finished, familyVisits is null and the swallowed
+                            // if the load has not finished, familyMedications is null and the swallowed
                             // exception leaves the list unchanged.
-                            Medications = new ObservableCollection<MedicationModel>(familyVisits.Where(x => patients.Select(y => y.Id).Contains(x.PatientId)));
+                            Medications = new ObservableCollection<MedicationModel>(familyMedications.Where(x => patients.Select(y => y.Id).Contains(x.PatientId)));
                             return;
                         }
                     }

@@ -30,13 +30,13 @@ namespace SyveRio.ViewModels
 				try
 				{
 						// Prefers the member marked main, falling back to the first member; an
-						// empty family list leaves x null and the catch swallows it.
-						var x = (from p in Helpers.Settings.FamilyList where (p.IsMain == true) select p).FirstOrDefault();
-					if (x == null)
+						// empty family list leaves patient null and the catch swallows it.
+						var patient = (from p in Helpers.Settings.FamilyList where (p.IsMain == true) select p).FirstOrDefault();
+					if (patient == null)
 					{
-						x = (from p in Helpers.Settings.FamilyList select p).FirstOrDefault();
+						patient = (from p in Helpers.Settings.FamilyList select p).FirstOrDefault();
 					}
-					var result = await monitorVitalSigns.ReadVitalSignsValue(x.PatientId);
+					var result = await monitorVitalSigns.ReadVitalSignsValue(patient.PatientId);
 
 					// A null result leaves VitalSigns unassigned rather than set to an empty list.
 					if (result != null)

@@ -200,7 +200,7 @@ public class MyDoctorViewModel : BaseViewModel
                         // The handler is registered after the picker is pushed and is removed
                         // inside each path, so one branch choice triggers one booking; a second
                         // tap before a choice would register again for the same recipient.
-                        WeakReferenceMessenger.Default.Register<Messages.SelectBranchDialog>(this, async (type, result) =>
+                        WeakReferenceMessenger.Default.Register<Messages.SelectBranchDialog>(this, async (r, result) =>
                         {
                             if (!Settings.IsLoggedIn)
                             {
@@ -247,19 +247,19 @@ public class MyDoctorViewModel : BaseViewModel
                            // getDoctors returns null on failure or with no specialty, and
                            // FirstOrDefault on null throws; that lands in the general catch and
                            // shows the exception text as a toast.
-                           var datum = await getDoctors();
+                           var doctorList = await getDoctors();
                            // If any doctor in the specialty is a favourite, only favourites are
                            // shown; the full list appears only when none is marked. For example, 2
                            // favourites out of 9 doctors leaves a list of 2.
-                           var doctor = datum.FirstOrDefault(x => x.IsFavorite);
+                           var doctor = doctorList.FirstOrDefault(x => x.IsFavorite);
                            if (doctor != null)
                            {
-                               datum = datum.Where(x => x.IsFavorite).ToList();
-                               Doctors = new ObservableCollection<DoctorModel>(datum);
+                               doctorList = doctorList.Where(x => x.IsFavorite).ToList();
+                               Doctors = new ObservableCollection<DoctorModel>(doctorList);
                            }
                            else
                            {
-                               Doctors = new ObservableCollection<DoctorModel>(datum);
+                               Doctors = new ObservableCollection<DoctorModel>(doctorList);
                            }
                        }
                        catch (SyveRio.Shared.HttpNotFoundException ex)

@@ -393,9 +393,9 @@ public class NearestAppointmentViewModel : BaseViewModel
             IEnumerable<BaseModel> response = await specialtyService.ReadSpecialties(null);
             // A null response already fails the type pattern, so the extra null check changes
             // nothing.
-            if (response is List<SpecialtyModel> samples && samples is not null)
+            if (response is List<SpecialtyModel> specialtyList && specialtyList is not null)
             {
-                Specialties = new ObservableCollection<SpecialtyModel>(samples);
+                Specialties = new ObservableCollection<SpecialtyModel>(specialtyList);
                 // This seeds the arrow visibility as if items 0 through 3 were visible before any
                 // real scroll. With 4 or fewer specialties, the next arrow stays hidden.
                 ScrolledCommand.Execute(new ItemsViewScrolledEventArgs() { FirstVisibleItemIndex = 0, LastVisibleItemIndex = 3 });

@@ -142,12 +142,12 @@ public class RequestedServicesViewModel : BaseViewModel
 						if (await requestedServices.ReadRequetsedServices(Appointment.CaseVisitId.Value) is { } results)
 							if (results is List<RequestedServicesModel> result)
 							{
-								var PharmacyGroup = result.Where(x => x.Group == "Pharmacy" && x.Enabled == false).FirstOrDefault();
-								if (PharmacyGroup != null)
+								var disabledPharmacyService = result.Where(x => x.Group == "Pharmacy" && x.Enabled == false).FirstOrDefault();
+								if (disabledPharmacyService != null)
 								{
 									MainThread.BeginInvokeOnMainThread(async () =>
 									{
-										Toast.Instance.Show<ToastPage>(new { Message = PharmacyGroup.Message, Duration = 2500 });
+										Toast.Instance.Show<ToastPage>(new { Message = disabledPharmacyService.Message, Duration = 2500 });
 									});
 									return;
 								}

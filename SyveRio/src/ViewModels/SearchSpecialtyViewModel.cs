@@ -163,7 +163,7 @@ public class SearchSpecialtyViewModel : BaseViewModel
             {
                 // Id 0 is the "All doctors" entry, so it is sent as null and the doctor query is
                 // not narrowed by specialty.
-                int? branchId = SelectedSpecialty.Id == 0 ? null : SelectedSpecialty.Id;
+                int? specialtyId = SelectedSpecialty.Id == 0 ? null : SelectedSpecialty.Id;
 
                 // IsBusy is bound to the UI, so it is set through the main thread. This method can
                 // run from Task.Run in SelectCommand.
@@ -171,7 +171,7 @@ public class SearchSpecialtyViewModel : BaseViewModel
                 {
                     IsBusy = true;
                 });
-                IEnumerable<BaseModel> model = await doctorService.ReadDoctors(null, branchId, DoctorSearch);
+                IEnumerable<BaseModel> model = await doctorService.ReadDoctors(null, specialtyId, DoctorSearch);
                 Device.BeginInvokeOnMainThread(() =>
                 {
                     IsBusy = false;
@@ -179,8 +179,8 @@ public class SearchSpecialtyViewModel : BaseViewModel
 
                 // Any result that is not an IList<DoctorModel> comes back as null. Callers treat
                 // null as "keep the current list".
-                if (model is IList<DoctorModel> doctor)
-                    return doctor;
+                if (model is IList<DoctorModel> doctorList)
+                    return doctorList;
             }
             return null;
         }
@@ -318,8 +318,8 @@ public class SearchSpecialtyViewModel : BaseViewModel
                 SelectedSpecialtyCommand?.Execute(selectedSpecialty);
                 if (SpecialtyId != 0)
                 {
-                    var selectedSpeciality1 = specialties.Where(x => x.Id.Equals(SpecialtyId)).FirstOrDefault();
-                    SelectedSpecialtyCommand?.Execute(selectedSpeciality1);
+                    var selectedSpeciality = specialties.Where(x => x.Id.Equals(SpecialtyId)).FirstOrDefault();
+                    SelectedSpecialtyCommand?.Execute(selectedSpeciality);
                 }
             }
         }

@@ -642,15 +642,15 @@ namespace SyveRio.ViewModels
         /// </summary>
         public ICommand AddVitalSignsCommand => new Command(async (args) =>
         {
-            Dictionary<string, string> datatonfirm = new Dictionary<string, string>();
-            datatonfirm.Clear();
+            Dictionary<string, string> parameters = new Dictionary<string, string>();
+            parameters.Clear();
 
-            datatonfirm.Add("Title", "");
-            datatonfirm.Add("Vital", code.ToString());
-            datatonfirm.Add("VitalSec", codeSec.ToString());
-            datatonfirm.Add("PatientSeq", PatientId.ToString());
+            parameters.Add("Title", "");
+            parameters.Add("Vital", code.ToString());
+            parameters.Add("VitalSec", codeSec.ToString());
+            parameters.Add("PatientSeq", PatientId.ToString());
 
-            AddVitalSignsPage confirmView = new AddVitalSignsPage();
+            AddVitalSignsPage addVitalSignsPage = new AddVitalSignsPage();
             if (Shell.Current.Navigation.ModalStack.Count > 0)
             {
                  // All open modals are closed first, so the add page becomes the only one on the
@@ -661,9 +661,9 @@ namespace SyveRio.ViewModels
 
             MainThread.BeginInvokeOnMainThread(async () =>
             {
-                await Shell.Current.Navigation.PushModalAsync(confirmView);
+                await Shell.Current.Navigation.PushModalAsync(addVitalSignsPage);
                 // The parameters are sent only after the push has completed.
-                WeakReferenceMessenger.Default.Send(new DialogParameters(datatonfirm));
+                WeakReferenceMessenger.Default.Send(new DialogParameters(parameters));
 
             });
         });

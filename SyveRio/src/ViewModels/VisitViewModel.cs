@@ -119,10 +119,10 @@ public class VisitViewModel : BaseViewModel
                             {
                                 // The order of familyVisits is kept. For example, with Ids 3 and 7
                                 // selected, only visits whose PatientId is 3 or 7 stay.
-                                IEnumerable<VisitModel> indices = familyVisits.Where(x => patients.Select(y => y.Id).Contains(x.PatientId));
+                                IEnumerable<VisitModel> patientVisits = familyVisits.Where(x => patients.Select(y => y.Id).Contains(x.PatientId));
                                 // A new collection is assigned rather than edited in place, so the
                                 // binding gets one change notification.
-                                Visits = new ObservableCollection<VisitModel>(indices);
+                                Visits = new ObservableCollection<VisitModel>(patientVisits);
                             }
 
                         });
