@@ -44,7 +44,7 @@ public class MyDoctorViewModel : BaseViewModel
     /// <summary>
     /// Branch 11 is the default until a branch is chosen.
     /// </summary>
-    private int selectedBranch = 11;
+    private int selectedBranch = (int)Branches.jeddah;
     public MyDoctorViewModel()
     {
         try
@@ -159,7 +159,7 @@ public class MyDoctorViewModel : BaseViewModel
                     }
                     // Branch 10 is left out of the count, so a doctor whose only other branch is
                     // 10 still books directly, at that other branch.
-                    if (SelectedDoctor.Branches.Where(x => x != 10).Count() == 1)
+                    if (SelectedDoctor.Branches.Where(x => x != (int)Branches.national).Count() == 1)
                     {
                         // A guest is sent to the login page with history cleared, and the branch
                         // and doctor travel in the "messages" dictionary under "SelectBranch" and
@@ -168,7 +168,7 @@ public class MyDoctorViewModel : BaseViewModel
                         if (!Settings.IsLoggedIn)
                         {
                             Dictionary<string, object> messages = new Dictionary<string, object>();
-                            messages.Add("SelectBranch", SelectedDoctor.Branches.First(x => x != 10));
+                            messages.Add("SelectBranch", SelectedDoctor.Branches.First(x => x != (int)Branches.national));
                             messages.Add("BookAppointment", SelectedDoctor);
                             navigationService.NavigateTo(typeof(LoginPage), HistoryBehavior.ClearHistory);
                             // This is sent after navigation starts, so the login page must already
@@ -181,10 +181,10 @@ public class MyDoctorViewModel : BaseViewModel
                         // messages are sent, so the booking detail page exists to receive them;
                         // sending first would drop them.
                         await Microsoft.Maui.Controls.Shell.Current.GoToAsync(PageNames.bookingdetail.ToString());
-                        WeakReferenceMessenger.Default.Send(new Messages.SelectBranch(selectedDoctor.Branches.First(x => x != 10)));
+                        WeakReferenceMessenger.Default.Send(new Messages.SelectBranch(selectedDoctor.Branches.First(x => x != (int)Branches.national)));
                         WeakReferenceMessenger.Default.Send(new Messages.BookAppointment(SelectedDoctor));
                     }
-                    else if (SelectedDoctor.Branches.Where(x => x != 10).Count() > 1)
+                    else if (SelectedDoctor.Branches.Where(x => x != (int)Branches.national).Count() > 1)
                     {
                         var branchesView = new Views.Contents.BranchesView();
                         // Any open modal is popped first so the branch picker is the only modal
@@ -200,7 +200,7 @@ public class MyDoctorViewModel : BaseViewModel
                         // The handler is registered after the picker is pushed and is removed
                         // inside each path, so one branch choice triggers one booking; a second
                         // tap before a choice would register again for the same recipient.
-                        WeakReferenceMessenger.Default.Register<Messages.SelectBranchDialog>(this, async (type, result) =>
+                        WeakReferenceMessenger.Default.Register<Messages.SelectBranchDialog>(this, async (r, result) =>
                         {
                             if (!Settings.IsLoggedIn)
                             {
@@ -247,19 +247,19 @@ public class MyDoctorViewModel : BaseViewModel
                            // getDoctors returns null on failure or with no specialty, and
                            // FirstOrDefault on null throws; that lands in the general catch and
                            // shows the exception text as a toast.
-                           var datum = await getDoctors();
+                           var doctorList = await getDoctors();
                            // If any doctor in the specialty is a favourite, only favourites are
                            // shown; the full list appears only when none is marked. For example, 2
                            // favourites out of 9 doctors leaves a list of 2.
-                           var doctor = datum.FirstOrDefault(x => x.IsFavorite);
+                           var doctor = doctorList.FirstOrDefault(x => x.IsFavorite);
                            if (doctor != null)
                            {
-                               datum = datum.Where(x => x.IsFavorite).ToList();
-                               Doctors = new ObservableCollection<DoctorModel>(datum);
+                               doctorList = doctorList.Where(x => x.IsFavorite).ToList();
+                               Doctors = new ObservableCollection<DoctorModel>(doctorList);
                            }
                            else
                            {
-                               Doctors = new ObservableCollection<DoctorModel>(datum);
+                               Doctors = new ObservableCollection<DoctorModel>(doctorList);
                            }
                        }
                        catch (SyveRio.Shared.HttpNotFoundException ex)
@@ -427,7 +427,7 @@ public class MyDoctorViewModel : BaseViewModel
             {
                 // The synthetic "all doctors" entry always sits at index 0 with Id 0, which
                 // getDoctors treats as no filter; it lists branches 11 and 12.
-                result.Insert(0, new SpecialtyModel { Id = 0, Name = Resources.Display.AllDoctors, Branch = new List<int> { 11, 12 } });
+                result.Insert(0, new SpecialtyModel { Id = 0, Name = Resources.Display.AllDoctors, Branch = new List<int> { (int)Branches.jeddah, (int)Branches.riyadh } });
                 Specialties = new ObservableCollection<SpecialtyModel>(result);
                 SelectedSpecialty = specialties[0];
                 // This runs the specialty command to fill Doctors for the "all doctors" entry

@@ -36,7 +36,7 @@ public class NearestAppointmentViewModel : BaseViewModel
     bool showSearchEntry;
     ItemsViewScrolledEventArgs scrolledData;
     readonly IAppointmentDetaliService appointmentDetaliService = DependencyService.Get<IAppointmentDetaliService>();
-    int selectedBranch = 11;
+    int selectedBranch = (int)Branches.jeddah;
     /// <summary>
     /// fillData is async void and starts loading here without being awaited, so construction
     /// finishes before Specialties is filled.
@@ -129,7 +129,7 @@ public class NearestAppointmentViewModel : BaseViewModel
                         // Each slot row becomes one entry, so a doctor with several slots appears
                         // several times. The per-doctor fields come from that doctor's first row,
                         // while date, time and Id come from the row itself.
-                        var result = model.Select(t => new NearestAppointments()
+                        return model.Select(t => new NearestAppointments()
                         {
                             DoctorId = t.DoctorId,
                             Position = model.FirstOrDefault(x => x.DoctorId == t.DoctorId).Position,
@@ -147,7 +147,6 @@ public class NearestAppointmentViewModel : BaseViewModel
                         .OrderBy(x => x.Date)
                         .ThenBy(x => x.Time)
                         .ToList();
-                        return result;
                     }
                 }
                 catch (HttpNotFoundException)
@@ -394,9 +393,9 @@ public class NearestAppointmentViewModel : BaseViewModel
             IEnumerable<BaseModel> response = await specialtyService.ReadSpecialties(null);
             // A null response already fails the type pattern, so the extra null check changes
             // nothing.
-            if (response is List<SpecialtyModel> samples && samples is not null)
+            if (response is List<SpecialtyModel> specialtyList && specialtyList is not null)
             {
-                Specialties = new ObservableCollection<SpecialtyModel>(samples);
+                Specialties = new ObservableCollection<SpecialtyModel>(specialtyList);
                 // This seeds the arrow visibility as if items 0 through 3 were visible before any
                 // real scroll. With 4 or fewer specialties, the next arrow stays hidden.
                 ScrolledCommand.Execute(new ItemsViewScrolledEventArgs() { FirstVisibleItemIndex = 0, LastVisibleItemIndex = 3 });

@@ -99,8 +99,7 @@ public class RequestedServicesViewModel : BaseViewModel
 						IEnumerable<string> confirmations = group.RequestedServices.Where(x => !string.IsNullOrEmpty(x.Confirmation)).Select(x => x.Confirmation);
 						if (confirmations.Count() > 0)
 						{
-							string message = string.Join("\r\n", confirmations);
-							data.Add("Message", message);
+							data.Add("Message", string.Join("\r\n", confirmations));
 							// The handler stays registered when the user cancels, so the next
 							// confirmation result for this view model reaches it, until the next
 							// check-in registers its own in place of it; only a BackHome result
@@ -143,12 +142,12 @@ public class RequestedServicesViewModel : BaseViewModel
 						if (await requestedServices.ReadRequetsedServices(Appointment.CaseVisitId.Value) is { } results)
 							if (results is List<RequestedServicesModel> result)
 							{
-								var PharmacyGroup = result.Where(x => x.Group == "Pharmacy" && x.Enabled == false).FirstOrDefault();
-								if (PharmacyGroup != null)
+								var disabledPharmacyService = result.Where(x => x.Group == "Pharmacy" && x.Enabled == false).FirstOrDefault();
+								if (disabledPharmacyService != null)
 								{
 									MainThread.BeginInvokeOnMainThread(async () =>
 									{
-										Toast.Instance.Show<ToastPage>(new { Message = PharmacyGroup.Message, Duration = 2500 });
+										Toast.Instance.Show<ToastPage>(new { Message = disabledPharmacyService.Message, Duration = 2500 });
 									});
 									return;
 								}

@@ -22,7 +22,7 @@ public class SearchSpecialtyViewModel : BaseViewModel
 {
     private readonly ISpecialtyService specialtyService = DependencyService.Get<ISpecialtyService>();
     private readonly IDoctorService doctorService = DependencyService.Get<IDoctorService>();
-    private int selectedBranch = 11;
+    private int selectedBranch = (int)Branches.jeddah;
     public SearchSpecialtyViewModel()
     {
 
@@ -163,7 +163,7 @@ public class SearchSpecialtyViewModel : BaseViewModel
             {
                 // Id 0 is the "All doctors" entry, so it is sent as null and the doctor query is
                 // not narrowed by specialty.
-                int? branchId = SelectedSpecialty.Id == 0 ? null : SelectedSpecialty.Id;
+                int? specialtyId = SelectedSpecialty.Id == 0 ? null : SelectedSpecialty.Id;
 
                 // IsBusy is bound to the UI, so it is set through the main thread. This method can
                 // run from Task.Run in SelectCommand.
@@ -171,7 +171,7 @@ public class SearchSpecialtyViewModel : BaseViewModel
                 {
                     IsBusy = true;
                 });
-                IEnumerable<BaseModel> model = await doctorService.ReadDoctors(null, branchId, DoctorSearch);
+                IEnumerable<BaseModel> model = await doctorService.ReadDoctors(null, specialtyId, DoctorSearch);
                 Device.BeginInvokeOnMainThread(() =>
                 {
                     IsBusy = false;
@@ -179,8 +179,8 @@ public class SearchSpecialtyViewModel : BaseViewModel
 
                 // Any result that is not an IList<DoctorModel> comes back as null. Callers treat
                 // null as "keep the current list".
-                if (model is IList<DoctorModel> doctor)
-                    return doctor;
+                if (model is IList<DoctorModel> doctorList)
+                    return doctorList;
             }
             return null;
         }
@@ -308,7 +308,7 @@ public class SearchSpecialtyViewModel : BaseViewModel
                 // "All doctors" is added only after the SpecialtyId lookup above. Its Id of 0
                 // never clashes with that lookup, because the lookup only runs for a non-zero
                 // SpecialtyId.
-                specialties.Insert(0, new SpecialtyModel { Id = 0, Name = Resources.Display.AllDoctors, Branch = new List<int> { 11, 12 } });
+                specialties.Insert(0, new SpecialtyModel { Id = 0, Name = Resources.Display.AllDoctors, Branch = new List<int> { (int)Branches.jeddah, (int)Branches.riyadh } });
 
                 Specialties = new ObservableCollection<SpecialtyModel>(specialties);
 
@@ -318,8 +318,8 @@ public class SearchSpecialtyViewModel : BaseViewModel
                 SelectedSpecialtyCommand?.Execute(selectedSpecialty);
                 if (SpecialtyId != 0)
                 {
-                    var selectedSpeciality1 = specialties.Where(x => x.Id.Equals(SpecialtyId)).FirstOrDefault();
-                    SelectedSpecialtyCommand?.Execute(selectedSpeciality1);
+                    var selectedSpeciality = specialties.Where(x => x.Id.Equals(SpecialtyId)).FirstOrDefault();
+                    SelectedSpecialtyCommand?.Execute(selectedSpeciality);
                 }
             }
         }

@@ -40,7 +40,7 @@ public class VisitViewModel : BaseViewModel
     /// <summary>
     /// Replaced by the chosen doctor's first branch when an appointment is booked.
     /// </summary>
-    private int selectedBranch = 11;
+    private int selectedBranch = (int)Branches.jeddah;
     private bool showEmptyView;
     private ObservableCollection<DoctorModel> doctors;
     private DoctorModel selectedDoctor;
@@ -119,10 +119,10 @@ public class VisitViewModel : BaseViewModel
                             {
                                 // The order of familyVisits is kept. For example, with Ids 3 and 7
                                 // selected, only visits whose PatientId is 3 or 7 stay.
-                                IEnumerable<VisitModel> indices = familyVisits.Where(x => patients.Select(y => y.Id).Contains(x.PatientId));
+                                IEnumerable<VisitModel> patientVisits = familyVisits.Where(x => patients.Select(y => y.Id).Contains(x.PatientId));
                                 // A new collection is assigned rather than edited in place, so the
                                 // binding gets one change notification.
-                                Visits = new ObservableCollection<VisitModel>(indices);
+                                Visits = new ObservableCollection<VisitModel>(patientVisits);
                             }
 
                         });
@@ -378,7 +378,7 @@ public class VisitViewModel : BaseViewModel
                                 {
                                     try
                                     {
-                                        var result = await visitService.ReadVisitDetails(visit.VisitId, visitType, visit.Type); if (result)
+                                        if (await visitService.ReadVisitDetails(visit.VisitId, visitType, visit.Type))
                                         {
                                             // Medical history, referFriend, and prescriptions
                                             // whose data type is 2 open a web page instead of the
