@@ -11,7 +11,7 @@ namespace SyveRio.Views;
 
 public partial class MyDoctorPage : BasePage
 {
-    private sealed partial class dr
+    private sealed partial class DoctorCardTemplate
     {
         internal MyDoctorPage root;
 
@@ -200,7 +200,7 @@ public partial class MyDoctorPage : BasePage
 
             // The duty template gets the same root, so its resource lookups resolve against this
             // page first, just like the card's.
-            dt dutyTemplate = new dt();
+            DutyTemplate dutyTemplate = new DutyTemplate();
             dutyTemplate.root = root;
             BindableLayout.SetItemTemplate(duties, new DataTemplate(dutyTemplate.LoadDataTemplate));
 
@@ -276,7 +276,7 @@ public partial class MyDoctorPage : BasePage
     /// <summary>
     /// One duty (a clinic's hours) in a doctor card's duties row.
     /// </summary>
-    private sealed class dt
+    private sealed class DutyTemplate
     {
         internal MyDoctorPage root;
 

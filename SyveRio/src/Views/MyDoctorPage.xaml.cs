@@ -33,7 +33,7 @@ public partial class MyDoctorPage : BasePage
         {
             Margin = new Thickness(0, 10, 0, 0),
             ItemsLayout = new LinearItemsLayout(ItemsLayoutOrientation.Vertical) { ItemSpacing = 10 },
-            ItemTemplate = new DataTemplate(new dr { root = this }.LoadDataTemplate)
+            ItemTemplate = new DataTemplate(new DoctorCardTemplate { root = this }.LoadDataTemplate)
         };
         doctorsView.SetBinding(ItemsView.ItemsSourceProperty, "Doctors");
 

@@ -93,7 +93,7 @@ public partial class NearestAppointmentPage : BasePage
 		});
 	}
 
-	private partial class dw
+	private partial class SpecialtyTemplateLoader
 	{
 		internal object LoadDataTemplate() => root.CreateSpecialtyTemplate().CreateContent();
 	}
@@ -101,7 +101,7 @@ public partial class NearestAppointmentPage : BasePage
 	/// <summary>
 	/// The doctors list's template: a NearestAppointmentDoctorCard whose commands come from the page.
 	/// </summary>
-	private sealed class dx : dw
+	private sealed class DoctorCardTemplateLoader : SpecialtyTemplateLoader
 	{
 		internal new object LoadDataTemplate() => new NearestAppointmentDoctorCard(root);
 	}

@@ -90,7 +90,7 @@ namespace SyveRio.Views
             };
 
             var specialtyTemplate = new DataTemplate();
-            var specialtyLoader = new dw
+            var specialtyLoader = new SpecialtyTemplateLoader
             {
                 _scope0 = scope,
                 _scope1 = scope,
@@ -161,7 +161,7 @@ namespace SyveRio.Views
             };
 
             var doctorTemplate = new DataTemplate();
-            var doctorLoader = new dx
+            var doctorLoader = new DoctorCardTemplateLoader
             {
                 _scope0 = scope,
                 _scope1 = scope,
@@ -242,7 +242,7 @@ namespace SyveRio.Views
             return null;
         }
 
-        private partial class dw
+        private partial class SpecialtyTemplateLoader
         {
             internal object[] parentValues;
             internal NearestAppointmentPage root;
@@ -297,7 +297,7 @@ namespace SyveRio.Views
             internal NameScope _scope48;
             internal NameScope _scope49;
 
-            public dw()
+            public SpecialtyTemplateLoader()
             {
             }
         }
