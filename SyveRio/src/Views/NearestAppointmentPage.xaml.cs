@@ -92,57 +92,6 @@ namespace SyveRio.Views
             var specialtyTemplate = new DataTemplate();
             var specialtyLoader = new SpecialtyTemplateLoader
             {
-                _scope0 = scope,
-                _scope1 = scope,
-                _scope2 = scope,
-                _scope3 = scope,
-                _scope4 = scope,
-                _scope5 = scope,
-                _scope6 = scope,
-                _scope7 = scope,
-                _scope8 = scope,
-                _scope9 = scope,
-                _scope10 = scope,
-                _scope11 = scope,
-                _scope12 = scope,
-                _scope13 = scope,
-                _scope14 = scope,
-                _scope15 = scope,
-                _scope16 = scope,
-                _scope17 = scope,
-                _scope18 = scope,
-                _scope19 = scope,
-                _scope20 = scope,
-                _scope21 = scope,
-                _scope22 = scope,
-                _scope23 = scope,
-                _scope24 = scope,
-                _scope25 = scope,
-                _scope26 = scope,
-                _scope27 = scope,
-                _scope28 = scope,
-                _scope29 = scope,
-                _scope30 = scope,
-                _scope31 = scope,
-                _scope32 = scope,
-                _scope33 = scope,
-                _scope34 = scope,
-                _scope35 = scope,
-                _scope36 = scope,
-                _scope37 = scope,
-                _scope38 = scope,
-                _scope39 = scope,
-                _scope40 = scope,
-                _scope41 = scope,
-                _scope42 = scope,
-                _scope43 = scope,
-                _scope44 = scope,
-                _scope45 = scope,
-                _scope46 = scope,
-                _scope47 = scope,
-                _scope48 = scope,
-                _scope49 = scope,
-                parentValues = new object[] { specialtyTemplate, specialtiesView, contentLayout, scrollView, this },
                 root = this
             };
             specialtyTemplate.LoadTemplate = specialtyLoader.LoadDataTemplate;
@@ -163,57 +112,6 @@ namespace SyveRio.Views
             var doctorTemplate = new DataTemplate();
             var doctorLoader = new DoctorCardTemplateLoader
             {
-                _scope0 = scope,
-                _scope1 = scope,
-                _scope2 = scope,
-                _scope3 = scope,
-                _scope4 = scope,
-                _scope5 = scope,
-                _scope6 = scope,
-                _scope7 = scope,
-                _scope8 = scope,
-                _scope9 = scope,
-                _scope10 = scope,
-                _scope11 = scope,
-                _scope12 = scope,
-                _scope13 = scope,
-                _scope14 = scope,
-                _scope15 = scope,
-                _scope16 = scope,
-                _scope17 = scope,
-                _scope18 = scope,
-                _scope19 = scope,
-                _scope20 = scope,
-                _scope21 = scope,
-                _scope22 = scope,
-                _scope23 = scope,
-                _scope24 = scope,
-                _scope25 = scope,
-                _scope26 = scope,
-                _scope27 = scope,
-                _scope28 = scope,
-                _scope29 = scope,
-                _scope30 = scope,
-                _scope31 = scope,
-                _scope32 = scope,
-                _scope33 = scope,
-                _scope34 = scope,
-                _scope35 = scope,
-                _scope36 = scope,
-                _scope37 = scope,
-                _scope38 = scope,
-                _scope39 = scope,
-                _scope40 = scope,
-                _scope41 = scope,
-                _scope42 = scope,
-                _scope43 = scope,
-                _scope44 = scope,
-                _scope45 = scope,
-                _scope46 = scope,
-                _scope47 = scope,
-                _scope48 = scope,
-                _scope49 = scope,
-                parentValues = new object[] { doctorTemplate, doctorsView, contentLayout, scrollView, this },
                 root = this
             };
             doctorTemplate.LoadTemplate = doctorLoader.LoadDataTemplate;
@@ -244,58 +142,7 @@ namespace SyveRio.Views
 
         private partial class SpecialtyTemplateLoader
         {
-            internal object[] parentValues;
             internal NearestAppointmentPage root;
-            internal NameScope _scope0;
-            internal NameScope _scope1;
-            internal NameScope _scope2;
-            internal NameScope _scope3;
-            internal NameScope _scope4;
-            internal NameScope _scope5;
-            internal NameScope _scope6;
-            internal NameScope _scope7;
-            internal NameScope _scope8;
-            internal NameScope _scope9;
-            internal NameScope _scope10;
-            internal NameScope _scope11;
-            internal NameScope _scope12;
-            internal NameScope _scope13;
-            internal NameScope _scope14;
-            internal NameScope _scope15;
-            internal NameScope _scope16;
-            internal NameScope _scope17;
-            internal NameScope _scope18;
-            internal NameScope _scope19;
-            internal NameScope _scope20;
-            internal NameScope _scope21;
-            internal NameScope _scope22;
-            internal NameScope _scope23;
-            internal NameScope _scope24;
-            internal NameScope _scope25;
-            internal NameScope _scope26;
-            internal NameScope _scope27;
-            internal NameScope _scope28;
-            internal NameScope _scope29;
-            internal NameScope _scope30;
-            internal NameScope _scope31;
-            internal NameScope _scope32;
-            internal NameScope _scope33;
-            internal NameScope _scope34;
-            internal NameScope _scope35;
-            internal NameScope _scope36;
-            internal NameScope _scope37;
-            internal NameScope _scope38;
-            internal NameScope _scope39;
-            internal NameScope _scope40;
-            internal NameScope _scope41;
-            internal NameScope _scope42;
-            internal NameScope _scope43;
-            internal NameScope _scope44;
-            internal NameScope _scope45;
-            internal NameScope _scope46;
-            internal NameScope _scope47;
-            internal NameScope _scope48;
-            internal NameScope _scope49;
 
             public SpecialtyTemplateLoader()
             {
