@@ -169,7 +169,7 @@ namespace SyveRio
                     }
 
             }
-            catch (Exception fox)
+            catch (Exception ex)
             {
                 throw;
             }
@@ -331,8 +331,8 @@ namespace SyveRio
 
                     // Settings.Notifications mirrors the OS state on every start, overwriting
                     // whatever was stored.
-                    bool hasNot = await _notificationService.AreNotificationsEnabledAsync();
-                    if (hasNot)
+                    bool notificationsEnabled = await _notificationService.AreNotificationsEnabledAsync();
+                    if (notificationsEnabled)
                     {
                         Settings.Notifications = true;
                     }
@@ -384,8 +384,8 @@ namespace SyveRio
             if (status != PermissionStatus.Granted)
             {
                 // The status is read again because the request above may have changed it.
-                var status1 = await Permissions.CheckStatusAsync<Permissions.Reminders>();
-                if (status1 != PermissionStatus.Granted)
+                var remindersStatus = await Permissions.CheckStatusAsync<Permissions.Reminders>();
+                if (remindersStatus != PermissionStatus.Granted)
                 {
                     // Permission is denied, inform the user and ask again
                     var answer = await Application.Current.MainPage.DisplayAlert(
@@ -399,8 +399,8 @@ namespace SyveRio
                     // then denied.
                     if (answer)
                     {
-                        status1 = await Permissions.RequestAsync<Permissions.Reminders>();
-                        if (status1 == PermissionStatus.Granted)
+                        remindersStatus = await Permissions.RequestAsync<Permissions.Reminders>();
+                        if (remindersStatus == PermissionStatus.Granted)
                         {
                             Settings.Reminders = true;
                             await Application.Current.MainPage.DisplayAlert(

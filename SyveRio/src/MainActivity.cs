@@ -50,11 +50,11 @@ namespace SyveRio
 			{
 
 				await CrossFirebaseCloudMessaging.Current.CheckIfValidAsync();
-				var tt = await CrossFirebaseCloudMessaging.Current.GetTokenAsync();
+				var token = await CrossFirebaseCloudMessaging.Current.GetTokenAsync();
 				// A stored token is overwritten only when a non-null one is returned.
-				if (tt != null)
+				if (token != null)
 				{
-					Settings.DeviceToken = tt;
+					Settings.DeviceToken = token;
 				}
 			}
 			catch (Exception ex)

@@ -67,21 +67,21 @@ namespace SyveRio.Controls
             var elem = bindable as ExtendedCollectionView;
             if (elem != null)
             {
-                if (newValue is IGroupScrollItem gGItem)
+                if (newValue is IGroupScrollItem groupItem)
                 {
-                    if (gGItem.Config == null)
-                        gGItem.Config = new ScrollToConfiguration();
+                    if (groupItem.Config == null)
+                        groupItem.Config = new ScrollToConfiguration();
 
-                    elem.ScrollTo(gGItem, gGItem.GroupValue, gGItem.Config.ScrollToPosition, gGItem.Config.Animated);
+                    elem.ScrollTo(groupItem, groupItem.GroupValue, groupItem.Config.ScrollToPosition, groupItem.Config.Animated);
                     return;
                 }
 
-                if (newValue is IScrollItem gItem)
+                if (newValue is IScrollItem scrollItem)
                 {
-                    if (gItem.Config == null)
-                        gItem.Config = new ScrollToConfiguration();
+                    if (scrollItem.Config == null)
+                        scrollItem.Config = new ScrollToConfiguration();
 
-                    elem.ScrollTo(gItem, null, gItem.Config.ScrollToPosition, gItem.Config.Animated);
+                    elem.ScrollTo(scrollItem, null, scrollItem.Config.ScrollToPosition, scrollItem.Config.Animated);
                     return;
                 }
             }

@@ -20,7 +20,7 @@ namespace SyveRio.Platforms
             {
                 if (view is CustomEntry entry)
                 {
-                    var platformEntry = (Microsoft.Maui.Handlers.EntryHandler)handler;
+                    var entryHandler = (Microsoft.Maui.Handlers.EntryHandler)handler;
 
                     // Buat background drawable
                     var background = new GradientDrawable();
@@ -44,7 +44,7 @@ namespace SyveRio.Platforms
                     }
 
                     // Apply ke EditText
-                    var editText = platformEntry.PlatformView;
+                    var editText = entryHandler.PlatformView;
                     // The drawable is built before this check, so it is discarded if there is no
                     // native view yet.
                     if (editText == null) return;

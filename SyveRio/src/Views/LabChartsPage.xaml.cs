@@ -63,8 +63,8 @@ namespace SyveRio.Views
             var result = new global::Microsoft.Maui.Controls.Label();
             string rangeTitle = global::SyveRio.Resources.Display.Range;
             var range = new global::Microsoft.Maui.Controls.Label();
-            var itemTemplateHeader = new global::Microsoft.Maui.Controls.DataTemplate();
-            var gridHeaders = new global::Microsoft.Maui.Controls.CollectionView();
+            var rowTemplate = new global::Microsoft.Maui.Controls.DataTemplate();
+            var labResultsView = new global::Microsoft.Maui.Controls.CollectionView();
             var grdHeaders = new global::Microsoft.Maui.Controls.Grid();
             var chartView = new global::SyveRio.Controls.ChartView();
             var chartFrame = new global::Microsoft.Maui.Controls.StackLayout();
@@ -218,16 +218,16 @@ namespace SyveRio.Views
             range.SetValue(global::Microsoft.Maui.Controls.Label.HorizontalTextAlignmentProperty, global::Microsoft.Maui.TextAlignment.Center);
             grdHeaders.Children.Add(range);
 
-            gridHeaders.SetBinding(global::Microsoft.Maui.Controls.VisualElement.FlowDirectionProperty, new global::Microsoft.Maui.Controls.Binding("FlowDirections"));
-            gridHeaders.SetValue(global::Microsoft.Maui.Controls.Grid.RowProperty, 1);
-            gridHeaders.SetValue(global::Microsoft.Maui.Controls.Grid.ColumnProperty, 0);
-            gridHeaders.SetValue(global::Microsoft.Maui.Controls.Grid.ColumnSpanProperty, 4);
-            gridHeaders.SetBinding(global::Microsoft.Maui.Controls.ItemsView.ItemsSourceProperty, new global::Microsoft.Maui.Controls.Binding("LabResultDetails"));
+            labResultsView.SetBinding(global::Microsoft.Maui.Controls.VisualElement.FlowDirectionProperty, new global::Microsoft.Maui.Controls.Binding("FlowDirections"));
+            labResultsView.SetValue(global::Microsoft.Maui.Controls.Grid.RowProperty, 1);
+            labResultsView.SetValue(global::Microsoft.Maui.Controls.Grid.ColumnProperty, 0);
+            labResultsView.SetValue(global::Microsoft.Maui.Controls.Grid.ColumnSpanProperty, 4);
+            labResultsView.SetBinding(global::Microsoft.Maui.Controls.ItemsView.ItemsSourceProperty, new global::Microsoft.Maui.Controls.Binding("LabResultDetails"));
 
-            var headerTemplate = new LabValueRowTemplate();
-            itemTemplateHeader.LoadTemplate = headerTemplate.LoadDataTemplate;
-            gridHeaders.SetValue(global::Microsoft.Maui.Controls.ItemsView.ItemTemplateProperty, itemTemplateHeader);
-            grdHeaders.Children.Add(gridHeaders);
+            var rowTemplateLoader = new LabValueRowTemplate();
+            rowTemplate.LoadTemplate = rowTemplateLoader.LoadDataTemplate;
+            labResultsView.SetValue(global::Microsoft.Maui.Controls.ItemsView.ItemTemplateProperty, rowTemplate);
+            grdHeaders.Children.Add(labResultsView);
             graphicLayout.Children.Add(grdHeaders);
 
             chartView.SetBinding(global::SyveRio.Controls.ChartView.ChartProperty, new global::Microsoft.Maui.Controls.Binding("LineChart"));
