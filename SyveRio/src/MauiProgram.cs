@@ -183,7 +183,6 @@ public static class MauiProgram
 			PushNotification.Received(ref data, true);
 		};
 
-		var app = builder.Build();
-		return app;
+		return builder.Build();
 	}
 }

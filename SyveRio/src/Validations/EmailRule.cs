@@ -21,10 +21,9 @@ public class EmailRule<T> : IValidationRule<string>
             return false;
         }
 
-        var email = value;
         var regex = new Regex(emailRegix);
 
-        var match = regex.Match(email);
+        var match = regex.Match(value);
 
         if (!match.Success)
         {

@@ -14,7 +14,6 @@ public class IsEnglishNumber<T> : IValidationRule<string>
     public bool Check(string input)
     {
         // Make sure it is a digit and it is ENGLISH DIGIT.
-        string check = input?.ToString();
         if (input != null)
         {
             foreach (char c in input.ToCharArray())

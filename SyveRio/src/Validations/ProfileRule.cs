@@ -14,10 +14,9 @@ namespace SyveRio.Validations
 
         public bool Check(Shared.ProfileModel value)
         {
-            var Email = value.Email;
             Regex regex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
             // A null Email is matched as an empty string, which never matches the pattern.
-            Match match = regex.Match(Email ?? string.Empty);
+            Match match = regex.Match(value.Email ?? string.Empty);
 
             if (value == null)
                 throw new Exception();

@@ -1,4 +1,3 @@
-//..............BookingPage.xaml.cs.........
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
@@ -100,7 +99,7 @@ public partial class BookingPage : BasePage
         {
             Style = GetStyle("FrameBorder")
         };
-        iconFrame.SetAppTheme(VisualElement.BackgroundColorProperty, (object)Color.FromArgb("#f7fdfd"), GetResource("DarkBackgroundFrame"));
+        iconFrame.SetAppTheme(VisualElement.BackgroundColorProperty, Color.FromArgb("#f7fdfd"), GetResource("DarkBackgroundFrame"));
 
         var iconLabel = new Label
         {

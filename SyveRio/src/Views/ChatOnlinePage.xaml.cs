@@ -10,6 +10,6 @@ public partial class ChatOnlinePage : BasePage
   {
     this.InitializeComponent();
     // XAML Appearing behavior invokes RefreshCommand on this shared context.
-    this.BindingContext = (object) SyveRio.ViewModels.ChatOnlineViewModel.Instance;
+    this.BindingContext = SyveRio.ViewModels.ChatOnlineViewModel.Instance;
   }
 }

@@ -20,7 +20,6 @@ public partial class NewPaymentCardView : ContentView
             defaultValue: null,
             propertyChanged: (bindable, oldValue, newValue) =>
             {
-                var card = bindable as NewPaymentCardView;
             });
 
     public PaymentModel Payment
