@@ -374,7 +374,7 @@ namespace SyveRio.ViewModels
                 return new Command(async () =>
                 {
                     await Shell.Current.GoToAsync("homevirtualConsulltation");
-                    // Argument 10 matches the NavigationArgs of the virtual consultation item in
+                    // The national branch matches the NavigationArgs of the virtual consultation item in
                     // FillService.
                     WeakReferenceMessenger.Default.Send(new NavigationArgs((int)Branches.national));
                 });

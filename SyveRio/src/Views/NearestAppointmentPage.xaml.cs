@@ -21,8 +21,7 @@ namespace SyveRio.Views
 
         /// <summary>
         /// Builds the page in code. The page registers itself as "nearestAppointment" in its name
-        /// scope before any child is created, and the same scope goes to both item template loaders
-        /// along with their parents, innermost first. BindingContext is set before the
+        /// scope before any child is created. BindingContext is set before the
         /// "Specialties", "FlowDirections" and "Doctors" bindings, which resolve against the
         /// inherited view model.
         /// </summary>

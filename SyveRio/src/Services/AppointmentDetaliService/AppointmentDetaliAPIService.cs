@@ -41,11 +41,9 @@ public class AppointmentDetaliAPIService : IAppointmentDetaliService
             ,SourcePayment = Settings.PaymentSource
         };
         
-        
         var apiUrl = Settings.BaseUrl + $"/api/appointment/arrive?language={Settings.Language}";
 
         return await requestService.PostAsync<AppointmentCheckInModel,ServiceCheckInResponseModel>(apiUrl, model, Settings.Token);
-
     }
 
     public async Task<IEnumerable<BaseModel>> NearestAppointment(int specality)
@@ -53,6 +51,5 @@ public class AppointmentDetaliAPIService : IAppointmentDetaliService
         // Language is sent as its numeric value and no token is passed, unlike the other
         // appointment calls.
         return await requestService.PostAsync<IEnumerable<AvailableNearsetSlots>>(Settings.BaseUrl + $"/api/appointment/external/getsNearestchedule?specality={specality}&language={(int)Settings.Language}",null,null);
-
     }
 }

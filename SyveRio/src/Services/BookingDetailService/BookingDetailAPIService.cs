@@ -24,7 +24,6 @@ public class BookingDetailAPIService : IBookingDetailService
         };
         
         return await requestService.PostAsync<ScheduleSearchModel, IEnumerable<ScheduleModel>>(Settings.BaseUrl + "/api/appointment/getschedule", model, Settings.Token);
-
     }
 
     public async Task<BaseModel> AddAppointmentAsync(AddAppointmentModel appointment)
@@ -32,14 +31,12 @@ public class BookingDetailAPIService : IBookingDetailService
         // The returned status tells the caller whether the booking was accepted; this method does
         // not check it.
         return await requestService.PostAsync<AddAppointmentModel, AppointmentStatusModel>(Settings.BaseUrl + "/api/appointment/add", appointment, Settings.Token);
-
     }
 
     public async Task<IList<ReadModel>> ReadReasonAsync(int specialty)
     {
         // Parameters go in the query string, so the post body is null.
         return await requestService.PostAsync<IList<ReadModel>>(Settings.BaseUrl + $"/api/appointment/getReason?specialty={specialty}&language={Settings.Language}", null, Settings.Token);
-
     }
 
 }

@@ -28,19 +28,16 @@ public class ChatOnlineAPIService : IChatService
         // Sent with an empty token; ReadChatsOnline is the only call here that sends
         // Settings.Token.
         return await requestService.PostAsync<Shared.ChatDetailModel,bool>(Settings.BaseUrl + "/api/chat/add",chatDetail,"");
-
     }
 
     public async Task<IEnumerable<Models.ChatDetailModel>> ReadChatDetails(int contactusId)
     {
         return await requestService.GetAsync<IEnumerable<Models.ChatDetailModel>>(Settings.BaseUrl + $"/api/chat/read?contactusId={contactusId}", "");
-
     }
 
     public async Task<IEnumerable<ChatOnlineModel>> ReadChatsOnline()
     {
         // Lists the current user's chats, which is why the token is passed.
         return await requestService.GetAsync<IEnumerable<ChatOnlineModel>>(Settings.BaseUrl+ "/api/chat/list",Settings.Token);
-
     }
 }

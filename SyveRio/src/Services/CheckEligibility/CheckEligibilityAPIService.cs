@@ -13,7 +13,6 @@ public class CheckEligibilityAPIService : ICheckEligibilityService
     {
         // Sent without a user token.
         return await requestService.GetAsync<IList<PayerModel>>(Settings.BaseUrl + $"/api/nphies/payerList/read?language={Settings.Language}","");
-
     }
 
     /// <summary>
@@ -22,6 +21,5 @@ public class CheckEligibilityAPIService : ICheckEligibilityService
     public async Task<EligibilityModel> CheckAligibility(int patient, int payer,int branch , LanguageType language)
     {
         return await requestService.GetAsync<EligibilityModel>(Settings.BaseUrl + $"/api/nphies/checkAligibility?patient={patient}&payer={payer}&branch={branch}&language={Settings.Language}", "");
-
     }
 }

@@ -22,6 +22,5 @@ public class DeviceAPIService : IDeviceService
 
 
         return await requestService.PostAsync<DeviceToken, bool>(Settings.BaseUrl + "/api/device/add", token,Settings.Token);
-
     }
 }

@@ -19,7 +19,6 @@ public class DialogService : IDialogService
     public Task<bool> ShowConfirmAsync(string message, string title, string buttonOk, string buttonCancel)
     {
         return UserDialogs.Instance.ConfirmAsync(message, title, buttonOk, buttonCancel);
-
     }
 
     public async Task ShowToastAsync(string message)

@@ -38,7 +38,6 @@ namespace SyveRio.Services.SpecialtyService
                     }).ToList();
 
 
-
                 }
 
             }

@@ -17,14 +17,12 @@ namespace SyveRio.Services.ValidateUserService
         {
             return await requestService.GetAsync<string>
                  ($"{Settings.BaseUrl}/api/account/resend?lang={Settings.Language}&mobile={Uri.EscapeDataString(Mobile ?? "")}", "");
-
         }
 
         public async Task<BaseModel> Validate(ValidateModel model)
         {
             return await requestService.PostAsync<ValidateModel, ValidationResultModel>
                 ($"{Settings.BaseUrl}/api/account/validate?lang={Settings.Language}", model, Settings.Token);
-
         }
 
         /// <summary>
@@ -35,7 +33,6 @@ namespace SyveRio.Services.ValidateUserService
         {
             return await requestService.PostAsync<ValidateModel, ValidationResultModel2>
                 ($"{Settings.BaseUrl}/api/account/validate2?lang={Settings.Language}", model, "");
-
         }
     }
 }

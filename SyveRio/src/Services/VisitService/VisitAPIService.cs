@@ -26,7 +26,6 @@ namespace SyveRio.Services.VisitService
             return await requestService.GetAsync<bool>
                             (Settings.BaseUrl + requrl,
                             Settings.Token);
-
         }
 
         public async Task<IEnumerable<BaseModel>> ReadVisits(VisitType type, List<FilterModel> patients, string visitId)
