@@ -163,7 +163,7 @@ public class SearchSpecialtyViewModel : BaseViewModel
             {
                 // Id 0 is the "All doctors" entry, so it is sent as null and the doctor query is
                 // not narrowed by specialty.
-                int? specialtyId = SelectedSpecialty.Id == 0 ? null : SelectedSpecialty.Id;
+                int? selectedSpecialtyId = SelectedSpecialty.Id == 0 ? null : SelectedSpecialty.Id;
 
                 // IsBusy is bound to the UI, so it is set through the main thread. This method can
                 // run from Task.Run in SelectCommand.
@@ -171,7 +171,7 @@ public class SearchSpecialtyViewModel : BaseViewModel
                 {
                     IsBusy = true;
                 });
-                IEnumerable<BaseModel> model = await doctorService.ReadDoctors(null, specialtyId, DoctorSearch);
+                IEnumerable<BaseModel> model = await doctorService.ReadDoctors(null, selectedSpecialtyId, DoctorSearch);
                 Device.BeginInvokeOnMainThread(() =>
                 {
                     IsBusy = false;
